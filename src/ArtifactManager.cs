@@ -1,0 +1,443 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GameAnalyticsSDK;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// Owns every artifact and keeps three views in step: owned and unowned lists, purchase order by
+/// id, and owned sets in display order. A buy cost is stored per purchase, in purchase order.
+/// </summary>
+public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHandler
+{
+	private List<Artifact> ownedArtifactsList = new List<Artifact>();
+
+	private List<Artifact> unownedArtifactsList = new List<Artifact>();
+
+	private List<int> orderedArtifactIdList = new List<int>();
+
+	private List<ArtifactSet> orderedOwnedArtifactSetsList = new List<ArtifactSet>();
+
+	private List<int> artifactBuyCost = new List<int>();
+
+	public ArtifactSettings settings;
+
+	private List<ArtifactSet> allArtifactSets;
+
+	private Dictionary<int, Artifact> allArtifacts;
+
+	private int lastSoldArtifactId;
+
+	public List<ArtifactSet> AllArtifactSets => allArtifactSets;
+
+	public List<ArtifactSet> OrderedOwnedArtifactSetsList => orderedOwnedArtifactSetsList;
+
+	public int ArtifactsCount => ownedArtifactsList.Count;
+
+	public int TotalArtifactsCount => allArtifacts.Count;
+
+	public int ArtifactSetsCompletedCount
+	{
+		get
+		{
+			int num = 0;
+			for (int i = 0; i < orderedOwnedArtifactSetsList.Count; i++)
+			{
+				if (orderedOwnedArtifactSetsList[i].IsSetComplete)
+				{
+					num++;
+				}
+			}
+			return num;
+		}
+	}
+
+	public int TotalArtifactSetsCount => allArtifactSets.Count;
+
+	public event Action OnArtifactOwnedQuantityChanged;
+
+	public event Action OnArtifactsUpdated;
+
+	public void Load()
+	{
+		InitAllArtifactsList();
+		SaveGameSystem.Instance.RegisterSaveGameData("Artifact", this);
+		MonoSingleton<GlobalStatSystem>.Instance.OnStatsChanged += GlobalStatSystemStatsChangedHandler;
+	}
+
+	/// <summary>
+	/// The set bonus adds ArtifactSetRelicIncrease only when applied. Rechecking every set removes
+	/// the bonus and adds it again with the new value.
+	/// </summary>
+	private void GlobalStatSystemStatsChangedHandler(Stat.Type _statType)
+	{
+		if (_statType == Stat.Type.ArtifactSetRelicIncrease)
+		{
+			for (int i = 0; i < allArtifactSets.Count; i++)
+			{
+				allArtifactSets[i].CheckIsSetComplete();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns null once every artifact is owned. _cost is kept only in artifactBuyCost. The
+	/// artifact's RelicsUsed counts upgrade spending only.
+	/// </summary>
+	public Artifact BuyArtifact(int _cost)
+	{
+		if (unownedArtifactsList.Count <= 0)
+		{
+			return null;
+		}
+		Artifact artifact;
+		// Re-rolls so the artifact sold last is not bought straight back, unless it is the only
+		// unowned one.
+		do
+		{
+			artifact = RandomEx.Choice(unownedArtifactsList);
+		}
+		while (artifact.Id == lastSoldArtifactId && unownedArtifactsList.Count > 1);
+		lastSoldArtifactId = 0;
+		// Level must be 1 before CheckIsSetComplete, because a set is complete only when every
+		// member has Level above 0.
+		artifact.UpgradeLevel((BigNumber)0, 1);
+		artifact.ReapplyStats();
+		artifact.parentSet.CheckIsSetComplete();
+		unownedArtifactsList.Remove(artifact);
+		ownedArtifactsList.Add(artifact);
+		orderedArtifactIdList.Add(artifact.Id);
+		artifactBuyCost.Add(_cost);
+		artifact.parentSet.AddArtifactToOrder(artifact);
+		AddArtifactSetToOrder(artifact.parentSet);
+		MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.CurrentArtifactsOwned, ArtifactsCount);
+		MonoSingleton<UIManager>.Instance.UpdateBuyArtifactButton();
+		if (this.OnArtifactOwnedQuantityChanged != null)
+		{
+			this.OnArtifactOwnedQuantityChanged();
+		}
+		if (this.OnArtifactsUpdated != null)
+		{
+			this.OnArtifactsUpdated();
+		}
+		return artifact;
+	}
+
+	/// <summary>
+	/// Buy costs are handled as a stack. The refund always uses the latest entry and removes it,
+	/// whichever artifact is sold.
+	/// </summary>
+	public BigNumber SellArtifact(Artifact _artifact)
+	{
+		// Computed before Sell, because Sell sets RelicsUsed to zero.
+		BigNumber result = CalculateSellArtifactRelicRegained(_artifact);
+		_artifact.Sell();
+		unownedArtifactsList.Add(_artifact);
+		ownedArtifactsList.Remove(_artifact);
+		orderedArtifactIdList.Remove(_artifact.Id);
+		artifactBuyCost.RemoveAt(artifactBuyCost.Count - 1);
+		_artifact.parentSet.RemoveArtifactFromOrder(_artifact);
+		// The set leaves the display order only after its own order list has lost this artifact.
+		RemoveArtifactSetFromOrder(_artifact.parentSet);
+		MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.CurrentArtifactsOwned, ArtifactsCount);
+		lastSoldArtifactId = _artifact.Id;
+		PlayerSystem.Instance.AddRelics(_artifact.Sell());
+		_artifact.parentSet.CheckIsSetComplete();
+		MonoSingleton<UIManager>.Instance.UpdateBuyArtifactButton();
+		if (this.OnArtifactOwnedQuantityChanged != null)
+		{
+			this.OnArtifactOwnedQuantityChanged();
+		}
+		if (this.OnArtifactsUpdated != null)
+		{
+			this.OnArtifactsUpdated();
+		}
+		GameAnalytics.NewDesignEvent("Artifacts:Sell:" + _artifact.data.analyticsName);
+		return result;
+	}
+
+	public void UpgradeArtifact(Artifact _artifact, BigNumber _cost, int _levels)
+	{
+		_artifact.UpgradeLevel(_cost, _levels);
+		if (this.OnArtifactsUpdated != null)
+		{
+			this.OnArtifactsUpdated();
+		}
+		GameAnalytics.NewDesignEvent("Artifacts:Upgrade:" + _artifact.data.analyticsName);
+	}
+
+	/// <summary>
+	/// Refund is this artifact's upgrade spending plus the latest buy cost. With nothing owned,
+	/// artifactBuyCost is empty and the index is out of range.
+	/// </summary>
+	public BigNumber CalculateSellArtifactRelicRegained(Artifact _artifact)
+	{
+		return _artifact.RelicsUsed + new BigNumber(artifactBuyCost[artifactBuyCost.Count - 1]);
+	}
+
+	/// <summary>
+	/// Runs once. A duplicate artifact id in settings makes Dictionary.Add throw.
+	/// </summary>
+	private void InitAllArtifactsList()
+	{
+		if (allArtifacts == null)
+		{
+			allArtifactSets = new List<ArtifactSet>();
+			allArtifacts = new Dictionary<int, Artifact>();
+			foreach (ArtifactSetData allArtifactSet in settings.allArtifactSets)
+			{
+				ArtifactSet artifactSet = new ArtifactSet();
+				artifactSet.data = allArtifactSet;
+				artifactSet.artifacts = new Artifact[allArtifactSet.artifacts.Length];
+				for (int i = 0; i < allArtifactSet.artifacts.Length; i++)
+				{
+					Artifact artifact = new Artifact();
+					artifact.data = allArtifactSet.artifacts[i];
+					artifact.parentSet = artifactSet;
+					allArtifacts.Add(artifact.Id, artifact);
+					artifactSet.artifacts[i] = artifact;
+				}
+				allArtifactSets.Add(artifactSet);
+			}
+			ResetOtherArtifactsList();
+		}
+	}
+
+	/// <summary>
+	/// Rebuilds owned and unowned lists from Level alone: above 0 is owned.
+	/// </summary>
+	private void ResetOtherArtifactsList()
+	{
+		ownedArtifactsList.Clear();
+		unownedArtifactsList.Clear();
+		if (allArtifacts != null)
+		{
+			foreach (KeyValuePair<int, Artifact> allArtifact in allArtifacts)
+			{
+				if (allArtifact.Value.Level > 0)
+				{
+					ownedArtifactsList.Add(allArtifact.Value);
+				}
+				else
+				{
+					unownedArtifactsList.Add(allArtifact.Value);
+				}
+			}
+			MonoSingleton<UIManager>.Instance.UpdateBuyArtifactButton();
+		}
+		if (this.OnArtifactOwnedQuantityChanged != null)
+		{
+			this.OnArtifactOwnedQuantityChanged();
+		}
+		if (this.OnArtifactsUpdated != null)
+		{
+			this.OnArtifactsUpdated();
+		}
+	}
+
+	/// <summary>
+	/// Set flags and artifact flags are cleared without RemoveStat, so the following check and
+	/// ReapplyStats add the stats again.
+	/// </summary>
+	public void PrestigeReset()
+	{
+		foreach (ArtifactSet allArtifactSet in allArtifactSets)
+		{
+			allArtifactSet.PrestigeReset();
+			allArtifactSet.CheckIsSetComplete();
+		}
+		foreach (Artifact ownedArtifacts in ownedArtifactsList)
+		{
+			ownedArtifacts.PrestigeReset();
+			ownedArtifacts.ReapplyStats();
+		}
+	}
+
+	/// <summary>
+	/// Display order is FamilyA, then FamilyB, then FamilyC, with FamilyAO at the end. A set goes
+	/// after the last owned set of its own family. A set already listed is ignored. A set of any
+	/// other family is not inserted unless its family is already listed.
+	/// </summary>
+	public void AddArtifactSetToOrder(ArtifactSet _artifactSet)
+	{
+		if (orderedOwnedArtifactSetsList.Contains(_artifactSet))
+		{
+			return;
+		}
+		for (int num = orderedOwnedArtifactSetsList.Count - 1; num >= 0; num--)
+		{
+			if (orderedOwnedArtifactSetsList[num].data.family == _artifactSet.data.family)
+			{
+				orderedOwnedArtifactSetsList.Insert(num + 1, _artifactSet);
+				return;
+			}
+		}
+		if (_artifactSet.data.family == ArtifactSetData.ArtifactFamily.FamilyA)
+		{
+			orderedOwnedArtifactSetsList.Insert(0, _artifactSet);
+			return;
+		}
+		if (_artifactSet.data.family == ArtifactSetData.ArtifactFamily.FamilyAO)
+		{
+			orderedOwnedArtifactSetsList.Add(_artifactSet);
+			return;
+		}
+		if (_artifactSet.data.family == ArtifactSetData.ArtifactFamily.FamilyB)
+		{
+			for (int num2 = orderedOwnedArtifactSetsList.Count - 1; num2 >= 0; num2--)
+			{
+				if (orderedOwnedArtifactSetsList[num2].data.family == ArtifactSetData.ArtifactFamily.FamilyA)
+				{
+					orderedOwnedArtifactSetsList.Insert(num2 + 1, _artifactSet);
+					return;
+				}
+			}
+			orderedOwnedArtifactSetsList.Insert(0, _artifactSet);
+			return;
+		}
+		if (_artifactSet.data.family != ArtifactSetData.ArtifactFamily.FamilyC)
+		{
+			return;
+		}
+		for (int num3 = orderedOwnedArtifactSetsList.Count - 1; num3 >= 0; num3--)
+		{
+			if (orderedOwnedArtifactSetsList[num3].data.family == ArtifactSetData.ArtifactFamily.FamilyB)
+			{
+				orderedOwnedArtifactSetsList.Insert(num3 + 1, _artifactSet);
+				return;
+			}
+		}
+		for (int num4 = orderedOwnedArtifactSetsList.Count - 1; num4 >= 0; num4--)
+		{
+			if (orderedOwnedArtifactSetsList[num4].data.family == ArtifactSetData.ArtifactFamily.FamilyA)
+			{
+				orderedOwnedArtifactSetsList.Insert(num4 + 1, _artifactSet);
+				return;
+			}
+		}
+		orderedOwnedArtifactSetsList.Insert(0, _artifactSet);
+	}
+
+	public void RemoveArtifactSetFromOrder(ArtifactSet _artifactSet)
+	{
+		if (orderedOwnedArtifactSetsList.Contains(_artifactSet) && _artifactSet.orderedArtifactIndexList.Count == 0)
+		{
+			orderedOwnedArtifactSetsList.Remove(_artifactSet);
+		}
+	}
+
+	/// <summary>
+	/// OrderedId and BuyCost refer to the live lists. This is fine only because they are serialized
+	/// at once.
+	/// </summary>
+	public string GetSaveGameData()
+	{
+		ArtifactManagerSaveData artifactManagerSaveData = new ArtifactManagerSaveData();
+		artifactManagerSaveData.Artifacts = new Dictionary<int, ArtifactSaveData>();
+		artifactManagerSaveData.OrderedId = orderedArtifactIdList;
+		artifactManagerSaveData.BuyCost = artifactBuyCost;
+		foreach (KeyValuePair<int, Artifact> allArtifact in allArtifacts)
+		{
+			ArtifactSaveData value = new ArtifactSaveData
+			{
+				Lvl = allArtifact.Value.Level,
+				Relics = allArtifact.Value.RelicsUsed
+			};
+			artifactManagerSaveData.Artifacts.Add(allArtifact.Key, value);
+		}
+		return JsonConvert.SerializeObject(artifactManagerSaveData);
+	}
+
+	public void LoadSaveGameData(int _versionNumber, string _dataString)
+	{
+		try
+		{
+			ArtifactManagerSaveData _data;
+			// Save versions below 52 use the older format and are converted first.
+			if (_versionNumber < 52)
+			{
+				ArtifactManagerSaveData_v3_2_2 artifactManagerSaveData_v3_2_ = JsonConvert.DeserializeObject<ArtifactManagerSaveData_v3_2_2>(_dataString);
+				_data = new ArtifactManagerSaveData();
+				_data.ParseFrom(artifactManagerSaveData_v3_2_);
+			}
+			else
+			{
+				_data = JsonConvert.DeserializeObject<ArtifactManagerSaveData>(_dataString);
+			}
+			// Version 1 counted the buy cost inside Relics. The cost of the i-th purchase is moved
+			// out into BuyCost.
+			if (_versionNumber <= 1 && SaveGameSystem.Instance.CurrentGameDataVersion >= 2)
+			{
+				_data.BuyCost = new List<int>();
+				for (int i = 0; i < _data.OrderedId.Count; i++)
+				{
+					int num = FormulaCalculations.CalculateBuyArtifactCost(i);
+					_data.Artifacts[_data.OrderedId[i]].Relics -= num;
+					_data.BuyCost.Add(num);
+				}
+				Debug.Log("Migration : Artifacts : V1 to V2");
+			}
+			// Artifact 34 is capped at its MaxLevel. Each level above the cap refunds its upgrade
+			// cost. For example, with MaxLevel 10 and a saved Lvl of 12, the refund is the cost at
+			// 10 plus the cost at 11.
+			if (_versionNumber < 8 && SaveGameSystem.Instance.CurrentGameDataVersion >= 8)
+			{
+				int num2 = 34;
+				if (_data.Artifacts.ContainsKey(num2) && _data.Artifacts[num2].Lvl > allArtifacts[num2].MaxLevel)
+				{
+					int num3 = _data.Artifacts[num2].Lvl - allArtifacts[num2].MaxLevel;
+					BigNumber bigNumber = 0;
+					for (int j = 0; j < num3; j++)
+					{
+						bigNumber += FormulaCalculations.CalculateUpgradeArtifactCost(allArtifacts[num2].MaxLevel + j, allArtifacts[num2].CostFactorX, allArtifacts[num2].CostFactorY);
+					}
+					_data.Artifacts[num2].Lvl = allArtifacts[num2].MaxLevel;
+					PlayerSystem.Instance.AddRelics(bigNumber);
+					PlayerSystem.Instance.SyncDisplayedRelics();
+					_data.Artifacts[num2].Relics -= bigNumber;
+				}
+			}
+			orderedArtifactIdList = _data.OrderedId;
+			artifactBuyCost = _data.BuyCost;
+			foreach (KeyValuePair<int, ArtifactSaveData> artifact in _data.Artifacts)
+			{
+				allArtifacts[artifact.Key].Level = artifact.Value.Lvl;
+				BigNumber bigNumber2 = artifact.Value.Relics;
+				// A negative pre-52 Relics value is replaced by the summed upgrade costs for
+				// levels 0 to Level-1.
+				if (bigNumber2 < 0 && _versionNumber < 52)
+				{
+					BigNumber bigNumber3 = BigNumber.ZERO;
+					int lvl = allArtifacts[artifact.Key].Level;
+					Artifact artifact2 = allArtifacts[artifact.Key];
+					for (int k = 0; k < lvl; k++)
+					{
+						bigNumber3 += FormulaCalculations.CalculateUpgradeArtifactCost(k, artifact2.CostFactorX, artifact2.CostFactorY);
+					}
+					bigNumber2 = bigNumber3;
+				}
+				allArtifacts[artifact.Key].RelicsUsed = new BigNumber(bigNumber2);
+				allArtifacts[artifact.Key].ReapplyStats();
+			}
+			// Runs only after every level is set, since completeness reads all members.
+			for (int l = 0; l < allArtifactSets.Count; l++)
+			{
+				allArtifactSets[l].CheckIsSetComplete();
+			}
+			// Replays purchase order to rebuild each set's order and the set display order.
+			for (int m = 0; m < orderedArtifactIdList.Count; m++)
+			{
+				Artifact artifact3 = allArtifacts[orderedArtifactIdList[m]];
+				artifact3.parentSet.AddArtifactToOrder(artifact3);
+				AddArtifactSetToOrder(artifact3.parentSet);
+			}
+			ResetOtherArtifactsList();
+		}
+		catch (Exception)
+		{
+			Debug.LogWarningFormat("ArtifactManager.LoadSaveGameData : Error when loading game data.");
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+/// <summary>
+/// Picks distinct cells from a 6 x 6 grid of spawn points below the camera centre.
+/// </summary>
+public class CrackerUtility
+{
+    public int noOfCracker = 5;
+    private bool isInit;
+
+    private float orthographicSize;
+    private Transform cameraTransform;
+
+    private float xDivision;
+    private float yDivision;
+
+    private float offsetY = -250f;
+
+    private float yShortCalc;
+    private float xShortCalc;
+
+    public void Setup(Camera orthoCamera)
+    {
+        orthographicSize = orthoCamera.orthographicSize;
+        cameraTransform = orthoCamera.transform;
+
+
+        // E.g. orthographic size 960 gives a height of 652.8 and a width of 896.
+        float height = orthographicSize * 2 * 0.34f; //34% area for cracker to spawn
+        float width = ((orthographicSize / 3) * 4) * 0.7f; //70% area for cracker to spawn
+
+        // Indices 0 to 5 over five divisions, so the grid spans the full width and height.
+        xDivision = width / 5;
+        yDivision = height / 5;
+
+        xShortCalc = width / 2;
+        // With size 960, y runs from 402.8 below the camera to 250 above it.
+        yShortCalc = height + offsetY;
+        isInit = true;
+    }
+
+    public Vector3[] CrackerPoints(Camera orthoCamera, int crackerNo)
+    {
+        if (!isInit)
+        {
+            Setup(orthoCamera);
+        }
+        // Entries start at (0, 0), so that cell counts as used and is never picked. crackerNo must
+        // therefore be 35 or less, or the loop never ends.
+        var usedPoints = new Vector2[crackerNo];
+        var crackerPoints = new Vector3[crackerNo];
+
+
+        bool hasContains;
+        int count = 0;
+
+        int index = 0;
+        while (index < crackerNo)
+        {
+            Vector2 randPos = new Vector2(Random.Range(0, 6), Random.Range(0, 6));
+
+            hasContains = ArrayExtensions.Contains(usedPoints, randPos);
+            if (!hasContains)
+            {
+                usedPoints[index] = randPos;
+                crackerPoints[index] = new Vector3((randPos.x * xDivision) - xShortCalc + cameraTransform.position.x, (randPos.y * yDivision) - yShortCalc + cameraTransform.position.y, 0);
+                index++;
+            }
+            count++;
+        }
+
+        return crackerPoints;
+    }
+}

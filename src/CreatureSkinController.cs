@@ -1,0 +1,70 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Applies the slot's selected skin when the creature starts and again whenever the slot raises
+/// OnCreatureChanged.
+/// </summary>
+public class CreatureSkinController : MonoBehaviour {	
+	[Serializable]
+	public class SkinData {
+		public string name;		
+		public tk2dSpriteData spriteData;
+		public string animationClipName;
+		public VisualEffect effect;
+	}
+	
+	public Creature creature;
+
+	public tk2dBaseSprite sprite;
+	public tk2dSpriteAnimator animator;
+	
+	private CreatureSkinData currentSkinData;
+	
+
+	/// <summary>
+	/// Requires creature.OriginCreatureSlot to be set before Start.
+	/// </summary>
+	void Start () {
+		if (creature != null) {
+			ApplySkinFromCreatureSlot(creature.OriginCreatureSlot);
+
+			creature.OriginCreatureSlot.OnCreatureChanged += CreatureSlotCreatureChangedHandler;
+		}
+	}
+	
+	#region Listeners
+	private void CreatureSlotCreatureChangedHandler(CreatureSlot creatureSlot)
+	{	    
+		ApplySkinFromCreatureSlot(creatureSlot);
+	}
+
+	private void ApplySkinFromCreatureSlot(CreatureSlot creatureSlot) 
+	{
+		string skinName = creatureSlot.SelectedSkin;
+		
+		ApplySkin(skinName);
+	}
+
+	#endregion Listeners
+	
+	
+	public void ApplySkin(string name) {
+		CreatureSkinData skinData = creature.OriginCreatureSlot.GetSkinData(name);
+		
+		// An unknown or null skin name leaves the current look unchanged. When an animator is
+		// present, the sprite is never set directly.
+		if (skinData != null) {
+			if (animator != null) {
+				if (skinData.animationClipName != string.Empty) {
+					animator.Play(skinData.animationClipName);
+				}
+			}
+			else if (sprite != null) {
+				sprite.SetSprite(skinData.unlockedSpriteData);
+			}
+			
+			currentSkinData = skinData;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+public class TournamentLeaveConfirmPopUp : OptionPopUp
+{
+    protected override void YesButtonClickHandler()
+    {
+        // Leaving also closes the main tournament pop-up, not just this confirmation.
+        base.YesButtonClickHandler();
+
+        MonoSingleton<TournamentManager>.Instance.LeaveTournament();
+        MonoSingleton<PopUpManager>.Instance.HidePopUp(PopUpManager.PopUpType.TOURNAMENT);
+        HidePopUp();
+    }
+}
