@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// The start of the game, as the first scene holds it: creates the managers, loads the saved game and starts play.
+/// </summary>
+public class GameManager : MonoSingleton<GameManager>
+{
+    private void Start()
+    {
+        PlayerSystem.Instance.Load();
+        MonoSingleton<CrystalManager>.Instance.Load();
+
+        SaveGameSystem.Instance.LoadGame();
+
+        MonoSingleton<AntiCheatHelper>.Instance.Load();
+    }
+
+    /// <summary>Writes the saved game now; every call writes, forced or not.</summary>
+    public void SaveGame(bool forceSave)
+    {
+        SaveGameSystem.Instance.SaveGame();
+    }
+
+    private void OnApplicationQuit()
+    {
+        SaveGame(true);
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Newtonsoft.Json;
+
+/// <summary>
+/// The player's wallet and records, kept in the saved game.
+/// </summary>
+public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
+{
+    private class PlayerSaveData
+    {
+        public int Gems;
+        public List<string> CheatAttempts;
+    }
+
+    private List<string> cheatAttempts = new List<string>();
+
+    public ObscuredInt Gems { get; private set; }
+
+    public void Load()
+    {
+        SaveGameSystem.Instance.RegisterSaveGameData("Player", this);
+    }
+
+    public void AddCheatAttempt(string cheatAttempt)
+    {
+        cheatAttempts.Add(cheatAttempt);
+    }
+
+    public List<string> GetCheatAttempts()
+    {
+        return new List<string>(cheatAttempts);
+    }
+
+    /// <summary>Removes one recorded entry for each one given.</summary>
+    public void RemoveCheatAttempts(List<string> removedAttempts)
+    {
+        foreach (string cheatAttempt in removedAttempts)
+        {
+            cheatAttempts.Remove(cheatAttempt);
+        }
+    }
+
+    public string GetSaveGameData()
+    {
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, CheatAttempts = cheatAttempts });
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        PlayerSaveData saveData = JsonConvert.DeserializeObject<PlayerSaveData>(dataString);
+        Gems = saveData.Gems;
+        cheatAttempts = saveData.CheatAttempts ?? new List<string>();
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Random picks over the engine's Random.
+/// </summary>
+public static class RandomEx
+{
+    public static T Choice<T>(IList<T> items)
+    {
+        return items[Random.Range(0, items.Count)];
+    }
+
+    /// <summary>Picks one item with a chance in proportion to its weight; items of weight 0 are never picked.</summary>
+    public static T WeightedChoice<T>(IList<T> items, int[] weights)
+    {
+        int total = 0;
+        for (int i = 0; i < weights.Length; i++)
+        {
+            total += weights[i];
+        }
+
+        int roll = Random.Range(0, total);
+        for (int i = 0; i < weights.Length; i++)
+        {
+            roll -= weights[i];
+            if (roll < 0)
+            {
+                return items[i];
+            }
+        }
+        return items[items.Count - 1];
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for Unity's Input: the mouse state that the player's touch command sets for one frame.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        internal static int touchFrame = -1;
+
+        public static Vector3 mousePosition { get; private set; }
+
+        /// <summary>Presses the screen at that point in the next frame and lifts it in the one after.</summary>
+        public static void Touch(float x, float y)
+        {
+            mousePosition = new Vector3(x, y, 0f);
+            touchFrame = Time.frameCount + 1;
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && Time.frameCount == touchFrame;
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return GetMouseButtonDown(button);
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && Time.frameCount == touchFrame + 1;
+        }
+    }
+}

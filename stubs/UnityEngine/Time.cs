@@ -1,0 +1,14 @@
+// Stand-in for Unity's Time: game time, advanced by the frame loop.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get { return deltaTime; } }
+        public static float unscaledTime { get { return time; } }
+        public static float realtimeSinceStartup { get { return time; } }
+        public static int frameCount { get; internal set; }
+        public static float timeScale = 1f;
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the player does, on a fresh scene with its own persistent data folder, and reads what the
+/// screen shows and what the saved game holds.
+/// </summary>
+public static class GameSession
+{
+    public static string Folder { get; private set; }
+
+    public static string SaveFile
+    {
+        get { return Path.Combine(Folder, "SaveGame.json"); }
+    }
+
+    /// <summary>A new game in a new folder; a saved game written first is loaded by the start.</summary>
+    public static void Start(string savedGame = null)
+    {
+        EngineLoop.Clear();
+        Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Folder);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Folder);
+        if (savedGame != null)
+        {
+            File.WriteAllText(SaveFile, savedGame);
+        }
+        Launch();
+    }
+
+    /// <summary>Quits the running game and starts it again on the same folder.</summary>
+    public static void Restart()
+    {
+        EngineLoop.Quit();
+        EngineLoop.Clear();
+        Launch();
+    }
+
+    private static void Launch()
+    {
+        new GameObject("GameManager").AddComponent<GameManager>();
+        EngineLoop.RunFrame();
+    }
+
+    public static void Wait(float seconds)
+    {
+        EngineLoop.Run(seconds);
+    }
+
+    public static string Screen
+    {
+        get { return PlayerScreen.Read(); }
+    }
+
+    public static void Tap(string path)
+    {
+        Assert.True(PlayerScreen.Tap(path), "nothing to tap at " + path);
+    }
+
+    /// <summary>Quits, as the player does, and reads one handler's part of the saved game.</summary>
+    public static JObject Saved(string key)
+    {
+        EngineLoop.Quit();
+        return JObject.Parse((string)JObject.Parse(File.ReadAllText(SaveFile))["Data"][key]);
+    }
+}
