@@ -17,6 +17,11 @@ namespace UnityEngine
             }
         }
 
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
         public static NetworkReachability internetReachability
         {
             get { return NetworkReachability.ReachableViaLocalAreaNetwork; }

@@ -88,7 +88,7 @@ namespace UnityEngine
 
         internal static void CopyFields(object source, object copy, Dictionary<Object, Object> map)
         {
-            foreach (FieldInfo field in Serialization.Fields(source.GetType()))
+            foreach (FieldInfo field in StoredFields.Fields(source.GetType()))
             {
                 field.SetValue(copy, CopyValue(field.GetValue(source), map));
             }
@@ -105,7 +105,7 @@ namespace UnityEngine
                 return map.TryGetValue(obj, out Object mapped) ? mapped : obj;
             }
             Type type = value.GetType();
-            if (Serialization.ElementType(type) != null)
+            if (StoredFields.ElementType(type) != null)
             {
                 IList items = (IList)value;
                 IList copy = type.IsArray ? Array.CreateInstance(type.GetElementType(), items.Count) : (IList)Activator.CreateInstance(type);
@@ -122,7 +122,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (Serialization.IsPlainClass(type))
+            if (StoredFields.IsPlainClass(type))
             {
                 object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 CopyFields(value, copy, map);

@@ -21,7 +21,7 @@ namespace UnityEngine
             path.Add(type);
             try
             {
-                foreach (FieldInfo field in Serialization.Fields(type))
+                foreach (FieldInfo field in StoredFields.Fields(type))
                 {
                     if (field.GetValue(component) == null && !field.IsDefined(typeof(HideInInspector), true))
                     {
@@ -51,7 +51,7 @@ namespace UnityEngine
             {
                 return Array.CreateInstance(type.GetElementType(), 0);
             }
-            if (Serialization.ElementType(type) != null || Serialization.IsPlainClass(type))
+            if (StoredFields.ElementType(type) != null || StoredFields.IsPlainClass(type))
             {
                 return type.GetConstructor(Type.EmptyTypes) == null ? null : Activator.CreateInstance(type);
             }
@@ -83,13 +83,13 @@ namespace UnityEngine
                     component.gameObject.SetActive((bool)property.Value);
                     continue;
                 }
-                FieldInfo field = Serialization.Fields(target.GetType()).FirstOrDefault(f => f.Name == property.Name);
+                FieldInfo field = StoredFields.Fields(target.GetType()).FirstOrDefault(f => f.Name == property.Name);
                 if (field == null)
                 {
                     throw new InvalidDataException(target.GetType().Name + " has no stored field " + property.Name);
                 }
                 Type type = field.FieldType;
-                Type element = Serialization.ElementType(type);
+                Type element = StoredFields.ElementType(type);
                 if (typeof(Object).IsAssignableFrom(type) && property.Value is JObject objectData)
                 {
                     Object value = (Object)field.GetValue(target) ?? NewChild((Component)target, field.Name, type);
@@ -116,7 +116,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    field.SetValue(target, property.Value.ToObject(type, Serialization.Json));
+                    field.SetValue(target, property.Value.ToObject(type, StoredFields.Json));
                 }
             }
         }

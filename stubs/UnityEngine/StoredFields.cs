@@ -8,7 +8,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    internal static class Serialization
+    internal static class StoredFields
     {
         private static readonly Dictionary<Type, FieldInfo[]> fieldsByType = new Dictionary<Type, FieldInfo[]>();
         private static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject), typeof(object), typeof(ValueType) };

@@ -1,0 +1,19 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Tweens of tk2d sprite values.
+/// </summary>
+public static class DOTweenUtils
+{
+    public static Tweener DOToScale(this tk2dBaseSprite sprite, Vector3 endValue, float duration)
+    {
+        return DOTween.To(() => sprite.scale, x => sprite.scale = x, endValue, duration).SetTarget(sprite);
+    }
+
+    /// <summary>Tweens how much of the sprite's height shows, from the bottom.</summary>
+    public static Tweener DOClipHeight(this tk2dClippedSprite sprite, float endValue, float duration)
+    {
+        return DOTween.To(() => sprite.clipTopRight.y, y => sprite.clipTopRight = new Vector2(sprite.clipTopRight.x, y), endValue, duration).SetTarget(sprite);
+    }
+}

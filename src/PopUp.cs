@@ -1,0 +1,78 @@
+using UnityEngine;
+
+/// <summary>
+/// A pop-up window: set up once by Init, filled by PrepareBeforeShowPopUp each time it shows, closed by its close
+/// button. With delayButtonsEnabling its buttons come on only delayDuration seconds after it shows.
+/// </summary>
+public class PopUp : MonoBehaviour
+{
+    public enum State
+    {
+        Closed,
+        Shown
+    }
+
+    public SpriteButton closeButton;
+    public bool delayButtonsEnabling;
+    public float delayDuration = 0.5f;
+
+    protected bool isInit;
+
+    public State currentState { get; private set; }
+
+    /// <summary>True the first time only: overrides set up their parts when it is.</summary>
+    public virtual bool Init()
+    {
+        if (isInit)
+        {
+            return false;
+        }
+        isInit = true;
+        closeButton.OnClick += CloseButtonClickHandler;
+        return true;
+    }
+
+    public virtual void ShowPopUp()
+    {
+        Init();
+        gameObject.SetActive(true);
+        PrepareBeforeShowPopUp();
+        currentState = State.Shown;
+        if (delayButtonsEnabling)
+        {
+            DisableButtons();
+            Invoke("EnableButtons", delayDuration);
+        }
+    }
+
+    public virtual void HidePopUp(bool isSilent = false)
+    {
+        CancelInvoke("EnableButtons");
+        currentState = State.Closed;
+        gameObject.SetActive(false);
+    }
+
+    public virtual void CancelPopUp()
+    {
+        HidePopUp();
+    }
+
+    protected virtual void PrepareBeforeShowPopUp()
+    {
+    }
+
+    protected virtual void CloseButtonClickHandler()
+    {
+        HidePopUp();
+    }
+
+    public virtual void EnableButtons()
+    {
+        closeButton.IsEnabled = true;
+    }
+
+    public virtual void DisableButtons()
+    {
+        closeButton.IsEnabled = false;
+    }
+}
