@@ -3,6 +3,5 @@ using UnityEngine;
 
 public class tk2dClippedSprite : tk2dBaseSprite
 {
-    public Vector2 clipBottomLeft = Vector2.zero;
     public Vector2 clipTopRight = Vector2.one;
 }

@@ -10,9 +10,14 @@ public class tk2dUILayout : MonoBehaviour
 
     public event Action<Vector3, Vector3> OnReshape;
 
-    public float GetBoundsWidth()
+    public Vector3 GetMinBounds()
     {
-        return bMax.x - bMin.x;
+        return bMin;
+    }
+
+    public Vector3 GetMaxBounds()
+    {
+        return bMax;
     }
 
     /// <summary>Moves the corners by dMin and dMax and raises OnReshape; there are no child layouts to move here.</summary>
