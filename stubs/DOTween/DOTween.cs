@@ -70,26 +70,6 @@ namespace DG.Tweening
             return count;
         }
 
-        public static bool IsTweening(object targetOrId)
-        {
-            return tweens.Exists(tween => tween.active && tween.Matches(targetOrId));
-        }
-
-        // Completes the tweens whose id or target is the given object; returns how many.
-        internal static int Complete(object targetOrId, bool withCallbacks)
-        {
-            int count = 0;
-            foreach (Tween tween in tweens.ToArray())
-            {
-                if (tween.active && tween.loops >= 0 && tween.Matches(targetOrId))
-                {
-                    tween.CompleteTween(withCallbacks);
-                    count++;
-                }
-            }
-            return count;
-        }
-
         internal static void Remove(Tween tween)
         {
             tweens.Remove(tween);

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's TweenSettingsExtensions: the chained settings of a tween (ease, loops, delay, id, target,
-// relative and speed-based values, callbacks, From, SetLookAt) and the building of sequences.
+// relative and speed-based values, callbacks) and the building of sequences.
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins;
@@ -13,14 +13,6 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
             t.ease = ease;
-            return t;
-        }
-
-        // The overshoot is how far InBack pulls back (1.70158 by default).
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
-        {
-            t.ease = ease;
-            t.overshoot = overshoot;
             return t;
         }
 
@@ -68,12 +60,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // Tweens are not pooled here, so there is nothing to recycle.
-        public static T SetRecyclable<T>(this T t, bool recyclable) where T : Tween
-        {
-            return t;
-        }
-
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onStart = action;
@@ -89,25 +75,6 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
-            return t;
-        }
-
-        // Plays from the given end value to the current one; the target jumps to the given value at once.
-        public static T From<T>(this T t) where T : Tweener
-        {
-            t.SetFrom();
-            return t;
-        }
-
-        // For DOPath and DOLocalPath: turns the object, about z only, toward the path point lookAhead further on (a
-        // fraction of the path). Its forwardDirection (in x and y) then points along the path; when that has no x or
-        // y, its up does. Other tweens ignore it.
-        public static Tweener SetLookAt(this Tweener t, float lookAhead, Vector3? forwardDirection = null, Vector3? up = null)
-        {
-            if (t is TweenerCore<Vector3, Vector3, NoOptions> core && core.plugin is PathPlugin path)
-            {
-                path.SetLookAt(lookAhead, forwardDirection ?? Vector3.forward, up ?? Vector3.up);
-            }
             return t;
         }
 

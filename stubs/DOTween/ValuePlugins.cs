@@ -22,27 +22,9 @@ namespace DG.Tweening.Plugins
             (c, p) => new Color(c.r * p, c.g * p, c.b * p, c.a * p),
             c => (float)Math.Sqrt(c.r * c.r + c.g * c.g + c.b * c.b + c.a * c.a));
 
-        // Euler angles for RotateMode.Fast: each axis of the change goes the short way round, at most 180 degrees.
-        public static readonly ValuePlugin<Vector3> ShortEulers = new ValuePlugin<Vector3>(
-            (a, b) => a + b, (a, b) => new Vector3(Short(a.x - b.x), Short(a.y - b.y), Short(a.z - b.z)), (c, p) => c * p, Length);
-
         private static float Length(Vector3 v)
         {
             return (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
-        }
-
-        private static float Short(float degrees)
-        {
-            degrees %= 360f;
-            if (degrees > 180f)
-            {
-                degrees -= 360f;
-            }
-            else if (degrees < -180f)
-            {
-                degrees += 360f;
-            }
-            return degrees;
         }
     }
 }
