@@ -5,17 +5,22 @@ using UnityEngine;
 /// </summary>
 public class GameManager : MonoSingleton<GameManager>
 {
+    public UIManager uiManager;
+
     private void Start()
     {
         PlayerSystem.Instance.Load();
         MonoSingleton<CrystalManager>.Instance.Load();
+        MonoSingleton<StatisticsManager>.Instance.Load();
+        MonoSingleton<EvolutionManager>.Instance.Load();
+        MonoSingleton<AutoCreatureSystem>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 
         MonoSingleton<AntiCheatHelper>.Instance.Load();
     }
 
-    /// <summary>Writes the saved game now; every call writes, forced or not.</summary>
+    /// <summary>Writes the saved game now.</summary>
     public void SaveGame(bool forceSave)
     {
         SaveGameSystem.Instance.SaveGame();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Newtonsoft.Json;
@@ -11,11 +12,17 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     {
         public int Gems;
         public List<string> CheatAttempts;
+        public int PrestigeCount;
+        public DateTime LastPrestigeDate;
     }
 
     private List<string> cheatAttempts = new List<string>();
 
     public ObscuredInt Gems { get; private set; }
+
+    public int PrestigeCount { get; private set; }
+
+    public DateTime LastPrestigeDate { get; private set; }
 
     public void Load()
     {
@@ -43,7 +50,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public string GetSaveGameData()
     {
-        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, CheatAttempts = cheatAttempts });
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate });
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
@@ -51,5 +58,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         PlayerSaveData saveData = JsonConvert.DeserializeObject<PlayerSaveData>(dataString);
         Gems = saveData.Gems;
         cheatAttempts = saveData.CheatAttempts ?? new List<string>();
+        PrestigeCount = saveData.PrestigeCount;
+        LastPrestigeDate = saveData.LastPrestigeDate;
     }
 }

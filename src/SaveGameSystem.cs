@@ -27,7 +27,7 @@ public class SaveGameSystem : MonoSingleton<SaveGameSystem>
 
     public bool IsSaveEnabled { get; set; } = true;
 
-    /// <summary>Time.time when the saved game was loaded.</summary>
+    /// <summary>Time.time when the game was last saved or loaded.</summary>
     public float LastSaveLoadTime { get; private set; }
 
     private string SaveFilePath
@@ -52,6 +52,7 @@ public class SaveGameSystem : MonoSingleton<SaveGameSystem>
             saveFile.Data[kvp.Key] = kvp.Value.GetSaveGameData();
         }
         File.WriteAllText(SaveFilePath, JsonConvert.SerializeObject(saveFile, Formatting.Indented));
+        LastSaveLoadTime = Time.time;
     }
 
     /// <summary>Hands each registered handler its saved data and the version it was saved with. A missing or empty

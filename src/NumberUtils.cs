@@ -1,0 +1,32 @@
+using System;
+
+/// <summary>
+/// Number formats of the game's display.
+/// </summary>
+public static class NumberUtils
+{
+    private static readonly string[] SUFFIXES = { "", "K", "M", "B", "T" };
+
+    /// <summary>Whole numbers below 1000; above, up to three figures with K, M, B, T and then aa, ab... for each
+    /// thousandfold. For example 1234567 gives "1.23M".</summary>
+    public static string ToGameDisplayString(this double value)
+    {
+        if (Math.Abs(value) < 1000d)
+        {
+            return Math.Floor(value).ToString("0");
+        }
+        int thousands = (int)Math.Floor(Math.Log10(Math.Abs(value)) / 3d);
+        double shown = Math.Floor(value / Math.Pow(1000d, thousands) * 100d) / 100d;
+        return shown.ToString("0.##") + GetSuffix(thousands);
+    }
+
+    private static string GetSuffix(int thousands)
+    {
+        if (thousands < SUFFIXES.Length)
+        {
+            return SUFFIXES[thousands];
+        }
+        int letters = thousands - SUFFIXES.Length;
+        return ((char)('a' + letters / 26)).ToString() + (char)('a' + letters % 26);
+    }
+}

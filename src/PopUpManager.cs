@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shows and hides the game's pop-ups by type. Each pop-up is made on first use, under this object, from the
+/// class its type names.
+/// </summary>
+public class PopUpManager : MonoSingleton<PopUpManager>
+{
+    public enum PopUpType
+    {
+        ANCIENT_SCARAB_POPUP,
+        BUY_SKIN,
+        CHANGE_NAME,
+        CHEATER,
+        COOP2_EVENT,
+        COOP_ALLIES,
+        COOP_CHEST,
+        COOP_EVENTCHEST,
+        COOP_EVENTCHEST_ENDED,
+        COOP_MAIN,
+        COOP_REPTILE,
+        CUSTOM_CREATURE_DETAILS,
+        CUSTOM_CREATURE_UNLOCKED,
+        ERROR,
+        EVENTBUG_BURSTSPAWN,
+        EVMEVAN_CRAB_REQUIRED,
+        FAIRY_AD,
+        INTERNET_REQUIRED,
+        LOGIN_EXIST_ERROR,
+        MENU,
+        NOT_ENOUGH_GEM,
+        RATE_APP,
+        RESTART,
+        SNOWFLAKE_AD,
+        TOURNAMENT,
+        TOURNAMENT_INTERNET_REQUIRED,
+        TOURNAMENT_LEAVE_CONFIRM,
+        TOURNAMENT_PRESTIGE,
+        TOURNAMENT_TIER_INFO,
+        TOURNAMENT_TIER_PROMOTION,
+        TOURNAMENT_TIER_UPDATE,
+        UNLOCKAT,
+        VIP_PACK_CLAIM,
+        WELCOME_MESSAGE
+    }
+
+    private Dictionary<PopUpType, PopUp> popUps = new Dictionary<PopUpType, PopUp>();
+
+    public PopUp GetPopUp(PopUpType type)
+    {
+        PopUp popUp;
+        if (!popUps.TryGetValue(type, out popUp))
+        {
+            GameObject popUpObject = new GameObject(type.ToString());
+            popUpObject.SetActive(false);
+            popUpObject.transform.SetParent(transform, false);
+            popUp = (PopUp)popUpObject.AddComponent(GetPopUpClass(type));
+            popUp.Init();
+            popUps.Add(type, popUp);
+        }
+        return popUp;
+    }
+
+    public void ShowPopUp(PopUpType type)
+    {
+        GetPopUp(type).ShowPopUp();
+    }
+
+    public void HidePopUp(PopUpType type)
+    {
+        GetPopUp(type).HidePopUp();
+    }
+
+    private static Type GetPopUpClass(PopUpType type)
+    {
+        switch (type)
+        {
+            case PopUpType.MENU:
+                return typeof(MenuPopUp);
+            default:
+                return typeof(PopUp);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// The player's all-time statistics, kept in the saved game. Play time is counted up to each save.
+/// </summary>
+public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameDataHandler
+{
+    public enum AllTimeStatisticsType
+    {
+        AccumulatedGold,
+        AccumulatedClicks,
+        AccumulatedMonsterKills,
+        AccumulatedBossKills,
+        AccumulatedCriticals,
+        HighestDistanceReached,
+        AccumulatedPrestiges,
+        AccumulatedGoldenMonstersKilled,
+        AccumulatedPlayTime,
+        AccumulatedRelicsCollected,
+        AccumulatedFairiesActivated
+    }
+
+    private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();
+
+    public void Load()
+    {
+        SaveGameSystem.Instance.RegisterSaveGameData("Statistics", this);
+    }
+
+    public double GetStatistic(AllTimeStatisticsType type)
+    {
+        double value;
+        statistics.TryGetValue(type, out value);
+        return value;
+    }
+
+    public string GetSaveGameData()
+    {
+        // The play time since the last save or load is counted in now; the save resets that mark.
+        statistics[AllTimeStatisticsType.AccumulatedPlayTime] = GetStatistic(AllTimeStatisticsType.AccumulatedPlayTime) + Time.time - SaveGameSystem.Instance.LastSaveLoadTime;
+        return JsonConvert.SerializeObject(statistics);
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        statistics = JsonConvert.DeserializeObject<Dictionary<AllTimeStatisticsType, double>>(dataString);
+    }
+}
