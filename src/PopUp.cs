@@ -32,6 +32,10 @@ public class PopUp : MonoBehaviour
         return true;
     }
 
+    protected virtual void Start()
+    {
+    }
+
     public virtual void ShowPopUp()
     {
         Init();
