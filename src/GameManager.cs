@@ -1,3 +1,4 @@
+using Evmevan;
 using UnityEngine;
 
 /// <summary>
@@ -24,6 +25,15 @@ public class GameManager : MonoSingleton<GameManager>
     public void SaveGame(bool forceSave)
     {
         SaveGameSystem.Instance.SaveGame();
+    }
+
+    /// <summary>Shares the player's furthest distance and monster kills.</summary>
+    public void ShareFacebookStats()
+    {
+        StatisticsManager statistics = MonoSingleton<StatisticsManager>.Instance;
+        FacebookAgent.Share(string.Format(Language.Get("ui_share_textformat_stats", "Game"),
+                                          statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.HighestDistanceReached).ToString("N0"),
+                                          statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedMonsterKills).ToGameDisplayString()));
     }
 
     private void OnApplicationQuit()

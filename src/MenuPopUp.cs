@@ -1,12 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The game menu: opens the statistics pop-up.
+/// The game menu: opens the statistics and credits pop-ups.
 /// </summary>
 public class MenuPopUp : PopUp
 {
     public SpriteButton statisticsButton;
     public StatisticsPopUp statisticsPopUp;
+    public SpriteButton creditsButton;
+    public CreditsPopUp creditsPopUp;
 
     public override bool Init()
     {
@@ -14,6 +16,8 @@ public class MenuPopUp : PopUp
         {
             statisticsButton.OnClick += statisticsPopUp.ShowPopUp;
             statisticsPopUp.gameObject.SetActive(false);
+            creditsButton.OnClick += creditsPopUp.ShowPopUp;
+            creditsPopUp.gameObject.SetActive(false);
             return true;
         }
         return false;

@@ -6,12 +6,13 @@ using Xunit;
 public class CreditsTests
 {
     [Fact]
-    public void CreditsStackTheirSectionsDownwardsAndScrollOverAllOfThem()
+    public void CreditsFromTheMenuStackTheirSectionsDownwardsAndScrollOverAllOfThem()
     {
         GameSession.Start();
-        CreditsPopUp popUp = new GameObject("CreditsPopUp").AddComponent<CreditsPopUp>();
-        popUp.ShowPopUp();
+        GameSession.Tap("GameManager/uiManager/menuButton");
+        GameSession.Tap("PopUpManager/MENU/creditsButton");
         GameSession.Wait(0.1f);
+        CreditsPopUp popUp = ((MenuPopUp)PopUpManager.Instance.GetPopUp(PopUpManager.PopUpType.MENU)).creditsPopUp;
 
         float line = popUp.creditsNameTextMeshPrefab.GetMeshDimensionsForString("A").y;
         var expected = new (string shown, float height, float spaceAfter)[]
@@ -34,7 +35,7 @@ public class CreditsTests
         }
         Assert.Equal(top, popUp.autoLayout.scrollableArea.ContentLength);
 
-        string[] shownTexts = GameSession.Screen.Split('\n').Where(l => l.StartsWith("CreditsPopUp/autoLayout/")).Select(l => l.Split('"')[1]).ToArray();
+        string[] shownTexts = GameSession.Screen.Split('\n').Where(l => l.StartsWith("PopUpManager/MENU/creditsPopUp/autoLayout/")).Select(l => l.Split('"')[1]).ToArray();
         Assert.Equal(expected.Select(e => e.shown).Where(s => !s.EndsWith("(Clone)")), shownTexts);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }

@@ -9,7 +9,7 @@ public class StartTests
     public void StartLoadsEachManagerAndQuitSavesThem()
     {
         GameSession.Start();
-        Assert.Equal("", GameSession.Screen);
+        Assert.Equal("GameManager/uiManager/menuButton [tap]\n", GameSession.Screen);
 
         Assert.Equal(30, ((JObject)GameSession.Saved("Crystal")["Crystals"]).Count);
         Assert.NotNull(GameSession.Saved("Player")["Gems"]);
