@@ -1,4 +1,5 @@
-// Stand-in for 2D Toolkit's tk2dUIItem: a tappable UI item that raises its press events.
+// Stand-in for 2D Toolkit's tk2dUIItem: a tappable UI item that raises its press events; the player and tests press,
+// hold, move and release it.
 using System;
 using UnityEngine;
 
@@ -15,15 +16,31 @@ public class tk2dUIItem : MonoBehaviour
 
     public bool IsPressed { get; private set; }
 
-    /// <summary>The touch that pressed the item; a simulated click has no screen point, so it stays at the origin.</summary>
-    public tk2dUITouch Touch { get; }
+    /// <summary>The touch on the item: where the screen was last pressed.</summary>
+    public tk2dUITouch Touch { get; private set; }
 
     /// <summary>A press and release on the item: down, up, click, release.</summary>
     public void SimulateClick()
     {
-        IsPressed = true;
-        OnDown?.Invoke();
-        OnDownUIItem?.Invoke(this);
+        SimulatePress(Touch.position);
+        SimulateRelease();
+    }
+
+    /// <summary>Presses the item at that screen point, or moves the touch that holds it there.</summary>
+    public void SimulatePress(Vector2 screenPosition)
+    {
+        Touch = new tk2dUITouch { position = screenPosition };
+        if (!IsPressed)
+        {
+            IsPressed = true;
+            OnDown?.Invoke();
+            OnDownUIItem?.Invoke(this);
+        }
+    }
+
+    /// <summary>Lifts the touch over the item: up, click, release.</summary>
+    public void SimulateRelease()
+    {
         IsPressed = false;
         OnUp?.Invoke();
         OnUpUIItem?.Invoke(this);
