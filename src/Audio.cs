@@ -4,5 +4,6 @@
 public enum Audio
 {
     BUTTON_CLICK,
-    BUTTON_DISABLED
+    BUTTON_DISABLED,
+    CHEST_BURST
 }

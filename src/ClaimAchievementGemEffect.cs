@@ -44,8 +44,12 @@ public class ClaimAchievementGemEffect : VisualEffect
 
 	protected virtual void DoExplosionEffect()
 	{
-		// gemCount must be above zero. The clamp keeps every particle at one gem or more: 10 gems
-		// over 3 particles gives 4, 3, 3.
+		if (this.gemAmount <= 0)
+		{
+			return;
+		}
+		// With gems to give, gemCount must be above zero. The clamp keeps every particle at one gem
+		// or more: 10 gems over 3 particles gives 4, 3, 3.
 		if (this.gemCount > this.gemAmount)
 		{
 			this.gemCount = this.gemAmount;

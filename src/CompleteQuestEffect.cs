@@ -27,6 +27,7 @@ public class CompleteQuestEffect : VisualEffect
 			this.effectsParticleSystem.Stop();
 		})
         .Insert(2.5f, this.background.DOToAlpha(0f, 1f))
+		.SetTarget(this)
 		.OnComplete(delegate
 		{
 			base.gameObject.SetActive(false);

@@ -11,6 +11,11 @@ public static class DOTweenUtils
         return DOTween.To(() => sprite.scale, x => sprite.scale = x, endValue, duration).SetTarget(sprite);
     }
 
+    public static Tweener DOToAlpha(this tk2dBaseSprite sprite, float endValue, float duration)
+    {
+        return DOTween.To(() => sprite.color.a, sprite.SetAlpha, endValue, duration).SetTarget(sprite);
+    }
+
     /// <summary>Tweens how much of the sprite's height shows, from the bottom.</summary>
     public static Tweener DOClipHeight(this tk2dClippedSprite sprite, float endValue, float duration)
     {

@@ -17,6 +17,9 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public ObscuredInt Gems { get; private set; }
 
+    /// <summary>The gems the HUD shows: they lag behind Gems until the gem particles land. Not saved.</summary>
+    public int DisplayedGems { get; private set; }
+
     public void Load()
     {
         SaveGameSystem.Instance.RegisterSaveGameData("Player", this);
@@ -41,6 +44,11 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         }
     }
 
+    public void AddDisplayedGems(int amount)
+    {
+        DisplayedGems += amount;
+    }
+
     public string GetSaveGameData()
     {
         return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, CheatAttempts = cheatAttempts });
@@ -50,6 +58,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     {
         PlayerSaveData saveData = JsonConvert.DeserializeObject<PlayerSaveData>(dataString);
         Gems = saveData.Gems;
+        DisplayedGems = Gems;
         cheatAttempts = saveData.CheatAttempts ?? new List<string>();
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's ParticleSystem: draws nothing; it plays when enabled and is alive for its duration.
+// Stand-in for Unity's ParticleSystem: draws nothing; it plays when enabled or told to, and is alive for its duration
+// or until it is stopped.
 namespace UnityEngine
 {
     public class ParticleSystem : Behaviour
@@ -9,7 +10,17 @@ namespace UnityEngine
 
         private void OnEnable()
         {
+            Play();
+        }
+
+        public void Play()
+        {
             startTime = Time.time;
+        }
+
+        public void Stop()
+        {
+            startTime = float.NegativeInfinity;
         }
 
         public bool IsAlive(bool withChildren)

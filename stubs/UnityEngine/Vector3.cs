@@ -29,6 +29,18 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
+        // Moves current toward target by at most maxDistanceDelta, without passing it.
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 toTarget = target - current;
+            float distance = (float)Math.Sqrt(toTarget.x * toTarget.x + toTarget.y * toTarget.y + toTarget.z * toTarget.z);
+            if (distance <= maxDistanceDelta || distance == 0f)
+            {
+                return target;
+            }
+            return current + toTarget / distance * maxDistanceDelta;
+        }
+
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Copies of one prefab, made as they are asked for and handed out again once they are inactive.
+/// </summary>
+public class ObjectPool : MonoBehaviour
+{
+    /// <summary>The name ObjectPoolManager.GetPool finds the pool by.</summary>
+    public string poolName;
+
+    public GameObject prefab;
+
+    private readonly List<GameObject> pooledObjects = new List<GameObject>();
+
+    /// <summary>An inactive copy of the prefab: one handed out before that is inactive again, else a new one.</summary>
+    public GameObject RequestObject()
+    {
+        foreach (GameObject pooledObject in pooledObjects)
+        {
+            if (!pooledObject.activeSelf)
+            {
+                return pooledObject;
+            }
+        }
+        GameObject newObject = Instantiate(prefab, transform);
+        pooledObjects.Add(newObject);
+        return newObject;
+    }
+}
