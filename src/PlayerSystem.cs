@@ -24,6 +24,9 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public DateTime LastPrestigeDate { get; private set; }
 
+    /// <summary>The gems the HUD shows: they lag behind Gems until the gem particles land. Not saved.</summary>
+    public int DisplayedGems { get; private set; }
+
     public void Load()
     {
         SaveGameSystem.Instance.RegisterSaveGameData("Player", this);
@@ -48,6 +51,11 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         }
     }
 
+    public void AddDisplayedGems(int amount)
+    {
+        DisplayedGems += amount;
+    }
+
     public string GetSaveGameData()
     {
         return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate });
@@ -57,6 +65,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     {
         PlayerSaveData saveData = JsonConvert.DeserializeObject<PlayerSaveData>(dataString);
         Gems = saveData.Gems;
+        DisplayedGems = Gems;
         cheatAttempts = saveData.CheatAttempts ?? new List<string>();
         PrestigeCount = saveData.PrestigeCount;
         LastPrestigeDate = saveData.LastPrestigeDate;

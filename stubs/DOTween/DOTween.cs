@@ -82,7 +82,7 @@ namespace DG.Tweening
             {
                 if (tween.active)
                 {
-                    tween.Update(tween.ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
+                    tween.Update(Time.deltaTime);
                 }
             }
         }

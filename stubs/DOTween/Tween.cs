@@ -15,7 +15,6 @@ namespace DG.Tweening
         internal float delay;
         internal bool isRelative;
         internal bool isSpeedBased;
-        internal bool ignoreTimeScale;
         internal TweenCallback onStart;
         internal TweenCallback onUpdate;
         internal TweenCallback onComplete;

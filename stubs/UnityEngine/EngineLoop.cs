@@ -50,7 +50,7 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.frameCount++;
-            Time.deltaTime = FrameTime * Time.timeScale;
+            Time.deltaTime = FrameTime;
             Time.time += Time.deltaTime;
 
             foreach (MonoBehaviour behaviour in behaviours.ToArray())
