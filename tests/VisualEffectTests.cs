@@ -15,7 +15,7 @@ public class VisualEffectTests
 
     private static List<T> Flying<T>() where T : Component
     {
-        return Object.FindObjectsOfType<T>().Where(particle => particle.gameObject.activeInHierarchy).ToList();
+        return MonoSingleton<ObjectPoolManager>.Instance.GetComponentsInChildren<T>().ToList();
     }
 
     private static int Shown(string sprite)

@@ -69,7 +69,6 @@ namespace UnityEngine
                 copy.SetActive(false);
             }
             copy.layer = source.layer;
-            copy.tag = source.tag;
             copy.transform.localPosition = source.transform.localPosition;
             copy.transform.localRotation = source.transform.localRotation;
             copy.transform.localScale = source.transform.localScale;

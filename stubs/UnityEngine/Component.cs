@@ -16,17 +16,6 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string otherTag)
-        {
-            return gameObject.CompareTag(otherTag);
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
@@ -50,11 +39,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return gameObject.GetComponentInParent<T>();
         }
 
         internal override void DestroyNow()

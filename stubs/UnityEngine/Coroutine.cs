@@ -23,11 +23,6 @@ namespace UnityEngine
             stack.Push(routine);
         }
 
-        internal bool WaitsForEndOfFrame
-        {
-            get { return waitingOn is WaitForEndOfFrame; }
-        }
-
         /// <summary>Whether what the routine yielded lets it go on now.</summary>
         internal bool IsReady(bool endOfFrame)
         {

@@ -10,24 +10,9 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Log("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Log("Error: " + message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
 
         /// <summary>An exception the game threw; the frame loop counts them, as the player reports a throwing game.</summary>

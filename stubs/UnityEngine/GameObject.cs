@@ -11,7 +11,6 @@ namespace UnityEngine
         private bool active = true;
 
         public int layer;
-        public string tag = "Untagged";
 
         public Transform transform { get; private set; }
 
@@ -164,24 +163,6 @@ namespace UnityEngine
             {
                 child.gameObject.CollectInChildren(found, includeInactive);
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform current = transform; current != null; current = current.parent)
-            {
-                T found = current.gameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
-        public bool CompareTag(string otherTag)
-        {
-            return tag == otherTag;
         }
 
         internal override void DestroyNow()

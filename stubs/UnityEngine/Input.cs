@@ -7,7 +7,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        /// <summary>Presses the screen at that point in the next frame and lifts it in the one after.</summary>
+        /// <summary>Presses the screen at that point for the next frame.</summary>
         public static void Touch(float x, float y)
         {
             mousePosition = new Vector3(x, y, 0f);
@@ -17,16 +17,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && Time.frameCount == touchFrame;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return GetMouseButtonDown(button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && Time.frameCount == touchFrame + 1;
         }
     }
 }

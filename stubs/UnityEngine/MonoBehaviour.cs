@@ -88,16 +88,6 @@ namespace UnityEngine
             EngineLoop.invokes.RemoveAll(invoke => invoke.owner == this && invoke.methodName == methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.invokes.Exists(invoke => invoke.owner == this && invoke.methodName == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         internal override void Deactivate()
         {
             base.Deactivate();

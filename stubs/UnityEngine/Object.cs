@@ -51,11 +51,6 @@ namespace UnityEngine
             return name + " (" + GetType().Name + ")";
         }
 
-        public int GetInstanceID()
-        {
-            return base.GetHashCode();
-        }
-
         internal static bool IsNull(Object obj)
         {
             return ReferenceEquals(obj, null) || obj.destroyed;
@@ -82,18 +77,9 @@ namespace UnityEngine
             destroyed = true;
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return EngineLoop.AllObjects().OfType<T>().FirstOrDefault();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return EngineLoop.AllObjects().OfType<T>().ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object

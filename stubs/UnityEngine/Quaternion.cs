@@ -1,4 +1,4 @@
-// Stand-in for Unity's Quaternion: a rotation, with Unity's Euler order (z, then x, then y) and degrees.
+// Stand-in for Unity's Quaternion: a rotation, built from an angle in degrees about an axis.
 using System;
 
 namespace UnityEngine
@@ -30,67 +30,6 @@ namespace UnityEngine
             double half = angle * Math.PI / 360.0;
             double s = Math.Sin(half) / length;
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-        }
-
-        // Rotates z degrees about z, then x about x, then y about y.
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1f, 0f, 0f)) * AngleAxis(z, Vector3.forward);
-        }
-
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
-        // Each angle in degrees from 0 up to 360, read back in the same z, x, y order as Euler.
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double qx = x, qy = y, qz = z, qw = w;
-                double norm = qx * qx + qy * qy + qz * qz + qw * qw;
-                if (norm > 0.0)
-                {
-                    double inv = 1.0 / Math.Sqrt(norm);
-                    qx *= inv; qy *= inv; qz *= inv; qw *= inv;
-                }
-                double m00 = 1.0 - 2.0 * (qy * qy + qz * qz);
-                double m02 = 2.0 * (qx * qz + qw * qy);
-                double m10 = 2.0 * (qx * qy + qw * qz);
-                double m11 = 1.0 - 2.0 * (qx * qx + qz * qz);
-                double m12 = 2.0 * (qy * qz - qw * qx);
-                double m20 = 2.0 * (qx * qz - qw * qy);
-                double m22 = 1.0 - 2.0 * (qx * qx + qy * qy);
-
-                double sinX = Math.Clamp(-m12, -1.0, 1.0);
-                double ex = Math.Asin(sinX);
-                double ey, ez;
-                if (Math.Abs(sinX) < 0.9999999)
-                {
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    // Gimbal lock: y and z turn about the same axis, so all of it goes to y.
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0.0;
-                }
-                return new Vector3(To360(ex), To360(ey), To360(ez));
-            }
-        }
-
-        private static float To360(double radians)
-        {
-            // Adding 0.0 turns -0 into 0.
-            double degrees = radians * 180.0 / Math.PI % 360.0 + 0.0;
-            if (degrees < 0.0)
-            {
-                degrees += 360.0;
-            }
-            float result = (float)degrees;
-            return result >= 360f ? 0f : result;
         }
 
         public static Quaternion Inverse(Quaternion q)

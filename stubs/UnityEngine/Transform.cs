@@ -19,11 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return parentTransform == null ? this : parentTransform.root; }
-        }
-
         public int childCount
         {
             get { return children.Count; }
@@ -97,18 +92,6 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -144,42 +127,6 @@ namespace UnityEngine
                 }
             }
             return current;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? EngineLoop.roots.IndexOf(gameObject) : parentTransform.children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform != null)
-            {
-                parentTransform.children.Remove(this);
-                parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform current = this; current != null; current = current.parentTransform)
-            {
-                if (current == other)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 }
