@@ -3,7 +3,14 @@
 /// </summary>
 public enum Audio
 {
+    BUBBLE_SHIELD_POP,
     BUTTON_CLICK,
     BUTTON_DISABLED,
-    CHEST_BURST
+    CHEST_BURST,
+    CRAB_CRITICAL_HIT,
+    CRAB_HIT_1,
+    CRAB_HIT_2,
+    CRAB_HIT_3,
+    SHADOW_SWARM_COUNTER,
+    SHADOW_SWARM_EXPLODE
 }

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Evmevan;
 using UnityEngine;
 
@@ -6,7 +7,19 @@ using UnityEngine;
 /// </summary>
 public class GameManager : MonoSingleton<GameManager>
 {
+    public enum State
+    {
+        GAMEPLAY
+    }
+
     public UIManager uiManager;
+    public Transform gameCamera;
+    public Transform bossSpawnPosition;
+
+    /// <summary>With power save on, creatures play no hit effect.</summary>
+    public bool powerSaveMode;
+
+    public State CurrentGameState { get; private set; }
 
     private void Start()
     {
@@ -34,6 +47,13 @@ public class GameManager : MonoSingleton<GameManager>
         FacebookAgent.Share(string.Format(Language.Get("ui_share_textformat_stats", "Game"),
                                           statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.HighestDistanceReached).ToString("N0"),
                                           statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedMonsterKills).ToGameDisplayString()));
+    }
+
+    /// <summary>Shakes the game camera; a shake that is still running ends first, so the camera returns to its place.</summary>
+    public void ShakeCamera(float duration, float strength, int vibrato, float randomness)
+    {
+        gameCamera.DOKill(true);
+        gameCamera.DOShakePosition(duration, strength, vibrato, randomness);
     }
 
     private void OnApplicationQuit()

@@ -6,13 +6,13 @@ namespace Evmevan
 {
     /// <summary>
     /// The game's texts: one sheet of key/text pairs per file under Resources/Localization, read on first use.
-    /// A key the sheet lacks gives the key itself.
+    /// A key the sheet lacks gives the key itself. Without a sheet name, the Game sheet.
     /// </summary>
     public static class Language
     {
         private static readonly Dictionary<string, Dictionary<string, string>> sheets = new Dictionary<string, Dictionary<string, string>>();
 
-        public static string Get(string key, string sheetName)
+        public static string Get(string key, string sheetName = "Game")
         {
             if (!sheets.TryGetValue(sheetName, out Dictionary<string, string> sheet))
             {

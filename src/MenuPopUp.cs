@@ -1,10 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The game menu: opens the statistics and credits pop-ups.
+/// The game menu: opens the crystals, statistics and credits pop-ups. Its crystals alert shows while a crystal is new.
 /// </summary>
 public class MenuPopUp : PopUp
 {
+    public SpriteButton crystalsButton;
+    public CrystalsPopUp crystalsPopUp;
+    public AlertIcon crystalButtonAlertIcon;
     public SpriteButton statisticsButton;
     public StatisticsPopUp statisticsPopUp;
     public SpriteButton creditsButton;
@@ -14,6 +17,8 @@ public class MenuPopUp : PopUp
     {
         if (base.Init())
         {
+            crystalsButton.OnClick += crystalsPopUp.ShowPopUp;
+            crystalsPopUp.gameObject.SetActive(false);
             statisticsButton.OnClick += statisticsPopUp.ShowPopUp;
             statisticsPopUp.gameObject.SetActive(false);
             creditsButton.OnClick += creditsPopUp.ShowPopUp;

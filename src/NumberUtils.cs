@@ -20,6 +20,17 @@ public static class NumberUtils
         return shown.ToString("0.##") + GetSuffix(thousands);
     }
 
+    /// <summary>As for a double, past double's range too.</summary>
+    public static string ToGameDisplayString(this BigNumber value)
+    {
+        if (value.exponent < 3)
+        {
+            return (value.mantissa * Math.Pow(10d, value.exponent)).ToGameDisplayString();
+        }
+        double shown = Math.Floor(value.mantissa * Math.Pow(10d, value.exponent % 3) * 100d) / 100d;
+        return shown.ToString("0.##") + GetSuffix(value.exponent / 3);
+    }
+
     private static string GetSuffix(int thousands)
     {
         if (thousands < SUFFIXES.Length)

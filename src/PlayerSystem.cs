@@ -11,6 +11,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     private class PlayerSaveData
     {
         public int Gems;
+        public BigNumber Gold;
         public List<string> CheatAttempts;
         public int PrestigeCount;
         public DateTime LastPrestigeDate;
@@ -19,6 +20,11 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     private List<string> cheatAttempts = new List<string>();
 
     public ObscuredInt Gems { get; private set; }
+
+    public BigNumber Gold { get; private set; }
+
+    /// <summary>The gold the HUD shows: it lags behind Gold until the coins are collected. Not saved.</summary>
+    public BigNumber DisplayedGold { get; private set; }
 
     public int PrestigeCount { get; private set; }
 
@@ -51,6 +57,23 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         }
     }
 
+    public void AddGold(BigNumber amount)
+    {
+        Gold = Gold + amount;
+    }
+
+    public void AddDisplayedGold(BigNumber amount)
+    {
+        DisplayedGold = DisplayedGold + amount;
+    }
+
+    /// <summary>The gold of the monster the creatures are fighting, the current level's; none while there is no monster.</summary>
+    public BigNumber GetCurrentLevelMonsterGold()
+    {
+        Monster monster = MonsterSystem.Instance.ActiveMonster;
+        return monster == null ? BigNumber.ZERO : monster.gold;
+    }
+
     public void AddDisplayedGems(int amount)
     {
         DisplayedGems += amount;
@@ -58,7 +81,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public string GetSaveGameData()
     {
-        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate });
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate });
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
@@ -66,6 +89,8 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         PlayerSaveData saveData = JsonConvert.DeserializeObject<PlayerSaveData>(dataString);
         Gems = saveData.Gems;
         DisplayedGems = Gems;
+        Gold = saveData.Gold;
+        DisplayedGold = Gold;
         cheatAttempts = saveData.CheatAttempts ?? new List<string>();
         PrestigeCount = saveData.PrestigeCount;
         LastPrestigeDate = saveData.LastPrestigeDate;

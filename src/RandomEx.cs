@@ -11,6 +11,12 @@ public static class RandomEx
         return items[Random.Range(0, items.Count)];
     }
 
+    /// <summary>True with a chance of chance in outOf.</summary>
+    public static bool Chance(int chance, int outOf)
+    {
+        return Random.Range(0, outOf) < chance;
+    }
+
     /// <summary>Picks one item with a chance in proportion to its weight; items of weight 0 are never picked.</summary>
     public static T WeightedChoice<T>(IList<T> items, int[] weights)
     {

@@ -176,7 +176,17 @@ public class Stat
         SuperEcdysisDnaBonus,
         MonthlySkillCrystalDamageIncrease,
         MonthlySkillExtraFairyChance,
-        AbysswyrmExtraChance
+        AbysswyrmExtraChance,
+        CreatureCriticalChanceIncrease,
+        CreatureCriticalDamageIncrease,
+        CreatureDamageIncrease,
+        CreatureDodgeChanceIncrease,
+        CreatureSpeedIncrease,
+        CreatureDamageVsBoss,
+        CreatureSkillDamageIncrease,
+        CreatureSkillSpeedIncrease,
+        CreatureSelfDestruct,
+        CreatureThorn
     }
 
     public Type type;

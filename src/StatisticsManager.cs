@@ -36,6 +36,11 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         return value;
     }
 
+    public void UpdateStatistic(AllTimeStatisticsType type, double amount)
+    {
+        statistics[type] = GetStatistic(type) + amount;
+    }
+
     public string GetSaveGameData()
     {
         // The play time since the last save or load is counted in now; the save resets that mark.

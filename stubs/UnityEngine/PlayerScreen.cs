@@ -39,7 +39,8 @@ namespace UnityEngine
                 tk2dTextMesh textMesh = gameObject.GetComponent<tk2dTextMesh>();
                 if (textMesh != null && textMesh.enabled && !string.IsNullOrEmpty(textMesh.text))
                 {
-                    shown.Add("\"" + textMesh.text + "\"");
+                    // Inline colour codes (^C and RRGGBBAA) are drawn as colour, not as text.
+                    shown.Add("\"" + System.Text.RegularExpressions.Regex.Replace(textMesh.text, "\\^C[0-9A-Fa-f]{8}", "") + "\"");
                 }
                 tk2dBaseSprite sprite = gameObject.GetComponent<tk2dBaseSprite>();
                 if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.SpriteName))

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Quaternion: a rotation, built from an angle in degrees about an axis.
+// Stand-in for Unity's Quaternion: a rotation, built from an angle in degrees about an axis or from a forward direction.
 using System;
 
 namespace UnityEngine
@@ -30,6 +30,50 @@ namespace UnityEngine
             double half = angle * Math.PI / 360.0;
             double s = Math.Sin(half) / length;
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
+        }
+
+        /// <summary>The rotation that turns +Z to forward and keeps +Y as near to up as it can.</summary>
+        public static Quaternion LookRotation(Vector3 forward)
+        {
+            double length = Math.Sqrt((double)forward.x * forward.x + (double)forward.y * forward.y + (double)forward.z * forward.z);
+            if (length < 1e-6)
+            {
+                return identity;
+            }
+            double zx = forward.x / length, zy = forward.y / length, zz = forward.z / length;
+            // x axis = up x z; when forward is along up, +X is kept.
+            double xx = zz, xy = 0.0, xz = -zx;
+            double xLength = Math.Sqrt(xx * xx + xz * xz);
+            if (xLength < 1e-6)
+            {
+                xx = 1.0;
+                xz = 0.0;
+            }
+            else
+            {
+                xx /= xLength;
+                xz /= xLength;
+            }
+            double yx = zy * xz - zz * xy, yy = zz * xx - zx * xz, yz = zx * xy - zy * xx;
+            // From the rotation matrix with columns x, y, z.
+            double trace = xx + yy + zz;
+            if (trace > 0.0)
+            {
+                double s = Math.Sqrt(trace + 1.0) * 2.0;
+                return new Quaternion((float)((yz - zy) / s), (float)((zx - xz) / s), (float)((xy - yx) / s), (float)(0.25 * s));
+            }
+            if (xx > yy && xx > zz)
+            {
+                double s = Math.Sqrt(1.0 + xx - yy - zz) * 2.0;
+                return new Quaternion((float)(0.25 * s), (float)((yx + xy) / s), (float)((zx + xz) / s), (float)((yz - zy) / s));
+            }
+            if (yy > zz)
+            {
+                double s = Math.Sqrt(1.0 + yy - xx - zz) * 2.0;
+                return new Quaternion((float)((yx + xy) / s), (float)(0.25 * s), (float)((zy + yz) / s), (float)((zx - xz) / s));
+            }
+            double t = Math.Sqrt(1.0 + zz - xx - yy) * 2.0;
+            return new Quaternion((float)((zx + xz) / t), (float)((zy + yz) / t), (float)(0.25 * t), (float)((xy - yx) / t));
         }
 
         public static Quaternion Inverse(Quaternion q)

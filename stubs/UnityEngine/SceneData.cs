@@ -73,7 +73,8 @@ namespace UnityEngine
             return child.AddComponent(type);
         }
 
-        /// <summary>Sets the fields named in the data; an object field takes a child object whose data may name more components.</summary>
+        /// <summary>Sets the fields named in the data; an object field takes a child object whose data may name more
+        /// components. "active" and "gameObject" (whose data names more components) are about the component's object.</summary>
         internal static void Apply(object target, JObject data)
         {
             foreach (JProperty property in data.Properties())
@@ -81,6 +82,11 @@ namespace UnityEngine
                 if (property.Name == "active" && target is Component component)
                 {
                     component.gameObject.SetActive((bool)property.Value);
+                    continue;
+                }
+                if (property.Name == "gameObject" && target is Component owner)
+                {
+                    ApplyObject(owner.gameObject, (JObject)property.Value);
                     continue;
                 }
                 FieldInfo field = StoredFields.Fields(target.GetType()).FirstOrDefault(f => f.Name == property.Name);

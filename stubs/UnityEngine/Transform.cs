@@ -92,6 +92,12 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
+        /// <summary>The object's +Y axis in the world.</summary>
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+        }
+
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }

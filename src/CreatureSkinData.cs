@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// One skin a creature can wear, found by its name.
+/// </summary>
+[Serializable]
+public class CreatureSkinData
+{
+    public string name;
+}
