@@ -13,7 +13,7 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     public UIManager uiManager;
-    public Transform gameCamera;
+    public Camera gameCamera;
     public Transform bossSpawnPosition;
 
     /// <summary>With power save on, creatures play no hit effect.</summary>
@@ -52,8 +52,8 @@ public class GameManager : MonoSingleton<GameManager>
     /// <summary>Shakes the game camera; a shake that is still running ends first, so the camera returns to its place.</summary>
     public void ShakeCamera(float duration, float strength, int vibrato, float randomness)
     {
-        gameCamera.DOKill(true);
-        gameCamera.DOShakePosition(duration, strength, vibrato, randomness);
+        gameCamera.transform.DOKill(true);
+        gameCamera.transform.DOShakePosition(duration, strength, vibrato, randomness);
     }
 
     private void OnApplicationQuit()
