@@ -18,7 +18,7 @@ public class MenuPopUp : PopUp
         if (base.Init())
         {
             crystalsButton.OnClick += crystalsPopUp.ShowPopUp;
-            crystalsPopUp.gameObject.SetActive(false);
+            crystalsPopUp.Init();
             statisticsButton.OnClick += statisticsPopUp.ShowPopUp;
             statisticsPopUp.gameObject.SetActive(false);
             creditsButton.OnClick += creditsPopUp.ShowPopUp;

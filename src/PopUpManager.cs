@@ -57,8 +57,9 @@ public class PopUpManager : MonoSingleton<PopUpManager>
             popUpObject.SetActive(false);
             popUpObject.transform.SetParent(transform, false);
             popUp = (PopUp)popUpObject.AddComponent(GetPopUpClass(type));
-            popUp.Init();
+            // Kept before Init, so that what Init sets up can find this pop-up.
             popUps.Add(type, popUp);
+            popUp.Init();
         }
         return popUp;
     }

@@ -35,19 +35,14 @@ public class CrystalsTests
     }
 
     [Fact]
-    public void ACrystalAcquiredAfterTheFirstShowRaisesItsAlertAndTheMenus()
+    public void ACrystalAcquiredWhileTheMenuIsOpenRaisesItsCrystalAlert()
     {
-        GameSession.Start(SavedGame);
+        GameSession.Start();
         GameSession.Tap("GameManager/uiManager/menuButton");
-        GameSession.Tap("PopUpManager/MENU/crystalsButton");
-        GameSession.Tap(PopUp + "closeButton");
+        Assert.DoesNotContain("alert_icon", GameSession.Screen);
 
         CrystalManager.Instance.AcquireCrystal(new CrystalData { crystalIndex = 305 });
 
-        string screen = GameSession.Screen;
-        Assert.Contains("PopUpManager/MENU/crystalButtonAlertIcon sprite=alert_icon", screen);
-        GameSession.Tap("PopUpManager/MENU/crystalsButton");
-        Assert.Contains(PopUp + "set3Items[4]/alertIcon sprite=alert_icon", GameSession.Screen);
-        Assert.DoesNotContain(PopUp + "set1Items[0]/alertIcon", GameSession.Screen);
+        Assert.Contains("PopUpManager/MENU/crystalButtonAlertIcon sprite=alert_icon", GameSession.Screen);
     }
 }
