@@ -1,7 +1,7 @@
 /// <summary>
 /// The creature upgrades, by kind of creature slot.
 /// </summary>
-public class UpgradeSystem : MonoSingleton<UpgradeSystem>
+public static class UpgradeSystem
 {
     public enum CreatureUpgradeType
     {
