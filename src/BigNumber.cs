@@ -25,13 +25,38 @@ public struct BigNumber
             return;
         }
         int shift = (int)Math.Floor(Math.Log10(Math.Abs(mantissa)));
-        this.mantissa = mantissa / Math.Pow(10d, shift);
+        // Multiplying by a whole power of ten keeps a mantissa such as 0.4 exact, where dividing by 0.1 would not.
+        this.mantissa = shift < 0 ? mantissa * Math.Pow(10d, -shift) : mantissa / Math.Pow(10d, shift);
         this.exponent = exponent + shift;
         if (Math.Abs(this.mantissa) >= 10d)
         {
             this.mantissa /= 10d;
             this.exponent++;
         }
+    }
+
+    public static implicit operator BigNumber(double value)
+    {
+        return new BigNumber(value, 0);
+    }
+
+    public static explicit operator double(BigNumber value)
+    {
+        return value.mantissa * Math.Pow(10d, value.exponent);
+    }
+
+    /// <summary>value to the power of power, past double's range too.</summary>
+    public static BigNumber Pow(double value, double power)
+    {
+        double log = power * Math.Log10(value);
+        int exponent = (int)Math.Floor(log);
+        return new BigNumber(Math.Pow(10d, log - exponent), exponent);
+    }
+
+    /// <summary>To the nearest whole number; a number too large to have a fraction stays as it is.</summary>
+    public static BigNumber Round(BigNumber value)
+    {
+        return value.exponent >= SIGNIFICANT_DIGITS ? value : new BigNumber(Math.Round((double)value), 0);
     }
 
     public static BigNumber Max(BigNumber a, BigNumber b)
@@ -56,7 +81,7 @@ public struct BigNumber
         {
             return a;
         }
-        return new BigNumber(a.mantissa + b.mantissa * Math.Pow(10d, b.exponent - a.exponent), a.exponent);
+        return new BigNumber(a.mantissa + b.mantissa / Math.Pow(10d, a.exponent - b.exponent), a.exponent);
     }
 
     public static BigNumber operator -(BigNumber a)
@@ -69,15 +94,32 @@ public struct BigNumber
         return a + -b;
     }
 
-    public static BigNumber operator *(BigNumber a, float b)
+    public static BigNumber operator *(BigNumber a, double b)
     {
         return new BigNumber(a.mantissa * b, a.exponent);
     }
 
+    public static BigNumber operator *(BigNumber a, BigNumber b)
+    {
+        return new BigNumber(a.mantissa * b.mantissa, a.exponent + b.exponent);
+    }
+
+    public static bool operator ==(BigNumber a, BigNumber b) { return Compare(a, b) == 0; }
+    public static bool operator !=(BigNumber a, BigNumber b) { return Compare(a, b) != 0; }
     public static bool operator >(BigNumber a, BigNumber b) { return Compare(a, b) > 0; }
     public static bool operator <(BigNumber a, BigNumber b) { return Compare(a, b) < 0; }
     public static bool operator >=(BigNumber a, BigNumber b) { return Compare(a, b) >= 0; }
     public static bool operator <=(BigNumber a, BigNumber b) { return Compare(a, b) <= 0; }
+
+    public override bool Equals(object other)
+    {
+        return other is BigNumber number && this == number;
+    }
+
+    public override int GetHashCode()
+    {
+        return mantissa.GetHashCode() ^ exponent;
+    }
 
     private static int Compare(BigNumber a, BigNumber b)
     {

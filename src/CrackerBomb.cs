@@ -50,11 +50,11 @@ public class CrackerBomb : MonoBehaviour
                 if (creatures[i].GetComponent<Creature>() != null)
                 {
                     Creature creature = creatures[i].GetComponent<Creature>();
-                    // The first creature for which AttackedByMonster returns false ends the loop;
-                    // later hits are neither killed nor shown effects.
+                    // A creature for which AttackedByMonster returns false (it dodged, blocked or
+                    // was not alive) is spared; the rest of the blast still hits.
                     if (!creature.AttackedByMonster())
                     {
-                        break;
+                        continue;
                     }
                     creature.Die();
                     // The death effect faces away from the bomb.

@@ -7,4 +7,6 @@ using System;
 public class CreatureSkinData
 {
     public string name;
+    public tk2dSpriteData unlockedSpriteData;
+    public string animationClipName = string.Empty;
 }

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// A creature slot's fixed settings: which creature, its family, its base stats and its skins.
+/// A creature slot's fixed settings: which creature, its family, its base stats and cost, and its skins.
 /// </summary>
 [Serializable]
 public class CreatureSlotBaseSetting
@@ -14,5 +14,7 @@ public class CreatureSlotBaseSetting
     public int baseCriticalChance;
     public int baseCriticalDamage;
     public int baseDodge;
+    /// <summary>The gold the first level costs.</summary>
+    public double baseCost;
     public CreatureSkinData[] skinDataList;
 }

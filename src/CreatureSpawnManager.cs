@@ -1,12 +1,98 @@
+using System.Collections;
 using System.Collections.Generic;
+using DG.Tweening;
+using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The creatures in play: every active creature, and the special bullets they launch.
+/// The creatures in play: a crab where the world is touched, each unlocked queen's creatures on her interval, every
+/// active creature, and the special bullets they launch. A creature that swims past the top of the world is gone.
 /// </summary>
 public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
 {
     public List<Creature> allActiveCreatures = new List<Creature>();
+
+    // Where the queens' creatures come from.
+    public BoxArea autoCreatureSpawnArea;
+    public float despawnHeight = 1100f;
+
+    // Every creature made so far; an inactive one is spawned again for its own slot.
+    private readonly List<Creature> spawnedCreatures = new List<Creature>();
+
+    protected override void init()
+    {
+        base.init();
+        MonoSingleton<InputManager>.Instance.OnTap += SpawnPlayerCreature;
+    }
+
+    /// <summary>Each queen bought before spawns on her interval.</summary>
+    public void StartSpawning()
+    {
+        foreach (AutoCreatureSlot slot in AutoCreatureSystem.Instance.CreatureSlots)
+        {
+            if (!slot.IsLocked)
+            {
+                StartCoroutine(SpawnAutoCreatures(slot));
+            }
+        }
+    }
+
+    /// <summary>A queen just bought: her banner shows, her first creature comes at once with the unlock effect, then
+    /// one on each interval.</summary>
+    public void UnlockAutoCreatureSpawn(AutoCreatureSlot slot)
+    {
+        MonoSingleton<UIManager>.Instance.crabUnlockedMessage.Show(string.Format(Language.Get("ui_textformat_queenunlocked"), slot.CreatureName), slot.CreatureThumbnailSprite);
+        Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
+        MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.unlockEffect, creature.Transform.position);
+        StartCoroutine(SpawnAutoCreatures(slot));
+    }
+
+    private IEnumerator SpawnAutoCreatures(AutoCreatureSlot slot)
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(slot.SpawnInterval);
+            Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
+            MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+        }
+    }
+
+    private void SpawnPlayerCreature(Vector3 position)
+    {
+        MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedClicks);
+        Creature creature = SpawnCreature(PlayerCreatureSystem.Instance.CreatureSlots[0], position);
+        MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+    }
+
+    /// <summary>A creature of the slot at that point, facing up and turned to the active monster: a queen's aims
+    /// across its body, a crab keeps its line if it would hit.</summary>
+    private Creature SpawnCreature(CreatureSlot slot, Vector3 position)
+    {
+        Creature creature = spawnedCreatures.Find(spawned => spawned.OriginCreatureSlot == slot && !spawned.gameObject.activeSelf);
+        if (creature == null)
+        {
+            creature = Instantiate(slot.Creature, transform).GetComponent<Creature>();
+            creature.OriginCreatureSlot = slot;
+            spawnedCreatures.Add(creature);
+        }
+        creature.Transform.DOKill();
+        creature.Transform.position = new Vector3(position.x, position.y, 0f);
+        creature.Transform.rotation = Quaternion.identity;
+        creature.gameObject.SetActive(true);
+        creature.RetargetMonster(MonsterSystem.Instance.ActiveMonster, slot.CreatureType == UpgradeSystem.CreatureUpgradeType.AutoCreature);
+        return creature;
+    }
+
+    private void Update()
+    {
+        foreach (Creature creature in allActiveCreatures.ToArray())
+        {
+            if (creature.Transform.position.y > despawnHeight)
+            {
+                creature.Die();
+            }
+        }
+    }
 
     /// <summary>
     /// The garnet skill's bullet, launched when a lobster dodges: it deals that skill's percentage of the slot's

@@ -28,11 +28,16 @@ public class EffectsManager : MonoSingleton<EffectsManager>
         TierRankUp
     }
 
-    public void PlayEffect(Effects effect, Vector3 position, Quaternion rotation)
+    /// <summary>Plays the effect at the position, turned and scaled as given, under parent if one is given (it then
+    /// moves with it).</summary>
+    public void PlayEffect(Effects effect, Vector3 position, Quaternion? rotation = null, Vector3? scale = null, Transform parent = null)
     {
-        GameObject effectObject = MonoSingleton<ObjectPoolManager>.Instance.GetPool(effect.ToString()).RequestObject();
+        ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool(effect.ToString());
+        GameObject effectObject = pool.RequestObject();
+        effectObject.transform.SetParent(parent != null ? parent : pool.transform, true);
         effectObject.transform.position = position;
-        effectObject.transform.rotation = rotation;
+        effectObject.transform.rotation = rotation ?? Quaternion.identity;
+        effectObject.transform.localScale = scale ?? Vector3.one;
         effectObject.SetActive(true);
     }
 }

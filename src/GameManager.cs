@@ -3,7 +3,8 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The start of the game, as the first scene holds it: creates the managers, loads the saved game and starts play.
+/// The start of the game, as the first scene holds it: creates the managers, loads the saved game and starts play:
+/// the upgrade lists show the creatures as loaded, the queens bought before spawn again and the first monster comes.
 /// </summary>
 public class GameManager : MonoSingleton<GameManager>
 {
@@ -28,10 +29,17 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<StatisticsManager>.Instance.Load();
         MonoSingleton<EvolutionManager>.Instance.Load();
         MonoSingleton<AutoCreatureSystem>.Instance.Load();
+        PlayerCreatureSystem.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 
         MonoSingleton<AntiCheatHelper>.Instance.Load();
+
+        uiManager.uiPlayerCreatureList.GetComponent<PlayerCreatureUpgradeList>().Init();
+        uiManager.uiAutoCreatureList.GetComponent<AutoCreatureUpgradeList>().Init();
+
+        MonoSingleton<CreatureSpawnManager>.Instance.StartSpawning();
+        MonsterSystem.Instance.SpawnMonster();
     }
 
     /// <summary>Writes the saved game now.</summary>

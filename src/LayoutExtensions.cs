@@ -7,4 +7,10 @@ public static class LayoutExtensions
     {
         return layout.GetMaxBounds().x - layout.GetMinBounds().x;
     }
+
+    /// <summary>The world height of the layout's lower edge.</summary>
+    public static float GetBoundsBottom(this tk2dUILayout layout)
+    {
+        return layout.transform.position.y + layout.GetMinBounds().y;
+    }
 }

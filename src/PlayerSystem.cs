@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Newtonsoft.Json;
 
 /// <summary>
-/// The player's wallet and records, kept in the saved game.
+/// The player's wallet, progress and records, kept in the saved game.
 /// </summary>
 public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 {
@@ -15,9 +15,18 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         public List<string> CheatAttempts;
         public int PrestigeCount;
         public DateTime LastPrestigeDate;
+        public int Progress = 1;
     }
 
     private List<string> cheatAttempts = new List<string>();
+
+    public static bool IsInstanceReady
+    {
+        get { return isInstanceReady; }
+    }
+
+    public event Action OnDisplayedGoldUpdated;
+    public event Action OnProgressUpdated;
 
     public ObscuredInt Gems { get; private set; }
 
@@ -27,6 +36,9 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public BigNumber DisplayedGold { get; private set; }
 
     public int PrestigeCount { get; private set; }
+
+    /// <summary>How far the creatures have swum: the level of the monster they fight, in metres.</summary>
+    public ObscuredInt Progress { get; private set; } = 1;
 
     public DateTime LastPrestigeDate { get; private set; }
 
@@ -65,6 +77,13 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public void AddDisplayedGold(BigNumber amount)
     {
         DisplayedGold = DisplayedGold + amount;
+        OnDisplayedGoldUpdated?.Invoke();
+    }
+
+    public void AddProgress(int distance)
+    {
+        Progress += distance;
+        OnProgressUpdated?.Invoke();
     }
 
     /// <summary>The gold of the monster the creatures are fighting, the current level's; none while there is no monster.</summary>
@@ -81,7 +100,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public string GetSaveGameData()
     {
-        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate });
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress });
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
@@ -94,5 +113,8 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         cheatAttempts = saveData.CheatAttempts ?? new List<string>();
         PrestigeCount = saveData.PrestigeCount;
         LastPrestigeDate = saveData.LastPrestigeDate;
+        Progress = saveData.Progress;
+        OnDisplayedGoldUpdated?.Invoke();
+        OnProgressUpdated?.Invoke();
     }
 }

@@ -19,7 +19,8 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         AccumulatedGoldenMonstersKilled,
         AccumulatedPlayTime,
         AccumulatedRelicsCollected,
-        AccumulatedFairiesActivated
+        AccumulatedFairiesActivated,
+        AccumulatedQueenSkillsLearned
     }
 
     private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();
@@ -36,7 +37,7 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         return value;
     }
 
-    public void UpdateStatistic(AllTimeStatisticsType type, double amount)
+    public void UpdateStatistic(AllTimeStatisticsType type, double amount = 1)
     {
         statistics[type] = GetStatistic(type) + amount;
     }

@@ -1,8 +1,11 @@
 using DG.Tweening;
+using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The HUD over the game world: the button that opens the menu, and the numbers and words that float up from hits.
+/// The HUD over the game world: the gold, the distance, the monster's health and a boss's time; the button that
+/// opens the menu; the upgrade menu with its crab and queen tabs; the queen unlock banner and details; and the
+/// numbers and words that float up from hits.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
@@ -10,17 +13,84 @@ public class UIManager : MonoSingleton<UIManager>
     private const float floatingTextDuration = 1f;
 
     public SpriteButton menuButton;
+    public tk2dTextMesh goldText;
+    public tk2dTextMesh progressText;
+    public tk2dTextMesh monsterHealthText;
+    public tk2dTextMesh bossTimerText;
+    public SpriteButton fightBossButton;
+    public SpriteButton openUpgradeMenuButton;
+    public GameObject upgradeMenu;
+    public SpriteButton openCrabTabButton;
+    public SpriteButton openQueenTabButton;
+    public AlertIcon queenTabAlertIcon;
+    public GameObject uiPlayerCreatureList;
+    public GameObject uiAutoCreatureList;
+    public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
+    public CrabUnlockedMessage crabUnlockedMessage;
 
     protected override void init()
     {
         base.init();
 
-        menuButton.OnClick += ShowMenu;
+        menuButton.OnClick += ShowMenuPopUp;
+        fightBossButton.OnClick += MonsterSystem.Instance.FightBoss;
+        openUpgradeMenuButton.OnClick += ToggleMenu;
+        openCrabTabButton.OnClick += ShowPlayerCreatureUpgradeList;
+        openQueenTabButton.OnClick += ShowAutoCreatureUpgradeList;
+        ShowPlayerCreatureUpgradeList();
     }
 
-    public void ShowMenu()
+    private void LateUpdate()
+    {
+        goldText.SetText(PlayerSystem.Instance.DisplayedGold.ToGameDisplayString());
+        progressText.SetText(string.Format(Language.Get("ui_textformat_distance"), (int)PlayerSystem.Instance.Progress));
+        Monster monster = MonsterSystem.Instance.ActiveMonster;
+        monsterHealthText.SetText(monster == null ? string.Empty : string.Format("{0}/{1}", monster.health.ToGameDisplayString(), monster.maxHealth.ToGameDisplayString()));
+        bossTimerText.SetText(monster == null || monster.type != Monster.Type.Boss ? string.Empty : MonsterSystem.Instance.BossTimeLeft.ToString("0.0"));
+        fightBossButton.gameObject.SetActiveWithCheck(MonsterSystem.Instance.IsBossFailed);
+    }
+
+    private void ShowMenuPopUp()
     {
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.MENU);
+    }
+
+    /// <summary>Opens the upgrade menu.</summary>
+    public void ShowMenu()
+    {
+        upgradeMenu.SetActive(true);
+    }
+
+    public void HideMenu()
+    {
+        upgradeMenu.SetActive(false);
+    }
+
+    public bool CheckIsMenuOpen()
+    {
+        return upgradeMenu.activeSelf;
+    }
+
+    private void ToggleMenu()
+    {
+        upgradeMenu.SetActive(!upgradeMenu.activeSelf);
+    }
+
+    public void ShowPlayerCreatureUpgradeList()
+    {
+        uiPlayerCreatureList.SetActive(true);
+        uiAutoCreatureList.SetActive(false);
+    }
+
+    public void ShowAutoCreatureUpgradeList()
+    {
+        uiPlayerCreatureList.SetActive(false);
+        uiAutoCreatureList.SetActive(true);
+    }
+
+    public void ShowAutoCreatureDetailsPopUp(AutoCreatureSlot slot)
+    {
+        autoCreatureDetailsPopUp.Show(slot);
     }
 
     public void DisplayDamageNumber(BigNumber damage, Vector3 position, bool isCritical)

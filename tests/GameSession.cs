@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -47,6 +48,24 @@ public static class GameSession
         EngineLoop.RunFrame();
     }
 
+    /// <summary>A saved game holding each handler's data as the handler writes it.</summary>
+    public static string SavedGame(params (string key, object data)[] parts)
+    {
+        JObject data = new JObject();
+        foreach ((string key, object value) in parts)
+        {
+            data[key] = JsonConvert.SerializeObject(value);
+        }
+        return new JObject { ["Version"] = 52, ["Data"] = data }.ToString();
+    }
+
+    /// <summary>A touch on the game world at that screen point, as the player's touch command.</summary>
+    public static void Touch(float x, float y)
+    {
+        Input.Touch(x, y);
+        EngineLoop.Run(2 * EngineLoop.FrameTime);
+    }
+
     public static void Wait(float seconds)
     {
         EngineLoop.Run(seconds);
@@ -63,9 +82,9 @@ public static class GameSession
     }
 
     /// <summary>Quits, as the player does, and reads one handler's part of the saved game.</summary>
-    public static JObject Saved(string key)
+    public static JToken Saved(string key)
     {
         EngineLoop.Quit();
-        return JObject.Parse((string)JObject.Parse(File.ReadAllText(SaveFile))["Data"][key]);
+        return JToken.Parse((string)JObject.Parse(File.ReadAllText(SaveFile))["Data"][key]);
     }
 }

@@ -9,7 +9,8 @@ public class StartTests
     public void StartLoadsEachManagerAndQuitSavesThem()
     {
         GameSession.Start();
-        Assert.Equal("GameManager/uiManager/menuButton [tap]\n", GameSession.Screen);
+        Assert.Equal("GameManager/uiManager/menuButton [tap]\nGameManager/uiManager/goldText \"0\"\nGameManager/uiManager/progressText \"1m\"\n"
+            + "GameManager/uiManager/monsterHealthText \"10/10\"\nGameManager/uiManager/openUpgradeMenuButton [tap]\n", GameSession.Screen);
 
         Assert.Equal(30, ((JObject)GameSession.Saved("Crystal")["Crystals"]).Count);
         Assert.NotNull(GameSession.Saved("Player")["Gems"]);

@@ -6,7 +6,7 @@ public class StatisticsTests
 {
     private const string SavedGame = "{\"Version\":52,\"Data\":{" +
         "\"Statistics\":\"{\\\"AccumulatedGold\\\":1234567,\\\"AccumulatedMonsterKills\\\":4200,\\\"HighestDistanceReached\\\":12345,\\\"AccumulatedPlayTime\\\":3600}\"," +
-        "\"Evolution\":\"{\\\"1\\\":3}\",\"AutoCreature\":\"[5,7]\"}}";
+        "\"Evolution\":\"{\\\"1\\\":3}\",\"AutoCreature\":\"[\\\"{\\\\\\\"Lvl\\\\\\\":5}\\\",\\\"{\\\\\\\"Lvl\\\\\\\":7}\\\"]\"}}";
 
     [Fact]
     public void TheMenusStatisticsShowWhatTheGameCountedAndShareIt()

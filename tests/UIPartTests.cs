@@ -11,13 +11,13 @@ public class UIPartTests
         int doubleClicks = 0;
         itemEx.OnDoubleClick += () => doubleClicks++;
 
-        GameSession.Tap("Item/uiItem");
+        GameSession.Tap("Item");
         GameSession.Wait(0.5f);
-        GameSession.Tap("Item/uiItem");
+        GameSession.Tap("Item");
         Assert.Equal(1, doubleClicks);
 
         GameSession.Wait(1.5f);
-        GameSession.Tap("Item/uiItem");
+        GameSession.Tap("Item");
         Assert.Equal(1, doubleClicks);
     }
 

@@ -70,6 +70,11 @@ namespace DG.Tweening
             return count;
         }
 
+        public static bool IsTweening(object targetOrId)
+        {
+            return tweens.Exists(tween => tween.active && tween.Matches(targetOrId));
+        }
+
         internal static void Remove(Tween tween)
         {
             tweens.Remove(tween);

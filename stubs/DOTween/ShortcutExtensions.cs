@@ -13,6 +13,54 @@ namespace DG.Tweening
             return DOTween.To(ValuePlugins.Vectors, () => target.localScale, v => target.localScale = v, endValue, duration).SetTarget(target);
         }
 
+        // snapping: positions are rounded to whole units.
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Vectors, () => target.position, v => target.position = snapping ? Round(v) : v, endValue, duration).SetTarget(target);
+        }
+
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Floats, () => target.position.x, x => target.position = new Vector3(snapping ? Mathf.RoundToInt(x) : x, target.position.y, target.position.z), endValue, duration).SetTarget(target);
+        }
+
+        // Tweens the Euler angles of the rotation in the world.
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
+        {
+            return DOTween.To(ValuePlugins.Vectors, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration).SetTarget(target);
+        }
+
+        // Turns by byValue over the tween, step by step, so that other rotation tweens on the target add to it.
+        public static Tweener DOBlendableRotateBy(this Transform target, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            float applied = 0f;
+            return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
+            {
+                Quaternion step = Quaternion.Euler(byValue * (progress - applied));
+                applied = progress;
+                target.rotation = mode == RotateMode.WorldAxisAdd ? step * target.rotation : target.rotation * step;
+            }, 1f, duration).SetTarget(target);
+        }
+
+        // Swings localPosition out by punch and back vibrato times a second, each swing elasticity as far the other
+        // way and fading out; it ends where it started.
+        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false)
+        {
+            Vector3 start = target.localPosition;
+            float swings = Math.Max(1f, vibrato * duration);
+            return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
+            {
+                float wave = (float)Math.Sin(progress * swings * Math.PI);
+                Vector3 position = start + punch * (wave < 0f ? wave * elasticity : wave) * (1f - progress);
+                target.localPosition = snapping ? Round(position) : position;
+            }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
+        }
+
+        private static Vector3 Round(Vector3 v)
+        {
+            return new Vector3(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z));
+        }
+
         // Shakes localPosition through vibrato points a second, each turned up to randomness degrees from straight
         // back, strength far at first and fading out; it ends where it started.
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f)

@@ -10,6 +10,7 @@ namespace DG.Tweening
         internal object target;
         internal Ease ease = Ease.OutQuad;
         internal float overshoot = 1.70158f;
+        internal UnityEngine.AnimationCurve customEase;
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal float delay;
@@ -186,7 +187,7 @@ namespace DG.Tweening
             {
                 fraction = 1f - fraction;
             }
-            Render(EaseManager.Evaluate(ease, fraction, overshoot), callbacks);
+            Render(customEase != null ? customEase.Evaluate(fraction) : EaseManager.Evaluate(ease, fraction, overshoot), callbacks);
         }
 
         // Jumps to the end and sends OnComplete; nothing for infinite loops or nested tweens, as in DOTween.

@@ -16,6 +16,13 @@ namespace DG.Tweening
             return t;
         }
 
+        // The curve gives the fraction of the change at each fraction of a loop.
+        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
+        {
+            t.customEase = animCurve;
+            return t;
+        }
+
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             t.loops = loops < 0 ? -1 : Math.Max(loops, 1);

@@ -93,8 +93,14 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            return AddComponent(type, null);
+        }
+
+        /// <summary>Adds the component filled from the scene data of its type and the data given, then wakes it.</summary>
+        internal Component AddComponent(Type type, Newtonsoft.Json.Linq.JObject data)
+        {
             Component component = AddComponentUnstarted(type);
-            SceneData.Fill(component);
+            SceneData.Fill(component, data);
             if (component is Behaviour behaviour && activeInHierarchy)
             {
                 behaviour.Activate();

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Quaternion: a rotation, built from an angle in degrees about an axis or from a forward direction.
+// Stand-in for Unity's Quaternion: a rotation, built from an angle in degrees about an axis, from Euler angles or from a
+// forward direction.
 using System;
 
 namespace UnityEngine
@@ -32,8 +33,13 @@ namespace UnityEngine
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
         }
 
-        /// <summary>The rotation that turns +Z to forward and keeps +Y as near to up as it can.</summary>
+        /// <summary>The rotation that turns +Z to forward and keeps +Y as near to upwards as it can.</summary>
         public static Quaternion LookRotation(Vector3 forward)
+        {
+            return LookRotation(forward, Vector3.up);
+        }
+
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             double length = Math.Sqrt((double)forward.x * forward.x + (double)forward.y * forward.y + (double)forward.z * forward.z);
             if (length < 1e-6)
@@ -41,17 +47,19 @@ namespace UnityEngine
                 return identity;
             }
             double zx = forward.x / length, zy = forward.y / length, zz = forward.z / length;
-            // x axis = up x z; when forward is along up, +X is kept.
-            double xx = zz, xy = 0.0, xz = -zx;
-            double xLength = Math.Sqrt(xx * xx + xz * xz);
+            // x axis = upwards x z; when forward is along upwards, +X is kept.
+            double xx = upwards.y * zz - upwards.z * zy, xy = upwards.z * zx - upwards.x * zz, xz = upwards.x * zy - upwards.y * zx;
+            double xLength = Math.Sqrt(xx * xx + xy * xy + xz * xz);
             if (xLength < 1e-6)
             {
                 xx = 1.0;
+                xy = 0.0;
                 xz = 0.0;
             }
             else
             {
                 xx /= xLength;
+                xy /= xLength;
                 xz /= xLength;
             }
             double yx = zy * xz - zz * xy, yy = zz * xx - zx * xz, yz = zx * xy - zy * xx;
@@ -74,6 +82,32 @@ namespace UnityEngine
             }
             double t = Math.Sqrt(1.0 + zz - xx - yy) * 2.0;
             return new Quaternion((float)((zx + xz) / t), (float)((zy + yz) / t), (float)(0.25 * t), (float)((xy - yx) / t));
+        }
+
+        /// <summary>Turns z degrees about Z, then x about X, then y about Y, as Unity does.</summary>
+        public static Quaternion Euler(Vector3 euler)
+        {
+            return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, new Vector3(1f, 0f, 0f)) * AngleAxis(euler.z, Vector3.forward);
+        }
+
+        /// <summary>The angles that Euler turns back into this rotation, each from 0 to 360.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double m12 = 2.0 * (y * z - w * x), m02 = 2.0 * (x * z + w * y), m22 = 1.0 - 2.0 * (x * x + y * y);
+                double m10 = 2.0 * (x * y + w * z), m11 = 1.0 - 2.0 * (x * x + z * z), m20 = 2.0 * (x * z - w * y), m00 = 1.0 - 2.0 * (y * y + z * z);
+                double ax = Math.Asin(Math.Max(-1.0, Math.Min(1.0, -m12)));
+                double ay = Math.Abs(m12) < 0.99999 ? Math.Atan2(m02, m22) : Math.Atan2(-m20, m00);
+                double az = Math.Abs(m12) < 0.99999 ? Math.Atan2(m10, m11) : 0.0;
+                return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
+            }
+        }
+
+        private static float Degrees(double radians)
+        {
+            double degrees = radians * 180.0 / Math.PI % 360.0;
+            return (float)(degrees < 0.0 ? degrees + 360.0 : degrees);
         }
 
         public static Quaternion Inverse(Quaternion q)

@@ -15,23 +15,31 @@ namespace UnityEngine
         private static readonly List<Type> path = new List<Type>();
         private static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
 
-        internal static void Fill(Component component)
+        /// <summary>Fills a new component before it wakes: the data of its type, then data written for this one.</summary>
+        internal static void Fill(Component component, JObject instanceData)
         {
             Type type = component.GetType();
             path.Add(type);
             try
             {
+                string file = Path.Combine(Resources.Folder, "Scene", type.Name + ".json");
+                JObject data = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : null;
+                // A field that the data names is the data's to set, null included.
                 foreach (FieldInfo field in StoredFields.Fields(type))
                 {
-                    if (field.GetValue(component) == null && !field.IsDefined(typeof(HideInInspector), true))
+                    if (field.GetValue(component) == null && !field.IsDefined(typeof(HideInInspector), true)
+                        && data?.Property(field.Name) == null && instanceData?.Property(field.Name) == null)
                     {
                         field.SetValue(component, NewValue(component, field.Name, field.FieldType));
                     }
                 }
-                string file = Path.Combine(Resources.Folder, "Scene", type.Name + ".json");
-                if (File.Exists(file))
+                if (data != null)
                 {
-                    Apply(component, JObject.Parse(File.ReadAllText(file)));
+                    Apply(component, data);
+                }
+                if (instanceData != null)
+                {
+                    Apply(component, instanceData);
                 }
             }
             finally
@@ -62,19 +70,27 @@ namespace UnityEngine
             return null;
         }
 
-        private static Object NewChild(Component owner, string name, Type type)
+        /// <summary>A child object carrying a component of that type, made from the data; one the data makes inactive is
+        /// so before the component comes, so that it does not wake.</summary>
+        private static Object NewChild(Component owner, string name, Type type, JObject data = null)
         {
             GameObject child = new GameObject(name);
             child.transform.SetParent(owner.transform, false);
+            child.SetActive(data?.Value<bool?>("active") ?? true);
             if (type == typeof(GameObject))
             {
+                if (data != null)
+                {
+                    ApplyObject(child, data);
+                }
                 return child;
             }
-            return child.AddComponent(type);
+            return child.AddComponent(type, data);
         }
 
         /// <summary>Sets the fields named in the data; an object field takes a child object whose data may name more
-        /// components. "active" and "gameObject" (whose data names more components) are about the component's object.</summary>
+        /// components, or a path: "." for the component's own object, else a path of names down from it. "active" and
+        /// "gameObject" (whose data names more components) are about the component's object; "name" names a data asset.</summary>
         internal static void Apply(object target, JObject data)
         {
             foreach (JProperty property in data.Properties())
@@ -89,6 +105,11 @@ namespace UnityEngine
                     ApplyObject(owner.gameObject, (JObject)property.Value);
                     continue;
                 }
+                if (property.Name == "name" && target is ScriptableObject asset)
+                {
+                    asset.name = (string)property.Value;
+                    continue;
+                }
                 FieldInfo field = StoredFields.Fields(target.GetType()).FirstOrDefault(f => f.Name == property.Name);
                 if (field == null)
                 {
@@ -96,19 +117,31 @@ namespace UnityEngine
                 }
                 Type type = field.FieldType;
                 Type element = StoredFields.ElementType(type);
-                if (typeof(Object).IsAssignableFrom(type) && property.Value is JObject objectData)
+                // In an asset (not a component), a string is the Resources path of another asset.
+                bool sceneObject = target is Component && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type));
+                if (sceneObject && property.Value.Type == JTokenType.String)
                 {
-                    Object value = (Object)field.GetValue(target) ?? NewChild((Component)target, field.Name, type);
-                    ApplyObject(value, objectData);
+                    field.SetValue(target, Find((Component)target, (string)property.Value, type));
+                }
+                else if (sceneObject && property.Value is JObject objectData)
+                {
+                    Object value = (Object)field.GetValue(target);
+                    if (value == null)
+                    {
+                        value = NewChild((Component)target, field.Name, type, objectData);
+                    }
+                    else
+                    {
+                        ApplyObject(value, objectData);
+                    }
                     field.SetValue(target, value);
                 }
-                else if (element != null && typeof(Object).IsAssignableFrom(element) && property.Value is JArray items)
+                else if (target is Component && element != null && typeof(Object).IsAssignableFrom(element) && property.Value is JArray items)
                 {
                     IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
                     for (int i = 0; i < items.Count; i++)
                     {
-                        Object value = NewChild((Component)target, field.Name + "[" + i + "]", element);
-                        ApplyObject(value, (JObject)items[i]);
+                        Object value = NewChild((Component)target, field.Name + "[" + i + "]", element, (JObject)items[i]);
                         if (type.IsArray)
                         {
                             list[i] = value;
@@ -127,7 +160,19 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>For a GameObject: "active" and component type names; for a component: its fields.</summary>
+        /// <summary>The object at a path from the owner's object, or the component of that type on it, added if it is not there yet.</summary>
+        private static Object Find(Component owner, string path, Type type)
+        {
+            Transform found = path == "." ? owner.transform : owner.transform.Find(path);
+            if (found == null)
+            {
+                throw new InvalidDataException(owner.GetType().Name + " finds nothing at " + path);
+            }
+            return type == typeof(GameObject) ? found.gameObject : found.GetComponent(type) ?? found.gameObject.AddComponent(type);
+        }
+
+        /// <summary>For a GameObject: "active", "layer", "position" (local), "parent" (a path from its parent to the object it
+        /// moves under) and component type names; for a component: its fields.</summary>
         internal static void ApplyObject(Object target, JObject data)
         {
             if (target is GameObject gameObject)
@@ -139,9 +184,31 @@ namespace UnityEngine
                         gameObject.SetActive((bool)property.Value);
                         continue;
                     }
+                    if (property.Name == "layer")
+                    {
+                        gameObject.layer = LayerMask.NameToLayer((string)property.Value);
+                        continue;
+                    }
+                    if (property.Name == "position")
+                    {
+                        gameObject.transform.localPosition = property.Value.ToObject<Vector3>(StoredFields.Json);
+                        continue;
+                    }
+                    if (property.Name == "parent")
+                    {
+                        gameObject.transform.SetParent(gameObject.transform.parent.Find((string)property.Value), false);
+                        continue;
+                    }
                     Type type = FindType(property.Name);
-                    Component component = gameObject.GetComponent(type) ?? gameObject.AddComponent(type);
-                    Apply(component, (JObject)property.Value);
+                    Component component = gameObject.GetComponent(type);
+                    if (component == null)
+                    {
+                        gameObject.AddComponent(type, (JObject)property.Value);
+                    }
+                    else
+                    {
+                        Apply(component, (JObject)property.Value);
+                    }
                 }
             }
             else

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, FieldInfo[]> fieldsByType = new Dictionary<Type, FieldInfo[]>();
         private static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject), typeof(object), typeof(ValueType) };
 
-        internal static readonly JsonSerializer Json = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver() });
+        internal static readonly JsonSerializer Json = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new AssetConverter() } });
 
         /// <summary>The fields the engine stores for that type, from the most derived down to the engine's own bases.</summary>
         internal static FieldInfo[] Fields(Type type)
@@ -62,6 +63,42 @@ namespace UnityEngine
         internal static bool IsPlainClass(Type type)
         {
             return type.IsClass && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && ElementType(type) == null && type.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        /// <summary>An engine object inside data: a string is the Resources path of an asset; an object is a data asset
+        /// written in place.</summary>
+        private class AssetConverter : JsonConverter
+        {
+            public override bool CanWrite
+            {
+                get { return false; }
+            }
+
+            public override bool CanConvert(Type objectType)
+            {
+                return typeof(Object).IsAssignableFrom(objectType);
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                JToken token = JToken.Load(reader);
+                if (token.Type == JTokenType.String)
+                {
+                    return Resources.Load((string)token, objectType);
+                }
+                if (token.Type != JTokenType.Object)
+                {
+                    return null;
+                }
+                Object asset = (Object)Activator.CreateInstance(objectType, true);
+                SceneData.Apply(asset, (JObject)token);
+                return asset;
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                throw new NotSupportedException();
+            }
         }
 
         /// <summary>Newtonsoft contract that reads and writes what the engine stores for data classes and engine values.</summary>

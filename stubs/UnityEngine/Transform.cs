@@ -92,6 +92,18 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
         /// <summary>The object's +Y axis in the world.</summary>
         public Vector3 up
         {
@@ -107,6 +119,11 @@ namespace UnityEngine
         {
             Vector3 inParent = localRotation * Vector3.Scale(localScale, point) + localPosition;
             return parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z)
+        {
+            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)

@@ -28,6 +28,7 @@ namespace UnityEngine
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         // Moves current toward target by at most maxDistanceDelta, without passing it.
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -39,6 +40,16 @@ namespace UnityEngine
                 return target;
             }
             return current + toTarget / distance * maxDistanceDelta;
+        }
+
+        public float magnitude
+        {
+            get { return (float)Math.Sqrt(x * x + y * y + z * z); }
+        }
+
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            return (a - b).magnitude;
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b)

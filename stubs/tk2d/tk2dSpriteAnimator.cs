@@ -12,6 +12,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
         Playing = true;
     }
 
+    public void Play(string clipName)
+    {
+        Playing = true;
+    }
+
     public void Stop()
     {
         Playing = false;

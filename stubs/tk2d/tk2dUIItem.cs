@@ -38,6 +38,25 @@ public class tk2dUIItem : MonoBehaviour
         }
     }
 
+    /// <summary>The touch leaves the item: it is no longer pressed.</summary>
+    public void Exit()
+    {
+        if (IsPressed)
+        {
+            IsPressed = false;
+            OnUp?.Invoke();
+            OnUpUIItem?.Invoke(this);
+        }
+    }
+
+    /// <summary>Lets go of the item without a click.</summary>
+    public void Release()
+    {
+        IsPressed = false;
+        OnRelease?.Invoke();
+        OnReleaseUIItem?.Invoke(this);
+    }
+
     /// <summary>Lifts the touch over the item: up, click, release.</summary>
     public void SimulateRelease()
     {

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// The creature slots of the game: the player's creatures and the queens, kept in the CreatureSettings asset under
+/// Resources.
+/// </summary>
+public class CreatureSettings : ScriptableObject
+{
+    private static CreatureSettings instance;
+
+    public CreatureSlotBaseSetting[] playerCreatureSettings;
+    public AutoCreatureSlotSetting[] autoCreatureSettings;
+
+    public static CreatureSettings Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = Resources.Load<CreatureSettings>("CreatureSettings");
+            }
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's formulas: creature stats and damage, upgrade, skill and evolution costs, monster health and gold.
+/// </summary>
+public static class FormulaCalculations
+{
+    /// <summary>Sets the slot's final stats from its base stats, its own bonuses and the global ones, then tells its
+    /// listeners.</summary>
+    public static void CalculateCreatureStats(CreatureSlot slot)
+    {
+        GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
+        Creature.Family family = slot.CreatureFamily;
+        slot.FinalDamage = CalculateCreatureDamage(slot, slot.Level, false);
+        slot.FinalCriticalChance = slot.BaseCriticalChance + slot.CriticalChanceIncrease + stats.AllCreatureCriticalChanceIncrease
+            + ByFamily(family, stats.AllKrillCriticalChanceIncrease, stats.AllCrabCriticalChanceIncrease, stats.AllLobsterCriticalChanceIncrease);
+        slot.FinalCriticalDamage = slot.BaseCriticalDamage + slot.CriticalDamageIncrease + stats.AllCreatureCriticalDamageIncrease
+            + ByFamily(family, stats.AllKrillCriticalDamageIncrease, stats.AllCrabCriticalDamageIncrease, stats.AllLobsterCriticalDamageIncrease);
+        slot.FinalDodgeChance = slot.BaseDodge + slot.DodgeChanceIncrease + stats.AllCreatureDodgeChanceIncrease
+            + ByFamily(family, stats.AllKrillDodgeChanceIncrease, stats.AllCrabDodgeChanceIncrease, stats.AllLobsterDodgeChanceIncrease);
+        slot.FinalSpeed = slot.BaseSpeed * (100 + slot.SpeedIncrease + stats.AllCreatureSpeedIncrease
+            + ByFamily(family, stats.AllKrillSpeedIncrease, stats.AllCrabSpeedIncrease, stats.AllLobsterSpeedIncrease)) / 100f;
+        slot.FinalDamageVsBoss = slot.DamageVsBoss + stats.AllCreatureDamageVsBoss;
+        slot.TriggerStatsRecalculated();
+    }
+
+    /// <summary>A hit's damage at that level with every bonus the slot has now: its own and its family's increases and
+    /// crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
+    public static BigNumber CalculateCreatureDamage(CreatureSlot slot, int level, bool perSecond)
+    {
+        GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
+        Creature.Family family = slot.CreatureFamily;
+        int increase = slot.DamageIncrease + stats.AllCreatureDamageIncrease
+            + ByFamily(family, stats.AllKrillDamageIncrease, stats.AllCrabDamageIncrease, stats.AllLobsterDamageIncrease)
+            + ByFamily(family, stats.AllKrillCrystalBonusDamageIncrease, stats.AllCrabCrystalBonusDamageIncrease, stats.AllLobsterCrystalBonusDamageIncrease);
+        int setMultiplier = ByFamily(family, stats.AllKrillCrystalSetDamageMultiplierIncrease, stats.AllCrabCrystalSetDamageMultiplierIncrease, stats.AllLobsterCrystalSetDamageMultiplierIncrease);
+        BigNumber damage = (BigNumber)(slot.BaseDamage * level) * (1d + increase / 100d) * Mathf.Max(1, setMultiplier)
+            * Mathf.Max(1, stats.AllCreatureCrystalFullSetDamageMultiplierIncrease);
+        AutoCreatureSlot queen = slot as AutoCreatureSlot;
+        if (queen != null && queen.IsEvolved)
+        {
+            damage *= FormulaSettings.Instance.creatureVars.evolutionDamageMultiplier;
+        }
+        if (queen != null && perSecond)
+        {
+            damage *= 1d / queen.SpawnInterval;
+        }
+        return damage;
+    }
+
+    /// <summary>The gold that takes the slot from level to the next, less the upgrade cost reduction.</summary>
+    public static BigNumber CalculateCreatureUpgradeCost(CreatureSlot slot, int level)
+    {
+        BigNumber cost = BigNumber.Pow(FormulaSettings.Instance.creatureVars.upgradeCostGrowth, level) * (BigNumber)slot.BaseSetting.baseCost;
+        return BigNumber.Round(cost * (1d - MonoSingleton<GlobalStatSystem>.Instance.UpgradeCostReduce / 100d));
+    }
+
+    public static BigNumber CalculateAutoCreatureSkillCost(AutoCreatureSlot slot, int levelRequirement)
+    {
+        return BigNumber.Round(CalculateCreatureUpgradeCost(slot, levelRequirement) * FormulaSettings.Instance.creatureVars.skillCostMultiplier);
+    }
+
+    public static BigNumber CalculateAutoCreatureEvolutionCost(AutoCreatureSlot slot, int evolveLevel)
+    {
+        return BigNumber.Round(CalculateCreatureUpgradeCost(slot, evolveLevel) * FormulaSettings.Instance.creatureVars.evolutionCostMultiplier);
+    }
+
+    public static bool IsBossLevel(int level)
+    {
+        return level % FormulaSettings.Instance.monsterVars.bossLevelInterval == 0;
+    }
+
+    public static BigNumber CalculateMonsterHealth(int level, Monster.Type type)
+    {
+        FormulaSettings.MonsterVars vars = FormulaSettings.Instance.monsterVars;
+        BigNumber health = BigNumber.Round(BigNumber.Pow(vars.healthGrowth, level - 1) * (BigNumber)vars.baseHealth);
+        return type == Monster.Type.Boss ? BigNumber.Round(health * vars.bossHealthMultiplier) : health;
+    }
+
+    /// <summary>Gold for each point of a normal monster's health at that level, more for a boss; never below 1.</summary>
+    public static BigNumber CalculateMonsterGold(int level, Monster.Type type)
+    {
+        FormulaSettings.MonsterGoldVars vars = FormulaSettings.Instance.monsterGoldVars;
+        BigNumber gold = CalculateMonsterHealth(level, Monster.Type.Normal) * vars.goldPerHealth;
+        if (type == Monster.Type.Boss)
+        {
+            gold *= vars.bossGoldMultiplier;
+        }
+        return BigNumber.Max(BigNumber.Round(gold), BigNumber.ONE);
+    }
+
+    private static int ByFamily(Creature.Family family, int krill, int crab, int lobster)
+    {
+        switch (family)
+        {
+            case Creature.Family.Krill:
+                return krill;
+            case Creature.Family.Crab:
+                return crab;
+            case Creature.Family.Lobster:
+                return lobster;
+            default:
+                return 0;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The numbers the game's formulas run on, kept in the FormulaSettings asset under Resources.
+/// </summary>
+public class FormulaSettings : ScriptableObject
+{
+    [Serializable]
+    public class MonsterVars
+    {
+        public double baseHealth;
+        /// <summary>Each level's health is this many times the last one's.</summary>
+        public double healthGrowth;
+        public float bossHealthMultiplier;
+        /// <summary>Every level that is a multiple of this is a boss.</summary>
+        public int bossLevelInterval;
+        /// <summary>Seconds a boss gives the creatures to kill it.</summary>
+        public float bossTime;
+    }
+
+    [Serializable]
+    public class MonsterGoldVars
+    {
+        /// <summary>The gold a monster drops for each point of its health.</summary>
+        public float goldPerHealth;
+        public float bossGoldMultiplier;
+    }
+
+    [Serializable]
+    public class CreatureVars
+    {
+        /// <summary>Each level's upgrade costs this many times the last one's.</summary>
+        public double upgradeCostGrowth;
+        /// <summary>A queen's skill costs this many times the upgrade at its level.</summary>
+        public float skillCostMultiplier;
+        /// <summary>A queen's evolution costs this many times the upgrade at her evolve level.</summary>
+        public float evolutionCostMultiplier;
+        public float evolutionDamageMultiplier;
+    }
+
+    private static FormulaSettings instance;
+
+    public MonsterVars monsterVars;
+    public MonsterGoldVars monsterGoldVars;
+    public CreatureVars creatureVars;
+
+    public static FormulaSettings Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = Resources.Load<FormulaSettings>("FormulaSettings");
+            }
+            return instance;
+        }
+    }
+}

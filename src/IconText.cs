@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// A text with an icon beside it, such as a price with its currency.
+/// </summary>
+public class IconText : MonoBehaviour
+{
+    public tk2dBaseSprite icon;
+    public tk2dTextMesh text;
+
+    public void SetText(string value)
+    {
+        text.SetText(value);
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// A slot of the player's own creatures: the crab that swims out where the world is touched.
+/// </summary>
+public class PlayerCreatureSlot : CreatureSlot
+{
+    public PlayerCreatureSlot(CreatureSlotBaseSetting setting)
+    {
+        BaseSetting = setting;
+        CreatureType = UpgradeSystem.CreatureUpgradeType.Main;
+    }
+}

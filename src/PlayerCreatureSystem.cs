@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+/// <summary>
+/// The player's own creatures, one slot for each in the creature settings; the first, the crab, is there from the
+/// start. Their levels are kept in the saved game.
+/// </summary>
+public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGameDataHandler
+{
+    public List<CreatureSlot> CreatureSlots { get; private set; }
+
+    protected override void init()
+    {
+        base.init();
+        CreatureSlots = new List<CreatureSlot>();
+        foreach (CreatureSlotBaseSetting setting in CreatureSettings.Instance.playerCreatureSettings)
+        {
+            CreatureSlots.Add(new PlayerCreatureSlot(setting));
+        }
+        CreatureSlots[0].Unlock();
+        CreatureSlots[0].SetLevel(1);
+        // Final stats follow the slot's own stats and the global ones.
+        foreach (CreatureSlot slot in CreatureSlots)
+        {
+            slot.OnStatsChanged += FormulaCalculations.CalculateCreatureStats;
+            FormulaCalculations.CalculateCreatureStats(slot);
+        }
+        MonoSingleton<GlobalStatSystem>.Instance.OnStatsChanged += type => CreatureSlots.ForEach(FormulaCalculations.CalculateCreatureStats);
+    }
+
+    public void Load()
+    {
+        SaveGameSystem.Instance.RegisterSaveGameData("PlayerCreature", this);
+    }
+
+    public string GetSaveGameData()
+    {
+        return JsonConvert.SerializeObject(CreatureSlots.ConvertAll(slot => slot.GetSaveGameData()));
+    }
+
+    public void LoadSaveGameData(int versionNumber, string dataString)
+    {
+        List<string> slotData = JsonConvert.DeserializeObject<List<string>>(dataString);
+        for (int i = 0; i < slotData.Count && i < CreatureSlots.Count; i++)
+        {
+            CreatureSlots[i].LoadSaveGameData(versionNumber, slotData[i]);
+            CreatureSlots[i].TriggerStatsChanged();
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Evmevan;
+using UnityEngine;
+
+/// <summary>
+/// One of the player's creatures in the upgrade list: its name, level and damage, and the button that buys its next
+/// level, enabled while the displayed gold covers it.
+/// </summary>
+public class PlayerCreatureUpgradeListItem : MonoBehaviour
+{
+    public tk2dTextMesh nameText;
+    public tk2dTextMesh levelText;
+    public tk2dTextMesh damageText;
+    public UpgradeButton upgradeButton;
+
+    private CreatureSlot ownerSlot;
+    private BigNumber nextUpgradeCost;
+
+    public void AssignCreatureSlot(CreatureSlot slot)
+    {
+        ownerSlot = slot;
+        upgradeButton.ShowUpgradeText();
+        upgradeButton.OnClickUIItem += UpgradeButtonClickHandler;
+        ownerSlot.OnStatsRecalculated += OwnerSlotStatsRecalculatedHandler;
+        PlayerSystem.Instance.OnDisplayedGoldUpdated += UpdateUpgradeButton;
+        OwnerSlotStatsRecalculatedHandler(slot);
+    }
+
+    private void OwnerSlotStatsRecalculatedHandler(CreatureSlot slot)
+    {
+        ColorSettingManager colors = MonoSingleton<ColorSettingManager>.Instance;
+        nameText.SetText(ownerSlot.CreatureName);
+        levelText.SetText(string.Format(Language.Get("ui_textformat_level_colored"), (int)ownerSlot.Level, colors.uiStatHighlightColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
+        damageText.SetText(string.Format(Language.Get("ui_textformat_damage_colored"), ownerSlot.FinalDamage.ToGameDisplayString(), colors.uiStatHighlightColor2.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
+        nextUpgradeCost = FormulaCalculations.CalculateCreatureUpgradeCost(ownerSlot, ownerSlot.Level);
+        upgradeButton.UpdateGoldText(nextUpgradeCost);
+        BigNumber damageIncrease = FormulaCalculations.CalculateCreatureDamage(ownerSlot, ownerSlot.Level + 1, false) - ownerSlot.FinalDamage;
+        upgradeButton.UpdateButtonText2(string.Format(Language.Get("ui_textformat_increasedamage"), damageIncrease.ToGameDisplayString()));
+        UpdateUpgradeButton();
+    }
+
+    private void UpdateUpgradeButton()
+    {
+        upgradeButton.IsEnabled = PlayerSystem.Instance.DisplayedGold >= nextUpgradeCost;
+    }
+
+    private void UpgradeButtonClickHandler(tk2dUIItem uiItem)
+    {
+        UpgradeSystem.UpgradeCreature(ownerSlot, upgradeButton.upgradeLevels);
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The sprites the game's code shows, as the scene sets them.
+/// </summary>
+public class SpriteSettingManager : MonoSingleton<SpriteSettingManager>
+{
+    public tk2dSpriteData uiQueenEvolutionSprite;
+}
