@@ -143,7 +143,7 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		RemoveArtifactSetFromOrder(_artifact.parentSet);
 		MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.CurrentArtifactsOwned, ArtifactsCount);
 		lastSoldArtifactId = _artifact.Id;
-		PlayerSystem.Instance.AddRelics(_artifact.Sell());
+		PlayerSystem.Instance.AddRelics(result);
 		_artifact.parentSet.CheckIsSetComplete();
 		MonoSingleton<UIManager>.Instance.UpdateBuyArtifactButton();
 		if (this.OnArtifactOwnedQuantityChanged != null)

@@ -107,6 +107,16 @@ public class AutoCreatureSlot : CreatureSlot
         TriggerCreatureChanged();
     }
 
+    /// <summary>Locked again at level 0, with no skills and not evolved, for a new run.</summary>
+    public override void Reset()
+    {
+        CurrentSkillUnlock = 0;
+        IsEvolved = false;
+        IsVeteran = false;
+        base.Reset();
+        TriggerCreatureChanged();
+    }
+
     public override string GetSaveGameData()
     {
         return JsonConvert.SerializeObject(new AutoCreatureSlotSaveData { Lvl = Level, Skills = CurrentSkillUnlock, Evolved = IsEvolved, Veteran = IsVeteran });

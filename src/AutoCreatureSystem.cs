@@ -40,6 +40,12 @@ public class AutoCreatureSystem : MonoSingleton<AutoCreatureSystem>, ISaveGameDa
         return total;
     }
 
+    /// <summary>A new run: every queen locked again.</summary>
+    public void PrestigeReset()
+    {
+        CreatureSlots.ForEach(slot => slot.Reset());
+    }
+
     public void LearnNextSkill(AutoCreatureSlot slot)
     {
         slot.LearnNextSkill();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,15 +9,22 @@ public class AutoCreatureUpgradeList : MonoBehaviour
     public tk2dUIScrollableArea scrollableArea;
     public AutoCreatureUpgradeListItem listItemPrefab;
 
+    private readonly List<AutoCreatureUpgradeListItem> items = new List<AutoCreatureUpgradeListItem>();
+
+    /// <summary>Gives each queen her item; run again, as after a prestige, the items show the queens anew.</summary>
     public void Init()
     {
         for (int i = 0; i < AutoCreatureSystem.Instance.CreatureSlots.Count; i++)
         {
-            AutoCreatureUpgradeListItem item = Instantiate(listItemPrefab, scrollableArea.transform);
-            item.name = "item" + i;
-            item.parentList = this;
-            item.AssignCreatureSlot(AutoCreatureSystem.Instance.CreatureSlots[i]);
-            item.gameObject.SetActive(true);
+            if (i == items.Count)
+            {
+                AutoCreatureUpgradeListItem item = Instantiate(listItemPrefab, scrollableArea.transform);
+                item.name = "item" + i;
+                item.parentList = this;
+                items.Add(item);
+            }
+            items[i].AssignCreatureSlot(AutoCreatureSystem.Instance.CreatureSlots[i]);
+            items[i].gameObject.SetActive(true);
         }
     }
 }

@@ -16,6 +16,14 @@ public struct BigNumber
     public double mantissa;
     public int exponent;
 
+    public BigNumber(double value) : this(value, 0)
+    {
+    }
+
+    public BigNumber(BigNumber value) : this(value.mantissa, value.exponent)
+    {
+    }
+
     private BigNumber(double mantissa, int exponent)
     {
         if (mantissa == 0d || double.IsNaN(mantissa) || double.IsInfinity(mantissa))
@@ -25,8 +33,9 @@ public struct BigNumber
             return;
         }
         int shift = (int)Math.Floor(Math.Log10(Math.Abs(mantissa)));
-        // Multiplying by a whole power of ten keeps a mantissa such as 0.4 exact, where dividing by 0.1 would not.
-        this.mantissa = shift < 0 ? mantissa * Math.Pow(10d, -shift) : mantissa / Math.Pow(10d, shift);
+        // Rounded to 14 decimals, so that the last bits that doubles lose in sums (2.9 - 0.2 giving 2.6999...) do not
+        // turn whole numbers into ones just below them.
+        this.mantissa = Math.Round(shift < 0 ? mantissa * Math.Pow(10d, -shift) : mantissa / Math.Pow(10d, shift), 14);
         this.exponent = exponent + shift;
         if (Math.Abs(this.mantissa) >= 10d)
         {
@@ -37,7 +46,7 @@ public struct BigNumber
 
     public static implicit operator BigNumber(double value)
     {
-        return new BigNumber(value, 0);
+        return new BigNumber(value);
     }
 
     public static explicit operator double(BigNumber value)

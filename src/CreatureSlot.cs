@@ -466,6 +466,12 @@ public class CreatureSlot : ISaveGameDataHandler
         CriticalDamageIncrease = 0;
         DodgeChanceIncrease = 0;
         SpeedIncrease = 0;
+        DamageVsBoss = 0;
+        SkillDamageIncrease = 0;
+        SkillSpeedIncrease = 0;
+        SelfDestruct = 0;
+        Thorn = 0;
+        statList.Clear();
 
         if (OnStatsChanged != null)
         {

@@ -83,6 +83,16 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         return creature;
     }
 
+    /// <summary>A new run: the queens stop spawning and the creatures in play are gone.</summary>
+    public void PrestigeReset()
+    {
+        StopAllCoroutines();
+        foreach (Creature creature in allActiveCreatures.ToArray())
+        {
+            creature.Die();
+        }
+    }
+
     private void Update()
     {
         foreach (Creature creature in allActiveCreatures.ToArray())

@@ -1,7 +1,9 @@
+using System;
 using UnityEngine;
 
 /// <summary>
-/// The game's formulas: creature stats and damage, upgrade, skill and evolution costs, monster health and gold.
+/// The game's formulas: creature stats and damage, upgrade, skill and evolution costs, monster health and gold,
+/// artifact costs and the relics of a prestige.
 /// </summary>
 public static class FormulaCalculations
 {
@@ -24,13 +26,14 @@ public static class FormulaCalculations
         slot.TriggerStatsRecalculated();
     }
 
-    /// <summary>A hit's damage at that level with every bonus the slot has now: its own and its family's increases and
-    /// crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
+    /// <summary>A hit's damage at that level with every bonus the slot has now: its own, its family's and the artifacts'
+    /// increases, crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
     public static BigNumber CalculateCreatureDamage(CreatureSlot slot, int level, bool perSecond)
     {
         GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
         Creature.Family family = slot.CreatureFamily;
-        int increase = slot.DamageIncrease + stats.AllCreatureDamageIncrease
+        int increase = slot.DamageIncrease + stats.AllCreatureDamageIncrease + stats.AllCreatureArtifactDamageIncrease
+            + (slot is AutoCreatureSlot ? stats.AllAutoCreatureArtifactDamageIncrease : stats.AllPlayerCreatureArtifactDamageIncrease)
             + ByFamily(family, stats.AllKrillDamageIncrease, stats.AllCrabDamageIncrease, stats.AllLobsterDamageIncrease)
             + ByFamily(family, stats.AllKrillCrystalBonusDamageIncrease, stats.AllCrabCrystalBonusDamageIncrease, stats.AllLobsterCrystalBonusDamageIncrease);
         int setMultiplier = ByFamily(family, stats.AllKrillCrystalSetDamageMultiplierIncrease, stats.AllCrabCrystalSetDamageMultiplierIncrease, stats.AllLobsterCrystalSetDamageMultiplierIncrease);
@@ -87,6 +90,30 @@ public static class FormulaCalculations
             gold *= vars.bossGoldMultiplier;
         }
         return BigNumber.Max(BigNumber.Round(gold), BigNumber.ONE);
+    }
+
+    /// <summary>The relics that the purchase of that index (from 0) costs.</summary>
+    public static int CalculateBuyArtifactCost(int purchaseIndex)
+    {
+        FormulaSettings.ArtifactVars vars = FormulaSettings.Instance.artifactVars;
+        return (int)Math.Round(vars.buyCostBase * Math.Pow(vars.buyCostGrowth, purchaseIndex));
+    }
+
+    /// <summary>The relics that take an artifact from that level to the next.</summary>
+    public static BigNumber CalculateUpgradeArtifactCost(int level, float costFactorX, float costFactorY)
+    {
+        return BigNumber.Round(BigNumber.Pow(level + 1, costFactorY) * costFactorX);
+    }
+
+    /// <summary>The relics a prestige gives now: for the distance past the requirement and the queens' levels, raised by
+    /// the relic bonuses (the super prestige's own), and a number for each artifact owned.</summary>
+    public static int CalculateTotalRelicsAmount(int totalQueenLevels, int progress, int artifactsCount, bool isSuperPrestige)
+    {
+        FormulaSettings.RelicVars vars = FormulaSettings.Instance.relicVars;
+        GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
+        int relics = Math.Max(0, progress - vars.progressRequirement) / vars.progressPerRelic + totalQueenLevels / vars.queenLevelsPerRelic;
+        int bonus = stats.RelicsDroppedIncrease + (isSuperPrestige ? stats.SuperEcdysisDnaBonus : stats.EcdysisDnaBonus);
+        return relics * (100 + bonus) / 100 + artifactsCount * stats.PrestigeRelicByArtifactCount;
     }
 
     private static int ByFamily(Creature.Family family, int krill, int crab, int lobster)

@@ -39,7 +39,36 @@ public class FormulaSettings : ScriptableObject
         public float evolutionDamageMultiplier;
     }
 
+    [Serializable]
+    public class GameVars
+    {
+        /// <summary>The crab level from which the player can prestige.</summary>
+        public int prestigeLevelRequirement;
+    }
+
+    [Serializable]
+    public class ArtifactVars
+    {
+        /// <summary>The first artifact's price in relics; each next one costs this many times more.</summary>
+        public double buyCostBase;
+        public double buyCostGrowth;
+    }
+
+    [Serializable]
+    public class RelicVars
+    {
+        /// <summary>A prestige gives a relic for each progressPerRelic metres past progressRequirement, and one for each
+        /// queenLevelsPerRelic queen levels.</summary>
+        public int progressRequirement;
+        public int progressPerRelic;
+        public int queenLevelsPerRelic;
+    }
+
     private static FormulaSettings instance;
+
+    public GameVars gameVars;
+    public ArtifactVars artifactVars;
+    public RelicVars relicVars;
 
     public MonsterVars monsterVars;
     public MonsterGoldVars monsterGoldVars;

@@ -30,6 +30,7 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<EvolutionManager>.Instance.Load();
         MonoSingleton<AutoCreatureSystem>.Instance.Load();
         PlayerCreatureSystem.Instance.Load();
+        MonoSingleton<ArtifactManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 
@@ -37,6 +38,7 @@ public class GameManager : MonoSingleton<GameManager>
 
         uiManager.uiPlayerCreatureList.GetComponent<PlayerCreatureUpgradeList>().Init();
         uiManager.uiAutoCreatureList.GetComponent<AutoCreatureUpgradeList>().Init();
+        uiManager.uiArtifactList.GetComponent<ArtifactUpgradeList>().Init();
 
         MonoSingleton<CreatureSpawnManager>.Instance.StartSpawning();
         MonsterSystem.Instance.SpawnMonster();
@@ -46,6 +48,31 @@ public class GameManager : MonoSingleton<GameManager>
     public void SaveGame(bool forceSave)
     {
         SaveGameSystem.Instance.SaveGame();
+    }
+
+    /// <summary>Grants the relics a prestige gives now. With reset it also starts a new run: back to the first metre with
+    /// no gold, the crab at level 1 and the queens locked, every bonus applied anew; that counts as a prestige. Then
+    /// saves.</summary>
+    public void Prestige(bool isReset, bool isSuperPrestige)
+    {
+        int relics = FormulaCalculations.CalculateTotalRelicsAmount(AutoCreatureSystem.Instance.GetTotalLevels(), PlayerSystem.Instance.Progress, MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, isSuperPrestige);
+        PlayerSystem.Instance.AddRelics(relics);
+        PlayerSystem.Instance.SyncDisplayedRelics();
+        MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedRelicsCollected, relics);
+        if (isReset)
+        {
+            MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedPrestiges);
+            PlayerSystem.Instance.PrestigeReset();
+            MonoSingleton<GlobalStatSystem>.Instance.PrestigeReset();
+            MonoSingleton<CrystalManager>.Instance.PrestigeReset();
+            MonoSingleton<ArtifactManager>.Instance.PrestigeReset();
+            PlayerCreatureSystem.Instance.PrestigeReset();
+            AutoCreatureSystem.Instance.PrestigeReset();
+            MonoSingleton<CreatureSpawnManager>.Instance.PrestigeReset();
+            uiManager.uiAutoCreatureList.GetComponent<AutoCreatureUpgradeList>().Init();
+            MonsterSystem.Instance.SpawnMonster();
+        }
+        SaveGame(true);
     }
 
     /// <summary>Shares the player's furthest distance and monster kills.</summary>

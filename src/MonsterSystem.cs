@@ -22,6 +22,8 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
     {
         int level = PlayerSystem.Instance.Progress;
         Monster.Type type = Monster.Type.Normal;
+        // Away from a boss's level, such as after a prestige, no boss is left to fight again.
+        IsBossFailed = IsBossFailed && FormulaCalculations.IsBossLevel(level);
         if (FormulaCalculations.IsBossLevel(level))
         {
             if (IsBossFailed)
@@ -68,8 +70,7 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
         if (!IsBossFailed)
         {
             PlayerSystem.Instance.AddProgress(1);
-            double highest = statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.HighestDistanceReached);
-            statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.HighestDistanceReached, System.Math.Max(0d, PlayerSystem.Instance.Progress - highest));
+            statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.HighestDistanceReached, PlayerSystem.Instance.Progress);
         }
         deadMonster.gameObject.SetActive(false);
         ActiveMonster = null;

@@ -28,6 +28,22 @@ public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGa
         MonoSingleton<GlobalStatSystem>.Instance.OnStatsChanged += type => CreatureSlots.ForEach(FormulaCalculations.CalculateCreatureStats);
     }
 
+    public int GetCrabUpgradeLevel()
+    {
+        return CreatureSlots[0].Level;
+    }
+
+    /// <summary>A new run: every slot back to level 0, the crab to level 1.</summary>
+    public void PrestigeReset()
+    {
+        foreach (CreatureSlot slot in CreatureSlots)
+        {
+            slot.Reset();
+        }
+        CreatureSlots[0].Unlock();
+        CreatureSlots[0].SetLevel(1);
+    }
+
     public void Load()
     {
         SaveGameSystem.Instance.RegisterSaveGameData("PlayerCreature", this);

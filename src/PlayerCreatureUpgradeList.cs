@@ -1,12 +1,15 @@
+using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The crab's tab of the upgrade menu: one item for each of the player's creatures.
+/// The crab's tab of the upgrade menu: one item for each of the player's creatures, and at its end the prestige
+/// button with the relics a prestige gives now, usable from the crab level the formula settings require.
 /// </summary>
 public class PlayerCreatureUpgradeList : MonoBehaviour
 {
     public tk2dUIScrollableArea scrollableArea;
     public PlayerCreatureUpgradeListItem listItemPrefab;
+    public BuyButton prestigeButton;
 
     public void Init()
     {
@@ -17,5 +20,19 @@ public class PlayerCreatureUpgradeList : MonoBehaviour
             item.AssignCreatureSlot(PlayerCreatureSystem.Instance.CreatureSlots[i]);
             item.gameObject.SetActive(true);
         }
+        prestigeButton.OnClick += PrestigeButtonClickHandler;
+    }
+
+    private void Update()
+    {
+        int levelRequirement = FormulaSettings.Instance.gameVars.prestigeLevelRequirement;
+        prestigeButton.IsEnabled = PlayerCreatureSystem.Instance.GetCrabUpgradeLevel() >= levelRequirement;
+        prestigeButton.UpdateCostText(FormulaCalculations.CalculateTotalRelicsAmount(AutoCreatureSystem.Instance.GetTotalLevels(), PlayerSystem.Instance.Progress, MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, false));
+        prestigeButton.UpdateButtonText2(prestigeButton.IsEnabled ? string.Empty : string.Format(Language.Get("ui_textformat_prestige_requirement"), levelRequirement));
+    }
+
+    private void PrestigeButtonClickHandler()
+    {
+        MonoSingleton<GameManager>.Instance.Prestige(true, false);
     }
 }

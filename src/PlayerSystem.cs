@@ -16,6 +16,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         public int PrestigeCount;
         public DateTime LastPrestigeDate;
         public int Progress = 1;
+        public BigNumber Relics;
     }
 
     private List<string> cheatAttempts = new List<string>();
@@ -27,6 +28,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public event Action OnDisplayedGoldUpdated;
     public event Action OnProgressUpdated;
+    public event Action OnDisplayedRelicsUpdated;
 
     public ObscuredInt Gems { get; private set; }
 
@@ -41,6 +43,12 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public ObscuredInt Progress { get; private set; } = 1;
 
     public DateTime LastPrestigeDate { get; private set; }
+
+    /// <summary>The relics (DNA) that prestiges gave, which buy and upgrade artifacts.</summary>
+    public BigNumber Relics { get; private set; }
+
+    /// <summary>The relics the HUD shows: they follow Relics when synced. Not saved.</summary>
+    public BigNumber DisplayedRelics { get; private set; }
 
     /// <summary>The gems the HUD shows: they lag behind Gems until the gem particles land. Not saved.</summary>
     public int DisplayedGems { get; private set; }
@@ -80,6 +88,29 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         OnDisplayedGoldUpdated?.Invoke();
     }
 
+    public void AddRelics(BigNumber amount)
+    {
+        Relics = Relics + amount;
+    }
+
+    public void SyncDisplayedRelics()
+    {
+        DisplayedRelics = Relics;
+        OnDisplayedRelicsUpdated?.Invoke();
+    }
+
+    /// <summary>A new run after a prestige: back to the first metre with no gold, one prestige more.</summary>
+    public void PrestigeReset()
+    {
+        Progress = 1;
+        Gold = BigNumber.ZERO;
+        DisplayedGold = BigNumber.ZERO;
+        PrestigeCount++;
+        LastPrestigeDate = MonoSingleton<TimeManager>.Instance.ServerUtcTime;
+        OnDisplayedGoldUpdated?.Invoke();
+        OnProgressUpdated?.Invoke();
+    }
+
     public void AddProgress(int distance)
     {
         Progress += distance;
@@ -100,7 +131,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public string GetSaveGameData()
     {
-        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress });
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress, Relics = Relics });
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
@@ -114,6 +145,8 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         PrestigeCount = saveData.PrestigeCount;
         LastPrestigeDate = saveData.LastPrestigeDate;
         Progress = saveData.Progress;
+        Relics = saveData.Relics;
+        SyncDisplayedRelics();
         OnDisplayedGoldUpdated?.Invoke();
         OnProgressUpdated?.Invoke();
     }

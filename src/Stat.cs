@@ -1,6 +1,11 @@
+using System;
+using Evmevan;
+using UnityEngine;
+
 /// <summary>
 /// One bonus grant: an amount for one stat type. GlobalStatSystem holds the grants it has applied.
 /// </summary>
+[Serializable]
 public class Stat
 {
     public enum Type
@@ -196,5 +201,16 @@ public class Stat
     {
         this.type = type;
         this.amount = amount;
+    }
+
+    public Stat(Stat stat) : this(stat.type, stat.amount)
+    {
+    }
+
+    /// <summary>What the bonus does, in the player's words; colored shows the amount in the highlight colour.</summary>
+    public string GetDescription(bool colored)
+    {
+        string amountText = colored ? MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor.ToTk2dTextColorCode() + amount + Color.white.ToTk2dTextColorCode() : amount.ToString();
+        return string.Format(Language.Get("stat_" + type), amountText);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -20,7 +21,8 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         AccumulatedPlayTime,
         AccumulatedRelicsCollected,
         AccumulatedFairiesActivated,
-        AccumulatedQueenSkillsLearned
+        AccumulatedQueenSkillsLearned,
+        CurrentArtifactsOwned
     }
 
     private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();
@@ -37,9 +39,21 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         return value;
     }
 
+    /// <summary>An accumulated statistic adds the amount; a highest one keeps the larger; a current one takes it.</summary>
     public void UpdateStatistic(AllTimeStatisticsType type, double amount = 1)
     {
-        statistics[type] = GetStatistic(type) + amount;
+        switch (type)
+        {
+            case AllTimeStatisticsType.HighestDistanceReached:
+                statistics[type] = Math.Max(GetStatistic(type), amount);
+                break;
+            case AllTimeStatisticsType.CurrentArtifactsOwned:
+                statistics[type] = amount;
+                break;
+            default:
+                statistics[type] = GetStatistic(type) + amount;
+                break;
+        }
     }
 
     public string GetSaveGameData()

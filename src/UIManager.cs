@@ -3,9 +3,9 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The HUD over the game world: the gold, the distance, the monster's health and a boss's time; the button that
-/// opens the menu; the upgrade menu with its crab and queen tabs; the queen unlock banner and details; and the
-/// numbers and words that float up from hits.
+/// The HUD over the game world: the gold, the relics, the distance, the monster's health and a boss's time; the
+/// button that opens the menu; the upgrade menu with its crab, queen and artifact tabs; the queen unlock banner and
+/// details; and the numbers and words that float up from hits.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
@@ -14,6 +14,7 @@ public class UIManager : MonoSingleton<UIManager>
 
     public SpriteButton menuButton;
     public tk2dTextMesh goldText;
+    public tk2dTextMesh relicsText;
     public tk2dTextMesh progressText;
     public tk2dTextMesh monsterHealthText;
     public tk2dTextMesh bossTimerText;
@@ -25,6 +26,9 @@ public class UIManager : MonoSingleton<UIManager>
     public AlertIcon queenTabAlertIcon;
     public GameObject uiPlayerCreatureList;
     public GameObject uiAutoCreatureList;
+    public SpriteButton artifactsTabButton;
+    public GameObject uiArtifactList;
+    public BuyButton buyArtifactButton;
     public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
 
@@ -37,12 +41,16 @@ public class UIManager : MonoSingleton<UIManager>
         openUpgradeMenuButton.OnClick += ToggleMenu;
         openCrabTabButton.OnClick += ShowPlayerCreatureUpgradeList;
         openQueenTabButton.OnClick += ShowAutoCreatureUpgradeList;
+        artifactsTabButton.OnClick += ShowArtifactUpgradeList;
+        buyArtifactButton.OnClick += BuyArtifact;
+        PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
     }
 
     private void LateUpdate()
     {
         goldText.SetText(PlayerSystem.Instance.DisplayedGold.ToGameDisplayString());
+        relicsText.SetText(string.Format(Language.Get("ui_textformat_relics"), PlayerSystem.Instance.DisplayedRelics.ToGameDisplayString()));
         progressText.SetText(string.Format(Language.Get("ui_textformat_distance"), (int)PlayerSystem.Instance.Progress));
         Monster monster = MonsterSystem.Instance.ActiveMonster;
         monsterHealthText.SetText(monster == null ? string.Empty : string.Format("{0}/{1}", monster.health.ToGameDisplayString(), monster.maxHealth.ToGameDisplayString()));
@@ -78,14 +86,46 @@ public class UIManager : MonoSingleton<UIManager>
 
     public void ShowPlayerCreatureUpgradeList()
     {
-        uiPlayerCreatureList.SetActive(true);
-        uiAutoCreatureList.SetActive(false);
+        ShowList(uiPlayerCreatureList);
     }
 
     public void ShowAutoCreatureUpgradeList()
     {
-        uiPlayerCreatureList.SetActive(false);
-        uiAutoCreatureList.SetActive(true);
+        ShowList(uiAutoCreatureList);
+    }
+
+    public void ShowArtifactUpgradeList()
+    {
+        ShowList(uiArtifactList);
+    }
+
+    /// <summary>The upgrade menu's tab shows that list and no other.</summary>
+    private void ShowList(GameObject list)
+    {
+        uiPlayerCreatureList.SetActive(list == uiPlayerCreatureList);
+        uiAutoCreatureList.SetActive(list == uiAutoCreatureList);
+        uiArtifactList.SetActive(list == uiArtifactList);
+    }
+
+    /// <summary>The next artifact's price in relics; the button works while one is left to buy and the relics cover it.</summary>
+    public void UpdateBuyArtifactButton()
+    {
+        ArtifactManager artifacts = MonoSingleton<ArtifactManager>.Instance;
+        int cost = FormulaCalculations.CalculateBuyArtifactCost(artifacts.ArtifactsCount);
+        buyArtifactButton.UpdateCostText(cost);
+        buyArtifactButton.IsEnabled = artifacts.ArtifactsCount < artifacts.TotalArtifactsCount && PlayerSystem.Instance.DisplayedRelics >= cost;
+    }
+
+    private void BuyArtifact()
+    {
+        int cost = FormulaCalculations.CalculateBuyArtifactCost(MonoSingleton<ArtifactManager>.Instance.ArtifactsCount);
+        if (PlayerSystem.Instance.Relics < cost)
+        {
+            return;
+        }
+        PlayerSystem.Instance.AddRelics(-cost);
+        PlayerSystem.Instance.SyncDisplayedRelics();
+        MonoSingleton<ArtifactManager>.Instance.BuyArtifact(cost);
     }
 
     public void ShowAutoCreatureDetailsPopUp(AutoCreatureSlot slot)

@@ -9,7 +9,7 @@ public class StartTests
     public void StartLoadsEachManagerAndQuitSavesThem()
     {
         GameSession.Start();
-        Assert.Equal("GameManager/uiManager/menuButton [tap]\nGameManager/uiManager/goldText \"0\"\nGameManager/uiManager/progressText \"1m\"\n"
+        Assert.Equal("GameManager/uiManager/menuButton [tap]\nGameManager/uiManager/goldText \"0\"\nGameManager/uiManager/relicsText \"0 DNA\"\nGameManager/uiManager/progressText \"1m\"\n"
             + "GameManager/uiManager/monsterHealthText \"10/10\"\nGameManager/uiManager/openUpgradeMenuButton [tap]\n", GameSession.Screen);
 
         Assert.Equal(30, ((JObject)GameSession.Saved("Crystal")["Crystals"]).Count);

@@ -113,6 +113,17 @@ namespace UnityEngine
                 return base.GetSerializableMembers(objectType);
             }
 
+            // As the engine does, a data class without a parameterless constructor is made without calling one.
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                JsonObjectContract contract = base.CreateObjectContract(objectType);
+                if (contract.DefaultCreator == null && objectType.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+                }
+                return contract;
+            }
+
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 JsonProperty property = base.CreateProperty(member, memberSerialization);
