@@ -16,6 +16,11 @@ public class AlertIcon : MonoBehaviour
         UpdateFromChildren();
     }
 
+    public bool IsActive
+    {
+        get { return gameObject.activeSelf; }
+    }
+
     public void SetActive(bool active)
     {
         gameObject.SetActive(active);

@@ -1,4 +1,8 @@
 using System;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Plugins.Core;
+using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// A number past the range of the built-in types, as the game counts gold and damage: a mantissa from 1 to 10 (or
@@ -113,6 +117,11 @@ public struct BigNumber
         return new BigNumber(a.mantissa * b.mantissa, a.exponent + b.exponent);
     }
 
+    public static BigNumber operator /(BigNumber a, BigNumber b)
+    {
+        return new BigNumber(a.mantissa / b.mantissa, a.exponent - b.exponent);
+    }
+
     public static bool operator ==(BigNumber a, BigNumber b) { return Compare(a, b) == 0; }
     public static bool operator !=(BigNumber a, BigNumber b) { return Compare(a, b) != 0; }
     public static bool operator >(BigNumber a, BigNumber b) { return Compare(a, b) > 0; }
@@ -142,5 +151,34 @@ public struct BigNumber
             return a.exponent.CompareTo(b.exponent) * Math.Sign(a.mantissa);
         }
         return a.mantissa.CompareTo(b.mantissa);
+    }
+
+    /// <summary>Lets DOTween tween a BigNumber: the start value plus the change times the eased share played.</summary>
+    public class TweenPlugin : ABSTweenPlugin<BigNumber, BigNumber, NoOptions>
+    {
+        public override BigNumber ConvertToStartValue(TweenerCore<BigNumber, BigNumber, NoOptions> t, BigNumber value)
+        {
+            return value;
+        }
+
+        public override void SetRelativeEndValue(TweenerCore<BigNumber, BigNumber, NoOptions> t)
+        {
+            t.endValue = t.startValue + t.endValue;
+        }
+
+        public override void SetChangeValue(TweenerCore<BigNumber, BigNumber, NoOptions> t)
+        {
+            t.changeValue = t.endValue - t.startValue;
+        }
+
+        public override float GetSpeedBasedDuration(NoOptions options, float unitsXSecond, BigNumber changeValue)
+        {
+            return (float)((double)changeValue / unitsXSecond);
+        }
+
+        public override void EvaluateAndApply(NoOptions options, Tween t, DOGetter<BigNumber> getter, DOSetter<BigNumber> setter, float fraction, BigNumber startValue, BigNumber changeValue)
+        {
+            setter(startValue + changeValue * fraction);
+        }
     }
 }

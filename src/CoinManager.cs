@@ -11,6 +11,14 @@ public class CoinManager : MonoSingleton<CoinManager>
     private const float collectDelay = 1f;
 
     public BoxArea coinDropArea;
+    // The HUD's gold icon, where collected coins fly.
+    public Transform goldCoinIcon;
+
+    /// <summary>A coin that reached the gold icon: its gold shows.</summary>
+    public void PoolGold(BigNumber amount)
+    {
+        PlayerSystem.Instance.AddDisplayedGold(amount);
+    }
 
     public void CreateCoinDrop(BigNumber amount, Vector3 fromPosition, Vector3 toPosition)
     {

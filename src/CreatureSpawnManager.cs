@@ -15,6 +15,7 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
     // Where the queens' creatures come from.
     public BoxArea autoCreatureSpawnArea;
     public float despawnHeight = 1100f;
+    public float extraCreatureSpacing = 60f;
 
     // Every creature made so far; an inactive one is spawned again for its own slot.
     private readonly List<Creature> spawnedCreatures = new List<Creature>();
@@ -52,16 +53,29 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         while (true)
         {
             yield return new WaitForSeconds(slot.SpawnInterval);
-            Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
-            MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+            // One creature, and one more for each the ExtraAutoCreature stat adds.
+            for (int i = 0; i <= MonoSingleton<GlobalStatSystem>.Instance.ExtraAutoCreature; i++)
+            {
+                Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
+                MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+            }
         }
     }
 
     private void SpawnPlayerCreature(Vector3 position)
     {
         MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedClicks);
-        Creature creature = SpawnCreature(PlayerCreatureSystem.Instance.CreatureSlots[0], position);
-        MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+        SpawnPlayerCreatures(position);
+    }
+
+    /// <summary>The crab at that point, and an extra one beside it for each the ExtraPlayerCreature stat adds.</summary>
+    public void SpawnPlayerCreatures(Vector3 position)
+    {
+        for (int i = 0; i <= MonoSingleton<GlobalStatSystem>.Instance.ExtraPlayerCreature; i++)
+        {
+            Creature creature = SpawnCreature(PlayerCreatureSystem.Instance.CreatureSlots[0], position + new Vector3(extraCreatureSpacing * i, 0f, 0f));
+            MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+        }
     }
 
     /// <summary>A creature of the slot at that point, facing up and turned to the active monster: a queen's aims

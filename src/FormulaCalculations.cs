@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's formulas: creature stats and damage, upgrade, skill and evolution costs, monster health and gold,
-/// artifact costs and the relics of a prestige.
+/// offline gold, power-up costs, artifact costs and the relics of a prestige.
 /// </summary>
 public static class FormulaCalculations
 {
@@ -80,16 +80,38 @@ public static class FormulaCalculations
         return type == Monster.Type.Boss ? BigNumber.Round(health * vars.bossHealthMultiplier) : health;
     }
 
-    /// <summary>Gold for each point of a normal monster's health at that level, more for a boss; never below 1.</summary>
+    /// <summary>Gold for each point of a normal monster's health at that level, more for a boss, raised by the monster
+    /// gold boost; never below 1.</summary>
     public static BigNumber CalculateMonsterGold(int level, Monster.Type type)
     {
         FormulaSettings.MonsterGoldVars vars = FormulaSettings.Instance.monsterGoldVars;
-        BigNumber gold = CalculateMonsterHealth(level, Monster.Type.Normal) * vars.goldPerHealth;
+        BigNumber gold = CalculateMonsterHealth(level, Monster.Type.Normal) * vars.goldPerHealth * (1d + MonoSingleton<GlobalStatSystem>.Instance.MonsterGoldBoost / 100d);
         if (type == Monster.Type.Boss)
         {
             gold *= vars.bossGoldMultiplier;
         }
         return BigNumber.Max(BigNumber.Round(gold), BigNumber.ONE);
+    }
+
+    /// <summary>The gold the queens earn in that many seconds: their damage against monsters of the current level, each
+    /// point of health worth its share of the monster's gold.</summary>
+    public static BigNumber CalculateOfflineGold(double seconds)
+    {
+        int level = PlayerSystem.Instance.Progress;
+        BigNumber damage = BigNumber.ZERO;
+        AutoCreatureSystem.Instance.CreatureSlots.ForEach(slot => damage += slot.FinalDPS * seconds);
+        return BigNumber.Round(damage * CalculateMonsterGold(level, Monster.Type.Normal) / CalculateMonsterHealth(level, Monster.Type.Normal));
+    }
+
+    /// <summary>The gold that buys that many levels of the power-up from its level.</summary>
+    public static BigNumber CalculatePowerUpUpgradeCost(PowerUp powerUp, int levels)
+    {
+        BigNumber cost = BigNumber.ZERO;
+        for (int i = 0; i < levels; i++)
+        {
+            cost += BigNumber.Round(BigNumber.Pow(powerUp.powerUpData.costGrowth, powerUp.level + i) * (BigNumber)powerUp.powerUpData.baseCost);
+        }
+        return cost;
     }
 
     /// <summary>The relics that the purchase of that index (from 0) costs.</summary>

@@ -25,6 +25,10 @@ public class FormulaSettings : ScriptableObject
         /// <summary>The gold a monster drops for each point of its health.</summary>
         public float goldPerHealth;
         public float bossGoldMultiplier;
+        /// <summary>Each watched boost video adds this share of monster gold.</summary>
+        public float monsterGoldBoostMultiplier;
+        /// <summary>A watched video adds this share of the offline gold.</summary>
+        public float offlineGoldBonusMultiplier;
     }
 
     [Serializable]

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start of the game, as the first scene holds it: creates the managers, loads the saved game and starts play:
-/// the upgrade lists show the creatures as loaded, the queens bought before spawn again and the first monster comes.
+/// the upgrade lists show what was loaded, the queens bought before spawn again, the first monster comes and the gold
+/// earned offline is offered.
 /// </summary>
 public class GameManager : MonoSingleton<GameManager>
 {
@@ -16,6 +17,7 @@ public class GameManager : MonoSingleton<GameManager>
     public UIManager uiManager;
     public Camera gameCamera;
     public Transform bossSpawnPosition;
+    public OfflineGoldEffect offlineGoldEffect;
 
     /// <summary>With power save on, creatures play no hit effect.</summary>
     public bool powerSaveMode;
@@ -31,6 +33,7 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<AutoCreatureSystem>.Instance.Load();
         PlayerCreatureSystem.Instance.Load();
         MonoSingleton<ArtifactManager>.Instance.Load();
+        MonoSingleton<PowerUpManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 
@@ -39,9 +42,43 @@ public class GameManager : MonoSingleton<GameManager>
         uiManager.uiPlayerCreatureList.GetComponent<PlayerCreatureUpgradeList>().Init();
         uiManager.uiAutoCreatureList.GetComponent<AutoCreatureUpgradeList>().Init();
         uiManager.uiArtifactList.GetComponent<ArtifactUpgradeList>().Init();
+        uiManager.uiPowerUpList.GetComponent<PowerUpUpgradeList>().Init();
 
         MonoSingleton<CreatureSpawnManager>.Instance.StartSpawning();
         MonsterSystem.Instance.SpawnMonster();
+        OfferOfflineGold();
+    }
+
+    /// <summary>The gold the queens earned while the game was closed, if any, waits in the offline gold pop-up; with the
+    /// IdleAutoAdvanceProgress stat they also swam that many metres for each whole hour away, which the offline
+    /// progress pop-up tells.</summary>
+    private void OfferOfflineGold()
+    {
+        BigNumber gold = FormulaCalculations.CalculateOfflineGold(PlayerSystem.Instance.SecondsAway);
+        if (gold <= BigNumber.ZERO)
+        {
+            return;
+        }
+        PlayerSystem.Instance.UncollectedOfflineGold = gold;
+        uiManager.offlineGoldPopUp.ShowPopUp();
+        int progress = MonoSingleton<GlobalStatSystem>.Instance.IdleAutoAdvanceProgress * (int)(PlayerSystem.Instance.SecondsAway / 3600d);
+        if (progress > 0)
+        {
+            PlayerSystem.Instance.AddProgress(progress);
+            uiManager.offlineProgressPopUp.SetParams(progress, gold);
+            uiManager.offlineProgressPopUp.ShowPopUp();
+        }
+    }
+
+    /// <summary>The offline gold goes to the player; its coins fly to the gold counter, which shows each as it lands.</summary>
+    public void CollectOfflineGold()
+    {
+        BigNumber gold = PlayerSystem.Instance.UncollectedOfflineGold;
+        PlayerSystem.Instance.UncollectedOfflineGold = ObscuredBigNumber.ZERO;
+        PlayerSystem.Instance.AddGold(gold);
+        MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedGold, (double)gold);
+        offlineGoldEffect.totalAmount = gold;
+        offlineGoldEffect.PlayEffect(null, null);
     }
 
     /// <summary>Writes the saved game now.</summary>

@@ -8,8 +8,8 @@ public class IconText : MonoBehaviour
     public tk2dBaseSprite icon;
     public tk2dTextMesh text;
 
-    public void SetText(string value)
+    public void SetText(string value, bool forceCommit = false)
     {
-        text.SetText(value);
+        text.SetText(value, forceCommit);
     }
 }

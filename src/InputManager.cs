@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The touches on the game world: each press of the screen, as the point of the world it shows.
+/// The taps on the game world: each press of the screen, as the point of the world it shows.
 /// </summary>
 public class InputManager : MonoSingleton<InputManager>
 {
@@ -12,7 +12,13 @@ public class InputManager : MonoSingleton<InputManager>
     {
         if (Input.GetMouseButtonDown(0))
         {
-            OnTap?.Invoke(MonoSingleton<GameManager>.Instance.gameCamera.ScreenToWorldPoint(Input.mousePosition));
+            Tap(MonoSingleton<GameManager>.Instance.gameCamera.ScreenToWorldPoint(Input.mousePosition));
         }
+    }
+
+    /// <summary>A tap on the world at that point, from the screen or from the auto tap power-up.</summary>
+    public void Tap(Vector3 worldPosition)
+    {
+        OnTap?.Invoke(worldPosition);
     }
 }

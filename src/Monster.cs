@@ -61,6 +61,11 @@ public class Monster : MonoBehaviour
         return damageTaken;
     }
 
+    public void Kill()
+    {
+        ReceiveDamage(health);
+    }
+
     /// <summary>Heals by the creature's damage, up to full health.</summary>
     public void GainHealth(Creature creature)
     {

@@ -20,12 +20,14 @@ public static class NumberUtils
         return shown.ToString("0.##") + GetSuffix(thousands);
     }
 
-    /// <summary>As for a double, past double's range too.</summary>
-    public static string ToGameDisplayString(this BigNumber value)
+    /// <summary>As for a double, past double's range too; roundToNearest rounds a number below 1000 to the nearest
+    /// whole one instead of down, as amounts given to the player show.</summary>
+    public static string ToGameDisplayString(this BigNumber value, bool roundToNearest = false)
     {
         if (value.exponent < 3)
         {
-            return (value.mantissa * Math.Pow(10d, value.exponent)).ToGameDisplayString();
+            double small = value.mantissa * Math.Pow(10d, value.exponent);
+            return (roundToNearest ? Math.Round(small) : small).ToGameDisplayString();
         }
         double shown = Math.Floor(value.mantissa * Math.Pow(10d, value.exponent % 3) * 100d) / 100d;
         return shown.ToString("0.##") + GetSuffix(value.exponent / 3);

@@ -3,11 +3,18 @@
 /// </summary>
 public struct ObscuredBigNumber
 {
+    public static readonly ObscuredBigNumber ZERO = new ObscuredBigNumber(BigNumber.ZERO);
+
     private BigNumber value;
 
     public ObscuredBigNumber(BigNumber value)
     {
         this.value = value;
+    }
+
+    public BigNumber ToBigNumber()
+    {
+        return value;
     }
 
     public static implicit operator ObscuredBigNumber(BigNumber value)

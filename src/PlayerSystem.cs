@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
+using GameAnalyticsSDK;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -17,6 +18,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         public DateTime LastPrestigeDate;
         public int Progress = 1;
         public BigNumber Relics;
+        public DateTime SaveTime;
     }
 
     private List<string> cheatAttempts = new List<string>();
@@ -49,6 +51,12 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     /// <summary>The relics the HUD shows: they follow Relics when synced. Not saved.</summary>
     public BigNumber DisplayedRelics { get; private set; }
+
+    /// <summary>The gold the queens earned while the game was closed, until the player collects it.</summary>
+    public ObscuredBigNumber UncollectedOfflineGold { get; set; }
+
+    /// <summary>Seconds between the last save and this start.</summary>
+    public double SecondsAway { get; private set; }
 
     /// <summary>The gems the HUD shows: they lag behind Gems until the gem particles land. Not saved.</summary>
     public int DisplayedGems { get; private set; }
@@ -117,11 +125,15 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         OnProgressUpdated?.Invoke();
     }
 
-    /// <summary>The gold of the monster the creatures are fighting, the current level's; none while there is no monster.</summary>
+    /// <summary>The gold a normal monster of the current level drops.</summary>
     public BigNumber GetCurrentLevelMonsterGold()
     {
-        Monster monster = MonsterSystem.Instance.ActiveMonster;
-        return monster == null ? BigNumber.ZERO : monster.gold;
+        return FormulaCalculations.CalculateMonsterGold(Progress, Monster.Type.Normal);
+    }
+
+    public void RecordGoldBoostAdWatched()
+    {
+        GameAnalytics.NewDesignEvent("Ads:GoldBoost:Watched");
     }
 
     public void AddDisplayedGems(int amount)
@@ -131,7 +143,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public string GetSaveGameData()
     {
-        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress, Relics = Relics });
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress, Relics = Relics, SaveTime = MonoSingleton<TimeManager>.Instance.ServerUtcTime });
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
@@ -146,6 +158,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         LastPrestigeDate = saveData.LastPrestigeDate;
         Progress = saveData.Progress;
         Relics = saveData.Relics;
+        SecondsAway = saveData.SaveTime == default(DateTime) ? 0d : Math.Max(0d, (MonoSingleton<TimeManager>.Instance.ServerUtcTime - saveData.SaveTime).TotalSeconds);
         SyncDisplayedRelics();
         OnDisplayedGoldUpdated?.Invoke();
         OnProgressUpdated?.Invoke();

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class RandomEx
 {
-    public static T Choice<T>(IList<T> items)
+    public static T Choice<T>(this IList<T> items)
     {
         return items[Random.Range(0, items.Count)];
     }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class SpriteButton : MonoBehaviour
 {
     private tk2dUIItem uiItem;
-    private bool isEnabled = true;
+    protected bool isEnabled = true;
 
     public event Action OnClick;
     public event Action<tk2dUIItem> OnClickUIItem;

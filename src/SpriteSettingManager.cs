@@ -4,4 +4,5 @@
 public class SpriteSettingManager : MonoSingleton<SpriteSettingManager>
 {
     public tk2dSpriteData uiQueenEvolutionSprite;
+    public tk2dSpriteData internetRequiredSprite;
 }

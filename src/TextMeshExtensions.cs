@@ -1,3 +1,5 @@
+using Evmevan;
+
 /// <summary>
 /// Helpers on tk2d text meshes.
 /// </summary>
@@ -8,5 +10,11 @@ public static class TextMeshExtensions
     public static void SetText(this tk2dTextMesh textMesh, string text, bool forceCommit = false)
     {
         textMesh.text = text;
+    }
+
+    /// <summary>Sets the text of that key in that sheet, with the values in its places.</summary>
+    public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string key, string sheetName, params object[] values)
+    {
+        textMesh.text = string.Format(Language.Get(key, sheetName), values);
     }
 }

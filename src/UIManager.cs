@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// The HUD over the game world: the gold, the relics, the distance, the monster's health and a boss's time; the
-/// button that opens the menu; the upgrade menu with its crab, queen and artifact tabs; the queen unlock banner and
-/// details; and the numbers and words that float up from hits.
+/// button that opens the menu; the upgrade menu with its crab, queen, power-up and artifact tabs; the monster gold
+/// boost button; the queen unlock banner and details, the offline gold and progress and the general message pop-ups;
+/// and the numbers and words that float up from hits.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
@@ -29,6 +30,13 @@ public class UIManager : MonoSingleton<UIManager>
     public SpriteButton artifactsTabButton;
     public GameObject uiArtifactList;
     public BuyButton buyArtifactButton;
+    public SpriteButton openPowerUpTabButton;
+    public GameObject uiPowerUpList;
+    public MonsterGoldBoostButton monsterGoldBoostButton;
+    public MonsterGoldBoostPopUp monsterGoldBoostPopUp;
+    public OfflineGoldPopUp offlineGoldPopUp;
+    public OfflineProgressPopUp offlineProgressPopUp;
+    public GeneralMessagePopUp generalMessagePopUp;
     public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
 
@@ -42,6 +50,7 @@ public class UIManager : MonoSingleton<UIManager>
         openCrabTabButton.OnClick += ShowPlayerCreatureUpgradeList;
         openQueenTabButton.OnClick += ShowAutoCreatureUpgradeList;
         artifactsTabButton.OnClick += ShowArtifactUpgradeList;
+        openPowerUpTabButton.OnClick += ShowPowerUpUpgradeList;
         buyArtifactButton.OnClick += BuyArtifact;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
@@ -99,12 +108,23 @@ public class UIManager : MonoSingleton<UIManager>
         ShowList(uiArtifactList);
     }
 
+    public void ShowPowerUpUpgradeList()
+    {
+        ShowList(uiPowerUpList);
+    }
+
     /// <summary>The upgrade menu's tab shows that list and no other.</summary>
     private void ShowList(GameObject list)
     {
         uiPlayerCreatureList.SetActive(list == uiPlayerCreatureList);
         uiAutoCreatureList.SetActive(list == uiAutoCreatureList);
         uiArtifactList.SetActive(list == uiArtifactList);
+        uiPowerUpList.SetActive(list == uiPowerUpList);
+    }
+
+    public void DisplayGeneralMessagePopUp(string title, string description, tk2dSpriteData icon)
+    {
+        generalMessagePopUp.Show(title, description, icon);
     }
 
     /// <summary>The next artifact's price in relics; the button works while one is left to buy and the relics cover it.</summary>

@@ -30,7 +30,7 @@ public class CrystalsTests
 
         GameSession.Tap(PopUp + "closeButton");
 
-        Assert.DoesNotContain("alert_icon", GameSession.Screen);
+        Assert.DoesNotMatch("PopUpManager/.*alert_icon", GameSession.Screen);
         Assert.False((bool)GameSession.Saved("Crystal")["Crystals"]["101"]["New"]);
     }
 
@@ -39,7 +39,7 @@ public class CrystalsTests
     {
         GameSession.Start();
         GameSession.Tap("GameManager/uiManager/menuButton");
-        Assert.DoesNotContain("alert_icon", GameSession.Screen);
+        Assert.DoesNotMatch("PopUpManager/.*alert_icon", GameSession.Screen);
 
         CrystalManager.Instance.AcquireCrystal(new CrystalData { crystalIndex = 305 });
 

@@ -10,7 +10,8 @@ public class StartTests
     {
         GameSession.Start();
         Assert.Equal("GameManager/uiManager/menuButton [tap]\nGameManager/uiManager/goldText \"0\"\nGameManager/uiManager/relicsText \"0 DNA\"\nGameManager/uiManager/progressText \"1m\"\n"
-            + "GameManager/uiManager/monsterHealthText \"10/10\"\nGameManager/uiManager/openUpgradeMenuButton [tap]\n", GameSession.Screen);
+            + "GameManager/uiManager/monsterHealthText \"10/10\"\nGameManager/uiManager/openUpgradeMenuButton [tap]\nGameManager/uiManager/monsterGoldBoostButton [tap]\n"
+            + "GameManager/uiManager/monsterGoldBoostButton/alertIcon sprite=alert_icon\n", GameSession.Screen.Substring(0, GameSession.Screen.IndexOf("PowerUpManager")));
 
         Assert.Equal(30, ((JObject)GameSession.Saved("Crystal")["Crystals"]).Count);
         Assert.NotNull(GameSession.Saved("Player")["Gems"]);

@@ -56,6 +56,27 @@ namespace DG.Tweening
             }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
         }
 
+        // Moves along the points, in straight lines or through a Catmull-Rom curve, each part of the path taking an equal
+        // share of the time.
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        {
+            return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
+            {
+                float point = progress * (path.Length - 1);
+                int i = Math.Min((int)point, path.Length - 2);
+                float t = point - i;
+                Vector3 from = path[i], to = path[i + 1];
+                if (pathType == PathType.Linear)
+                {
+                    target.position = from + (to - from) * t;
+                    return;
+                }
+                Vector3 before = path[Math.Max(i - 1, 0)], after = path[Math.Min(i + 2, path.Length - 1)];
+                target.position = 0.5f * (2f * from + (to - before) * t + (2f * before - 5f * from + 4f * to - after) * (t * t)
+                    + (3f * from - before - 3f * to + after) * (t * t * t));
+            }, 1f, duration).SetTarget(target);
+        }
+
         private static Vector3 Round(Vector3 v)
         {
             return new Vector3(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z));

@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             GameObject target = Find(path);
             tk2dUIItem item = target == null ? null : target.GetComponent<tk2dUIItem>();
-            if (item == null || !item.enabled)
+            if (item == null || !IsTappable(item))
             {
                 Console.WriteLine("nothing to tap at " + path);
                 return false;
@@ -48,7 +48,7 @@ namespace UnityEngine
                     shown.Add("sprite=" + sprite.SpriteName);
                 }
                 tk2dUIItem item = gameObject.GetComponent<tk2dUIItem>();
-                if (item != null && item.enabled)
+                if (item != null && IsTappable(item))
                 {
                     shown.Add("[tap]");
                 }
@@ -58,6 +58,13 @@ namespace UnityEngine
                 }
             }
             return screen.ToString();
+        }
+
+        /// <summary>An enabled item whose touch area, if it has one, is on.</summary>
+        private static bool IsTappable(tk2dUIItem item)
+        {
+            BoxCollider collider = item.GetComponent<BoxCollider>();
+            return item.enabled && (collider == null || collider.enabled);
         }
 
         private static IEnumerable<(string path, GameObject gameObject)> Walk()

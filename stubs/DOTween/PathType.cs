@@ -1,0 +1,9 @@
+// Stand-in for DOTween's PathType: how a path joins its points.
+namespace DG.Tweening
+{
+    public enum PathType
+    {
+        Linear,
+        CatmullRom
+    }
+}
