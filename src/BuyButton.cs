@@ -14,6 +14,11 @@ public class BuyButton : ToggleSpriteButton
         costIconText.SetText(NumberUtils.ToGameDisplayString(cost));
     }
 
+    public void UpdateCostText(string cost)
+    {
+        costIconText.SetText(cost);
+    }
+
     public void UpdateButtonText2(string text)
     {
         buttonText2.SetText(text);

@@ -7,6 +7,9 @@ using UnityEngine;
 /// </summary>
 public class CloudSaveManager : MonoSingleton<CloudSaveManager>
 {
+    /// <summary>The signed-in account's id; none until the player signs in.</summary>
+    public string UserId { get; private set; }
+
     /// <summary>Sends the cheat attempts to the server; the callback gets the ones it kept.</summary>
     public void UploadCheatAttempts(List<string> cheatAttempts, Action<List<string>> callback)
     {

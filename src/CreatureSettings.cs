@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The creature slots of the game: the player's creatures and the queens, kept in the CreatureSettings asset under
+/// The creature slots of the game: the player's creatures, the special Evmevan crab and the queens, kept in the CreatureSettings asset under
 /// Resources.
 /// </summary>
 public class CreatureSettings : ScriptableObject
@@ -9,6 +9,7 @@ public class CreatureSettings : ScriptableObject
     private static CreatureSettings instance;
 
     public CreatureSlotBaseSetting[] playerCreatureSettings;
+    public CreatureSlotBaseSetting evmevanCrabSetting;
     public AutoCreatureSlotSetting[] autoCreatureSettings;
 
     public static CreatureSettings Instance

@@ -8,5 +8,6 @@ public class CreatureSkinData
 {
     public string name;
     public tk2dSpriteData unlockedSpriteData;
+    public tk2dSpriteData upgradeThumbnail;
     public string animationClipName = string.Empty;
 }

@@ -79,7 +79,7 @@ public class DragonEffect : VisualEffect
 			// Only y is refreshed from the world position. x and z stay as the local values
 			// captured when the dragon was reset.
 			hairPosition.y = this.dragonTransform.position.y - 670f;
-			MonoSingleton<UIManager>.Instance.ShowGemExplosionEffect(2000, 20, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
+			MonoSingleton<UIManager>.Instance.ShowGemExplosionEffect(this.gemAmount, 20, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
 		})).Append(this.dragonTransform.DOLocalMoveY(300f, 0.3f, false).SetRelative().OnComplete(delegate()

@@ -48,6 +48,8 @@ public class FormulaSettings : ScriptableObject
     {
         /// <summary>The crab level from which the player can prestige.</summary>
         public int prestigeLevelRequirement;
+        /// <summary>The metres a charge takes the creatures ahead.</summary>
+        public int chargeDistance;
     }
 
     [Serializable]

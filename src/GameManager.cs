@@ -14,6 +14,13 @@ public class GameManager : MonoSingleton<GameManager>
         GAMEPLAY
     }
 
+    public enum GameMode
+    {
+        Normal,
+        Special_DailyDungeon,
+        Tournament_Disconnected
+    }
+
     public UIManager uiManager;
     public Camera gameCamera;
     public Transform bossSpawnPosition;
@@ -23,6 +30,11 @@ public class GameManager : MonoSingleton<GameManager>
     public bool powerSaveMode;
 
     public State CurrentGameState { get; private set; }
+
+    public GameMode CurrentGameMode { get; private set; }
+
+    /// <summary>Off while a reward's own effects play, so that the game's other effects wait.</summary>
+    public bool AutoPlayEffects { get; set; } = true;
 
     private void Start()
     {
@@ -34,6 +46,11 @@ public class GameManager : MonoSingleton<GameManager>
         PlayerCreatureSystem.Instance.Load();
         MonoSingleton<ArtifactManager>.Instance.Load();
         MonoSingleton<PowerUpManager>.Instance.Load();
+        MonoSingleton<ShopManager>.Instance.Load();
+        MonoSingleton<PromotionManager>.Instance.Load();
+        SpecialCreatureSystem.Instance.Load();
+        MonoSingleton<CoopManager>.Instance.Load();
+        MonoSingleton<SkillManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 
@@ -43,10 +60,34 @@ public class GameManager : MonoSingleton<GameManager>
         uiManager.uiAutoCreatureList.GetComponent<AutoCreatureUpgradeList>().Init();
         uiManager.uiArtifactList.GetComponent<ArtifactUpgradeList>().Init();
         uiManager.uiPowerUpList.GetComponent<PowerUpUpgradeList>().Init();
+        uiManager.uiShop.GetComponent<ShopList>().Init();
 
         MonoSingleton<CreatureSpawnManager>.Instance.StartSpawning();
         MonsterSystem.Instance.SpawnMonster();
         OfferOfflineGold();
+        CollectVipDailyItems();
+    }
+
+    /// <summary>An active VIP subscription gives each day's items since the last collected day.</summary>
+    private void CollectVipDailyItems()
+    {
+        int gems = 0;
+        foreach (ShopItem.ItemData item in MonoSingleton<ShopManager>.Instance.VipPackShopItem.CollectDailyItems(MonoSingleton<TimeManager>.Instance.ServerUtcTime))
+        {
+            MonoSingleton<ShopManager>.Instance.GiveItem(item);
+            gems += item.itemType == ShopItem.ItemType.Gems ? (int)item.quantity : 0;
+        }
+        if (gems > 0)
+        {
+            uiManager.ShowReceiveGemEffect(gems, 10);
+        }
+    }
+
+    /// <summary>The creatures charge ahead: the distance the game settings give, and the monster of the new level comes.</summary>
+    public void Charge()
+    {
+        PlayerSystem.Instance.AddProgress(FormulaSettings.Instance.gameVars.chargeDistance);
+        MonsterSystem.Instance.SpawnMonster();
     }
 
     /// <summary>The gold the queens earned while the game was closed, if any, waits in the offline gold pop-up; with the

@@ -65,10 +65,10 @@ public class NotEnoughGemPopUp : PopUp
         for (int i = 0; i < ShopManager.Instance.GemItems.Count; i++)
         {
             int quantity = (int)ShopManager.Instance.GemItems[i].quantity;
-            // Picks the smallest pack strictly above the shortfall. Short 150 with packs
-            // 100/500/1200 picks 500, and a pack of exactly 150 is skipped. If the player already
-            // has enough, the shortfall is zero or negative and the smallest pack is picked.
-            if (quantity > gemsShort &&  quantity < closestValue)
+            // Picks the smallest pack that covers the shortfall. Short 150 with packs 150/500/1200
+            // picks 150. If the player already has enough, the shortfall is zero or negative and
+            // the smallest pack is picked.
+            if (quantity >= gemsShort &&  quantity < closestValue)
             {
                 justEnoughGemItem = ShopManager.Instance.GemItems[i];
                 closestValue = quantity;

@@ -34,7 +34,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public ObscuredInt Gems { get; private set; }
 
-    public BigNumber Gold { get; private set; }
+    public ObscuredBigNumber Gold { get; private set; }
 
     /// <summary>The gold the HUD shows: it lags behind Gold until the coins are collected. Not saved.</summary>
     public BigNumber DisplayedGold { get; private set; }
@@ -83,6 +83,11 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         {
             cheatAttempts.Remove(cheatAttempt);
         }
+    }
+
+    public void AddGems(int amount)
+    {
+        Gems += amount;
     }
 
     public void AddGold(BigNumber amount)

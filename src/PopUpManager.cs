@@ -64,8 +64,20 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         return popUp;
     }
 
-    public void ShowPopUp(PopUpType type)
+    /// <summary>Shows the pop-up, with its sound unless silent; hideOthers first closes every other one shown.</summary>
+    public void ShowPopUp(PopUpType type, bool isSilent = false, bool hideOthers = false)
     {
+        if (hideOthers)
+        {
+            foreach (PopUp popUp in popUps.Values)
+            {
+                popUp.HidePopUp(true);
+            }
+        }
+        if (!isSilent)
+        {
+            MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.POPUP_SHOW);
+        }
         GetPopUp(type).ShowPopUp();
     }
 
@@ -80,6 +92,8 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         {
             case PopUpType.MENU:
                 return typeof(MenuPopUp);
+            case PopUpType.NOT_ENOUGH_GEM:
+                return typeof(NotEnoughGemPopUp);
             default:
                 return typeof(PopUp);
         }

@@ -84,6 +84,12 @@ public class PowerUp
         return powerUpData.baseValue + powerUpData.valuePerLevel * (valueLevel - 1);
     }
 
+    /// <summary>The value its description shows, as a special activation gives it.</summary>
+    public string GetDescriptionDynamicValueString()
+    {
+        return GetValue(State.ActiveSpecial).ToString();
+    }
+
     public bool CanActivate()
     {
         return !IsLocked && !IsActive && CooldownRemaining <= 0f;

@@ -91,6 +91,24 @@ public class PowerUpManager : MonoSingleton<PowerUpManager>, ISaveGameDataHandle
         return powerUps[(int)type];
     }
 
+    /// <summary>Gems to end every cooldown now: one for each started ten seconds of cooldown left.</summary>
+    public int CalculateResetCooldownCost()
+    {
+        return powerUps.Sum(powerUp => (int)Math.Ceiling(powerUp.CooldownRemaining / 10f));
+    }
+
+    /// <summary>Every unlocked power-up of the skill buttons activates on top of whatever it is doing.</summary>
+    public void StackableActivateAllPowerUps()
+    {
+        for (int i = 0; i < skillButtons.Length; i++)
+        {
+            if (!powerUps[i].IsLocked)
+            {
+                skillButtons[i].StackableActivate();
+            }
+        }
+    }
+
     public void PowerActivateAction()
     {
         OnPowerUpActivated?.Invoke();

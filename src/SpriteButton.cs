@@ -24,6 +24,10 @@ public class SpriteButton : MonoBehaviour
         GetUIItem().OnClickUIItem += UIItemClickHandler;
     }
 
+    protected virtual void Start()
+    {
+    }
+
     public tk2dUIItem GetUIItem()
     {
         if (uiItem == null)

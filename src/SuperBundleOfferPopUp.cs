@@ -39,11 +39,11 @@ public class SuperBundleOfferPopUp : PopUp {
 
     private void BuyButtonClickHandler() {
         BundleShopItem bundleShopItem = MonoSingleton<ShopManager>.Instance.FindItem("com.evmevan.crabwar.bundle.cny") as BundleShopItem;
-        // Automatic effects stay off from here on. They are turned back on only in the dragon
-        // effect's completion callback below.
-        MonoSingleton<GameManager>.Instance.AutoPlayEffects = false;
         MonoSingleton<ShopManager>.Instance.RequestItemPurchase(bundleShopItem, MonoSingleton<CloudSaveManager>.Instance.UserId,
                 (receiptValidationData) => {
+                    // Automatic effects stay off from here on. They are turned back on only in the dragon
+                    // effect's completion callback below.
+                    MonoSingleton<GameManager>.Instance.AutoPlayEffects = false;
                     MonoSingleton<UIManager>.Instance.HideSuperBundleOfferButton(true);
 
                     MonoSingleton<PromotionManager>.Instance.CompletePromotion(MonoSingleton<PromotionManager>.Instance.GetPromotionByProductId("com.evmevan.crabwar.bundle.cny"));

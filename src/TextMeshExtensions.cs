@@ -12,6 +12,11 @@ public static class TextMeshExtensions
         textMesh.text = text;
     }
 
+    public static void SetLanguageText(this tk2dTextMesh textMesh, string key, string sheetName)
+    {
+        textMesh.text = Language.Get(key, sheetName);
+    }
+
     /// <summary>Sets the text of that key in that sheet, with the values in its places.</summary>
     public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string key, string sheetName, params object[] values)
     {

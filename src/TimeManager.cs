@@ -5,6 +5,12 @@ using System;
 /// </summary>
 public class TimeManager : MonoSingleton<TimeManager>
 {
+    /// <summary>Whether the game knows the server's time.</summary>
+    public bool IsServerTimeSync
+    {
+        get { return true; }
+    }
+
     public DateTime ServerUtcTime
     {
         get { return TimeServer.UtcNow; }

@@ -1,12 +1,13 @@
+using System.Collections.Generic;
 using DG.Tweening;
 using Evmevan;
 using UnityEngine;
 
 /// <summary>
 /// The HUD over the game world: the gold, the relics, the distance, the monster's health and a boss's time; the
-/// button that opens the menu; the upgrade menu with its crab, queen, power-up and artifact tabs; the monster gold
-/// boost button; the queen unlock banner and details, the offline gold and progress and the general message pop-ups;
-/// and the numbers and words that float up from hits.
+/// button that opens the menu; the upgrade menu with its crab, queen, power-up, artifact and shop tabs; the monster
+/// gold boost and offer buttons; the queen unlock banner and details, the offline gold and progress, offer and general
+/// message pop-ups; the reward effects; and the numbers and words that float up from hits.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
@@ -16,6 +17,7 @@ public class UIManager : MonoSingleton<UIManager>
     public SpriteButton menuButton;
     public tk2dTextMesh goldText;
     public tk2dTextMesh relicsText;
+    public tk2dTextMesh gemText;
     public tk2dTextMesh progressText;
     public tk2dTextMesh monsterHealthText;
     public tk2dTextMesh bossTimerText;
@@ -32,6 +34,19 @@ public class UIManager : MonoSingleton<UIManager>
     public BuyButton buyArtifactButton;
     public SpriteButton openPowerUpTabButton;
     public GameObject uiPowerUpList;
+    public SpriteButton openShopTabButton;
+    public GameObject uiShop;
+    public GameObject processingOverlay;
+    public OfferButton superBundleOfferButton;
+    public OfferButton pearlValuePackOfferButton;
+    public VipSubscriptionOfferButton vipSubscriptionOfferButton;
+    public SuperBundleOfferPopUp superBundleOfferPopUp;
+    public PearlValuePackOfferPopUp pearlValuePackOfferPopUp;
+    public VipSubscriptionOfferPopUp vipSubscriptionOfferPopUp;
+    public ClaimAchievementGemEffect receiveGemEffect;
+    public CrystalExplosionEffect crystalExplosionEffect;
+    public ConchExplosionEffect conchExplosionEffect;
+    public ParticleSystem skillPointExplosionEffect;
     public MonsterGoldBoostButton monsterGoldBoostButton;
     public MonsterGoldBoostPopUp monsterGoldBoostPopUp;
     public OfflineGoldPopUp offlineGoldPopUp;
@@ -51,6 +66,8 @@ public class UIManager : MonoSingleton<UIManager>
         openQueenTabButton.OnClick += ShowAutoCreatureUpgradeList;
         artifactsTabButton.OnClick += ShowArtifactUpgradeList;
         openPowerUpTabButton.OnClick += ShowPowerUpUpgradeList;
+        openShopTabButton.OnClick += ShowShopList;
+        vipSubscriptionOfferButton.OnClick += ShowVipSubscriptionOfferPopUp;
         buyArtifactButton.OnClick += BuyArtifact;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
@@ -59,6 +76,7 @@ public class UIManager : MonoSingleton<UIManager>
     private void LateUpdate()
     {
         goldText.SetText(PlayerSystem.Instance.DisplayedGold.ToGameDisplayString());
+        gemText.SetText(PlayerSystem.Instance.DisplayedGems.ToString("N0"));
         relicsText.SetText(string.Format(Language.Get("ui_textformat_relics"), PlayerSystem.Instance.DisplayedRelics.ToGameDisplayString()));
         progressText.SetText(string.Format(Language.Get("ui_textformat_distance"), (int)PlayerSystem.Instance.Progress));
         Monster monster = MonsterSystem.Instance.ActiveMonster;
@@ -113,6 +131,11 @@ public class UIManager : MonoSingleton<UIManager>
         ShowList(uiPowerUpList);
     }
 
+    public void ShowShopList()
+    {
+        ShowList(uiShop);
+    }
+
     /// <summary>The upgrade menu's tab shows that list and no other.</summary>
     private void ShowList(GameObject list)
     {
@@ -120,6 +143,110 @@ public class UIManager : MonoSingleton<UIManager>
         uiAutoCreatureList.SetActive(list == uiAutoCreatureList);
         uiArtifactList.SetActive(list == uiArtifactList);
         uiPowerUpList.SetActive(list == uiPowerUpList);
+        uiShop.SetActive(list == uiShop);
+    }
+
+    /// <summary>Covers the screen while the store works on a purchase.</summary>
+    public void ShowProcessingOverlay()
+    {
+        processingOverlay.SetActive(true);
+    }
+
+    public void HideProcessingOverlay()
+    {
+        processingOverlay.SetActive(false);
+    }
+
+    /// <summary>An error's message, with its code; a title or text left empty takes the general error's.</summary>
+    public void DisplayErrorCodePopUp(string title, string description, int errorCode)
+    {
+        DisplayGeneralMessagePopUp(string.IsNullOrEmpty(title) ? Language.Get("ui_text_genericerror_title") : title,
+            string.Format(Language.Get("ui_textformat_errorcode"), string.IsNullOrEmpty(description) ? Language.Get("ui_text_genericerror_desc") : description, errorCode),
+            MonoSingleton<SpriteSettingManager>.Instance.internetRequiredSprite);
+    }
+
+    /// <summary>The gem packs that would cover a price of gemsNeeded.</summary>
+    public void ShowNotEnoughGemPopUp(int gemsNeeded)
+    {
+        NotEnoughGemPopUp popUp = (NotEnoughGemPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.NOT_ENOUGH_GEM);
+        popUp.UpdateListItems(gemsNeeded);
+        popUp.ShowPopUp();
+    }
+
+    public void ShowVipSubscriptionOfferPopUp()
+    {
+        vipSubscriptionOfferPopUp.ShowPopUp();
+    }
+
+    public void HideSuperBundleOfferButton(bool immediately)
+    {
+        superBundleOfferButton.gameObject.SetActive(false);
+    }
+
+    public void HidePearlValuePackOfferButton(bool immediately)
+    {
+        pearlValuePackOfferButton.gameObject.SetActive(false);
+    }
+
+    /// <summary>The HUD's camera shows the same frame as the game's, so a point of the world is the same point on it.</summary>
+    public Vector3 GameWorldToUiPosition(Vector3 position)
+    {
+        return position;
+    }
+
+    /// <summary>Gems that fly from the HUD's middle to the gem counter, which shows them as they land.</summary>
+    public void ShowReceiveGemEffect(int gemAmount, int particleCount)
+    {
+        ShowGemExplosionEffect(gemAmount, particleCount, null, null);
+    }
+
+    public void ShowGemExplosionEffect(int gemAmount, int particleCount, Vector3? position, float? z)
+    {
+        receiveGemEffect.gemAmount = gemAmount;
+        receiveGemEffect.gemCount = particleCount;
+        PlayExplosionAt(receiveGemEffect, position, z);
+    }
+
+    public void ShowCrystalExplosionEffect(List<CrystalData> crystals, Vector3? position, float? z)
+    {
+        crystalExplosionEffect.crystalDataList = crystals;
+        PlayExplosionAt(crystalExplosionEffect, position, z);
+    }
+
+    public void ShowConchExplosionEffect(int conchAmount, bool isLegendary, Vector3? position, float? z)
+    {
+        conchExplosionEffect.conchAmount = conchAmount;
+        conchExplosionEffect.isLegendary = isLegendary;
+        PlayExplosionAt(conchExplosionEffect, position, z);
+    }
+
+    /// <summary>A burst for skill points won; they are already the player's.</summary>
+    public void ShowSkillPointExplosionEffect(int skillPoints, Vector3? position, float? z)
+    {
+        skillPointExplosionEffect.transform.position = position ?? skillPointExplosionEffect.transform.position;
+        skillPointExplosionEffect.Play();
+    }
+
+    /// <summary>A reward's gems and crystals flying to the HUD, then its skill points and conches.</summary>
+    public void ShowReceiveTournamentRewardEffect(int gemAmount, int gemParticleCount, List<CrystalData> crystals, int skillPoints, int conches)
+    {
+        ShowGemExplosionEffect(gemAmount, gemParticleCount, null, null);
+        ShowCrystalExplosionEffect(crystals, null, null);
+        if (skillPoints > 0)
+        {
+            ShowSkillPointExplosionEffect(skillPoints, null, null);
+        }
+        if (conches > 0)
+        {
+            ShowConchExplosionEffect(conches, false, null, null);
+        }
+    }
+
+    private void PlayExplosionAt(VisualEffect effect, Vector3? position, float? z)
+    {
+        Vector3 at = position ?? effect.transform.position;
+        effect.transform.position = new Vector3(at.x, at.y, z ?? at.z);
+        effect.PlayEffect(null, null);
     }
 
     public void DisplayGeneralMessagePopUp(string title, string description, tk2dSpriteData icon)

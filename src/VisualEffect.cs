@@ -3,16 +3,18 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// The base of the game's effects. PlayEffect starts one and keeps the handler to call when it completes (no effect in
-/// the build triggers anything); StopEffect ends it early.
+/// The base of the game's effects. PlayEffect starts one and keeps the handlers to call when it triggers and when it
+/// completes; StopEffect ends it early.
 /// </summary>
 public abstract class VisualEffect : MonoBehaviour
 {
     private Action onCompleteHandler;
+    private Action onTriggerHandler;
 
     public virtual void PlayEffect(Action onCompleteHandler, Action onTriggerHandler)
     {
         this.onCompleteHandler = onCompleteHandler;
+        this.onTriggerHandler = onTriggerHandler;
     }
 
     /// <summary>
@@ -22,6 +24,15 @@ public abstract class VisualEffect : MonoBehaviour
     public virtual void StopEffect()
     {
         DOTween.Kill(this, true);
+    }
+
+    /// <summary>The moment the effect gives what it shows, for the handler that acts on it.</summary>
+    protected void InvokeTriggerEvent()
+    {
+        if (onTriggerHandler != null)
+        {
+            onTriggerHandler();
+        }
     }
 
     protected void InvokeCompleteEvent()

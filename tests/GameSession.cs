@@ -42,6 +42,15 @@ public static class GameSession
         Launch();
     }
 
+    /// <summary>Quits, deletes the saved game and starts again on the same folder, as after a new install.</summary>
+    public static void Reinstall()
+    {
+        EngineLoop.Quit();
+        File.Delete(SaveFile);
+        EngineLoop.Clear();
+        Launch();
+    }
+
     private static void Launch()
     {
         new GameObject("GameManager").AddComponent<GameManager>();

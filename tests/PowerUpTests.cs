@@ -62,7 +62,7 @@ public class PowerUpTests
         StartWithCrab(15, 1000, 20);
         PowerUpManager powerUps = PowerUpManager.Instance;
         powerUps.massiveGoldSpecialPowerUp.Activate();
-        Assert.Equal(1000d + 16000d, (double)PlayerSystem.Instance.Gold);
+        Assert.Equal(1000d + 16000d, (double)(BigNumber)PlayerSystem.Instance.Gold);
 
         powerUps.instantKillSpecialPowerUp.Activate();
         GameSession.Wait(0.6f);
@@ -117,7 +117,7 @@ public class PowerUpTests
         GameSession.Tap(Offline + "watchAdButton");
         GameSession.Wait(1.1f);
         GameSession.Tap(Offline + "collectAdRewardButton");
-        Assert.Equal(72, (int)Math.Round((double)PlayerSystem.Instance.Gold / 1000d));
+        Assert.Equal(72, (int)Math.Round((double)(BigNumber)PlayerSystem.Instance.Gold / 1000d));
     }
 
     [Fact]

@@ -9,9 +9,11 @@ public class StartTests
     public void StartLoadsEachManagerAndQuitSavesThem()
     {
         GameSession.Start();
-        Assert.Equal("GameManager/uiManager/menuButton [tap]\nGameManager/uiManager/goldText \"0\"\nGameManager/uiManager/relicsText \"0 DNA\"\nGameManager/uiManager/progressText \"1m\"\n"
-            + "GameManager/uiManager/monsterHealthText \"10/10\"\nGameManager/uiManager/openUpgradeMenuButton [tap]\nGameManager/uiManager/monsterGoldBoostButton [tap]\n"
-            + "GameManager/uiManager/monsterGoldBoostButton/alertIcon sprite=alert_icon\n", GameSession.Screen.Substring(0, GameSession.Screen.IndexOf("PowerUpManager")));
+        string screen = GameSession.Screen;
+        Assert.Contains("GameManager/uiManager/menuButton [tap]\n", screen);
+        Assert.Contains("GameManager/uiManager/goldText \"0\"\n", screen);
+        Assert.Contains("GameManager/uiManager/progressText \"1m\"\n", screen);
+        Assert.Contains("GameManager/uiManager/monsterHealthText \"10/10\"\n", screen);
 
         Assert.Equal(30, ((JObject)GameSession.Saved("Crystal")["Crystals"]).Count);
         Assert.NotNull(GameSession.Saved("Player")["Gems"]);

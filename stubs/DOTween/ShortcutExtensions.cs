@@ -24,6 +24,17 @@ namespace DG.Tweening
             return DOTween.To(ValuePlugins.Floats, () => target.position.x, x => target.position = new Vector3(snapping ? Mathf.RoundToInt(x) : x, target.position.y, target.position.z), endValue, duration).SetTarget(target);
         }
 
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Floats, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, snapping ? Mathf.RoundToInt(y) : y, target.localPosition.z), endValue, duration).SetTarget(target);
+        }
+
+        // Tweens the Euler angles of the local rotation; past 360 degrees only with FastBeyond360 or a relative end.
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            return DOTween.To(ValuePlugins.Vectors, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration).SetTarget(target);
+        }
+
         // Tweens the Euler angles of the rotation in the world.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {

@@ -35,6 +35,12 @@ namespace DG.Tweening
             return t.SetLoops(loops);
         }
 
+        // Tweens are not pooled for reuse here, so recycling changes nothing.
+        public static T SetRecyclable<T>(this T t, bool recyclable) where T : Tween
+        {
+            return t;
+        }
+
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t.delay = delay;

@@ -89,7 +89,8 @@ namespace UnityEngine
         }
 
         /// <summary>Sets the fields named in the data; an object field takes a child object whose data may name more
-        /// components, or a path: "." for the component's own object, else a path of names down from it. "active" and
+        /// components, or a path: "." for the component's own object, else a path of names down from it, each "../" first
+        /// going up one. "active" and
         /// "gameObject" (whose data names more components) are about the component's object; "name" names a data asset.</summary>
         internal static void Apply(object target, JObject data)
         {
@@ -160,10 +161,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The object at a path from the owner's object, or the component of that type on it, added if it is not there yet.</summary>
+        /// <summary>The object at a path from the owner's object ("../" goes up one), or the component of that type on it,
+        /// added if it is not there yet.</summary>
         private static Object Find(Component owner, string path, Type type)
         {
-            Transform found = path == "." ? owner.transform : owner.transform.Find(path);
+            Transform from = owner.transform;
+            for (; path.StartsWith("../"); path = path.Substring(3))
+            {
+                from = from.parent;
+            }
+            Transform found = path == "." ? from : from.Find(path);
             if (found == null)
             {
                 throw new InvalidDataException(owner.GetType().Name + " finds nothing at " + path);
@@ -171,8 +178,8 @@ namespace UnityEngine
             return type == typeof(GameObject) ? found.gameObject : found.GetComponent(type) ?? found.gameObject.AddComponent(type);
         }
 
-        /// <summary>For a GameObject: "active", "layer", "position" (local), "parent" (a path from its parent to the object it
-        /// moves under) and component type names; for a component: its fields.</summary>
+        /// <summary>For a GameObject: "active", "name", "layer", "position" (local), "parent" (a path from its parent to the
+        /// object it moves under) and component type names; for a component: its fields.</summary>
         internal static void ApplyObject(Object target, JObject data)
         {
             if (target is GameObject gameObject)
@@ -192,6 +199,11 @@ namespace UnityEngine
                     if (property.Name == "position")
                     {
                         gameObject.transform.localPosition = property.Value.ToObject<Vector3>(StoredFields.Json);
+                        continue;
+                    }
+                    if (property.Name == "name")
+                    {
+                        gameObject.name = (string)property.Value;
                         continue;
                     }
                     if (property.Name == "parent")

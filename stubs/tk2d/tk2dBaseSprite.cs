@@ -20,6 +20,12 @@ public class tk2dBaseSprite : MonoBehaviour
         get { return spriteName; }
     }
 
+    /// <summary>A sprite of the collection it shows now.</summary>
+    public void SetSprite(string name)
+    {
+        SetSprite(Collection, name);
+    }
+
     public void SetSprite(tk2dSpriteCollectionData collection, string name)
     {
         Collection = collection;

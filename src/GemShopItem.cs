@@ -1,0 +1,6 @@
+/// <summary>
+/// A pack of gems sold for real money.
+/// </summary>
+public class GemShopItem : ShopItem
+{
+}

@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class ShopTests
+{
+    private const string Shop = "GameManager/uiManager/upgradeMenu/uiShop/";
+
+    private static void OpenShop()
+    {
+        GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
+        GameSession.Tap("GameManager/uiManager/upgradeMenu/openShopTabButton");
+    }
+
+    /// <summary>Taps the buy button of the shop item of that name twice: once to ask, once to confirm.</summary>
+    private static void Buy(string name)
+    {
+        string line = GameSession.Screen.Split('\n').First(l => l.StartsWith(Shop + "scrollableArea/") && l.EndsWith("/nameText \"" + name + "\""));
+        string item = line.Substring(0, line.IndexOf("/nameText"));
+        GameSession.Tap(item + "/buyButton");
+        GameSession.Tap(item + "/buyButton");
+    }
+
+    [Fact]
+    public void AGemItemTakesItsPriceAndGivesWhatItSaysAndWithoutTheGemsOffersPacks()
+    {
+        GameSession.Start(GameSession.SavedGame(("Player", new { Gems = 60, Progress = 41 })));
+        OpenShop();
+        Buy("Killer Crab");
+        GameSession.Wait(0.6f);
+        Assert.Contains("gemText \"10\"", GameSession.Screen);
+        Assert.Equal(42, (int)PlayerSystem.Instance.Progress);
+
+        Buy("Tapper Crab");
+        Assert.Contains("NOT_ENOUGH_GEM/items[0]/descriptionText \"Handful of Pearls\"", GameSession.Screen);
+        Assert.Equal(10, (int)GameSession.Saved("Player")["Gems"]);
+    }
+
+    [Fact]
+    public void ThePackThatCoversTheShortfallExactlyIsJustEnough()
+    {
+        GameSession.Start();
+        UIManager.Instance.ShowNotEnoughGemPopUp(180);
+        Assert.Contains("NOT_ENOUGH_GEM/items[0]/quantityText \"180 pearls\"", GameSession.Screen);
+    }
+
+    [Fact]
+    public void ARealMoneyPurchaseGivesNothingUnpaidAndItsItemsOncePaid()
+    {
+        GameSession.Start();
+        OpenShop();
+        Buy("Handful of Pearls");
+        Assert.Contains("generalMessagePopUp/descriptionText \"Please try again in a moment. (error 2)\"", GameSession.Screen);
+        Assert.DoesNotContain("processingOverlay", GameSession.Screen);
+        Assert.Equal(0, (int)PlayerSystem.Instance.Gems);
+
+        IAPAgent.Instance.AnswerNextPaid();
+        Buy("Handful of Pearls");
+        GameSession.Wait(2f);
+        Assert.Contains("gemText \"180\"", GameSession.Screen);
+        Assert.Equal("[]", File.ReadAllText(Path.Combine(GameSession.Folder, "Store", "Owned.json")));
+        Assert.Equal(180, (int)GameSession.Saved("Player")["Gems"]);
+    }
+
+    [Fact]
+    public void RestorePurchasesGivesBackWhatTheStoreAccountOwnsOncePaid()
+    {
+        GameSession.Start();
+        IAPAgent.Instance.AnswerNextPaid();
+        ShopManager.Instance.RequestItemPurchase(ShopManager.Instance.FindItem("com.evmevan.crabwar.bundle.evmevancrab"), null, null);
+        Assert.True(SpecialCreatureSystem.Instance.CheckHasEvmevanCrabs());
+        GameSession.Reinstall();
+        OpenShop();
+
+        GameSession.Tap(Shop + "restorePurchasesButton");
+        Assert.False(SpecialCreatureSystem.Instance.CheckHasEvmevanCrabs());
+        IAPAgent.Instance.AnswerNextPaid();
+        GameSession.Tap(Shop + "restorePurchasesButton");
+        GameSession.Wait(0.1f);
+        Assert.True(SpecialCreatureSystem.Instance.CheckHasEvmevanCrabs());
+        Assert.Equal(180, (int)PlayerSystem.Instance.Gems);
+    }
+
+    [Fact]
+    public void AnActiveVipCollectsEachNewDaysGemsAndItsRowShowsTheDay()
+    {
+        GameSession.Start();
+        IAPAgent.Instance.AnswerNextPaid();
+        GameSession.Tap("GameManager/uiManager/vipSubscriptionOfferButton");
+        GameSession.Tap("GameManager/uiManager/vipSubscriptionOfferPopUp/buyButton");
+        GameSession.Restart();
+        Assert.Equal(250, (int)PlayerSystem.Instance.Gems);
+
+        GameSession.Start(GameSession.SavedGame(("Shop", new { VipData = new { StartDate = DateTime.UtcNow.AddDays(-3), Days = 1 } })));
+        OpenShop();
+        Assert.Equal(750, (int)PlayerSystem.Instance.Gems);
+        Assert.Contains(Shop + "vipPackListItem/dayText \"Day 4\"", GameSession.Screen);
+    }
+
+    [Fact]
+    public void TheOfferPopUpsShowTheirCountdownAndPriceAndTheBundleGivesItsGems()
+    {
+        GameSession.Start();
+        GameSession.Tap("GameManager/uiManager/pearlValuePackOfferButton");
+        Assert.Contains("pearlValuePackOfferPopUp/timeText \"48:00:00\"", GameSession.Screen);
+        Assert.Contains("pearlValuePackOfferPopUp/buyButton/priceText \"$4.99\"", GameSession.Screen);
+        GameSession.Tap("GameManager/uiManager/pearlValuePackOfferPopUp/closeButton");
+
+        GameSession.Tap("GameManager/uiManager/superBundleOfferButton");
+        string remaining = DateTimeEx.SecondsToHourMinutesString((new DateTime(2027, 12, 31, 0, 0, 0, DateTimeKind.Utc) - DateTime.UtcNow).TotalSeconds);
+        Assert.Contains("superBundleOfferPopUp/timeText \"" + remaining.Substring(0, remaining.Length - 3), GameSession.Screen);
+        Assert.Contains("superBundleOfferPopUp/buyButton/priceText \"$19.99\"", GameSession.Screen);
+
+        IAPAgent.Instance.AnswerNextPaid();
+        GameSession.Tap("GameManager/uiManager/superBundleOfferPopUp/buyButton");
+        GameSession.Wait(6f);
+        Assert.Contains("gemText \"6,000\"", GameSession.Screen);
+        Assert.DoesNotContain("superBundleOfferButton", GameSession.Screen);
+        Assert.True(GameManager.Instance.AutoPlayEffects);
+    }
+}
