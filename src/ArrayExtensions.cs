@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class ArrayExtensions
 {
-    public static bool Contains<T>(T[] array, T value)
+    public static bool Contains<T>(this T[] array, T value)
     {
         return Array.IndexOf(array, value) >= 0;
     }

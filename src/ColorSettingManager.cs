@@ -11,6 +11,7 @@ public class ColorSettingManager : MonoSingleton<ColorSettingManager>
     public Color uiStatHighlightColor = Color.white;
     public Color uiStatHighlightColor2 = Color.white;
     public Color uiNameColor = Color.white;
+    public Color uiQueenDPSToDmgColor = Color.white;
 
     public Color GetUiTextCrabFamilyColor(Creature.Family family)
     {

@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class CreatureData : ScriptableObject
 {
+    /// <summary>The key that the evolution collection and the game's data know the creature by.</summary>
+    public string shortKey;
     public tk2dSpriteData upgradeThumbnail;
     public GameObject creature;
 }

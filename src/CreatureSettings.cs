@@ -9,7 +9,7 @@ public class CreatureSettings : ScriptableObject
     private static CreatureSettings instance;
 
     public CreatureSlotBaseSetting[] playerCreatureSettings;
-    public CreatureSlotBaseSetting evmevanCrabSetting;
+    public SpecialCreatureSlotSetting evmevanCrabSetting;
     public AutoCreatureSlotSetting[] autoCreatureSettings;
 
     public static CreatureSettings Instance

@@ -5,8 +5,8 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The creatures in play: a crab where the world is touched, each unlocked queen's creatures on her interval, every
-/// active creature, and the special bullets they launch. A creature that swims past the top of the world is gone.
+/// The creatures in play: the player's crabs where the world is touched, each unlocked queen's and special creature's
+/// creatures on their interval, every active creature, and the special bullets they launch. A creature that swims past the top of the world is gone.
 /// </summary>
 public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
 {
@@ -24,16 +24,27 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
     {
         base.init();
         MonoSingleton<InputManager>.Instance.OnTap += SpawnPlayerCreature;
+        foreach (SpecialCreatureSlot slot in SpecialCreatureSystem.Instance.CreatureSlots.Values)
+        {
+            slot.OnUnlocked += unlocked => StartCoroutine(SpawnOnInterval(slot, slot.FinalSpawnInterval, false));
+        }
     }
 
-    /// <summary>Each queen bought before spawns on her interval.</summary>
+    /// <summary>Each queen bought before, and each special creature the player has, spawns on its interval.</summary>
     public void StartSpawning()
     {
         foreach (AutoCreatureSlot slot in AutoCreatureSystem.Instance.CreatureSlots)
         {
             if (!slot.IsLocked)
             {
-                StartCoroutine(SpawnAutoCreatures(slot));
+                StartCoroutine(SpawnOnInterval(slot, slot.SpawnInterval, true));
+            }
+        }
+        foreach (SpecialCreatureSlot slot in SpecialCreatureSystem.Instance.CreatureSlots.Values)
+        {
+            if (!slot.IsLocked)
+            {
+                StartCoroutine(SpawnOnInterval(slot, slot.FinalSpawnInterval, false));
             }
         }
     }
@@ -45,16 +56,16 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         MonoSingleton<UIManager>.Instance.crabUnlockedMessage.Show(string.Format(Language.Get("ui_textformat_queenunlocked"), slot.CreatureName), slot.CreatureThumbnailSprite);
         Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
         MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.unlockEffect, creature.Transform.position);
-        StartCoroutine(SpawnAutoCreatures(slot));
+        StartCoroutine(SpawnOnInterval(slot, slot.SpawnInterval, true));
     }
 
-    private IEnumerator SpawnAutoCreatures(AutoCreatureSlot slot)
+    private IEnumerator SpawnOnInterval(CreatureSlot slot, float interval, bool isQueen)
     {
         while (true)
         {
-            yield return new WaitForSeconds(slot.SpawnInterval);
-            // One creature, and one more for each the ExtraAutoCreature stat adds.
-            for (int i = 0; i <= MonoSingleton<GlobalStatSystem>.Instance.ExtraAutoCreature; i++)
+            yield return new WaitForSeconds(interval);
+            // One creature, and for a queen one more for each the ExtraAutoCreature stat adds.
+            for (int i = 0; i <= (isQueen ? MonoSingleton<GlobalStatSystem>.Instance.ExtraAutoCreature : 0); i++)
             {
                 Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
                 MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
@@ -68,13 +79,18 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         SpawnPlayerCreatures(position);
     }
 
-    /// <summary>The crab at that point, and an extra one beside it for each the ExtraPlayerCreature stat adds.</summary>
+    /// <summary>A creature of each of the player's slots that is unlocked, side by side from that point, and an extra
+    /// one beside each for each the ExtraPlayerCreature stat adds.</summary>
     public void SpawnPlayerCreatures(Vector3 position)
     {
-        for (int i = 0; i <= MonoSingleton<GlobalStatSystem>.Instance.ExtraPlayerCreature; i++)
+        int count = 0;
+        foreach (CreatureSlot slot in PlayerCreatureSystem.Instance.CreatureSlots.FindAll(slot => !slot.IsLocked))
         {
-            Creature creature = SpawnCreature(PlayerCreatureSystem.Instance.CreatureSlots[0], position + new Vector3(extraCreatureSpacing * i, 0f, 0f));
-            MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+            for (int i = 0; i <= MonoSingleton<GlobalStatSystem>.Instance.ExtraPlayerCreature; i++)
+            {
+                Creature creature = SpawnCreature(slot, position + new Vector3(extraCreatureSpacing * count++, 0f, 0f));
+                MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.spawnEffect, creature.Transform.position);
+            }
         }
     }
 
@@ -97,10 +113,11 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         return creature;
     }
 
-    /// <summary>A new run: the queens stop spawning and the creatures in play are gone.</summary>
+    /// <summary>A new run: the queens stop spawning and the creatures in play are gone; the special creatures spawn on.</summary>
     public void PrestigeReset()
     {
         StopAllCoroutines();
+        StartSpawning();
         foreach (Creature creature in allActiveCreatures.ToArray())
         {
             creature.Die();

@@ -26,8 +26,8 @@ public static class FormulaCalculations
         slot.TriggerStatsRecalculated();
     }
 
-    /// <summary>A hit's damage at that level with every bonus the slot has now: its own, its family's and the artifacts'
-    /// increases, crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
+    /// <summary>A hit's damage at that level with every bonus the slot has now: its own, its family's, its family's
+    /// evolutions' and the artifacts' increases, crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
     public static BigNumber CalculateCreatureDamage(CreatureSlot slot, int level, bool perSecond)
     {
         GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
@@ -35,7 +35,8 @@ public static class FormulaCalculations
         int increase = slot.DamageIncrease + stats.AllCreatureDamageIncrease + stats.AllCreatureArtifactDamageIncrease
             + (slot is AutoCreatureSlot ? stats.AllAutoCreatureArtifactDamageIncrease : stats.AllPlayerCreatureArtifactDamageIncrease)
             + ByFamily(family, stats.AllKrillDamageIncrease, stats.AllCrabDamageIncrease, stats.AllLobsterDamageIncrease)
-            + ByFamily(family, stats.AllKrillCrystalBonusDamageIncrease, stats.AllCrabCrystalBonusDamageIncrease, stats.AllLobsterCrystalBonusDamageIncrease);
+            + ByFamily(family, stats.AllKrillCrystalBonusDamageIncrease, stats.AllCrabCrystalBonusDamageIncrease, stats.AllLobsterCrystalBonusDamageIncrease)
+            + ByFamily(family, stats.AllKrillEvolutionBonusDamageIncrease, stats.AllCrabEvolutionBonusDamageIncrease, stats.AllLobsterEvolutionBonusDamageIncrease);
         int setMultiplier = ByFamily(family, stats.AllKrillCrystalSetDamageMultiplierIncrease, stats.AllCrabCrystalSetDamageMultiplierIncrease, stats.AllLobsterCrystalSetDamageMultiplierIncrease);
         BigNumber damage = (BigNumber)(slot.BaseDamage * level) * (1d + increase / 100d) * Mathf.Max(1, setMultiplier)
             * Mathf.Max(1, stats.AllCreatureCrystalFullSetDamageMultiplierIncrease);

@@ -144,6 +144,7 @@ public class GameManager : MonoSingleton<GameManager>
             MonoSingleton<GlobalStatSystem>.Instance.PrestigeReset();
             MonoSingleton<CrystalManager>.Instance.PrestigeReset();
             MonoSingleton<ArtifactManager>.Instance.PrestigeReset();
+            MonoSingleton<EvolutionManager>.Instance.ApplyStats();
             PlayerCreatureSystem.Instance.PrestigeReset();
             AutoCreatureSystem.Instance.PrestigeReset();
             MonoSingleton<CreatureSpawnManager>.Instance.PrestigeReset();

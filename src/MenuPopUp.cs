@@ -1,13 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The game menu: opens the crystals, statistics and credits pop-ups. Its crystals alert shows while a crystal is new.
+/// The game menu: opens the crystals, evolution, statistics and credits pop-ups. Its crystals and evolution alerts show
+/// while a crystal or an evolution is new.
 /// </summary>
 public class MenuPopUp : PopUp
 {
     public SpriteButton crystalsButton;
     public CrystalsPopUp crystalsPopUp;
     public AlertIcon crystalButtonAlertIcon;
+    public SpriteButton evolutionButton;
+    public AlertIcon evolutionButtonAlertIcon;
+    public EvolutionPopUp evolutionPopUp;
     public SpriteButton statisticsButton;
     public StatisticsPopUp statisticsPopUp;
     public SpriteButton creditsButton;
@@ -19,6 +23,8 @@ public class MenuPopUp : PopUp
         {
             crystalsButton.OnClick += crystalsPopUp.ShowPopUp;
             crystalsPopUp.Init();
+            evolutionButton.OnClick += evolutionPopUp.ShowPopUp;
+            evolutionPopUp.Init();
             statisticsButton.OnClick += statisticsPopUp.ShowPopUp;
             statisticsPopUp.gameObject.SetActive(false);
             creditsButton.OnClick += creditsPopUp.ShowPopUp;

@@ -2,14 +2,16 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The crab's tab of the upgrade menu: one item for each of the player's creatures, and at its end the prestige
-/// button with the relics a prestige gives now, usable from the crab level the formula settings require.
+/// The crab's tab of the upgrade menu: one item for each of the player's creatures, the special creature's entry, and
+/// at its end the prestige button with the relics a prestige gives now, usable from the crab level the formula
+/// settings require.
 /// </summary>
 public class PlayerCreatureUpgradeList : MonoBehaviour
 {
     public tk2dUIScrollableArea scrollableArea;
     public PlayerCreatureUpgradeListItem listItemPrefab;
     public BuyButton prestigeButton;
+    public SpecialCreatureListItem specialCreatureItem;
 
     public void Init()
     {
@@ -21,6 +23,7 @@ public class PlayerCreatureUpgradeList : MonoBehaviour
             item.gameObject.SetActive(true);
         }
         prestigeButton.OnClick += PrestigeButtonClickHandler;
+        specialCreatureItem.AssignCreatureSlot(SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab));
     }
 
     private void Update()

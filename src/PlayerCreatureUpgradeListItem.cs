@@ -18,7 +18,6 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
     public void AssignCreatureSlot(CreatureSlot slot)
     {
         ownerSlot = slot;
-        upgradeButton.ShowUpgradeText();
         upgradeButton.OnClickUIItem += UpgradeButtonClickHandler;
         ownerSlot.OnStatsRecalculated += OwnerSlotStatsRecalculatedHandler;
         PlayerSystem.Instance.OnDisplayedGoldUpdated += UpdateUpgradeButton;
@@ -35,6 +34,14 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
         upgradeButton.UpdateGoldText(nextUpgradeCost);
         BigNumber damageIncrease = FormulaCalculations.CalculateCreatureDamage(ownerSlot, ownerSlot.Level + 1, false) - ownerSlot.FinalDamage;
         upgradeButton.UpdateButtonText2(string.Format(Language.Get("ui_textformat_increasedamage"), damageIncrease.ToGameDisplayString()));
+        if (ownerSlot.IsLocked)
+        {
+            upgradeButton.ShowUnlockText();
+        }
+        else
+        {
+            upgradeButton.ShowUpgradeText();
+        }
         UpdateUpgradeButton();
     }
 

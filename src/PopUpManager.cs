@@ -94,6 +94,8 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(MenuPopUp);
             case PopUpType.NOT_ENOUGH_GEM:
                 return typeof(NotEnoughGemPopUp);
+            case PopUpType.BUY_SKIN:
+                return typeof(BuySkinPopUp);
             default:
                 return typeof(PopUp);
         }

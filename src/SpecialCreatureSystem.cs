@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 /// <summary>
-/// The special creatures, such as the Evmevan crab, which the player gets from the shop, and the special skins bought
-/// for them. Which are unlocked is kept in the saved game.
+/// The special creatures, such as the Evmevan crab, which the player gets from the shop, and their skins. Which are
+/// unlocked, and each one's skins and chosen skin, are kept in the saved game.
 /// </summary>
 public class SpecialCreatureSystem : MonoSingleton<SpecialCreatureSystem>, ISaveGameDataHandler
 {
@@ -12,19 +12,27 @@ public class SpecialCreatureSystem : MonoSingleton<SpecialCreatureSystem>, ISave
         EvmevanCrab
     }
 
-    private class SaveData
+    private class SlotSaveData
     {
-        public List<CreatureType> Unlocked = new List<CreatureType>();
-        public List<string> SpecialSkins = new List<string>();
+        public bool Unlocked;
+        public List<string> Skins;
+        public string Selected;
     }
 
-    private readonly Dictionary<CreatureType, SpecialCreatureSlot> slots = new Dictionary<CreatureType, SpecialCreatureSlot>();
-    private SaveData data = new SaveData();
+    public Dictionary<CreatureType, SpecialCreatureSlot> CreatureSlots { get; private set; }
 
     protected override void init()
     {
         base.init();
-        slots[CreatureType.EvmevanCrab] = new SpecialCreatureSlot(CreatureSettings.Instance.evmevanCrabSetting);
+        CreatureSlots = new Dictionary<CreatureType, SpecialCreatureSlot>
+        {
+            { CreatureType.EvmevanCrab, new SpecialCreatureSlot(CreatureSettings.Instance.evmevanCrabSetting) }
+        };
+        foreach (SpecialCreatureSlot slot in CreatureSlots.Values)
+        {
+            slot.OnStatsChanged += FormulaCalculations.CalculateCreatureStats;
+            FormulaCalculations.CalculateCreatureStats(slot);
+        }
     }
 
     public void Load()
@@ -34,48 +42,51 @@ public class SpecialCreatureSystem : MonoSingleton<SpecialCreatureSystem>, ISave
 
     public SpecialCreatureSlot GetCreatureSlotByCreatureType(CreatureType type)
     {
-        return slots[type];
+        return CreatureSlots[type];
     }
 
     public void UnlockCreatureSlot(CreatureType type)
     {
-        slots[type].Unlock();
+        CreatureSlots[type].Unlock();
     }
 
     public bool CheckHasEvmevanCrabs()
     {
-        return !slots[CreatureType.EvmevanCrab].IsLocked;
+        return !CreatureSlots[CreatureType.EvmevanCrab].IsLocked;
     }
 
+    /// <summary>A skin bought for the Evmevan crab.</summary>
     public void UnlockSpecialSkins(string skinName)
     {
-        if (!data.SpecialSkins.Contains(skinName))
-        {
-            data.SpecialSkins.Add(skinName);
-        }
+        CreatureSlots[CreatureType.EvmevanCrab].UnlockSkin(skinName);
     }
 
     public bool HasSpecialSkins(string skinName)
     {
-        return data.SpecialSkins.Contains(skinName);
+        return CreatureSlots[CreatureType.EvmevanCrab].UnlockedSkins.Contains(skinName);
     }
 
     public string GetSaveGameData()
     {
-        data.Unlocked = new List<CreatureType>();
-        foreach (KeyValuePair<CreatureType, SpecialCreatureSlot> slot in slots)
+        Dictionary<CreatureType, SlotSaveData> data = new Dictionary<CreatureType, SlotSaveData>();
+        foreach (KeyValuePair<CreatureType, SpecialCreatureSlot> slot in CreatureSlots)
         {
-            if (!slot.Value.IsLocked)
-            {
-                data.Unlocked.Add(slot.Key);
-            }
+            data[slot.Key] = new SlotSaveData { Unlocked = !slot.Value.IsLocked, Skins = slot.Value.UnlockedSkins, Selected = slot.Value.SelectedSkin };
         }
         return JsonConvert.SerializeObject(data);
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
     {
-        data = JsonConvert.DeserializeObject<SaveData>(dataString);
-        data.Unlocked.ForEach(UnlockCreatureSlot);
+        foreach (KeyValuePair<CreatureType, SlotSaveData> saved in JsonConvert.DeserializeObject<Dictionary<CreatureType, SlotSaveData>>(dataString))
+        {
+            SpecialCreatureSlot slot = CreatureSlots[saved.Key];
+            saved.Value.Skins.ForEach(slot.UnlockSkin);
+            slot.SelectSkin(saved.Value.Selected);
+            if (saved.Value.Unlocked)
+            {
+                slot.Unlock();
+            }
+        }
     }
 }

@@ -53,6 +53,7 @@ public class UIManager : MonoSingleton<UIManager>
     public OfflineProgressPopUp offlineProgressPopUp;
     public GeneralMessagePopUp generalMessagePopUp;
     public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
+    public SpecialCreatureDetailsPopUp specialCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
 
     protected override void init()
@@ -278,6 +279,12 @@ public class UIManager : MonoSingleton<UIManager>
     public void ShowAutoCreatureDetailsPopUp(AutoCreatureSlot slot)
     {
         autoCreatureDetailsPopUp.Show(slot);
+    }
+
+    public void ShowSpecialCreatureDetailsPopUp(SpecialCreatureSlot slot)
+    {
+        specialCreatureDetailsPopUp.SetCreatureSlot(slot);
+        specialCreatureDetailsPopUp.ShowPopUp();
     }
 
     public void DisplayDamageNumber(BigNumber damage, Vector3 position, bool isCritical)

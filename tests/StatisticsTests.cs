@@ -6,7 +6,7 @@ public class StatisticsTests
 {
     private const string SavedGame = "{\"Version\":52,\"Data\":{" +
         "\"Statistics\":\"{\\\"AccumulatedGold\\\":1234567,\\\"AccumulatedMonsterKills\\\":4200,\\\"HighestDistanceReached\\\":12345,\\\"AccumulatedPlayTime\\\":3600}\"," +
-        "\"Evolution\":\"{\\\"1\\\":3}\",\"AutoCreature\":\"[\\\"{\\\\\\\"Lvl\\\\\\\":5}\\\",\\\"{\\\\\\\"Lvl\\\\\\\":7}\\\"]\"}}";
+        "\"Evolution\":\"{\\\"Counts\\\":{\\\"1\\\":1}}\",\"AutoCreature\":\"[\\\"{\\\\\\\"Lvl\\\\\\\":5}\\\",\\\"{\\\\\\\"Lvl\\\\\\\":7}\\\"]\"}}";
 
     [Fact]
     public void TheMenusStatisticsShowWhatTheGameCountedAndShareIt()
@@ -19,7 +19,7 @@ public class StatisticsTests
         string screen = GameSession.Screen;
         Assert.Contains("statisticsPopUp/totalGoldText \"1.23M\"", screen);
         Assert.Contains("statisticsPopUp/totalMonsterKillsText \"4.2K\"", screen);
-        Assert.Contains("statisticsPopUp/emeraldEvolutionsCollectedText \"3/10\"", screen);
+        Assert.Contains("statisticsPopUp/emeraldEvolutionsCollectedText \"1/1\"", screen);
         Assert.Contains("statisticsPopUp/totalQueenLevelsText \"12\"", screen);
         Assert.Contains("statisticsPopUp/playTimeText \"1:00:05\"", screen);
 

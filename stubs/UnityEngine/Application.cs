@@ -17,6 +17,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>This is the player, not the editor.</summary>
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
         public static bool isPlaying
         {
             get { return true; }

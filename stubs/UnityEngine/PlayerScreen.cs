@@ -88,7 +88,13 @@ namespace UnityEngine
             for (int i = 0; i < transform.childCount; i++)
             {
                 Transform child = transform.GetChild(i);
-                foreach (var entry in Walk(child, path + "/" + child.name))
+                // Siblings of one name are told apart by a count after the first: name, name#1, name#2...
+                int before = 0;
+                for (int j = 0; j < i; j++)
+                {
+                    before += transform.GetChild(j).name == child.name ? 1 : 0;
+                }
+                foreach (var entry in Walk(child, path + "/" + child.name + (before > 0 ? "#" + before : "")))
                 {
                     yield return entry;
                 }

@@ -161,10 +161,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The object at a path from the owner's object ("../" goes up one), or the component of that type on it,
-        /// added if it is not there yet.</summary>
+        /// <summary>The object at a path from the owner's object ("../" goes up one) or a prefab under Resources/, or the
+        /// component of that type on it, added if it is not there yet.</summary>
         private static Object Find(Component owner, string path, Type type)
         {
+            // A path under Resources/ is a prefab: an asset, outside the scene.
+            if (path.StartsWith("Resources/"))
+            {
+                GameObject prefab = Resources.Load<GameObject>(path.Substring("Resources/".Length));
+                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+            }
             Transform from = owner.transform;
             for (; path.StartsWith("../"); path = path.Substring(3))
             {

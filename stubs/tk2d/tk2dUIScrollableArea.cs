@@ -1,10 +1,26 @@
-// Stand-in for 2D Toolkit's tk2dUIScrollableArea: keeps the length of the content it scrolls over; nothing is drawn.
+// Stand-in for 2D Toolkit's tk2dUIScrollableArea: keeps the length of the content it scrolls over and how far it is
+// scrolled (0 at the start, 1 at the end), and tells its listeners of a scroll; nothing is drawn.
+using System;
 using UnityEngine;
 
 public class tk2dUIScrollableArea : MonoBehaviour
 {
     [SerializeField]
     private float contentLength;
+
+    private float value;
+
+    public event Action<tk2dUIScrollableArea> OnScroll;
+
+    public float Value
+    {
+        get { return value; }
+        set
+        {
+            this.value = Mathf.Clamp01(value);
+            OnScroll?.Invoke(this);
+        }
+    }
 
     public float ContentLength
     {
