@@ -27,7 +27,7 @@ public static class FormulaCalculations
     }
 
     /// <summary>A hit's damage at that level with every bonus the slot has now: its own, its family's, its family's
-    /// evolutions' and the artifacts' increases, crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
+    /// evolutions', the gene lab's and the artifacts' increases, crystals, and an evolved queen's multiplier. perSecond gives a queen's damage a second, over her spawn interval.</summary>
     public static BigNumber CalculateCreatureDamage(CreatureSlot slot, int level, bool perSecond)
     {
         GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
@@ -36,7 +36,8 @@ public static class FormulaCalculations
             + (slot is AutoCreatureSlot ? stats.AllAutoCreatureArtifactDamageIncrease : stats.AllPlayerCreatureArtifactDamageIncrease)
             + ByFamily(family, stats.AllKrillDamageIncrease, stats.AllCrabDamageIncrease, stats.AllLobsterDamageIncrease)
             + ByFamily(family, stats.AllKrillCrystalBonusDamageIncrease, stats.AllCrabCrystalBonusDamageIncrease, stats.AllLobsterCrystalBonusDamageIncrease)
-            + ByFamily(family, stats.AllKrillEvolutionBonusDamageIncrease, stats.AllCrabEvolutionBonusDamageIncrease, stats.AllLobsterEvolutionBonusDamageIncrease);
+            + ByFamily(family, stats.AllKrillEvolutionBonusDamageIncrease, stats.AllCrabEvolutionBonusDamageIncrease, stats.AllLobsterEvolutionBonusDamageIncrease)
+            + ByFamily(family, stats.AllAmethystSkillTreeDamageIncrease, stats.AllEmeraldSkillTreeDamageIncrease, stats.AllGarnetSkillTreeDamageIncrease);
         int setMultiplier = ByFamily(family, stats.AllKrillCrystalSetDamageMultiplierIncrease, stats.AllCrabCrystalSetDamageMultiplierIncrease, stats.AllLobsterCrystalSetDamageMultiplierIncrease);
         BigNumber damage = (BigNumber)(slot.BaseDamage * level) * (1d + increase / 100d) * Mathf.Max(1, setMultiplier)
             * Mathf.Max(1, stats.AllCreatureCrystalFullSetDamageMultiplierIncrease);

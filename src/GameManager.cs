@@ -145,6 +145,7 @@ public class GameManager : MonoSingleton<GameManager>
             MonoSingleton<CrystalManager>.Instance.PrestigeReset();
             MonoSingleton<ArtifactManager>.Instance.PrestigeReset();
             MonoSingleton<EvolutionManager>.Instance.ApplyStats();
+            MonoSingleton<SkillManager>.Instance.ApplyStats();
             PlayerCreatureSystem.Instance.PrestigeReset();
             AutoCreatureSystem.Instance.PrestigeReset();
             MonoSingleton<CreatureSpawnManager>.Instance.PrestigeReset();

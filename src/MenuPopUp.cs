@@ -21,13 +21,13 @@ public class MenuPopUp : PopUp
     {
         if (base.Init())
         {
-            crystalsButton.OnClick += crystalsPopUp.ShowPopUp;
+            crystalsButton.OnClick += () => crystalsPopUp.ShowPopUp();
             crystalsPopUp.Init();
-            evolutionButton.OnClick += evolutionPopUp.ShowPopUp;
+            evolutionButton.OnClick += () => evolutionPopUp.ShowPopUp();
             evolutionPopUp.Init();
-            statisticsButton.OnClick += statisticsPopUp.ShowPopUp;
+            statisticsButton.OnClick += () => statisticsPopUp.ShowPopUp();
             statisticsPopUp.gameObject.SetActive(false);
-            creditsButton.OnClick += creditsPopUp.ShowPopUp;
+            creditsButton.OnClick += () => creditsPopUp.ShowPopUp();
             creditsPopUp.gameObject.SetActive(false);
             return true;
         }

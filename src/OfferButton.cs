@@ -13,7 +13,7 @@ public class OfferButton : SpriteButton
     protected override void Awake()
     {
         base.Awake();
-        OnClick += offerPopUp.ShowPopUp;
+        OnClick += () => offerPopUp.ShowPopUp();
     }
 
     protected override void Start()

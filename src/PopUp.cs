@@ -36,7 +36,7 @@ public class PopUp : MonoBehaviour
     {
     }
 
-    public virtual void ShowPopUp()
+    public virtual void ShowPopUp(bool isSilent = false)
     {
         Init();
         gameObject.SetActive(true);

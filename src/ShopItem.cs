@@ -43,6 +43,7 @@ public class ShopItem
     }
 
     /// <summary>One thing an item gives, and how many.</summary>
+    [Serializable]
     public class ItemData
     {
         public ItemType itemType;

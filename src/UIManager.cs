@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The HUD over the game world: the gold, the relics, the distance, the monster's health and a boss's time; the
-/// button that opens the menu; the upgrade menu with its crab, queen, power-up, artifact and shop tabs; the monster
+/// buttons that open the menu and the skill tree; the upgrade menu with its crab, queen, power-up, artifact and shop tabs; the monster
 /// gold boost and offer buttons; the queen unlock banner and details, the offline gold and progress, offer and general
 /// message pop-ups; the reward effects; and the numbers and words that float up from hits.
 /// </summary>
@@ -23,6 +23,8 @@ public class UIManager : MonoSingleton<UIManager>
     public tk2dTextMesh bossTimerText;
     public SpriteButton fightBossButton;
     public SpriteButton openUpgradeMenuButton;
+    public SpriteButton openSkillTreeButton;
+    public AlertIcon skillTreeAlertIcon;
     public GameObject upgradeMenu;
     public SpriteButton openCrabTabButton;
     public SpriteButton openQueenTabButton;
@@ -63,6 +65,7 @@ public class UIManager : MonoSingleton<UIManager>
         menuButton.OnClick += ShowMenuPopUp;
         fightBossButton.OnClick += MonsterSystem.Instance.FightBoss;
         openUpgradeMenuButton.OnClick += ToggleMenu;
+        openSkillTreeButton.OnClick += () => MonoSingleton<SkillTreeManager>.Instance.ShowTree();
         openCrabTabButton.OnClick += ShowPlayerCreatureUpgradeList;
         openQueenTabButton.OnClick += ShowAutoCreatureUpgradeList;
         artifactsTabButton.OnClick += ShowArtifactUpgradeList;
