@@ -26,7 +26,7 @@ public class GameManager : MonoSingleton<GameManager>
     public Transform bossSpawnPosition;
     public OfflineGoldEffect offlineGoldEffect;
 
-    /// <summary>With power save on, creatures play no hit effect.</summary>
+    /// <summary>With power save on, creatures play no hit effect. The device's settings keep it.</summary>
     public bool powerSaveMode;
 
     public State CurrentGameState { get; private set; }
@@ -38,6 +38,7 @@ public class GameManager : MonoSingleton<GameManager>
 
     private void Start()
     {
+        powerSaveMode = PlayerPrefs.GetInt("PowerSaveMode", 0) == 1;
         PlayerSystem.Instance.Load();
         MonoSingleton<CrystalManager>.Instance.Load();
         MonoSingleton<StatisticsManager>.Instance.Load();
@@ -120,6 +121,12 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedGold, (double)gold);
         offlineGoldEffect.totalAmount = gold;
         offlineGoldEffect.PlayEffect(null, null);
+    }
+
+    public void SetPowerSaveMode(bool isOn)
+    {
+        powerSaveMode = isOn;
+        PlayerPrefs.SetInt("PowerSaveMode", isOn ? 1 : 0);
     }
 
     /// <summary>Writes the saved game now.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game menu: opens the crystals, evolution, statistics and credits pop-ups. Its crystals and evolution alerts show
+/// The game menu: opens the crystals, evolution, statistics, credits and settings pop-ups. Its crystals and evolution alerts show
 /// while a crystal or an evolution is new.
 /// </summary>
 public class MenuPopUp : PopUp
@@ -15,6 +15,8 @@ public class MenuPopUp : PopUp
     public SpriteButton statisticsButton;
     public StatisticsPopUp statisticsPopUp;
     public SpriteButton creditsButton;
+    public SpriteButton settingsButton;
+    public SettingsPopUp settingsPopUp;
     public CreditsPopUp creditsPopUp;
 
     public override bool Init()
@@ -29,6 +31,8 @@ public class MenuPopUp : PopUp
             statisticsPopUp.gameObject.SetActive(false);
             creditsButton.OnClick += () => creditsPopUp.ShowPopUp();
             creditsPopUp.gameObject.SetActive(false);
+            settingsButton.OnClick += () => settingsPopUp.ShowPopUp();
+            settingsPopUp.gameObject.SetActive(false);
             return true;
         }
         return false;

@@ -19,6 +19,8 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         public int Progress = 1;
         public BigNumber Relics;
         public DateTime SaveTime;
+        public string Name;
+        public string CloudSaveId;
     }
 
     private List<string> cheatAttempts = new List<string>();
@@ -31,6 +33,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public event Action OnDisplayedGoldUpdated;
     public event Action OnProgressUpdated;
     public event Action OnDisplayedRelicsUpdated;
+    public event Action OnNameChanged;
 
     public ObscuredInt Gems { get; private set; }
 
@@ -40,6 +43,22 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public BigNumber DisplayedGold { get; private set; }
 
     public int PrestigeCount { get; private set; }
+
+    private string playerName = string.Empty;
+
+    /// <summary>The name the player chose.</summary>
+    public string Name
+    {
+        get { return playerName; }
+        set
+        {
+            playerName = value;
+            OnNameChanged?.Invoke();
+        }
+    }
+
+    /// <summary>The cloud-save account this game's progress belongs to.</summary>
+    public string CloudSaveId { get; set; }
 
     /// <summary>How far the creatures have swum: the level of the monster they fight, in metres.</summary>
     public ObscuredInt Progress { get; private set; } = 1;
@@ -148,7 +167,7 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
 
     public string GetSaveGameData()
     {
-        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress, Relics = Relics, SaveTime = MonoSingleton<TimeManager>.Instance.ServerUtcTime });
+        return JsonConvert.SerializeObject(new PlayerSaveData { Gems = Gems, Gold = Gold, CheatAttempts = cheatAttempts, PrestigeCount = PrestigeCount, LastPrestigeDate = LastPrestigeDate, Progress = Progress, Relics = Relics, SaveTime = MonoSingleton<TimeManager>.Instance.ServerUtcTime, Name = Name, CloudSaveId = CloudSaveId });
     }
 
     public void LoadSaveGameData(int versionNumber, string dataString)
@@ -163,6 +182,8 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         LastPrestigeDate = saveData.LastPrestigeDate;
         Progress = saveData.Progress;
         Relics = saveData.Relics;
+        playerName = saveData.Name ?? string.Empty;
+        CloudSaveId = saveData.CloudSaveId;
         SecondsAway = saveData.SaveTime == default(DateTime) ? 0d : Math.Max(0d, (MonoSingleton<TimeManager>.Instance.ServerUtcTime - saveData.SaveTime).TotalSeconds);
         SyncDisplayedRelics();
         OnDisplayedGoldUpdated?.Invoke();

@@ -96,6 +96,13 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(NotEnoughGemPopUp);
             case PopUpType.BUY_SKIN:
                 return typeof(BuySkinPopUp);
+            case PopUpType.CHANGE_NAME:
+                return typeof(ChangeNamePopUp);
+            case PopUpType.ERROR:
+            case PopUpType.INTERNET_REQUIRED:
+            case PopUpType.LOGIN_EXIST_ERROR:
+            case PopUpType.RESTART:
+                return typeof(MessagePopUp);
             default:
                 return typeof(PopUp);
         }

@@ -55,6 +55,12 @@ public class SaveGameSystem : MonoSingleton<SaveGameSystem>
         LastSaveLoadTime = Time.time;
     }
 
+    /// <summary>Deletes the saved game from the device.</summary>
+    public void ClearSaveData()
+    {
+        File.Delete(SaveFilePath);
+    }
+
     /// <summary>Hands each registered handler its saved data and the version it was saved with. A missing or empty
     /// file leaves every handler as new.</summary>
     public void LoadGame()

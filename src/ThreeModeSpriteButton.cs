@@ -7,6 +7,12 @@ public class ThreeModeSpriteButton : SpriteButton
 
     protected ThreeModeSprite.Mode buttonMode;
 
+    public ThreeModeSprite.Mode ButtonMode
+    {
+        get { return buttonMode; }
+        set { ChangeButtonMode(value); }
+    }
+
     public override bool IsEnabled
     {
         get { return base.IsEnabled; }

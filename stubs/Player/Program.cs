@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: starts the game on an empty scene, runs frames of game time and takes commands from
-// standard input: tap PATH, touch X Y, wait SECONDS, screen, quit.
+// standard input: tap PATH [X Y], touch X Y, wait SECONDS, screen, quit.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -21,7 +21,17 @@ public static class Program
                 case "":
                     break;
                 case "tap":
-                    PlayerScreen.Tap(argument);
+                    // A path may end with the screen point X Y where the item is pressed.
+                    string[] tapWords = argument.Split(' ');
+                    if (tapWords.Length > 2 && float.TryParse(tapWords[^2], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                        && float.TryParse(tapWords[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                    {
+                        PlayerScreen.Tap(string.Join(" ", tapWords[..^2]), new Vector2(x, y));
+                    }
+                    else
+                    {
+                        PlayerScreen.Tap(argument);
+                    }
                     break;
                 case "touch":
                     string[] point = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);

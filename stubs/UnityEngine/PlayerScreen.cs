@@ -8,8 +8,9 @@ namespace UnityEngine
 {
     public static class PlayerScreen
     {
-        /// <summary>Clicks the UI item of the active object at that path, then runs a frame.</summary>
-        public static bool Tap(string path)
+        /// <summary>Clicks the UI item of the active object at that path, pressed at the screen point if one is given,
+        /// then runs a frame.</summary>
+        public static bool Tap(string path, Vector2? screenPoint = null)
         {
             GameObject target = Find(path);
             tk2dUIItem item = target == null ? null : target.GetComponent<tk2dUIItem>();
@@ -18,7 +19,15 @@ namespace UnityEngine
                 Console.WriteLine("nothing to tap at " + path);
                 return false;
             }
-            item.SimulateClick();
+            if (screenPoint.HasValue)
+            {
+                item.SimulatePress(screenPoint.Value);
+                item.SimulateRelease();
+            }
+            else
+            {
+                item.SimulateClick();
+            }
             EngineLoop.RunFrame();
             return true;
         }
@@ -41,6 +50,11 @@ namespace UnityEngine
                 {
                     // Inline colour codes (^C and RRGGBBAA) are drawn as colour, not as text.
                     shown.Add("\"" + System.Text.RegularExpressions.Regex.Replace(textMesh.text, "\\^C[0-9A-Fa-f]{8}", "") + "\"");
+                }
+                UI.Text uiText = gameObject.GetComponent<UI.Text>();
+                if (uiText != null && uiText.enabled && !string.IsNullOrEmpty(uiText.text))
+                {
+                    shown.Add("\"" + uiText.text + "\"");
                 }
                 tk2dBaseSprite sprite = gameObject.GetComponent<tk2dBaseSprite>();
                 if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.SpriteName))
