@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Tweens of tk2d sprite values.
+/// Tweens of sprite and text values.
 /// </summary>
 public static class DOTweenUtils
 {
@@ -14,6 +14,16 @@ public static class DOTweenUtils
     public static Tweener DOToAlpha(this tk2dBaseSprite sprite, float endValue, float duration)
     {
         return DOTween.To(() => sprite.color.a, sprite.SetAlpha, endValue, duration).SetTarget(sprite);
+    }
+
+    public static Tweener DOToAlpha(this tk2dTextMesh textMesh, float endValue, float duration)
+    {
+        return DOTween.To(() => textMesh.color.a, textMesh.SetAlpha, endValue, duration).SetTarget(textMesh);
+    }
+
+    public static Tweener DOToAlpha(this SpriteRenderer spriteRenderer, float endValue, float duration)
+    {
+        return DOTween.To(() => spriteRenderer.color.a, spriteRenderer.SetAlpha, endValue, duration).SetTarget(spriteRenderer);
     }
 
     /// <summary>Tweens how much of the sprite's height shows, from the bottom.</summary>

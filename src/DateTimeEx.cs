@@ -13,7 +13,7 @@ public static class DateTimeEx
     }
 
     /// <summary>Total hours, minutes and seconds: 3725 seconds give "1:02:05".</summary>
-    public static string SecondsToHourMinutesString(double seconds)
+    public static string SecondsToHourMinutesString(this double seconds)
     {
         TimeSpan time = TimeSpan.FromSeconds(Math.Max(0d, Math.Floor(seconds)));
         return string.Format("{0}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);

@@ -50,6 +50,13 @@ public class FormulaSettings : ScriptableObject
         public int prestigeLevelRequirement;
         /// <summary>The metres a charge takes the creatures ahead.</summary>
         public int chargeDistance;
+        /// <summary>The metres from which each part of the game opens.</summary>
+        public int fairyBasicUnlockProgressRequirement;
+        public int fairyAdvancedUnlockProgressRequirement;
+        public int massiveGoldPowerUpProgressRequirement;
+        public int monthlyEventUnlockProgressRequirement;
+        public int coopUnlockProgressRequirement;
+        public int dailyDungeonProgressRequirement;
     }
 
     [Serializable]

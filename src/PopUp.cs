@@ -9,7 +9,8 @@ public class PopUp : MonoBehaviour
     public enum State
     {
         Closed,
-        Shown
+        Opened,
+        SentToBack
     }
 
     public SpriteButton closeButton;
@@ -18,7 +19,7 @@ public class PopUp : MonoBehaviour
 
     protected bool isInit;
 
-    public State currentState { get; private set; }
+    public State currentState { get; protected set; }
 
     /// <summary>True the first time only: overrides set up their parts when it is.</summary>
     public virtual bool Init()
@@ -41,7 +42,7 @@ public class PopUp : MonoBehaviour
         Init();
         gameObject.SetActive(true);
         PrepareBeforeShowPopUp();
-        currentState = State.Shown;
+        currentState = State.Opened;
         if (delayButtonsEnabling)
         {
             DisableButtons();
@@ -78,5 +79,26 @@ public class PopUp : MonoBehaviour
     public virtual void DisableButtons()
     {
         closeButton.IsEnabled = false;
+    }
+
+    /// <summary>Waits until the pop-up is closed.</summary>
+    public CustomYieldInstruction WaitUntilStateClosed()
+    {
+        return new WaitUntil(() => currentState == State.Closed);
+    }
+
+    /// <summary>A tap on the pop-up's overlay, outside its window.</summary>
+    protected virtual void OverlayClickHandler()
+    {
+    }
+
+    /// <summary>Another pop-up on top of this one has closed.</summary>
+    public virtual void BringToFront()
+    {
+    }
+
+    /// <summary>Another pop-up has opened on top of this one.</summary>
+    public virtual void SendToBack()
+    {
     }
 }

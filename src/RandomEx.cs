@@ -37,4 +37,24 @@ public static class RandomEx
         }
         return items[items.Count - 1];
     }
+
+    /// <summary>True or false, even odds.</summary>
+    public static bool SplitChance()
+    {
+        return Random.Range(0, 2) == 0;
+    }
+
+    /// <summary>The items in a random order, in a new array.</summary>
+    public static T[] Shuffle<T>(T[] items)
+    {
+        T[] shuffled = (T[])items.Clone();
+        for (int i = shuffled.Length - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            T item = shuffled[i];
+            shuffled[i] = shuffled[j];
+            shuffled[j] = item;
+        }
+        return shuffled;
+    }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Helpers on tk2d sprites.
+/// Helpers on sprites and texts.
 /// </summary>
 public static class SpriteExtensions
 {
@@ -11,6 +11,20 @@ public static class SpriteExtensions
         Color color = sprite.color;
         color.a = alpha;
         sprite.color = color;
+    }
+
+    public static void SetAlpha(this tk2dTextMesh textMesh, float alpha)
+    {
+        Color color = textMesh.color;
+        color.a = alpha;
+        textMesh.color = color;
+    }
+
+    public static void SetAlpha(this SpriteRenderer spriteRenderer, float alpha)
+    {
+        Color color = spriteRenderer.color;
+        color.a = alpha;
+        spriteRenderer.color = color;
     }
 
     public static void SetSprite(this tk2dBaseSprite sprite, tk2dSpriteData spriteData)

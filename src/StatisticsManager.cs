@@ -22,7 +22,9 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         AccumulatedRelicsCollected,
         AccumulatedFairiesActivated,
         AccumulatedQueenSkillsLearned,
-        CurrentArtifactsOwned
+        CurrentArtifactsOwned,
+        AccumulatedSkillPointsCollected,
+        HighestCoopTier
     }
 
     private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();
@@ -45,6 +47,7 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         switch (type)
         {
             case AllTimeStatisticsType.HighestDistanceReached:
+            case AllTimeStatisticsType.HighestCoopTier:
                 statistics[type] = Math.Max(GetStatistic(type), amount);
                 break;
             case AllTimeStatisticsType.CurrentArtifactsOwned:

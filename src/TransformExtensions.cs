@@ -12,6 +12,20 @@ public static class TransformExtensions
         transform.position = position;
     }
 
+    public static void SetPositionY(this Transform transform, float y)
+    {
+        Vector3 position = transform.position;
+        position.y = y;
+        transform.position = position;
+    }
+
+    public static void SetPositionZ(this Transform transform, float z)
+    {
+        Vector3 position = transform.position;
+        position.z = z;
+        transform.position = position;
+    }
+
     public static void SetLocalPositionY(this Transform transform, float y)
     {
         Vector3 position = transform.localPosition;

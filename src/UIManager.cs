@@ -58,6 +58,9 @@ public class UIManager : MonoSingleton<UIManager>
     public SpecialCreatureDetailsPopUp specialCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
 
+    /// <summary>Off while a tutorial step or an animation must not be left by the device's back button.</summary>
+    public bool IsBackButtonEnabled { get; set; } = true;
+
     protected override void init()
     {
         base.init();

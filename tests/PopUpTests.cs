@@ -22,7 +22,7 @@ public class PopUpTests
 
         Assert.Equal(1, yes);
         Assert.Equal(0, no);
-        Assert.Equal(PopUp.State.Shown, popUp.currentState);
+        Assert.Equal(PopUp.State.Opened, popUp.currentState);
         Assert.True(popUp.gameObject.activeSelf);
     }
 

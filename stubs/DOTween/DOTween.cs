@@ -70,6 +70,21 @@ namespace DG.Tweening
             return count;
         }
 
+        // Completes the tweens whose id or target is the given object; returns how many.
+        public static int Complete(object targetOrId, bool withCallbacks = false)
+        {
+            int count = 0;
+            foreach (Tween tween in tweens.ToArray())
+            {
+                if (tween.active && tween.Matches(targetOrId))
+                {
+                    tween.CompleteTween(withCallbacks);
+                    count++;
+                }
+            }
+            return count;
+        }
+
         public static bool IsTweening(object targetOrId)
         {
             return tweens.Exists(tween => tween.active && tween.Matches(targetOrId));

@@ -24,6 +24,26 @@ namespace DG.Tweening
             return DOTween.To(ValuePlugins.Floats, () => target.position.x, x => target.position = new Vector3(snapping ? Mathf.RoundToInt(x) : x, target.position.y, target.position.z), endValue, duration).SetTarget(target);
         }
 
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Floats, () => target.position.y, y => target.position = new Vector3(target.position.x, snapping ? Mathf.RoundToInt(y) : y, target.position.z), endValue, duration).SetTarget(target);
+        }
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Vectors, () => target.localPosition, v => target.localPosition = snapping ? Round(v) : v, endValue, duration).SetTarget(target);
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Floats, () => target.localPosition.x, x => target.localPosition = new Vector3(snapping ? Mathf.RoundToInt(x) : x, target.localPosition.y, target.localPosition.z), endValue, duration).SetTarget(target);
+        }
+
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(ValuePlugins.Floats, () => target.localPosition.z, z => target.localPosition = new Vector3(target.localPosition.x, target.localPosition.y, snapping ? Mathf.RoundToInt(z) : z), endValue, duration).SetTarget(target);
+        }
+
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             return DOTween.To(ValuePlugins.Floats, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, snapping ? Mathf.RoundToInt(y) : y, target.localPosition.z), endValue, duration).SetTarget(target);
@@ -71,6 +91,17 @@ namespace DG.Tweening
         // share of the time.
         public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
         {
+            return AlongPath(target, path, duration, pathType, position => target.position = position);
+        }
+
+        // The same in the parent's space.
+        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        {
+            return AlongPath(target, path, duration, pathType, position => target.localPosition = position);
+        }
+
+        private static Tweener AlongPath(Transform target, Vector3[] path, float duration, PathType pathType, Action<Vector3> setPosition)
+        {
             return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
             {
                 float point = progress * (path.Length - 1);
@@ -79,12 +110,12 @@ namespace DG.Tweening
                 Vector3 from = path[i], to = path[i + 1];
                 if (pathType == PathType.Linear)
                 {
-                    target.position = from + (to - from) * t;
+                    setPosition(from + (to - from) * t);
                     return;
                 }
                 Vector3 before = path[Math.Max(i - 1, 0)], after = path[Math.Min(i + 2, path.Length - 1)];
-                target.position = 0.5f * (2f * from + (to - before) * t + (2f * before - 5f * from + 4f * to - after) * (t * t)
-                    + (3f * from - before - 3f * to + after) * (t * t * t));
+                setPosition(0.5f * (2f * from + (to - before) * t + (2f * before - 5f * from + 4f * to - after) * (t * t)
+                    + (3f * from - before - 3f * to + after) * (t * t * t)));
             }, 1f, duration).SetTarget(target);
         }
 
@@ -113,6 +144,24 @@ namespace DG.Tweening
                 int i = Math.Min((int)point, steps - 1);
                 target.localPosition = start + offsets[i] + (offsets[i + 1] - offsets[i]) * (point - i);
             }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
+        }
+
+        // Swings localScale out by punch and back, as DOPunchPosition does localPosition.
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        {
+            Vector3 start = target.localScale;
+            float swings = Math.Max(1f, vibrato * duration);
+            return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
+            {
+                float wave = (float)Math.Sin(progress * swings * Math.PI);
+                target.localScale = start + punch * (wave < 0f ? wave * elasticity : wave) * (1f - progress);
+            }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
+        }
+
+        // Completes the tweens whose target or id is this component; returns how many.
+        public static int DOComplete(this Component target, bool withCallbacks = false)
+        {
+            return DOTween.Complete(target, withCallbacks);
         }
 
         // Kills the tweens whose target or id is this component; returns how many.

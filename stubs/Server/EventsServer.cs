@@ -10,9 +10,11 @@ public static class EventsServer
 {
     public class ScheduledEvent
     {
+        public string id;
         public string eventCode;
         public DateTime startDate;
         public DateTime endDate;
+        public int unlockProgressRequirement;
     }
 
     public static string ScheduleFile

@@ -10,6 +10,11 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
+        public static void LogFormat(string format, params object[] args)
+        {
+            Log(string.Format(format, args));
+        }
+
         public static void LogWarningFormat(string format, params object[] args)
         {
             Log("Warning: " + string.Format(format, args));

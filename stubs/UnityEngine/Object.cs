@@ -46,6 +46,12 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
+        /// <summary>A number that tells this object from every other one alive.</summary>
+        public int GetInstanceID()
+        {
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        }
+
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
