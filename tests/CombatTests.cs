@@ -10,7 +10,8 @@ public class CombatTests
         GameSession.Start();
         GameSession.Touch(540, 300);
         GameSession.Wait(1.9f);
-        Assert.Matches("pools\\[7\\]/prefab\\(Clone\\) \"[12]\"", GameSession.Screen);
+        // A damage number, or a critical one.
+        Assert.Matches("pools\\[[78]\\]/prefab\\(Clone\\) \"[12]\"", GameSession.Screen);
 
         for (int i = 0; i < 40; i++)
         {

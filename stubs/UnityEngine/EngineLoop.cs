@@ -182,6 +182,7 @@ namespace UnityEngine
             Guard(Clearing);
             Time.time = 0f;
             Time.frameCount = 0;
+            Input.touchFrame = -1;
             ExceptionCount = 0;
             QuitRequested = false;
         }
