@@ -1,7 +1,9 @@
 using System;
+using UnityEngine;
 
 /// <summary>
-/// The game's video ads, over the ad network: a rewarded video reports whether it was watched, or that none is ready.
+/// The game's video ads, over the ad network: a rewarded video reports whether it was watched, or that none is ready;
+/// an interstitial shows now and then, at the chance the scene sets.
 /// </summary>
 public class AdManager : MonoSingleton<AdManager>
 {
@@ -13,6 +15,10 @@ public class AdManager : MonoSingleton<AdManager>
         NO_ADS
     }
 
+    /// <summary>The chance (0 to 1) that a place offering an interstitial shows one.</summary>
+    [Range(0f, 1f)]
+    public float interstitialChance;
+
     public void ShowVideoAds(string placement, Action<VideoAdResult> callback)
     {
         if (!AdNetwork.IsRewardedVideoReady)
@@ -21,5 +27,14 @@ public class AdManager : MonoSingleton<AdManager>
             return;
         }
         AdNetwork.ShowRewardedVideo(placement, watched => callback(watched ? VideoAdResult.SUCCESS : VideoAdResult.FAILED));
+    }
+
+    /// <summary>Shows an interstitial at the placement, at interstitialChance.</summary>
+    public void ShowInterstitialWithChance(string placement)
+    {
+        if (UnityEngine.Random.value < interstitialChance)
+        {
+            AdNetwork.ShowInterstitial(placement);
+        }
     }
 }

@@ -162,7 +162,7 @@ public class CoopMainPopUp : PopUp {
 	{
 		var customCreatureSlot = MonoSingleton<CustomCreatureManager>.Instance.PlayerCustomCreatureSlot;
 
-		playerCustomCreatureDamageText.SetLanguageFormatText ("ui_textformat_damage_colored", customCreatureSlot.FinalDamage.ToGameDisplayString (), MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor2, Color.white);
+		playerCustomCreatureDamageText.SetLanguageFormatText ("ui_textformat_damage_colored", "Game", customCreatureSlot.FinalDamage.ToGameDisplayString (), MonoSingleton<ColorSettingManager>.Instance.uiStatHighlightColor2, Color.white);
 
 		string textFormat = "{0}%";
 		playerCustomCreatureStatCritRateText.SetText (string.Format (textFormat, customCreatureSlot.FinalCriticalChance), true);
@@ -288,7 +288,7 @@ public class CoopMainPopUp : PopUp {
 		}
 			
 		// Shows the last contribution date, or today's server date when there is none.
-		warStatusTitleText.SetLanguageFormatText("ui_popup_coopmain_textformat_warstatusdate", lastContribDate.ToString("MM/dd/yyyy"));
+		warStatusTitleText.SetLanguageFormatText("ui_popup_coopmain_textformat_warstatusdate", "Game", lastContribDate.ToString("MM/dd/yyyy"));
 
 		globalContributionText.SetText(MonoSingleton<CoopManager>.Instance.LastRetrievedTotalContributionAmount.ToString(), true);
 		playerContributionText.SetText(MonoSingleton<CoopManager>.Instance.LastRetrievedPlayerContributionAmount.ToString(), true);
@@ -334,8 +334,9 @@ public class CoopMainPopUp : PopUp {
 						UpdateCoopStats ();	
 					}
 				});
+			} else {
+				claimWarRewardButton.IsEnabled = true;
 			}
-			claimWarRewardButton.IsEnabled = true;
 		});
 	}
 		

@@ -77,6 +77,25 @@ public class FormulaSettings : ScriptableObject
         public int queenLevelsPerRelic;
     }
 
+    [Serializable]
+    public class TournamentVars
+    {
+        /// <summary>The most players a tournament room holds: the last prize's ranks run up to it.</summary>
+        public int defaultMaxPlayersPerRoom;
+        /// <summary>The tier (league) a new player starts in.</summary>
+        public int defaultTier;
+        /// <summary>The tiers from the lowest, each with the trophies that reach it and its prizes.</summary>
+        public TournamentTierSettings[] tiers;
+    }
+
+    [Serializable]
+    public class CoopVars
+    {
+        /// <summary>The exp from the first co-op rank to the second; each next rank takes rankExpGrowth times more.</summary>
+        public int rankBaseExp;
+        public double rankExpGrowth;
+    }
+
     private static FormulaSettings instance;
 
     public GameVars gameVars;
@@ -86,6 +105,9 @@ public class FormulaSettings : ScriptableObject
     public MonsterVars monsterVars;
     public MonsterGoldVars monsterGoldVars;
     public CreatureVars creatureVars;
+
+    public TournamentVars tournamentVars;
+    public CoopVars coopVars;
 
     public static FormulaSettings Instance
     {

@@ -51,6 +51,8 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<PromotionManager>.Instance.Load();
         SpecialCreatureSystem.Instance.Load();
         MonoSingleton<CoopManager>.Instance.Load();
+        MonoSingleton<CustomCreatureManager>.Instance.Load();
+        MonoSingleton<TournamentManager>.Instance.Load();
         MonoSingleton<SkillManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
@@ -169,6 +171,12 @@ public class GameManager : MonoSingleton<GameManager>
         FacebookAgent.Share(string.Format(Language.Get("ui_share_textformat_stats", "Game"),
                                           statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.HighestDistanceReached).ToString("N0"),
                                           statistics.GetStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedMonsterKills).ToGameDisplayString()));
+    }
+
+    /// <summary>Shares the player's place in a tournament and the distance swum in it.</summary>
+    public void ShareFacebookTournamentResult(int rank, int progress)
+    {
+        FacebookAgent.Share(string.Format(Language.Get("ui_share_textformat_tournament", "Game"), rank, progress));
     }
 
     /// <summary>Shakes the game camera; a shake that is still running ends first, so the camera returns to its place.</summary>

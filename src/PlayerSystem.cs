@@ -90,6 +90,13 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         cheatAttempts.Add(cheatAttempt);
     }
 
+    /// <summary>Whether the player holds gems that no fair game reaches, past the limits the anti-cheat check flags;
+    /// such a player is kept out of the co-op fights.</summary>
+    public bool IsCheater
+    {
+        get { return Gems >= 880000 || Gems < -10; }
+    }
+
     public List<string> GetCheatAttempts()
     {
         return new List<string>(cheatAttempts);

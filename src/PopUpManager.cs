@@ -98,6 +98,10 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(BuySkinPopUp);
             case PopUpType.CHANGE_NAME:
                 return typeof(ChangeNamePopUp);
+            case PopUpType.COOP_MAIN:
+                return typeof(CoopMainPopUp);
+            case PopUpType.TOURNAMENT:
+                return typeof(TournamentPopUp);
             case PopUpType.ERROR:
             case PopUpType.INTERNET_REQUIRED:
             case PopUpType.LOGIN_EXIST_ERROR:

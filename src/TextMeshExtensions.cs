@@ -1,13 +1,15 @@
+using System;
 using Evmevan;
+using UnityEngine;
 
 /// <summary>
 /// Helpers on tk2d text meshes.
 /// </summary>
 public static class TextMeshExtensions
 {
-    /// <summary>Sets the text. forceCommit asks for the mesh to be rebuilt at once; the text shows at once here
-    /// either way.</summary>
-    public static void SetText(this tk2dTextMesh textMesh, string text, bool forceCommit = false)
+    /// <summary>Sets the text. isParseEmoji asks for emoji codes in it to be drawn as emoji; the text shows as it is
+    /// here either way.</summary>
+    public static void SetText(this tk2dTextMesh textMesh, string text, bool isParseEmoji = false)
     {
         textMesh.text = text;
     }
@@ -17,9 +19,16 @@ public static class TextMeshExtensions
         textMesh.text = Language.Get(key, sheetName);
     }
 
-    /// <summary>Sets the text of that key in that sheet, with the values in its places.</summary>
+    /// <summary>Sets the text of that key in that sheet, with the values in its places; a colour among them becomes the
+    /// inline code that colours the text after it.</summary>
     public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string key, string sheetName, params object[] values)
     {
-        textMesh.text = string.Format(Language.Get(key, sheetName), values);
+        textMesh.text = string.Format(Language.Get(key, sheetName), Array.ConvertAll(values, value => value is Color color ? color.ToTk2dTextColorCode() : value));
+    }
+
+    /// <summary>The same with the key in the Game sheet.</summary>
+    public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string key, params object[] values)
+    {
+        textMesh.SetLanguageFormatText(key, "Game", values);
     }
 }

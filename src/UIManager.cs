@@ -13,6 +13,8 @@ public class UIManager : MonoSingleton<UIManager>
 {
     private const float floatingTextRise = 100f;
     private const float floatingTextDuration = 1f;
+    // Seconds a reward's particles take to burst out and land.
+    private const float rewardEffectDuration = 2f;
 
     public SpriteButton menuButton;
     public tk2dTextMesh goldText;
@@ -234,9 +236,14 @@ public class UIManager : MonoSingleton<UIManager>
         skillPointExplosionEffect.Play();
     }
 
-    /// <summary>A reward's gems and crystals flying to the HUD, then its skill points and conches.</summary>
-    public void ShowReceiveTournamentRewardEffect(int gemAmount, int gemParticleCount, List<CrystalData> crystals, int skillPoints, int conches)
+    /// <summary>A reward's gems and crystals flying to the HUD, then its skill points and conches; onComplete runs once
+    /// they have landed.</summary>
+    public void ShowReceiveTournamentRewardEffect(int gemAmount, int gemParticleCount, List<CrystalData> crystals, int skillPoints, int conches, System.Action onComplete = null)
     {
+        if (onComplete != null)
+        {
+            DOVirtual.DelayedCall(rewardEffectDuration, () => onComplete());
+        }
         ShowGemExplosionEffect(gemAmount, gemParticleCount, null, null);
         ShowCrystalExplosionEffect(crystals, null, null);
         if (skillPoints > 0)

@@ -4,7 +4,6 @@ public class AncientJadeLootbox : UnityEngine.MonoBehaviour {}
 public class AttributesUI : UnityEngine.MonoBehaviour {}
 public class BingoItemUI : UnityEngine.MonoBehaviour {}
 public class BoostedRuneLineGlowEffect : UnityEngine.MonoBehaviour {}
-public class CustomCreatureUI : UnityEngine.MonoBehaviour {}
 public class Fairy : UnityEngine.MonoBehaviour { public enum Type { Normal, Premium, Offer, Event } public enum Bonus { Player, Skill, Modifier, StatBoost } public enum Offer { Gem, IAP } }
 public class FairyBonusData : UnityEngine.MonoBehaviour {}
 public class FairyOfferData : UnityEngine.MonoBehaviour {}
@@ -21,11 +20,8 @@ public class MonthlySkillSettings : UnityEngine.MonoBehaviour { public enum Colo
 public class ParticleExplosionEffect : UnityEngine.MonoBehaviour {}
 public class RewardItemData : UnityEngine.MonoBehaviour {}
 public class RotatingGlowEffect : UnityEngine.MonoBehaviour {}
-public class TournamentLeaderboardItem : UnityEngine.MonoBehaviour {}
-public class TournamentPrizeItem : UnityEngine.MonoBehaviour {}
 public class UpgradeBingoItemUI : UnityEngine.MonoBehaviour {}
 public class WaitForTapEffect : UnityEngine.MonoBehaviour {}
-public class TournamentManager : MonoSingleton<TournamentManager> {}
 public class KingMountManager : MonoSingleton<KingMountManager> {}
 public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager> {}
 public class EventBugManager : MonoSingleton<EventBugManager> {}

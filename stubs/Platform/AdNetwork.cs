@@ -1,5 +1,6 @@
 // Stand-in for the ad network behind the game's AdManager: no ad is shown. A rewarded video is ready at first and
-// again a while (of game time) after the last one was watched; one that is played reports that it was watched.
+// again a while (of game time) after the last one was watched; one that is played reports that it was watched. An
+// interstitial only prints its placement.
 using System;
 using UnityEngine;
 
@@ -26,5 +27,10 @@ public static class AdNetwork
         Debug.Log("Rewarded video shown: " + placement);
         readyTime = Time.time + LoadSeconds;
         onFinished(true);
+    }
+
+    public static void ShowInterstitial(string placement)
+    {
+        Debug.Log("Interstitial shown: " + placement);
     }
 }

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// A custom creature drawn in the UI from its parts: the body, a leg on each side and the two claws.
+/// </summary>
+public class CustomCreatureUI : MonoBehaviour
+{
+    public tk2dBaseSprite bodySprite;
+    public tk2dBaseSprite leftLegSprite;
+    public tk2dBaseSprite rightLegSprite;
+    public tk2dBaseSprite leftClawSprite;
+    public tk2dBaseSprite rightClawSprite;
+
+    public void SetActive(bool active)
+    {
+        gameObject.SetActive(active);
+    }
+
+    public void AssembleCustomCreatureUI(CustomCreatureData customCreatureData)
+    {
+        bodySprite.SetSprite(customCreatureData.bodyPartSettings.sprite);
+        leftLegSprite.SetSprite(customCreatureData.legsPartSettings.sprite);
+        rightLegSprite.SetSprite(customCreatureData.legsPartSettings.sprite);
+        leftClawSprite.SetSprite(customCreatureData.leftClawPartSettings.sprite);
+        rightClawSprite.SetSprite(customCreatureData.rightClawPartSettings.sprite);
+    }
+}
