@@ -10,7 +10,14 @@ public class AdManager : MonoSingleton<AdManager>
         SUCCESS,
         FAILED,
         TIMEOUT,
-        NO_ADS
+        NO_ADS,
+        SKIPPED
+    }
+
+    /// <summary>Whether a rewarded video is ready to show.</summary>
+    public bool CheckVideoAdsAvailable(string placement)
+    {
+        return AdNetwork.IsRewardedVideoReady;
     }
 
     public void ShowVideoAds(string placement, Action<VideoAdResult> callback)

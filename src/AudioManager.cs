@@ -20,6 +20,11 @@ public class AudioManager : MonoSingleton<AudioManager>
     {
     }
 
+    /// <summary>Starts a looping sound; no sound is heard here.</summary>
+    public void PlayLoopSound(LoopAudio loopAudio)
+    {
+    }
+
     public void SetBGMVolume(float volume)
     {
         m_bgmVolume = volume;

@@ -20,6 +20,23 @@ public class CoinManager : MonoSingleton<CoinManager>
         PlayerSystem.Instance.AddDisplayedGold(amount);
     }
 
+    /// <summary>Gold already given, shown as coinCount coins that burst from the position, each with its share, to be
+    /// collected as dropped coins are.</summary>
+    public void CreateCoinExplosion(BigNumber amount, int coinCount, Vector3 fromPosition)
+    {
+        BigNumber share = amount / coinCount;
+        for (int i = 0; i < coinCount; i++)
+        {
+            CreateCoinDrop(share, fromPosition, coinDropArea.GetRandomPosition());
+        }
+    }
+
+    /// <summary>Gems already given, shown as a burst from the position that flies to the gem counter.</summary>
+    public void CreateGemExplosion(int amount, Vector3 fromPosition)
+    {
+        MonoSingleton<UIManager>.Instance.ShowGemExplosionEffect(amount, Mathf.Min(amount, 10), fromPosition, null);
+    }
+
     public void CreateCoinDrop(BigNumber amount, Vector3 fromPosition, Vector3 toPosition)
     {
         GameObject coin = MonoSingleton<ObjectPoolManager>.Instance.GetPool("CoinParticle").RequestObject();

@@ -10,6 +10,7 @@ public class ColorSettingManager : MonoSingleton<ColorSettingManager>
     public Color uiTextCrabFamily3Color = Color.white;
     public Color uiStatHighlightColor = Color.white;
     public Color uiStatHighlightColor2 = Color.white;
+    public Color uiOfferHighlightColor = Color.white;
     public Color uiNameColor = Color.white;
     public Color uiQueenDPSToDmgColor = Color.white;
 

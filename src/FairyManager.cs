@@ -857,10 +857,10 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
                 bonusInfoValueString = goldLarge.ToGameDisplayString(true);
                 break;
             case Fairy.Bonus.Player_GemSmall:
-                bonusInfoValueString = ((int)settings.smallGemAmount).ToString();
+                bonusInfoValueString = ((int)settings.smallGemAmount * (GlobalStatSystem.Instance.PearlDropsFromFairies > 0 ? 2 : 1)).ToString();
                 break;
             case Fairy.Bonus.Player_GemLarge:
-                bonusInfoValueString = ((int)settings.largeGemAmount).ToString();
+                bonusInfoValueString = ((int)settings.largeGemAmount * (GlobalStatSystem.Instance.PearlDropsFromFairies > 0 ? 2 : 1)).ToString();
                 break;
             case Fairy.Bonus.Skill_AutoSpawn:
                 bonusInfoValueString = PowerUpManager.Instance.GetPowerUp(PowerUpManager.PowerUpType.AutoSpawn).GetDescriptionDynamicValueString();

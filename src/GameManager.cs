@@ -33,6 +33,10 @@ public class GameManager : MonoSingleton<GameManager>
 
     public GameMode CurrentGameMode { get; private set; }
 
+    /// <summary>Play pauses and resumes: what runs on its own (the fairies' timer) waits meanwhile.</summary>
+    public event System.Action OnGamePaused;
+    public event System.Action OnGameResumed;
+
     /// <summary>Off while a reward's own effects play, so that the game's other effects wait.</summary>
     public bool AutoPlayEffects { get; set; } = true;
 
@@ -52,6 +56,8 @@ public class GameManager : MonoSingleton<GameManager>
         SpecialCreatureSystem.Instance.Load();
         MonoSingleton<CoopManager>.Instance.Load();
         MonoSingleton<SkillManager>.Instance.Load();
+        // The fairy timer starts; FairyManager's saved data is registered as it is made, before the load.
+        MonoSingleton<FairyManager>.Instance.StartGame();
 
         SaveGameSystem.Instance.LoadGame();
 
@@ -89,6 +95,14 @@ public class GameManager : MonoSingleton<GameManager>
     {
         PlayerSystem.Instance.AddProgress(FormulaSettings.Instance.gameVars.chargeDistance);
         MonsterSystem.Instance.SpawnMonster();
+    }
+
+    /// <summary>A golden monster takes the place of the monster on the field: the same health, its gold times the golden
+    /// monster boost's value.</summary>
+    public void SwapGoldenMonster()
+    {
+        Monster monster = MonsterSystem.Instance.ActiveMonster;
+        monster.gold = monster.gold * PowerUpManager.Instance.goldenMonsterBoostPowerUp.GetValue(PowerUp.State.ActiveSpecial);
     }
 
     /// <summary>The gold the queens earned while the game was closed, if any, waits in the offline gold pop-up; with the

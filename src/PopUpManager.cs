@@ -27,6 +27,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         EVENTBUG_BURSTSPAWN,
         EVMEVAN_CRAB_REQUIRED,
         FAIRY_AD,
+        FAIRY_OFFER,
         INTERNET_REQUIRED,
         LOGIN_EXIST_ERROR,
         MENU,
@@ -98,6 +99,14 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(BuySkinPopUp);
             case PopUpType.CHANGE_NAME:
                 return typeof(ChangeNamePopUp);
+            case PopUpType.FAIRY_AD:
+                return typeof(FairyAdPopUp);
+            case PopUpType.FAIRY_OFFER:
+                return typeof(FairyOfferPopUp);
+            case PopUpType.SNOWFLAKE_AD:
+                return typeof(EventFairyRewardPopUp);
+            case PopUpType.RATE_APP:
+                return typeof(RateAppPopUp);
             case PopUpType.ERROR:
             case PopUpType.INTERNET_REQUIRED:
             case PopUpType.LOGIN_EXIST_ERROR:

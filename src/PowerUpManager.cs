@@ -46,6 +46,10 @@ public class PowerUpManager : MonoSingleton<PowerUpManager>, ISaveGameDataHandle
     public PowerUp autoTapSpecialPowerUp;
     [NonSerialized]
     public PowerUp monsterGoldBoostSpecialPowerUp;
+    [NonSerialized]
+    public PowerUp goldenMonsterBoostPowerUp;
+    [NonSerialized]
+    public PowerUp speedBoostPowerUp;
 
     private float autoSpawnTime;
     private float autoTapTime;
@@ -54,7 +58,7 @@ public class PowerUpManager : MonoSingleton<PowerUpManager>, ISaveGameDataHandle
 
     private IEnumerable<PowerUp> AllPowerUps
     {
-        get { return powerUps.Concat(new[] { massiveGoldSpecialPowerUp, instantKillSpecialPowerUp, refreshSkillSpecialPowerUp, autoTapSpecialPowerUp, monsterGoldBoostSpecialPowerUp }); }
+        get { return powerUps.Concat(new[] { massiveGoldSpecialPowerUp, instantKillSpecialPowerUp, refreshSkillSpecialPowerUp, autoTapSpecialPowerUp, monsterGoldBoostSpecialPowerUp, goldenMonsterBoostPowerUp, speedBoostPowerUp }); }
     }
 
     protected override void init()
@@ -66,6 +70,8 @@ public class PowerUpManager : MonoSingleton<PowerUpManager>, ISaveGameDataHandle
         refreshSkillSpecialPowerUp = new PowerUp(settings.refreshSkill) { level = 1 };
         autoTapSpecialPowerUp = new PowerUp(settings.autoTap) { level = 1 };
         monsterGoldBoostSpecialPowerUp = new PowerUp(settings.monsterGoldBoost);
+        goldenMonsterBoostPowerUp = new PowerUp(settings.goldenMonsterBoost) { level = 1 };
+        speedBoostPowerUp = new PowerUp(settings.speedBoost) { level = 1 };
         massiveGoldSpecialPowerUp.OnActivated += GiveMassiveGold;
         instantKillSpecialPowerUp.OnActivated += () => ninjaCrabEffect.PlayEffect(null, null);
         refreshSkillSpecialPowerUp.OnActivated += () => Array.ForEach(powerUps, powerUp => powerUp.ResetCooldown());
@@ -89,6 +95,17 @@ public class PowerUpManager : MonoSingleton<PowerUpManager>, ISaveGameDataHandle
     public PowerUp GetPowerUp(PowerUpType type)
     {
         return powerUps[(int)type];
+    }
+
+    /// <summary>The skill button's power-up, activated as a special (a fairy's): locked or cooling down, it still runs.</summary>
+    public void ActivatePowerUpSpecial(PowerUpType type)
+    {
+        GetPowerUp(type).ActivateSpecial();
+    }
+
+    public bool IsPowerUpActive(PowerUpType type)
+    {
+        return GetPowerUp(type).IsActive;
     }
 
     /// <summary>Gems to end every cooldown now: one for each started ten seconds of cooldown left.</summary>

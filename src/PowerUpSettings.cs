@@ -12,4 +12,6 @@ public class PowerUpSettings : ScriptableObject
     public PowerUpData refreshSkill;
     public PowerUpData autoTap;
     public PowerUpData monsterGoldBoost;
+    public PowerUpData goldenMonsterBoost;
+    public PowerUpData speedBoost;
 }

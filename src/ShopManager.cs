@@ -642,6 +642,58 @@ public class ShopManager : MonoSingleton<ShopManager>, ISaveGameDataHandler
 			};
 			itemsDictionary.Add(item.identifier, item);
 
+			// The offer fairy's own offers. A fairy offer needs a price above 0, so the store pack carries its
+			// listed price; the store still charges its own.
+			item = new ShopItem()
+			{
+				identifier = "com.evmevan.crabwar.offer.prestigenoreset",
+				shortKey = "prestigenoreset",
+				isConsumable = true,
+				isIAP = false,
+
+				currency = ShopItem.CurrencyType.Gem,
+				// Common Item Data
+				price = 300,
+
+				itemType = ShopItem.ItemType.PrestigeNoReset,
+				quantity = 1,
+
+				//ItemData
+				itemData = new ShopItem.ItemData()
+				{
+					itemType = ShopItem.ItemType.PrestigeNoReset,
+					quantity = 1,
+				},
+				analyticsItemType	 = "Offers",
+				analyticsItemId		= "PrestigeNoReset"
+			};
+			itemsDictionary.Add(item.identifier, item);
+
+			item = new GemShopItem()
+			{
+				identifier = "com.evmevan.crabwar.offer.gembundle1",
+				shortKey = "gembundle1",
+				isConsumable = true,
+				isIAP = true,
+
+				currency = ShopItem.CurrencyType.RealMoney,
+				// Common Item Data
+				price = 1.99,
+
+				itemType = ShopItem.ItemType.Gems,
+				quantity = 1000,
+
+				//ItemData
+				itemData = new ShopItem.ItemData()
+				{
+					itemType = ShopItem.ItemType.Gems,
+					quantity = 1000,
+				},
+				analyticsItemType	 = "Offers",
+				analyticsItemId		= "GemBundle1"
+			};
+			itemsDictionary.Add(item.identifier, item);
+
 			// The VIP entries may already exist if save data was loaded first; in that case this
 			// call adds nothing.
 			CreateVIPSubscriptionShopItemIfNull();

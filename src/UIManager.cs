@@ -57,6 +57,8 @@ public class UIManager : MonoSingleton<UIManager>
     public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
     public SpecialCreatureDetailsPopUp specialCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
+    public ButterflyEventButton butterflyEventButton;
+    public BonusDisplayText bonusDisplayText;
 
     /// <summary>Off while a tutorial step or an animation must not be left by the device's back button.</summary>
     public bool IsBackButtonEnabled { get; set; } = true;
@@ -90,6 +92,7 @@ public class UIManager : MonoSingleton<UIManager>
         monsterHealthText.SetText(monster == null ? string.Empty : string.Format("{0}/{1}", monster.health.ToGameDisplayString(), monster.maxHealth.ToGameDisplayString()));
         bossTimerText.SetText(monster == null || monster.type != Monster.Type.Boss ? string.Empty : MonsterSystem.Instance.BossTimeLeft.ToString("0.0"));
         fightBossButton.gameObject.SetActiveWithCheck(MonsterSystem.Instance.IsBossFailed);
+        butterflyEventButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("CARNIVAL2019_BFLY"));
     }
 
     private void ShowMenuPopUp()
@@ -280,6 +283,30 @@ public class UIManager : MonoSingleton<UIManager>
         PlayerSystem.Instance.AddRelics(-cost);
         PlayerSystem.Instance.SyncDisplayedRelics();
         MonoSingleton<ArtifactManager>.Instance.BuyArtifact(cost);
+    }
+
+    /// <summary>A premium fairy's bonus, offered for a video; watching runs the handler.</summary>
+    public void ShowFairyAdPopUp(Fairy.Bonus bonus, System.Action watchAdHandler)
+    {
+        ((FairyAdPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.FAIRY_AD)).ShowBonus(bonus, watchAdHandler);
+    }
+
+    /// <summary>The fairy's video was watched: its pop-up offers to collect the bonus, which runs the handler.</summary>
+    public void ShowFairyCollectPopUp(System.Action collectHandler)
+    {
+        ((FairyAdPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.FAIRY_AD)).ShowCollect(collectHandler);
+    }
+
+    /// <summary>An offer fairy's offer, in the pop-up of that type.</summary>
+    public void ShowFairyOfferPopUp(Fairy.Offer offer, PopUpManager.PopUpType popUpType)
+    {
+        ((FairyOfferPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(popUpType)).ShowOffer(offer);
+    }
+
+    /// <summary>Tells of a bonus just given; one that lasts shows the time it has left.</summary>
+    public void ShowDisplayText(string text, tk2dSpriteData icon, System.Func<float> remainingDurationProvider)
+    {
+        bonusDisplayText.Show(text, icon, remainingDurationProvider);
     }
 
     public void ShowAutoCreatureDetailsPopUp(AutoCreatureSlot slot)

@@ -5,10 +5,6 @@ public class AttributesUI : UnityEngine.MonoBehaviour {}
 public class BingoItemUI : UnityEngine.MonoBehaviour {}
 public class BoostedRuneLineGlowEffect : UnityEngine.MonoBehaviour {}
 public class CustomCreatureUI : UnityEngine.MonoBehaviour {}
-public class Fairy : UnityEngine.MonoBehaviour { public enum Type { Normal, Premium, Offer, Event } public enum Bonus { Player, Skill, Modifier, StatBoost } public enum Offer { Gem, IAP } }
-public class FairyBonusData : UnityEngine.MonoBehaviour {}
-public class FairyOfferData : UnityEngine.MonoBehaviour {}
-public class FairySettings : UnityEngine.MonoBehaviour {}
 public class IdolEventMission : UnityEngine.MonoBehaviour {}
 public class IdolQuestManager : MonoSingleton<IdolQuestManager> { public enum IdolQuests { None, MiniCrabIdol, GoldenRayIdol, BurrowerCrabIdol } }
 public class MiniPopup : UnityEngine.MonoBehaviour {}
@@ -18,7 +14,6 @@ public class MissionData : UnityEngine.MonoBehaviour {}
 public class MissionSaveData : UnityEngine.MonoBehaviour {}
 public class MonthlySkillManager : MonoSingleton<MonthlySkillManager> { public class MonthlySkill {} }
 public class MonthlySkillSettings : UnityEngine.MonoBehaviour { public enum ColorType { Blue, Gold, Green, Legendary, Purple, Red } }
-public class ParticleExplosionEffect : UnityEngine.MonoBehaviour {}
 public class RewardItemData : UnityEngine.MonoBehaviour {}
 public class RotatingGlowEffect : UnityEngine.MonoBehaviour {}
 public class TournamentLeaderboardItem : UnityEngine.MonoBehaviour {}
@@ -28,16 +23,12 @@ public class WaitForTapEffect : UnityEngine.MonoBehaviour {}
 public class TournamentManager : MonoSingleton<TournamentManager> {}
 public class KingMountManager : MonoSingleton<KingMountManager> {}
 public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager> {}
-public class EventBugManager : MonoSingleton<EventBugManager> {}
 public class CoopGameManager : MonoSingleton<CoopGameManager> {}
 public class DailyDungeonManager : MonoSingleton<DailyDungeonManager> {}
-public class RewardManager : MonoSingleton<RewardManager> {}
 public class SlidingMessage : UnityEngine.MonoBehaviour {}
 public class ShopMenuList : UnityEngine.MonoBehaviour {}
 public class ShopMenuListItemWithDesc : UnityEngine.MonoBehaviour {}
 public class MemoryPopup : UnityEngine.MonoBehaviour {}
-public class EventBug : UnityEngine.MonoBehaviour {}
-public class LoopAudio : UnityEngine.MonoBehaviour {}
 public class TweenBarValueWidth : UnityEngine.MonoBehaviour {}
 public class SetBarValueWidth : UnityEngine.MonoBehaviour {}
 public class BingoLineCompleteEffect : UnityEngine.MonoBehaviour {}
@@ -45,7 +36,6 @@ public class BingoChestRewardItemEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestParticleFlyEffect : UnityEngine.MonoBehaviour {}
 public class TournamentMissionData : UnityEngine.MonoBehaviour {}
 public class TutorialManagerSaveData : UnityEngine.MonoBehaviour {}
-public class FairyManagerSaveData : UnityEngine.MonoBehaviour {}
 public class MissionManagerSaveData : UnityEngine.MonoBehaviour {}
 public class MissionManagerSaveData_v19 : UnityEngine.MonoBehaviour {}
 public class MissionManagerSaveData_v20 : UnityEngine.MonoBehaviour {}

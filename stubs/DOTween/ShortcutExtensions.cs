@@ -100,23 +100,40 @@ namespace DG.Tweening
             return AlongPath(target, path, duration, pathType, position => target.localPosition = position);
         }
 
+        // With SetLookAt, the target also turns about Z towards the point lookAhead further along (parent's space).
         private static Tweener AlongPath(Transform target, Vector3[] path, float duration, PathType pathType, Action<Vector3> setPosition)
         {
-            return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
+            Tweener tween = null;
+            tween = DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
             {
-                float point = progress * (path.Length - 1);
-                int i = Math.Min((int)point, path.Length - 2);
-                float t = point - i;
-                Vector3 from = path[i], to = path[i + 1];
-                if (pathType == PathType.Linear)
+                Vector3 position = PathPoint(path, pathType, progress);
+                setPosition(position);
+                if (tween.lookAhead >= 0f)
                 {
-                    setPosition(from + (to - from) * t);
-                    return;
+                    Vector3 direction = PathPoint(path, pathType, Math.Min(progress + tween.lookAhead, 1f)) - position;
+                    if (direction.x != 0f || direction.y != 0f)
+                    {
+                        target.localRotation = Quaternion.AngleAxis((float)(Math.Atan2(direction.y, direction.x) * 180.0 / Math.PI), Vector3.forward);
+                    }
                 }
-                Vector3 before = path[Math.Max(i - 1, 0)], after = path[Math.Min(i + 2, path.Length - 1)];
-                setPosition(0.5f * (2f * from + (to - before) * t + (2f * before - 5f * from + 4f * to - after) * (t * t)
-                    + (3f * from - before - 3f * to + after) * (t * t * t)));
             }, 1f, duration).SetTarget(target);
+            return tween;
+        }
+
+        // The point at that fraction of the path, each part of it taking an equal share.
+        private static Vector3 PathPoint(Vector3[] path, PathType pathType, float progress)
+        {
+            float point = progress * (path.Length - 1);
+            int i = Math.Min((int)point, path.Length - 2);
+            float t = point - i;
+            Vector3 from = path[i], to = path[i + 1];
+            if (pathType == PathType.Linear)
+            {
+                return from + (to - from) * t;
+            }
+            Vector3 before = path[Math.Max(i - 1, 0)], after = path[Math.Min(i + 2, path.Length - 1)];
+            return 0.5f * (2f * from + (to - before) * t + (2f * before - 5f * from + 4f * to - after) * (t * t)
+                + (3f * from - before - 3f * to + after) * (t * t * t));
         }
 
         private static Vector3 Round(Vector3 v)

@@ -19,6 +19,8 @@ namespace DG.Tweening
         internal TweenCallback onStart;
         internal TweenCallback onUpdate;
         internal TweenCallback onComplete;
+        // A path tween that turns its target: how far ahead, as a fraction of the path, it looks; below 0 it does not.
+        internal float lookAhead = -1f;
 
         // One loop, in seconds (units per second for a speed-based tweener until it starts).
         internal float duration;

@@ -73,6 +73,14 @@ namespace DG.Tweening
             return t;
         }
 
+        // A path tween turns its target about Z, its +X along the path towards the point lookAhead (a fraction of the
+        // path) ahead, as the top-down 2D path mode does; the forward and up directions of the 3D modes are not used.
+        public static Tweener SetLookAt(this Tweener t, float lookAhead, Vector3? forwardDirection = null, Vector3? up = null)
+        {
+            t.lookAhead = lookAhead;
+            return t;
+        }
+
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onStart = action;

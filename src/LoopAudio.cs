@@ -1,0 +1,7 @@
+/// <summary>
+/// The game's looping sounds, by id.
+/// </summary>
+public enum LoopAudio
+{
+    FAIRY_LOOP
+}
