@@ -12,7 +12,14 @@ public class AdManager : MonoSingleton<AdManager>
         SUCCESS,
         FAILED,
         TIMEOUT,
-        NO_ADS
+        NO_ADS,
+        SKIPPED
+    }
+
+    /// <summary>Whether a rewarded video is ready to show.</summary>
+    public bool CheckVideoAdsAvailable(string placement)
+    {
+        return AdNetwork.IsRewardedVideoReady;
     }
 
     /// <summary>The chance (0 to 1) that a place offering an interstitial shows one.</summary>
