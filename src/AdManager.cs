@@ -13,6 +13,9 @@ public class AdManager : MonoSingleton<AdManager>
         NO_ADS
     }
 
+    /// <summary>A rewarded video was watched to its end, at the placement named.</summary>
+    public event Action<string> OnVideoAdCompleted;
+
     public void ShowVideoAds(string placement, Action<VideoAdResult> callback)
     {
         if (!AdNetwork.IsRewardedVideoReady)
@@ -20,6 +23,13 @@ public class AdManager : MonoSingleton<AdManager>
             callback(VideoAdResult.NO_ADS);
             return;
         }
-        AdNetwork.ShowRewardedVideo(placement, watched => callback(watched ? VideoAdResult.SUCCESS : VideoAdResult.FAILED));
+        AdNetwork.ShowRewardedVideo(placement, watched =>
+        {
+            if (watched)
+            {
+                OnVideoAdCompleted?.Invoke(placement);
+            }
+            callback(watched ? VideoAdResult.SUCCESS : VideoAdResult.FAILED);
+        });
     }
 }

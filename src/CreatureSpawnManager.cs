@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -16,6 +17,8 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
     public BoxArea autoCreatureSpawnArea;
     public float despawnHeight = 1100f;
     public float extraCreatureSpacing = 60f;
+
+    public event Action OnQueenSpawnUnlock;
 
     // Every creature made so far; an inactive one is spawned again for its own slot.
     private readonly List<Creature> spawnedCreatures = new List<Creature>();
@@ -57,6 +60,7 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         Creature creature = SpawnCreature(slot, autoCreatureSpawnArea.GetRandomPosition());
         MonoSingleton<EffectsManager>.Instance.PlayEffect(creature.unlockEffect, creature.Transform.position);
         StartCoroutine(SpawnOnInterval(slot, slot.SpawnInterval, true));
+        OnQueenSpawnUnlock?.Invoke();
     }
 
     private IEnumerator SpawnOnInterval(CreatureSlot slot, float interval, bool isQueen)

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A pooled particle that bursts out along a direction and slows to a stop, then flies to its target. On arrival
-/// it raises OnTargetReached and switches itself off, ready to be handed out again.
+/// it raises OnTargetReached and switches itself off, ready to be handed out again. One given gravity instead flies
+/// as thrown, falling, and arrives when it has fallen to its lower limit.
 /// </summary>
 public class ExplosionParticle : MonoBehaviour
 {
@@ -16,12 +17,27 @@ public class ExplosionParticle : MonoBehaviour
     private Transform target;
     private Vector3 velocity;
     private float explosionTime;
+    private float gravity;
+    private float positionLimitY;
 
     public event Action<ExplosionParticle> OnTargetReached;
 
     public void SetTarget(Transform target)
     {
         this.target = target;
+    }
+
+    /// <summary>Falls at gravity units per second squared, with no target.</summary>
+    public void SetGravity(float gravity)
+    {
+        this.gravity = gravity;
+        target = null;
+    }
+
+    /// <summary>The height at which a falling particle arrives.</summary>
+    public void SetPositionLimitY(float positionLimitY)
+    {
+        this.positionLimitY = positionLimitY;
     }
 
     /// <summary>Starts a new flight: out along direction, at force units per second.</summary>
@@ -33,6 +49,22 @@ public class ExplosionParticle : MonoBehaviour
 
     private void Update()
     {
+        if (gravity != 0f)
+        {
+            velocity += Vector3.down * gravity * Time.deltaTime;
+            transform.position += velocity * Time.deltaTime;
+            if (transform.position.y <= positionLimitY)
+            {
+                // Landed: handed out again, it flies as a plain particle unless given gravity anew.
+                gravity = 0f;
+                if (OnTargetReached != null)
+                {
+                    OnTargetReached(this);
+                }
+                gameObject.SetActive(false);
+            }
+            return;
+        }
         if (explosionTime < explosionDuration)
         {
             // The speed falls evenly to zero over the burst.

@@ -52,6 +52,7 @@ public class GameManager : MonoSingleton<GameManager>
         SpecialCreatureSystem.Instance.Load();
         MonoSingleton<CoopManager>.Instance.Load();
         MonoSingleton<SkillManager>.Instance.Load();
+        MonoSingleton<MissionManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 

@@ -859,10 +859,12 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
         {
             if (saveData != null)
             {
+                // No check runs while restoring: eventId must be assigned before CheckEvent so saved
+                // progress is compared with the live event and wiped if it belongs to another one.
+                isEventChecked = true;
                 base.SetProgress(saveData);
-                // eventId must be assigned before CheckEvent so saved progress is compared with
-                // the live event and wiped if it belongs to another one.
                 eventId = saveData.Id;
+                isEventChecked = false;
             }
 
             CheckEvent();
@@ -948,10 +950,13 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
         {
             if (saveData != null)
             {
-                base.SetProgress(saveData);
-                // saveData must be a TimedMissionSaveData to carry a start date.
+                // saveData must be a TimedMissionSaveData to carry a start date. The date goes first
+                // and no check runs before the progress is in place, so only a restored date from
+                // an earlier period resets it.
                 var timedData = saveData as TimedMissionSaveData;
                 missionStartDate = timedData.StartDate;
+                isEventChecked = true;
+                base.SetProgress(saveData);
                 // Forces the restored date to be checked against server time.
                 isEventChecked = false;
                 CheckDate();

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,8 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
     public float nextMonsterDelay = 0.5f;
 
     public Monster ActiveMonster { get; set; }
+
+    public event Action<Monster> OnMonsterDied;
 
     public float BossTimeLeft { get; private set; }
 
@@ -65,6 +68,7 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
             statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedBossKills);
         }
         statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedGold, (double)deadMonster.gold);
+        OnMonsterDied?.Invoke(deadMonster);
         PlayerSystem.Instance.AddGold(deadMonster.gold);
         MonoSingleton<CoinManager>.Instance.CreateCoinDrop(deadMonster.gold, deadMonster.GetBodyPosition(), MonoSingleton<CoinManager>.Instance.coinDropArea.GetRandomPosition());
         if (!IsBossFailed)

@@ -8,4 +8,11 @@ public class PlayerCreatureSlot : CreatureSlot
         BaseSetting = setting;
         CreatureType = UpgradeSystem.CreatureUpgradeType.Main;
     }
+
+    /// <summary>The levels bought count as the player's crab upgrades.</summary>
+    public override void Upgrade(int levels)
+    {
+        base.Upgrade(levels);
+        PlayerCreatureSystem.Instance.PlayerCrabUpgraded(levels);
+    }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -8,6 +9,9 @@ using Newtonsoft.Json;
 public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGameDataHandler
 {
     public List<CreatureSlot> CreatureSlots { get; private set; }
+
+    /// <summary>Levels were bought for one of the player's crabs, as many as given.</summary>
+    public event Action<int> OnPlayerCrabUpgraded;
 
     protected override void init()
     {
@@ -26,6 +30,11 @@ public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGa
             FormulaCalculations.CalculateCreatureStats(slot);
         }
         MonoSingleton<GlobalStatSystem>.Instance.OnStatsChanged += type => CreatureSlots.ForEach(FormulaCalculations.CalculateCreatureStats);
+    }
+
+    public void PlayerCrabUpgraded(int levels)
+    {
+        OnPlayerCrabUpgraded?.Invoke(levels);
     }
 
     public int GetCrabUpgradeLevel()

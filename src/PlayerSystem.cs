@@ -34,6 +34,9 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
     public event Action OnProgressUpdated;
     public event Action OnDisplayedRelicsUpdated;
     public event Action OnNameChanged;
+    /// <summary>The creatures swam further, by the metres given.</summary>
+    public event Action<int> OnProgressIncrease;
+    public event Action OnPrestige;
 
     public ObscuredInt Gems { get; private set; }
 
@@ -141,12 +144,14 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         LastPrestigeDate = MonoSingleton<TimeManager>.Instance.ServerUtcTime;
         OnDisplayedGoldUpdated?.Invoke();
         OnProgressUpdated?.Invoke();
+        OnPrestige?.Invoke();
     }
 
     public void AddProgress(int distance)
     {
         Progress += distance;
         OnProgressUpdated?.Invoke();
+        OnProgressIncrease?.Invoke(distance);
     }
 
     /// <summary>The gold a normal monster of the current level drops.</summary>

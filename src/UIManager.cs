@@ -46,6 +46,7 @@ public class UIManager : MonoSingleton<UIManager>
     public PearlValuePackOfferPopUp pearlValuePackOfferPopUp;
     public VipSubscriptionOfferPopUp vipSubscriptionOfferPopUp;
     public ClaimAchievementGemEffect receiveGemEffect;
+    public ClaimMissionGemEffect receiveRewardGravityEffect;
     public CrystalExplosionEffect crystalExplosionEffect;
     public ConchExplosionEffect conchExplosionEffect;
     public ParticleSystem skillPointExplosionEffect;
@@ -246,6 +247,25 @@ public class UIManager : MonoSingleton<UIManager>
         if (conches > 0)
         {
             ShowConchExplosionEffect(conches, false, null, null);
+        }
+    }
+
+    /// <summary>A reward that bursts from the position and falls away: its gems, crystals, skill points, trophies and
+    /// chests, each gem landing on the displayed gems; its event chests burst as legendary conches. onComplete when
+    /// the effect ends.</summary>
+    public void ShowReceiveRewardGravityEffect(int gemAmount, int gemCount, List<CrystalData> crystals, int skillPoints, int trophies, int chests, System.Action onComplete, Vector3 position = default(Vector3), int eventChests = 0)
+    {
+        receiveRewardGravityEffect.gemAmount = gemAmount;
+        receiveRewardGravityEffect.gemCount = gemCount;
+        receiveRewardGravityEffect.crystalDataList = crystals;
+        receiveRewardGravityEffect.skillPointAmount = skillPoints;
+        receiveRewardGravityEffect.trophyAmount = trophies;
+        receiveRewardGravityEffect.chestAmount = chests;
+        receiveRewardGravityEffect.transform.position = position;
+        receiveRewardGravityEffect.PlayEffect(onComplete, null);
+        if (eventChests > 0)
+        {
+            ShowConchExplosionEffect(eventChests, true, position, null);
         }
     }
 

@@ -9,17 +9,12 @@ public class Fairy : UnityEngine.MonoBehaviour { public enum Type { Normal, Prem
 public class FairyBonusData : UnityEngine.MonoBehaviour {}
 public class FairyOfferData : UnityEngine.MonoBehaviour {}
 public class FairySettings : UnityEngine.MonoBehaviour {}
-public class IdolEventMission : UnityEngine.MonoBehaviour {}
-public class IdolQuestManager : MonoSingleton<IdolQuestManager> { public enum IdolQuests { None, MiniCrabIdol, GoldenRayIdol, BurrowerCrabIdol } }
 public class MiniPopup : UnityEngine.MonoBehaviour {}
 public class MiniPopupButton : UnityEngine.MonoBehaviour {}
 public class MiniPopupConfig : UnityEngine.MonoBehaviour {}
-public class MissionData : UnityEngine.MonoBehaviour {}
-public class MissionSaveData : UnityEngine.MonoBehaviour {}
 public class MonthlySkillManager : MonoSingleton<MonthlySkillManager> { public class MonthlySkill {} }
 public class MonthlySkillSettings : UnityEngine.MonoBehaviour { public enum ColorType { Blue, Gold, Green, Legendary, Purple, Red } }
 public class ParticleExplosionEffect : UnityEngine.MonoBehaviour {}
-public class RewardItemData : UnityEngine.MonoBehaviour {}
 public class RotatingGlowEffect : UnityEngine.MonoBehaviour {}
 public class TournamentLeaderboardItem : UnityEngine.MonoBehaviour {}
 public class TournamentPrizeItem : UnityEngine.MonoBehaviour {}
@@ -29,7 +24,6 @@ public class TournamentManager : MonoSingleton<TournamentManager> {}
 public class KingMountManager : MonoSingleton<KingMountManager> {}
 public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager> {}
 public class EventBugManager : MonoSingleton<EventBugManager> {}
-public class CoopGameManager : MonoSingleton<CoopGameManager> {}
 public class DailyDungeonManager : MonoSingleton<DailyDungeonManager> {}
 public class RewardManager : MonoSingleton<RewardManager> {}
 public class SlidingMessage : UnityEngine.MonoBehaviour {}
@@ -43,13 +37,6 @@ public class SetBarValueWidth : UnityEngine.MonoBehaviour {}
 public class BingoLineCompleteEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestRewardItemEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestParticleFlyEffect : UnityEngine.MonoBehaviour {}
-public class TournamentMissionData : UnityEngine.MonoBehaviour {}
 public class TutorialManagerSaveData : UnityEngine.MonoBehaviour {}
 public class FairyManagerSaveData : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData_v19 : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData_v20 : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData_v43 : UnityEngine.MonoBehaviour {}
-public class TimedMissionSaveData : UnityEngine.MonoBehaviour {}
-public class IdolQuestSaveData : UnityEngine.MonoBehaviour {}
 public class BingoCard<T> { public class BingoLine {} }

@@ -13,6 +13,12 @@ namespace DG.Tweening
             return DOTween.To(ValuePlugins.Vectors, () => target.localScale, v => target.localScale = v, endValue, duration).SetTarget(target);
         }
 
+        // The same scale on every axis.
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        }
+
         // snapping: positions are rounded to whole units.
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
@@ -55,9 +61,14 @@ namespace DG.Tweening
             return DOTween.To(ValuePlugins.Vectors, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration).SetTarget(target);
         }
 
-        // Tweens the Euler angles of the rotation in the world.
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
+        // Tweens the Euler angles of the rotation in the world; with WorldAxisAdd or LocalAxisAdd it turns by endValue
+        // about those axes instead.
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
+            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
+            {
+                return target.DOBlendableRotateBy(endValue, duration, mode);
+            }
             return DOTween.To(ValuePlugins.Vectors, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration).SetTarget(target);
         }
 

@@ -38,11 +38,12 @@ namespace UnityEngine
                 }
                 return prefab;
             }
-            Object asset = (Object)Activator.CreateInstance(type, true);
+            JObject data = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : null;
+            Object asset = (Object)Activator.CreateInstance(SceneData.AssetType(data, type), true);
             asset.name = name;
-            if (File.Exists(file))
+            if (data != null)
             {
-                SceneData.Apply(asset, JObject.Parse(File.ReadAllText(file)));
+                SceneData.Apply(asset, data);
             }
             return asset;
         }

@@ -91,7 +91,8 @@ namespace UnityEngine
         /// <summary>Sets the fields named in the data; an object field takes a child object whose data may name more
         /// components, or a path: "." for the component's own object, else a path of names down from it, each "../" first
         /// going up one. "active" and
-        /// "gameObject" (whose data names more components) are about the component's object; "name" names a data asset.</summary>
+        /// "gameObject" (whose data names more components) are about the component's object; "name" names a data asset and
+        /// "script" its class.</summary>
         internal static void Apply(object target, JObject data)
         {
             foreach (JProperty property in data.Properties())
@@ -109,6 +110,11 @@ namespace UnityEngine
                 if (property.Name == "name" && target is ScriptableObject asset)
                 {
                     asset.name = (string)property.Value;
+                    continue;
+                }
+                // The asset's class, which AssetType read when the asset was made.
+                if (property.Name == "script" && target is ScriptableObject)
+                {
                     continue;
                 }
                 FieldInfo field = StoredFields.Fields(target.GetType()).FirstOrDefault(f => f.Name == property.Name);
@@ -137,7 +143,7 @@ namespace UnityEngine
                     }
                     field.SetValue(target, value);
                 }
-                else if (target is Component && element != null && typeof(Object).IsAssignableFrom(element) && property.Value is JArray items)
+                else if (target is Component && element != null && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)) && property.Value is JArray items)
                 {
                     IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
                     for (int i = 0; i < items.Count; i++)
@@ -233,6 +239,14 @@ namespace UnityEngine
             {
                 Apply(target, data);
             }
+        }
+
+        /// <summary>The class of a data asset: the "script" its data names, as an asset file names its script, else the type
+        /// asked for.</summary>
+        internal static Type AssetType(JObject data, Type type)
+        {
+            string script = data?.Value<string>("script");
+            return script == null ? type : FindType(script);
         }
 
         internal static Type FindType(string name)

@@ -90,7 +90,7 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                Object asset = (Object)Activator.CreateInstance(objectType, true);
+                Object asset = (Object)Activator.CreateInstance(SceneData.AssetType((JObject)token, objectType), true);
                 SceneData.Apply(asset, (JObject)token);
                 return asset;
             }
