@@ -25,6 +25,8 @@ public class AdManager : MonoSingleton<AdManager>
     /// <summary>The chance (0 to 1) that a place offering an interstitial shows one.</summary>
     [Range(0f, 1f)]
     public float interstitialChance;
+    /// <summary>A rewarded video was watched to its end, at the placement named.</summary>
+    public event Action<string> OnVideoAdCompleted;
 
     public void ShowVideoAds(string placement, Action<VideoAdResult> callback)
     {
@@ -33,7 +35,14 @@ public class AdManager : MonoSingleton<AdManager>
             callback(VideoAdResult.NO_ADS);
             return;
         }
-        AdNetwork.ShowRewardedVideo(placement, watched => callback(watched ? VideoAdResult.SUCCESS : VideoAdResult.FAILED));
+        AdNetwork.ShowRewardedVideo(placement, watched =>
+        {
+            if (watched)
+            {
+                OnVideoAdCompleted?.Invoke(placement);
+            }
+            callback(watched ? VideoAdResult.SUCCESS : VideoAdResult.FAILED);
+        });
     }
 
     /// <summary>Shows an interstitial at the placement, at interstitialChance.</summary>

@@ -60,6 +60,7 @@ public class GameManager : MonoSingleton<GameManager>
         MonoSingleton<SkillManager>.Instance.Load();
         // The fairy timer starts; FairyManager's saved data is registered as it is made, before the load.
         MonoSingleton<FairyManager>.Instance.StartGame();
+        MonoSingleton<MissionManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 

@@ -4,22 +4,16 @@ public class AncientJadeLootbox : UnityEngine.MonoBehaviour {}
 public class AttributesUI : UnityEngine.MonoBehaviour {}
 public class BingoItemUI : UnityEngine.MonoBehaviour {}
 public class BoostedRuneLineGlowEffect : UnityEngine.MonoBehaviour {}
-public class IdolEventMission : UnityEngine.MonoBehaviour {}
-public class IdolQuestManager : MonoSingleton<IdolQuestManager> { public enum IdolQuests { None, MiniCrabIdol, GoldenRayIdol, BurrowerCrabIdol } }
 public class MiniPopup : UnityEngine.MonoBehaviour {}
 public class MiniPopupButton : UnityEngine.MonoBehaviour {}
 public class MiniPopupConfig : UnityEngine.MonoBehaviour {}
-public class MissionData : UnityEngine.MonoBehaviour {}
-public class MissionSaveData : UnityEngine.MonoBehaviour {}
 public class MonthlySkillManager : MonoSingleton<MonthlySkillManager> { public class MonthlySkill {} }
 public class MonthlySkillSettings : UnityEngine.MonoBehaviour { public enum ColorType { Blue, Gold, Green, Legendary, Purple, Red } }
-public class RewardItemData : UnityEngine.MonoBehaviour {}
 public class RotatingGlowEffect : UnityEngine.MonoBehaviour {}
 public class UpgradeBingoItemUI : UnityEngine.MonoBehaviour {}
 public class WaitForTapEffect : UnityEngine.MonoBehaviour {}
 public class KingMountManager : MonoSingleton<KingMountManager> {}
 public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager> {}
-public class CoopGameManager : MonoSingleton<CoopGameManager> {}
 public class DailyDungeonManager : MonoSingleton<DailyDungeonManager> {}
 public class SlidingMessage : UnityEngine.MonoBehaviour {}
 public class ShopMenuList : UnityEngine.MonoBehaviour {}
@@ -30,12 +24,5 @@ public class SetBarValueWidth : UnityEngine.MonoBehaviour {}
 public class BingoLineCompleteEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestRewardItemEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestParticleFlyEffect : UnityEngine.MonoBehaviour {}
-public class TournamentMissionData : UnityEngine.MonoBehaviour {}
 public class TutorialManagerSaveData : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData_v19 : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData_v20 : UnityEngine.MonoBehaviour {}
-public class MissionManagerSaveData_v43 : UnityEngine.MonoBehaviour {}
-public class TimedMissionSaveData : UnityEngine.MonoBehaviour {}
-public class IdolQuestSaveData : UnityEngine.MonoBehaviour {}
 public class BingoCard<T> { public class BingoLine {} }

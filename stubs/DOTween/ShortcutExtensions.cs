@@ -61,9 +61,14 @@ namespace DG.Tweening
             return DOTween.To(ValuePlugins.Vectors, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration).SetTarget(target);
         }
 
-        // Tweens the Euler angles of the rotation in the world; past 360 degrees only with FastBeyond360 or a relative end.
+        // Tweens the Euler angles of the rotation in the world; with WorldAxisAdd or LocalAxisAdd it turns by endValue
+        // about those axes instead.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
+            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
+            {
+                return target.DOBlendableRotateBy(endValue, duration, mode);
+            }
             return DOTween.To(ValuePlugins.Vectors, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration).SetTarget(target);
         }
 
