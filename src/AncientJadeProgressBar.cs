@@ -13,8 +13,8 @@ public class AncientJadeProgressBar : ClippedProgressBar
 
     protected virtual void Awake()
     {
-        // With the default margins this gives 1 - 0.03 - 0.03 = 0.94.
-        actualClipWidth = (1 - leftMarginClip - leftMarginClip);
+        // With the default margins this gives 1 - 0.03 - 0.07 = 0.9.
+        actualClipWidth = (1 - leftMarginClip - rightMarginClip);
 
         MonoSingleton<MonthlyLevelManager>.Instance.OnInit += OnExpChangedHandler;
         MonoSingleton<MonthlyLevelManager>.Instance.OnExpChanged += OnExpChangedHandler;
@@ -27,8 +27,8 @@ public class AncientJadeProgressBar : ClippedProgressBar
         ratio = (float)System.Math.Round(ratio, 2);
 
         float actualRatioWidth = actualClipWidth * ratio;
-        // Width is the margin plus the scaled ratio. With the defaults, 0.5 gives 0.03 + 0.94 *
-        // 0.5 = 0.5.
+        // Width is the margin plus the scaled ratio. With the defaults, 0.5 gives 0.03 + 0.9 *
+        // 0.5 = 0.48.
         SetBarValueWidth(leftMarginClip + actualRatioWidth);
     }
 

@@ -18,7 +18,7 @@ public class AncientJadeProgressBarUi : AncientJadeProgressBar
     /// </summary>
     protected override void Awake()
     {
-        actualClipWidth = (1 - leftMarginClip - leftMarginClip);
+        actualClipWidth = (1 - leftMarginClip - rightMarginClip);
 
         MonoSingleton<MonthlyLevelManager>.Instance.OnInit += OnExpChangedHandler;
         MonoSingleton<MonthlyLevelManager>.Instance.OnExpChanged += OnExpChangedHandler;

@@ -36,6 +36,9 @@ public class GameManager : MonoSingleton<GameManager>
     /// <summary>Off while a reward's own effects play, so that the game's other effects wait.</summary>
     public bool AutoPlayEffects { get; set; } = true;
 
+    public event System.Action OnGamePaused;
+    public event System.Action OnGameResumed;
+
     private void Start()
     {
         powerSaveMode = PlayerPrefs.GetInt("PowerSaveMode", 0) == 1;
@@ -52,6 +55,9 @@ public class GameManager : MonoSingleton<GameManager>
         SpecialCreatureSystem.Instance.Load();
         MonoSingleton<CoopManager>.Instance.Load();
         MonoSingleton<SkillManager>.Instance.Load();
+        MonoSingleton<MonthlySkillManager>.Instance.Load();
+        MonoSingleton<MonthlyLevelManager>.Instance.Load();
+        MonoSingleton<KingMountManager>.Instance.Load();
 
         SaveGameSystem.Instance.LoadGame();
 
@@ -127,6 +133,20 @@ public class GameManager : MonoSingleton<GameManager>
     {
         powerSaveMode = isOn;
         PlayerPrefs.SetInt("PowerSaveMode", isOn ? 1 : 0);
+    }
+
+    /// <summary>Stops the play behind a full-screen pop-up: the creatures on the field hold still, and the listeners
+    /// (such as the fairies' spawning) are told.</summary>
+    public void PauseGame()
+    {
+        MonoSingleton<CreatureSpawnManager>.Instance.allActiveCreatures.ForEach(creature => creature.PauseCreature());
+        OnGamePaused?.Invoke();
+    }
+
+    public void ResumeGame()
+    {
+        MonoSingleton<CreatureSpawnManager>.Instance.allActiveCreatures.ForEach(creature => creature.ResumeCreature());
+        OnGameResumed?.Invoke();
     }
 
     /// <summary>Writes the saved game now.</summary>

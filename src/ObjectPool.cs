@@ -12,6 +12,14 @@ public class ObjectPool : MonoBehaviour
     public GameObject prefab;
 
     private readonly List<GameObject> pooledObjects = new List<GameObject>();
+    private Transform container;
+
+    /// <summary>Where new copies are made: the pool's own object unless another is set.</summary>
+    public Transform poolContainer
+    {
+        get { return container != null ? container : transform; }
+        set { container = value; }
+    }
 
     /// <summary>An inactive copy of the prefab: one handed out before that is inactive again, else a new one.</summary>
     public GameObject RequestObject()
@@ -23,7 +31,7 @@ public class ObjectPool : MonoBehaviour
                 return pooledObject;
             }
         }
-        GameObject newObject = Instantiate(prefab, transform);
+        GameObject newObject = Instantiate(prefab, poolContainer);
         pooledObjects.Add(newObject);
         return newObject;
     }

@@ -131,6 +131,12 @@ public class PlayerSystem : MonoSingleton<PlayerSystem>, ISaveGameDataHandler
         OnDisplayedRelicsUpdated?.Invoke();
     }
 
+    public void AddDisplayedRelics(BigNumber amount)
+    {
+        DisplayedRelics = DisplayedRelics + amount;
+        OnDisplayedRelicsUpdated?.Invoke();
+    }
+
     /// <summary>A new run after a prestige: back to the first metre with no gold, one prestige more.</summary>
     public void PrestigeReset()
     {

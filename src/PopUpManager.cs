@@ -81,15 +81,17 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         GetPopUp(type).ShowPopUp();
     }
 
-    public void HidePopUp(PopUpType type)
+    public void HidePopUp(PopUpType type, bool isSilent = false)
     {
-        GetPopUp(type).HidePopUp();
+        GetPopUp(type).HidePopUp(isSilent);
     }
 
     private static Type GetPopUpClass(PopUpType type)
     {
         switch (type)
         {
+            case PopUpType.ANCIENT_SCARAB_POPUP:
+                return typeof(AncientScarabPopup);
             case PopUpType.MENU:
                 return typeof(MenuPopUp);
             case PopUpType.NOT_ENOUGH_GEM:

@@ -207,6 +207,18 @@ public class Stat
     {
     }
 
+    /// <summary>The stat's name, in the player's words.</summary>
+    public string GetName()
+    {
+        return Language.Get("statname_" + type);
+    }
+
+    /// <summary>What a bonus of that type does, with {0} for its amount between the colour codes {1} and {2}.</summary>
+    public static string GetDescriptionFormat(Type type)
+    {
+        return Language.Get("stat_" + type).Replace("{0}", "{1}{0}{2}");
+    }
+
     /// <summary>What the bonus does, in the player's words; colored shows the amount in the highlight colour.</summary>
     public string GetDescription(bool colored)
     {

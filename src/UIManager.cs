@@ -50,6 +50,7 @@ public class UIManager : MonoSingleton<UIManager>
     public ConchExplosionEffect conchExplosionEffect;
     public ParticleSystem skillPointExplosionEffect;
     public MonsterGoldBoostButton monsterGoldBoostButton;
+    public AncientScarabButton ancientScarabButton;
     public MonsterGoldBoostPopUp monsterGoldBoostPopUp;
     public OfflineGoldPopUp offlineGoldPopUp;
     public OfflineProgressPopUp offlineProgressPopUp;
@@ -57,6 +58,9 @@ public class UIManager : MonoSingleton<UIManager>
     public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
     public SpecialCreatureDetailsPopUp specialCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
+    /// <summary>The screen's left and right edges, where pop-ups must stay inside.</summary>
+    public Transform leftCameraAnchor;
+    public Transform rightCameraAnchor;
 
     /// <summary>Off while a tutorial step or an animation must not be left by the device's back button.</summary>
     public bool IsBackButtonEnabled { get; set; } = true;
@@ -76,6 +80,7 @@ public class UIManager : MonoSingleton<UIManager>
         openShopTabButton.OnClick += ShowShopList;
         vipSubscriptionOfferButton.OnClick += ShowVipSubscriptionOfferPopUp;
         buyArtifactButton.OnClick += BuyArtifact;
+        ancientScarabButton.OnClick += ShowAncientScarabPopUp;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
     }
@@ -95,6 +100,11 @@ public class UIManager : MonoSingleton<UIManager>
     private void ShowMenuPopUp()
     {
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.MENU);
+    }
+
+    private void ShowAncientScarabPopUp()
+    {
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ANCIENT_SCARAB_POPUP);
     }
 
     /// <summary>Opens the upgrade menu.</summary>

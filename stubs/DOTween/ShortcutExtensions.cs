@@ -128,6 +128,13 @@ namespace DG.Tweening
         // back, strength far at first and fading out; it ends where it started.
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f)
         {
+            return target.DOShakePosition(duration, new Vector3(strength, strength, strength), vibrato, randomness, false, true);
+        }
+
+        // The same with a strength for each axis; snapping rounds each point to whole units, and without fadeOut the
+        // shake keeps its full strength to the end.
+        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
+        {
             Vector3 start = target.localPosition;
             int steps = Math.Max(2, (int)(vibrato * duration));
             Vector3[] offsets = new Vector3[steps + 1];
@@ -135,14 +142,17 @@ namespace DG.Tweening
             for (int i = 1; i < steps; i++)
             {
                 float radians = angle * Mathf.PI / 180f;
-                offsets[i] = new Vector3(Mathf.Cos(radians), Mathf.Sin(radians), 0f) * (strength * (steps - i) / steps);
+                Vector3 direction = new Vector3(Mathf.Cos(radians), Mathf.Sin(radians), 0f);
+                float fade = fadeOut ? (float)(steps - i) / steps : 1f;
+                offsets[i] = new Vector3(direction.x * strength.x, direction.y * strength.y, 0f) * fade;
                 angle += 180f + UnityEngine.Random.Range(-randomness, randomness);
             }
             return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
             {
                 float point = progress * steps;
                 int i = Math.Min((int)point, steps - 1);
-                target.localPosition = start + offsets[i] + (offsets[i + 1] - offsets[i]) * (point - i);
+                Vector3 position = start + offsets[i] + (offsets[i + 1] - offsets[i]) * (point - i);
+                target.localPosition = snapping ? Round(position) : position;
             }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
         }
 

@@ -59,6 +59,13 @@ namespace DG.Tweening
             return t;
         }
 
+        // Plays backwards: from the end value given to the value the target has now, to which it jumps at once.
+        public static T From<T>(this T t) where T : Tweener
+        {
+            t.SetFrom();
+            return t;
+        }
+
         // The end value is an offset from the value the tween starts from.
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween
         {

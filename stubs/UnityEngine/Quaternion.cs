@@ -90,6 +90,11 @@ namespace UnityEngine
             return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, new Vector3(1f, 0f, 0f)) * AngleAxis(euler.z, Vector3.forward);
         }
 
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return Euler(new Vector3(x, y, z));
+        }
+
         /// <summary>The angles that Euler turns back into this rotation, each from 0 to 360.</summary>
         public Vector3 eulerAngles
         {
