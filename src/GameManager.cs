@@ -40,9 +40,6 @@ public class GameManager : MonoSingleton<GameManager>
     /// <summary>Off while a reward's own effects play, so that the game's other effects wait.</summary>
     public bool AutoPlayEffects { get; set; } = true;
 
-    public event System.Action OnGamePaused;
-    public event System.Action OnGameResumed;
-
     private void Start()
     {
         powerSaveMode = PlayerPrefs.GetInt("PowerSaveMode", 0) == 1;
