@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The rewards' side of the game: after the player's first prestige, a rewarding moment (a fairy's tap) asks the
-/// player to rate the game, once; the device keeps whether it was asked.
+/// The rewards' side of the game: it gives a reward that data describes, and after the player's first prestige, a
+/// rewarding moment (a fairy's tap) asks the player to rate the game, once; the device keeps whether it was asked.
 /// </summary>
 public class RewardManager : MonoSingleton<RewardManager>
 {
@@ -18,5 +18,42 @@ public class RewardManager : MonoSingleton<RewardManager>
     {
         PlayerPrefs.SetInt(RATING_ASKED_KEY, 1);
         PlayerPrefs.Save();
+    }
+
+    /// <summary>Gives the reward: gems, skill points, co-op chests, crystals, relics, or gold worth its amount of the
+    /// current monster's gold. The displayed totals are the caller's to raise.</summary>
+    public RewardData GiveReward(RewardItemData rewardItem)
+    {
+        RewardData given = new RewardData { type = rewardItem.type, amount = rewardItem.GetRewardAmount() };
+        switch (rewardItem.type)
+        {
+            case RewardItemData.RewardType.Gem:
+                PlayerSystem.Instance.AddGems(given.amount);
+                break;
+            case RewardItemData.RewardType.SkillPoint:
+                MonoSingleton<SkillManager>.Instance.AddSkillPoints(given.amount);
+                break;
+            case RewardItemData.RewardType.Chest:
+                MonoSingleton<CoopManager>.Instance.AddChest(given.amount);
+                break;
+            case RewardItemData.RewardType.EventChest:
+                MonoSingleton<CoopManager>.Instance.AddEventChest(given.amount);
+                break;
+            case RewardItemData.RewardType.Crystal:
+                for (int i = 0; i < given.amount; i++)
+                {
+                    MonoSingleton<CrystalManager>.Instance.AcquireCrystal(MonoSingleton<CrystalManager>.Instance.GetRandomNewCrystal());
+                }
+                break;
+            case RewardItemData.RewardType.Relic:
+                PlayerSystem.Instance.AddRelics(given.amount);
+                break;
+            case RewardItemData.RewardType.GoldByMonster:
+                BigNumber gold = PlayerSystem.Instance.GetCurrentLevelMonsterGold() * given.amount;
+                PlayerSystem.Instance.AddGold(gold);
+                given.amount = (int)(double)gold;
+                break;
+        }
+        return given;
     }
 }
