@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The queens' tab of the upgrade menu: one item for each queen, in her order.
+/// The queens' tab of the upgrade menu: one item for each queen, in her order, each a layout of the scrollable area's
+/// content.
 /// </summary>
 public class AutoCreatureUpgradeList : MonoBehaviour
 {
@@ -22,6 +23,7 @@ public class AutoCreatureUpgradeList : MonoBehaviour
                 item.name = "item" + i;
                 item.parentList = this;
                 items.Add(item);
+                scrollableArea.ContentLayoutContainer.AddLayout(item.uiLayout, new tk2dUILayoutItem());
             }
             items[i].AssignCreatureSlot(AutoCreatureSystem.Instance.CreatureSlots[i]);
             items[i].gameObject.SetActive(true);

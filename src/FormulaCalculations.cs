@@ -60,6 +60,18 @@ public static class FormulaCalculations
         return BigNumber.Round(cost * (1d - MonoSingleton<GlobalStatSystem>.Instance.UpgradeCostReduce / 100d));
     }
 
+    /// <summary>The gold that takes one of the player's creatures from level to the next.</summary>
+    public static BigNumber CalculatePlayerCreatureUpgradeCost(CreatureSlot slot, int level)
+    {
+        return CalculateCreatureUpgradeCost(slot, level);
+    }
+
+    /// <summary>The gold that takes a queen from level to the next; from level 0 it is her price.</summary>
+    public static BigNumber CalculateAutoCreatureUpgradeCost(AutoCreatureSlot slot, int level)
+    {
+        return CalculateCreatureUpgradeCost(slot, level);
+    }
+
     public static BigNumber CalculateAutoCreatureSkillCost(AutoCreatureSlot slot, int levelRequirement)
     {
         return BigNumber.Round(CalculateCreatureUpgradeCost(slot, levelRequirement) * FormulaSettings.Instance.creatureVars.skillCostMultiplier);

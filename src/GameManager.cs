@@ -1,11 +1,12 @@
+using System;
 using DG.Tweening;
 using Evmevan;
 using UnityEngine;
 
 /// <summary>
 /// The start of the game, as the first scene holds it: creates the managers, loads the saved game and starts play:
-/// the upgrade lists show what was loaded, the queens bought before spawn again, the first monster comes and the gold
-/// earned offline is offered.
+/// the upgrade lists show what was loaded, the queens bought before spawn again, the first monster comes, the gold
+/// earned offline is offered and the tutorial's steps start.
 /// </summary>
 public class GameManager : MonoSingleton<GameManager>
 {
@@ -22,12 +23,19 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     public UIManager uiManager;
+    public TutorialManager tutorialManager;
     public Camera gameCamera;
     public Transform bossSpawnPosition;
     public OfflineGoldEffect offlineGoldEffect;
 
     /// <summary>With power save on, creatures play no hit effect. The device's settings keep it.</summary>
     public bool powerSaveMode;
+
+    /// <summary>The game's start is over and play begins.</summary>
+    public event Action OnIntroComplete;
+
+    /// <summary>The fight has left a boss: it died, or its time ran out.</summary>
+    public event Action OnLeaveBoss;
 
     public State CurrentGameState { get; private set; }
 
@@ -52,6 +60,9 @@ public class GameManager : MonoSingleton<GameManager>
         SpecialCreatureSystem.Instance.Load();
         MonoSingleton<CoopManager>.Instance.Load();
         MonoSingleton<SkillManager>.Instance.Load();
+        // The tutorial's steps load last, after what they check; they listen for their triggers only once the saved
+        // game has told which are done, so the loading does not set them off.
+        SaveGameSystem.Instance.RegisterSaveGameData("Tutorial", tutorialManager);
 
         SaveGameSystem.Instance.LoadGame();
 
@@ -62,11 +73,28 @@ public class GameManager : MonoSingleton<GameManager>
         uiManager.uiArtifactList.GetComponent<ArtifactUpgradeList>().Init();
         uiManager.uiPowerUpList.GetComponent<PowerUpUpgradeList>().Init();
         uiManager.uiShop.GetComponent<ShopList>().Init();
+        // The crab's item comes with its list's Init; the tutorial's first step points at its upgrade button.
+        tutorialManager.upgradeFirstCrabButtonUiItem = uiManager.uiPlayerCreatureList.GetComponent<PlayerCreatureUpgradeList>().layoutContainerSizer.layoutItems[0].gameObj.GetComponent<PlayerCreatureUpgradeListItem>().upgradeButton.GetUIItem();
+        tutorialManager.Load();
 
         MonoSingleton<CreatureSpawnManager>.Instance.StartSpawning();
         MonsterSystem.Instance.SpawnMonster();
         OfferOfflineGold();
         CollectVipDailyItems();
+        OnIntroComplete?.Invoke();
+        tutorialManager.StartGameCheck();
+    }
+
+    /// <summary>Tells that the fight has left a boss.</summary>
+    public void LeaveBoss()
+    {
+        OnLeaveBoss?.Invoke();
+    }
+
+    /// <summary>Lets the tutorial step that waits for a reward's effect go on.</summary>
+    public void TriggerTutorial()
+    {
+        tutorialManager.Trigger();
     }
 
     /// <summary>An active VIP subscription gives each day's items since the last collected day.</summary>

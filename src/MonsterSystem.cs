@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,9 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
     // The one monster, shown anew for each level.
     public Monster monster;
     public float nextMonsterDelay = 0.5f;
+
+    /// <summary>A boss's time ran out before it died.</summary>
+    public event Action<Monster> OnBossTimerExpired;
 
     public Monster ActiveMonster { get; set; }
 
@@ -75,6 +79,10 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
         deadMonster.gameObject.SetActive(false);
         ActiveMonster = null;
         Invoke("SpawnMonster", nextMonsterDelay);
+        if (deadMonster.type == Monster.Type.Boss)
+        {
+            MonoSingleton<GameManager>.Instance.LeaveBoss();
+        }
     }
 
     private void Update()
@@ -87,7 +95,9 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
         if (BossTimeLeft <= 0f)
         {
             IsBossFailed = true;
+            OnBossTimerExpired?.Invoke(ActiveMonster);
             SpawnMonster();
+            MonoSingleton<GameManager>.Instance.LeaveBoss();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -7,6 +8,9 @@ using Newtonsoft.Json;
 /// </summary>
 public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGameDataHandler
 {
+    /// <summary>One of the player's creatures was upgraded by levels.</summary>
+    public event Action OnCreatureLevelUpgraded;
+
     public List<CreatureSlot> CreatureSlots { get; private set; }
 
     protected override void init()
@@ -24,6 +28,7 @@ public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGa
         {
             slot.OnStatsChanged += FormulaCalculations.CalculateCreatureStats;
             FormulaCalculations.CalculateCreatureStats(slot);
+            slot.OnUpgraded += upgradedSlot => OnCreatureLevelUpgraded?.Invoke();
         }
         MonoSingleton<GlobalStatSystem>.Instance.OnStatsChanged += type => CreatureSlots.ForEach(FormulaCalculations.CalculateCreatureStats);
     }

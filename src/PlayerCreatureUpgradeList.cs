@@ -9,6 +9,8 @@ using UnityEngine;
 public class PlayerCreatureUpgradeList : MonoBehaviour
 {
     public tk2dUIScrollableArea scrollableArea;
+    /// <summary>The scrolled content, holding the creatures' items.</summary>
+    public tk2dUILayoutContainerSizer layoutContainerSizer;
     public PlayerCreatureUpgradeListItem listItemPrefab;
     public BuyButton prestigeButton;
     public SpecialCreatureListItem specialCreatureItem;
@@ -19,6 +21,7 @@ public class PlayerCreatureUpgradeList : MonoBehaviour
         {
             PlayerCreatureUpgradeListItem item = Instantiate(listItemPrefab, scrollableArea.transform);
             item.name = "item" + i;
+            layoutContainerSizer.AddLayout(item.GetComponent<tk2dUILayout>(), new tk2dUILayoutItem());
             item.AssignCreatureSlot(PlayerCreatureSystem.Instance.CreatureSlots[i]);
             item.gameObject.SetActive(true);
         }

@@ -2,8 +2,9 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// One of the player's creatures in the upgrade list: its name, level and damage, and the button that buys its next
-/// level, enabled while the displayed gold covers it.
+/// One of the player's creatures in the upgrade list: its name, level and damage, the button that buys its next
+/// level, enabled while the displayed gold covers it, and from its next evolution tier's level the evolve button, which
+/// shows that tier's evolutions as the collection shows them, one of which a tap chooses.
 /// </summary>
 public class PlayerCreatureUpgradeListItem : MonoBehaviour
 {
@@ -11,6 +12,8 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
     public tk2dTextMesh levelText;
     public tk2dTextMesh damageText;
     public UpgradeButton upgradeButton;
+    public BuyButton evolveButton;
+    public EvolutionPopUpItem[] evolutionChoices;
 
     private CreatureSlot ownerSlot;
     private BigNumber nextUpgradeCost;
@@ -19,6 +22,12 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
     {
         ownerSlot = slot;
         upgradeButton.OnClickUIItem += UpgradeButtonClickHandler;
+        evolveButton.OnClick += ShowEvolutionChoices;
+        for (int i = 0; i < evolutionChoices.Length; i++)
+        {
+            int choiceIndex = i;
+            evolutionChoices[i].uiItem.OnClick += () => EvolutionChoiceClickHandler(choiceIndex);
+        }
         ownerSlot.OnStatsRecalculated += OwnerSlotStatsRecalculatedHandler;
         PlayerSystem.Instance.OnDisplayedGoldUpdated += UpdateUpgradeButton;
         OwnerSlotStatsRecalculatedHandler(slot);
@@ -43,6 +52,7 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
             upgradeButton.ShowUpgradeText();
         }
         UpdateUpgradeButton();
+        evolveButton.gameObject.SetActiveWithCheck(((PlayerCreatureSlot)ownerSlot).CanEvolve);
     }
 
     private void UpdateUpgradeButton()
@@ -53,5 +63,25 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
     private void UpgradeButtonClickHandler(tk2dUIItem uiItem)
     {
         UpgradeSystem.UpgradeCreature(ownerSlot, upgradeButton.upgradeLevels);
+    }
+
+    private void ShowEvolutionChoices()
+    {
+        CreatureSlotBaseSetting.EvolutionTier tier = ((PlayerCreatureSlot)ownerSlot).NextEvolutionTier;
+        for (int i = 0; i < evolutionChoices.Length; i++)
+        {
+            evolutionChoices[i].evolutionData = tier.choices[i];
+            evolutionChoices[i].gameObject.SetActive(true);
+        }
+    }
+
+    private void EvolutionChoiceClickHandler(int choiceIndex)
+    {
+        ((PlayerCreatureSlot)ownerSlot).SelectEvolution(choiceIndex);
+        foreach (EvolutionPopUpItem choice in evolutionChoices)
+        {
+            choice.gameObject.SetActive(false);
+        }
+        evolveButton.gameObject.SetActiveWithCheck(((PlayerCreatureSlot)ownerSlot).CanEvolve);
     }
 }

@@ -64,8 +64,9 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         return popUp;
     }
 
-    /// <summary>Shows the pop-up, with its sound unless silent; hideOthers first closes every other one shown.</summary>
-    public void ShowPopUp(PopUpType type, bool isSilent = false, bool hideOthers = false)
+    /// <summary>Shows the pop-up, with its sound unless silent, and gives it; hideOthers first closes every other one
+    /// shown.</summary>
+    public PopUp ShowPopUp(PopUpType type, bool isSilent = false, bool hideOthers = false)
     {
         if (hideOthers)
         {
@@ -78,7 +79,9 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         {
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.POPUP_SHOW);
         }
-        GetPopUp(type).ShowPopUp();
+        PopUp shown = GetPopUp(type);
+        shown.ShowPopUp();
+        return shown;
     }
 
     public void HidePopUp(PopUpType type)

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// A power-up: bought and upgraded in levels, activated for its duration, during which its value goes to its bonus
 /// stats, then cooling down until it can be activated again. A special activation (a fairy's, say) needs no level and
 /// leaves no cooldown. A power-up that stacks rises a level with each activation, up to its cap, each adding its
-/// duration, and drops back to level 0 when the time runs out.
+/// duration, and drops back to level 0 when the time runs out. From the level its talents need, one of them can be
+/// chosen.
 /// </summary>
 public class PowerUp
 {
@@ -26,6 +27,7 @@ public class PowerUp
     public event Action OnCooldownReset;
     public event Action OnActivated;
     public event Action OnDeactivated;
+    public event Action OnUpgraded;
 
     public PowerUp(PowerUpData powerUpData)
     {
@@ -51,6 +53,12 @@ public class PowerUp
     public PowerUpTalentData SelectedTalentData
     {
         get { return powerUpData.talents[SelectedTalentIndex]; }
+    }
+
+    /// <summary>Whether the power-up has talents and its level reaches the one they need.</summary>
+    public bool IsTalentRequirementMet
+    {
+        get { return powerUpData.talents.Length > 0 && level >= powerUpData.talentLevelRequirement; }
     }
 
     public tk2dSpriteData IconSprite
@@ -173,6 +181,14 @@ public class PowerUp
         {
             OnUnlocked?.Invoke();
         }
+        OnUpgraded?.Invoke();
+    }
+
+    /// <summary>Switches to the next of its talents, the first when none is chosen.</summary>
+    public void SelectNextTalent()
+    {
+        SelectedTalentIndex = (SelectedTalentIndex + 1) % powerUpData.talents.Length;
+        OnTalentChanged?.Invoke();
     }
 
     private void ApplyStats()
@@ -194,7 +210,7 @@ public class PowerUp
 
     public PowerUpSaveData GetSaveData()
     {
-        return new PowerUpSaveData { Level = level, State = CurrentState, Duration = DurationRemaining, Cooldown = CooldownRemaining };
+        return new PowerUpSaveData { Level = level, State = CurrentState, Duration = DurationRemaining, Cooldown = CooldownRemaining, Talent = SelectedTalentIndex };
     }
 
     /// <summary>As saved, then the seconds since the save pass.</summary>
@@ -204,6 +220,7 @@ public class PowerUp
         CurrentState = data.State;
         DurationRemaining = data.Duration;
         CooldownRemaining = data.Cooldown;
+        SelectedTalentIndex = data.Talent;
         if (IsActive)
         {
             ApplyStats();

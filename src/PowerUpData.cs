@@ -3,7 +3,8 @@ using Evmevan;
 
 /// <summary>
 /// A power-up as the settings describe it: its name and icon, the crab level that unlocks it, its cost, duration,
-/// cooldown and value by level, and the stats its value goes to while it is active.
+/// cooldown and value by level, the stats its value goes to while it is active, and its talents with the level they
+/// need.
 /// </summary>
 [Serializable]
 public class PowerUpData
@@ -23,7 +24,9 @@ public class PowerUpData
     public Stat.Type[] bonusStatType = new Stat.Type[0];
     /// <summary>Above 0, each activation raises the level by one up to this cap and adds a duration.</summary>
     public int maxStacks;
-    public PowerUpTalentData[] talents;
+    public PowerUpTalentData[] talents = new PowerUpTalentData[0];
+    /// <summary>The level from which a talent can be chosen.</summary>
+    public int talentLevelRequirement;
 
     public string Name
     {

@@ -1,6 +1,6 @@
 /// <summary>
-/// A power-up's part of the saved game: its level, whether it is active, and the seconds left of its duration and
-/// of its cooldown.
+/// A power-up's part of the saved game: its level, whether it is active, the seconds left of its duration and of its
+/// cooldown, and its chosen talent (-1 for none).
 /// </summary>
 public class PowerUpSaveData
 {
@@ -8,4 +8,5 @@ public class PowerUpSaveData
     public PowerUp.State State;
     public float Duration;
     public float Cooldown;
+    public int Talent = -1;
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The power-ups' tab of the upgrade menu: one item for each power-up of the HUD's skill buttons.
+/// The power-ups' tab of the upgrade menu: one item for each power-up of the HUD's skill buttons, each a layout of the
+/// scrollable area's content.
 /// </summary>
 public class PowerUpUpgradeList : MonoBehaviour
 {
@@ -15,6 +16,7 @@ public class PowerUpUpgradeList : MonoBehaviour
         {
             PowerUpUpgradeListItem item = Instantiate(listItemPrefab, scrollableArea.transform);
             item.name = "item" + i;
+            scrollableArea.ContentLayoutContainer.AddLayout(item.GetComponent<tk2dUILayout>(), new tk2dUILayoutItem());
             item.AssignPowerUp(powerUps[i]);
             item.gameObject.SetActive(true);
         }

@@ -2,8 +2,8 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// A power-up in its list: its name, level and what it does, and the button that unlocks it (from the crab level its
-/// data requires) and then upgrades it with gold.
+/// A power-up in its list: its name, level and what it does, the button that unlocks it (from the crab level its
+/// data requires) and then upgrades it with gold, and from its talent level the button that switches its talent.
 /// </summary>
 public class PowerUpUpgradeListItem : MonoBehaviour
 {
@@ -11,6 +11,7 @@ public class PowerUpUpgradeListItem : MonoBehaviour
     public tk2dTextMesh levelText;
     public tk2dTextMesh descriptionText;
     public UpgradeButton upgradeButton;
+    public SpriteButton talentButton;
 
     private PowerUp powerUp;
 
@@ -19,6 +20,7 @@ public class PowerUpUpgradeListItem : MonoBehaviour
         powerUp = assignedPowerUp;
         nameText.SetText(powerUp.powerUpData.Name);
         upgradeButton.OnClick += UpgradeButtonClickHandler;
+        talentButton.OnClick += powerUp.SelectNextTalent;
         PlayerSystem.Instance.OnDisplayedGoldUpdated += UpdateInfo;
         PlayerCreatureSystem.Instance.CreatureSlots[0].OnStatsRecalculated += slot => UpdateInfo();
         UpdateInfo();
@@ -37,6 +39,7 @@ public class PowerUpUpgradeListItem : MonoBehaviour
         upgradeButton.UpdateGoldText(cost);
         upgradeButton.UpdateButtonText2(IsUnlockable ? string.Empty : string.Format(Language.Get("ui_textformat_unlock_requirement"), powerUp.powerUpData.unlockLevelRequirement));
         upgradeButton.IsEnabled = IsUnlockable && PlayerSystem.Instance.DisplayedGold >= cost;
+        talentButton.gameObject.SetActiveWithCheck(powerUp.IsTalentRequirementMet);
         if (powerUp.IsLocked)
         {
             upgradeButton.ShowUnlockText();

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The shop's tab of the upgrade menu: one item for each item the shop offers now (perks, gem packs, chests and
-/// offers), the VIP row, the Evmevan crab's skins, and the button that restores earlier purchases.
+/// offers) that has no perk row of its own (ShopMenuList), the VIP row, the Evmevan crab's skins, and the button that
+/// restores earlier purchases.
 /// </summary>
 public class ShopList : MonoBehaviour
 {
@@ -30,7 +31,8 @@ public class ShopList : MonoBehaviour
     private void Refresh()
     {
         ShopManager shop = MonoSingleton<ShopManager>.Instance;
-        List<ShopItem> offered = shop.Items.Concat(shop.ChestItems).Concat(shop.OfferItems).Where(item => item.IsEnabled).ToList();
+        ShopMenuList perks = GetComponent<ShopMenuList>();
+        List<ShopItem> offered = shop.Items.Concat(shop.ChestItems).Concat(shop.OfferItems).Where(item => item.IsEnabled && !perks.HasRowFor(item)).ToList();
         for (int i = 0; i < offered.Count; i++)
         {
             if (i == items.Count)

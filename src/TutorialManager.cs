@@ -1050,6 +1050,8 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
             ShowTutorialArrow(openQueenTabButton, new Vector3(120, -70, -1), 0, 0);
 
             yield return StartCoroutine(new WaitForClick(openQueenTabButton.GetComponent<tk2dUIItem>()));
+
+            openQueenTabButton.SetPositionZ(previousZ);
         }
 
         // First queen upgrade button
@@ -1118,6 +1120,8 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
             ShowTutorialArrow(openPowerUpTabButton, new Vector3(120, -70, -1), 0, 0);
 
             yield return StartCoroutine(new WaitForClick(openPowerUpTabButton.GetComponent<tk2dUIItem>()));
+
+            openPowerUpTabButton.SetPositionZ(previousZ);
         }
 
         // First power up upgrade button
@@ -1410,6 +1414,8 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
             ShowTutorialArrow(openShopTabButton, new Vector3(120, -70, -1), 0, 0);
 
             yield return StartCoroutine(new WaitForClick(openShopTabButton.GetComponent<tk2dUIItem>()));
+
+            openShopTabButton.SetPositionZ(previousZ);
         }
 
         // Golden ray buy button
@@ -1538,6 +1544,8 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
             ShowTutorialArrow(artifactsTabButton, new Vector3(120, -70, -1), 0, 0);
 
             yield return StartCoroutine(new WaitForClick(artifactsTabButton.GetComponent<tk2dUIItem>()));
+
+            artifactsTabButton.SetPositionZ(previousZ);
         }
 
         tutorialOverlay.SetActive(false);

@@ -6,8 +6,9 @@ using UnityEngine;
 /// <summary>
 /// The HUD over the game world: the gold, the relics, the distance, the monster's health and a boss's time; the
 /// buttons that open the menu and the skill tree; the upgrade menu with its crab, queen, power-up, artifact and shop tabs; the monster
-/// gold boost and offer buttons; the queen unlock banner and details, the offline gold and progress, offer and general
-/// message pop-ups; the reward effects; and the numbers and words that float up from hits.
+/// gold boost, offer and side buttons; the queen unlock banner and details, the tutorial's sliding messages, the
+/// offline gold and progress, offer and general message pop-ups; the reward effects; and the numbers and words that
+/// float up from hits.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
@@ -22,6 +23,9 @@ public class UIManager : MonoSingleton<UIManager>
     public tk2dTextMesh monsterHealthText;
     public tk2dTextMesh bossTimerText;
     public SpriteButton fightBossButton;
+    public SpriteButton tournamentSideButton;
+    public SpriteButton coopButton;
+    public SpriteButton dailyDungeonButton;
     public SpriteButton openUpgradeMenuButton;
     public SpriteButton openSkillTreeButton;
     public AlertIcon skillTreeAlertIcon;
@@ -42,6 +46,7 @@ public class UIManager : MonoSingleton<UIManager>
     public OfferButton superBundleOfferButton;
     public OfferButton pearlValuePackOfferButton;
     public VipSubscriptionOfferButton vipSubscriptionOfferButton;
+    public AlertIcon vipSubscriptionAlertIcon;
     public SuperBundleOfferPopUp superBundleOfferPopUp;
     public PearlValuePackOfferPopUp pearlValuePackOfferPopUp;
     public VipSubscriptionOfferPopUp vipSubscriptionOfferPopUp;
@@ -57,6 +62,9 @@ public class UIManager : MonoSingleton<UIManager>
     public AutoCreatureDetailsPopUp autoCreatureDetailsPopUp;
     public SpecialCreatureDetailsPopUp specialCreatureDetailsPopUp;
     public CrabUnlockedMessage crabUnlockedMessage;
+    public SlidingMessage slidingMessage;
+    /// <summary>A second sliding message, in front of the pop-ups.</summary>
+    public SlidingMessage slidingMessage2;
 
     /// <summary>Off while a tutorial step or an animation must not be left by the device's back button.</summary>
     public bool IsBackButtonEnabled { get; set; } = true;
@@ -195,6 +203,22 @@ public class UIManager : MonoSingleton<UIManager>
         pearlValuePackOfferButton.gameObject.SetActive(false);
     }
 
+    public void ShowVipSubscriptionOfferButton(bool immediately)
+    {
+        vipSubscriptionOfferButton.gameObject.SetActive(true);
+    }
+
+    public void HideVipSubscriptionOfferButton(bool immediately)
+    {
+        vipSubscriptionOfferButton.gameObject.SetActive(false);
+    }
+
+    /// <summary>Shows the Ancient Scarab (jade) side button.</summary>
+    public void ShowJadeButton(bool immediately)
+    {
+        ancientScarabButton.gameObject.SetActive(true);
+    }
+
     /// <summary>The HUD's camera shows the same frame as the game's, so a point of the world is the same point on it.</summary>
     public Vector3 GameWorldToUiPosition(Vector3 position)
     {
@@ -259,6 +283,28 @@ public class UIManager : MonoSingleton<UIManager>
     public void DisplayGeneralMessagePopUp(string title, string description, tk2dSpriteData icon)
     {
         generalMessagePopUp.Show(title, description, icon);
+    }
+
+    /// <summary>Slides the message in; with autoHide it slides out by itself after a while, else when hidden.</summary>
+    public SlidingMessage ShowSlidingMessage(string message, tk2dSpriteData icon, bool autoHide = false)
+    {
+        slidingMessage.Show(message, icon, autoHide);
+        return slidingMessage;
+    }
+
+    public void HideSlidingMessage()
+    {
+        slidingMessage.Hide();
+    }
+
+    public void ShowSlidingMessage2(string message, tk2dSpriteData icon)
+    {
+        slidingMessage2.Show(message, icon, false);
+    }
+
+    public void HideSlidingMessage2()
+    {
+        slidingMessage2.Hide();
     }
 
     /// <summary>The next artifact's price in relics; the button works while one is left to buy and the relics cover it.</summary>

@@ -24,17 +24,12 @@ public class RotatingGlowEffect : UnityEngine.MonoBehaviour {}
 public class TournamentLeaderboardItem : UnityEngine.MonoBehaviour {}
 public class TournamentPrizeItem : UnityEngine.MonoBehaviour {}
 public class UpgradeBingoItemUI : UnityEngine.MonoBehaviour {}
-public class WaitForTapEffect : UnityEngine.MonoBehaviour {}
 public class TournamentManager : MonoSingleton<TournamentManager> {}
 public class KingMountManager : MonoSingleton<KingMountManager> {}
 public class MonthlyLevelManager : MonoSingleton<MonthlyLevelManager> {}
 public class EventBugManager : MonoSingleton<EventBugManager> {}
 public class CoopGameManager : MonoSingleton<CoopGameManager> {}
-public class DailyDungeonManager : MonoSingleton<DailyDungeonManager> {}
 public class RewardManager : MonoSingleton<RewardManager> {}
-public class SlidingMessage : UnityEngine.MonoBehaviour {}
-public class ShopMenuList : UnityEngine.MonoBehaviour {}
-public class ShopMenuListItemWithDesc : UnityEngine.MonoBehaviour {}
 public class MemoryPopup : UnityEngine.MonoBehaviour {}
 public class EventBug : UnityEngine.MonoBehaviour {}
 public class LoopAudio : UnityEngine.MonoBehaviour {}
@@ -44,7 +39,6 @@ public class BingoLineCompleteEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestRewardItemEffect : UnityEngine.MonoBehaviour {}
 public class BingoChestParticleFlyEffect : UnityEngine.MonoBehaviour {}
 public class TournamentMissionData : UnityEngine.MonoBehaviour {}
-public class TutorialManagerSaveData : UnityEngine.MonoBehaviour {}
 public class FairyManagerSaveData : UnityEngine.MonoBehaviour {}
 public class MissionManagerSaveData : UnityEngine.MonoBehaviour {}
 public class MissionManagerSaveData_v19 : UnityEngine.MonoBehaviour {}

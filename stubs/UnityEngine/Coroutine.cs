@@ -96,6 +96,18 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             Stop();
+            // A routine that waits on this one, now run to its end, goes on at once, in the same frame, as in
+            // Unity.
+            if (stack.Count == 0)
+            {
+                foreach (Coroutine waiting in EngineLoop.coroutines.ToArray())
+                {
+                    if (waiting.waitingOn == this)
+                    {
+                        waiting.Step();
+                    }
+                }
+            }
         }
     }
 }

@@ -185,7 +185,8 @@ namespace UnityEngine
         }
 
         /// <summary>For a GameObject: "active", "name", "layer", "position" (local), "parent" (a path from its parent to the
-        /// object it moves under) and component type names; for a component: its fields.</summary>
+        /// object it moves under), "children" (child objects by name, each with its data) and component type names; for a
+        /// component: its fields.</summary>
         internal static void ApplyObject(Object target, JObject data)
         {
             if (target is GameObject gameObject)
@@ -215,6 +216,16 @@ namespace UnityEngine
                     if (property.Name == "parent")
                     {
                         gameObject.transform.SetParent(gameObject.transform.parent.Find((string)property.Value), false);
+                        continue;
+                    }
+                    if (property.Name == "children")
+                    {
+                        foreach (JProperty childData in ((JObject)property.Value).Properties())
+                        {
+                            GameObject child = new GameObject(childData.Name);
+                            child.transform.SetParent(gameObject.transform, false);
+                            ApplyObject(child, (JObject)childData.Value);
+                        }
                         continue;
                     }
                     Type type = FindType(property.Name);

@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit's tk2dUIItem: a tappable UI item that raises its press events; the player and tests press,
-// hold, move and release it.
+// hold, move and release it. It finds the item above it.
 using System;
 using UnityEngine;
 
@@ -14,7 +14,27 @@ public class tk2dUIItem : MonoBehaviour
     public event Action<tk2dUIItem> OnClickUIItem;
     public event Action<tk2dUIItem> OnReleaseUIItem;
 
+    /// <summary>Whether a press on a child item also presses this one; kept, as a tap here goes to the item it names.</summary>
+    public bool registerPressFromChildren;
+
     public bool IsPressed { get; private set; }
+
+    /// <summary>The nearest item on an object above this one, or null.</summary>
+    public tk2dUIItem ParentUIItem
+    {
+        get
+        {
+            for (Transform parent = transform.parent; parent != null; parent = parent.parent)
+            {
+                tk2dUIItem item = parent.GetComponent<tk2dUIItem>();
+                if (item != null)
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+    }
 
     /// <summary>The touch on the item: where the screen was last pressed.</summary>
     public tk2dUITouch Touch { get; private set; }

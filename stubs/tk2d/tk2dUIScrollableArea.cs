@@ -1,5 +1,6 @@
-// Stand-in for 2D Toolkit's tk2dUIScrollableArea: keeps the length of the content it scrolls over and how far it is
-// scrolled (0 at the start, 1 at the end), and tells its listeners of a scroll; nothing is drawn.
+// Stand-in for 2D Toolkit's tk2dUIScrollableArea: keeps the length of the content it scrolls over, the container of its
+// content's layouts and how far it is scrolled (0 at the start, 1 at the end), and tells its listeners of a scroll;
+// nothing is drawn.
 using System;
 using UnityEngine;
 
@@ -7,6 +8,9 @@ public class tk2dUIScrollableArea : MonoBehaviour
 {
     [SerializeField]
     private float contentLength;
+
+    [SerializeField]
+    private tk2dUILayoutContainer contentLayoutContainer;
 
     private float value;
 
@@ -20,6 +24,13 @@ public class tk2dUIScrollableArea : MonoBehaviour
             this.value = Mathf.Clamp01(value);
             OnScroll?.Invoke(this);
         }
+    }
+
+    /// <summary>The container that holds the scrolled content's layouts.</summary>
+    public tk2dUILayoutContainer ContentLayoutContainer
+    {
+        get { return contentLayoutContainer; }
+        set { contentLayoutContainer = value; }
     }
 
     public float ContentLength
