@@ -12,6 +12,9 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
     public Monster monster;
     public float nextMonsterDelay = 0.5f;
 
+    /// <summary>A boss's time ran out before it died.</summary>
+    public event Action<Monster> OnBossTimerExpired;
+
     public Monster ActiveMonster { get; set; }
 
     public event Action<Monster> OnMonsterDied;
@@ -79,6 +82,10 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
         deadMonster.gameObject.SetActive(false);
         ActiveMonster = null;
         Invoke("SpawnMonster", nextMonsterDelay);
+        if (deadMonster.type == Monster.Type.Boss)
+        {
+            MonoSingleton<GameManager>.Instance.LeaveBoss();
+        }
     }
 
     private void Update()
@@ -91,7 +98,9 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
         if (BossTimeLeft <= 0f)
         {
             IsBossFailed = true;
+            OnBossTimerExpired?.Invoke(ActiveMonster);
             SpawnMonster();
+            MonoSingleton<GameManager>.Instance.LeaveBoss();
         }
     }
 }

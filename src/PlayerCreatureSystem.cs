@@ -8,6 +8,9 @@ using Newtonsoft.Json;
 /// </summary>
 public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGameDataHandler
 {
+    /// <summary>One of the player's creatures was upgraded by levels.</summary>
+    public event Action OnCreatureLevelUpgraded;
+
     public List<CreatureSlot> CreatureSlots { get; private set; }
 
     /// <summary>Levels were bought for one of the player's crabs, as many as given.</summary>
@@ -28,6 +31,7 @@ public class PlayerCreatureSystem : MonoSingleton<PlayerCreatureSystem>, ISaveGa
         {
             slot.OnStatsChanged += FormulaCalculations.CalculateCreatureStats;
             FormulaCalculations.CalculateCreatureStats(slot);
+            slot.OnUpgraded += upgradedSlot => OnCreatureLevelUpgraded?.Invoke();
         }
         MonoSingleton<GlobalStatSystem>.Instance.OnStatsChanged += type => CreatureSlots.ForEach(FormulaCalculations.CalculateCreatureStats);
     }
