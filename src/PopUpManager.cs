@@ -120,6 +120,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
             case PopUpType.INTERNET_REQUIRED:
             case PopUpType.LOGIN_EXIST_ERROR:
             case PopUpType.RESTART:
+            case PopUpType.WELCOME_MESSAGE:
                 return typeof(MessagePopUp);
             default:
                 return typeof(PopUp);

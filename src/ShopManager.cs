@@ -642,33 +642,8 @@ public class ShopManager : MonoSingleton<ShopManager>, ISaveGameDataHandler
 			};
 			itemsDictionary.Add(item.identifier, item);
 
-			// The offer fairy's own offers. A fairy offer needs a price above 0, so the store pack carries its
-			// listed price; the store still charges its own.
-			item = new ShopItem()
-			{
-				identifier = "com.evmevan.crabwar.offer.prestigenoreset",
-				shortKey = "prestigenoreset",
-				isConsumable = true,
-				isIAP = false,
-
-				currency = ShopItem.CurrencyType.Gem,
-				// Common Item Data
-				price = 300,
-
-				itemType = ShopItem.ItemType.PrestigeNoReset,
-				quantity = 1,
-
-				//ItemData
-				itemData = new ShopItem.ItemData()
-				{
-					itemType = ShopItem.ItemType.PrestigeNoReset,
-					quantity = 1,
-				},
-				analyticsItemType	 = "Offers",
-				analyticsItemId		= "PrestigeNoReset"
-			};
-			itemsDictionary.Add(item.identifier, item);
-
+			// The offer fairy's store offer. A fairy offer needs a price above 0, so it carries its listed price; the
+			// store still charges its own.
 			item = new GemShopItem()
 			{
 				identifier = "com.evmevan.crabwar.offer.gembundle1",
