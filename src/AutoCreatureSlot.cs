@@ -94,11 +94,9 @@ public class AutoCreatureSlot : CreatureSlot
         AddStat(new Stat(skill.statType, skill.statAmount));
     }
 
-    /// <summary>She evolves, which her family's evolution collection counts.</summary>
     public void Evolve()
     {
         IsEvolved = true;
-        MonoSingleton<EvolutionManager>.Instance.AddEvolution((int)CreatureFamily - 1, CreatureData.shortKey);
         TriggerStatsChanged();
         TriggerCreatureChanged();
     }

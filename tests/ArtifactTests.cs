@@ -6,9 +6,12 @@ public class ArtifactTests
 {
     private const string List = "GameManager/uiManager/upgradeMenu/uiArtifactList/";
 
+    /// <summary>A player who has seen the tutorial's first relic step, which would open the artifacts tab.</summary>
+    private static readonly (string, object) FirstRelicStepDone = ("Tutorial", new { FirstRelic = true });
+
     private static void OpenArtifacts(double relics)
     {
-        GameSession.Start(GameSession.SavedGame(("Player", new { Relics = (BigNumber)relics })));
+        GameSession.Start(GameSession.SavedGame(("Player", new { Relics = (BigNumber)relics }), FirstRelicStepDone));
         GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
         GameSession.Tap("GameManager/uiManager/upgradeMenu/artifactsTabButton");
     }
@@ -98,7 +101,7 @@ public class ArtifactTests
     public void ThePrestigeButtonResetsTheRunAndGrantsRelicsFromTheCrabLevelOn()
     {
         GameSession.Start(GameSession.SavedGame(("Player", new { Gold = (BigNumber)50000, Progress = 30 }),
-            ("PlayerCreature", new[] { "{\"Lvl\":49}" }), ("AutoCreature", new[] { "{\"Lvl\":60,\"Skills\":2,\"Evolved\":true}", "{\"Lvl\":40}" })));
+            ("PlayerCreature", new[] { "{\"Lvl\":49}" }), ("AutoCreature", new[] { "{\"Lvl\":60,\"Skills\":2,\"Evolved\":true}", "{\"Lvl\":40}" }), FirstRelicStepDone));
         GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
         const string prestige = "GameManager/uiManager/upgradeMenu/uiPlayerCreatureList/prestigeButton";
         GameSession.Tap(prestige);

@@ -71,8 +71,7 @@ public class CreatureUpgradeTests
         GameSession.Wait(2.1f);
 
         string screen = GameSession.Screen;
-        // Her evolution doubles her damage, and the Krill evolution bonus adds 50%.
-        Assert.Contains(Queen + "damageText \"520 damage a second\"", screen);
+        Assert.Contains(Queen + "damageText \"420 damage a second\"", screen);
         Assert.Contains(Queen + "evolvedFrameObject sprite=queen_frame_evolved", screen);
         Assert.Contains("CreatureSpawnManager/Queen(Clone)/sprite sprite=queen_hermit_evolved", screen);
         JObject saved = JObject.Parse((string)GameSession.Saved("AutoCreature")[0]);

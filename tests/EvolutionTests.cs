@@ -5,17 +5,17 @@ using Xunit;
 
 public class EvolutionTests
 {
-    private const string Queens = "GameManager/uiManager/upgradeMenu/uiAutoCreatureList/scrollableArea/";
+    private const string Crab = "GameManager/uiManager/upgradeMenu/uiPlayerCreatureList/scrollableArea/item0/";
     private const string PopUp = "PopUpManager/MENU/evolutionPopUp/";
 
-    /// <summary>Gold for evolving, the hermit queen ready to evolve, and the evolution data saved before.</summary>
-    private static void StartReadyToEvolve(object evolution)
+    /// <summary>The crab at its first evolution tier's level, the evolution data saved before; the crab evolves into
+    /// the choice and the evolution pop-up opens.</summary>
+    private static void EvolveTheCrab(object evolution, int choice)
     {
-        GameSession.Start(GameSession.SavedGame(("Player", new { Gold = (BigNumber)1000000 }),
-            ("AutoCreature", new[] { "{\"Lvl\":50,\"Skills\":2}" }), ("Evolution", evolution)));
+        GameSession.Start(GameSession.SavedGame(("PlayerCreature", new[] { "{\"Lvl\":25}" }), ("Evolution", evolution)));
         GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
-        GameSession.Tap("GameManager/uiManager/upgradeMenu/openQueenTabButton");
-        GameSession.Tap(Queens + "item0/evolveButton");
+        GameSession.Tap(Crab + "evolveButton");
+        GameSession.Tap(Crab + "evolutionChoices[" + choice + "]");
         GameSession.Tap("GameManager/uiManager/menuButton");
         GameSession.Tap("PopUpManager/MENU/evolutionButton");
     }
@@ -23,16 +23,16 @@ public class EvolutionTests
     [Fact]
     public void TheTabsShowEachFamilysEvolutionsAndClosingClearsTheNewFlags()
     {
-        StartReadyToEvolve(new JObject());
+        EvolveTheCrab(new JObject(), 0);
 
         string screen = GameSession.Screen;
-        Assert.Contains(PopUp + "tabs[0]/familyCountText[0] \"Krill evolutions: 1/1\"", screen);
-        Assert.Contains(PopUp + "tabs[0]/familyBonusDamageText[0] \"Damage bonus +50% (all evolved)\"", screen);
-        Assert.Contains(PopUp + "tabs[0]/scrollableAreas[0]/amethystItems[0]/thumbnailSprite sprite=queen_hermit_evolved_thumb", screen);
+        Assert.Contains(PopUp + "tabs[0]/familyCountText[0] \"Krill evolutions: 1/2\"", screen);
+        Assert.Contains(PopUp + "tabs[0]/familyBonusDamageText[0] \"Damage bonus +25% (at 2 evolutions +50%)\"", screen);
+        Assert.Contains(PopUp + "tabs[0]/scrollableAreas[0]/amethystItems[0]/thumbnailSprite sprite=crab_spiny_thumb", screen);
+        Assert.Contains(PopUp + "tabs[0]/scrollableAreas[0]/amethystItems[1]/thumbnailSprite sprite=evolution_locked", screen);
         Assert.Contains("PopUpManager/MENU/evolutionButtonAlertIcon sprite=alert_icon", screen);
         GameSession.Tap(PopUp + "tabButtons[2]");
-        Assert.Contains(PopUp + "tabs[2]/familyBonusDamageText[2] \"Damage bonus +0% (at 1 evolutions +50%)\"", GameSession.Screen);
-        Assert.Contains(PopUp + "tabs[2]/scrollableAreas[2]/garnetItems[0]/thumbnailSprite sprite=evolution_locked", GameSession.Screen);
+        Assert.Contains(PopUp + "tabs[2]/familyCountText[2] \"Lobster evolutions: 0/2\"", GameSession.Screen);
 
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
@@ -43,22 +43,23 @@ public class EvolutionTests
 
         GameSession.Tap(PopUp + "closeButton");
         Assert.DoesNotMatch("PopUpManager/.*alert_icon", GameSession.Screen);
-        Assert.False((bool)GameSession.Saved("Evolution")["Creatures"]["hermit"]["isNew"]);
+        Assert.False((bool)GameSession.Saved("Evolution")["Creatures"]["crab_spiny"]["isNew"]);
     }
 
     [Fact]
     public void EvolvingAgainGildsTheEvolutionWhichItsDetailShowsAndTheBonusRaisesItsFamilysDamage()
     {
-        StartReadyToEvolve(JObject.Parse("{\"Counts\":{\"0\":1},\"Creatures\":{\"hermit\":{\"gildLevel\":0}}}"));
-        GameSession.Tap(PopUp + "tabs[0]/scrollableAreas[0]/amethystItems[0]");
+        EvolveTheCrab(JObject.Parse("{\"Counts\":{\"0\":2},\"Creatures\":{\"crab_spiny\":{\"gildLevel\":0},\"crab_swift\":{\"gildLevel\":0}}}"), 1);
+        GameSession.Tap(PopUp + "tabs[0]/scrollableAreas[0]/amethystItems[1]");
 
         string screen = GameSession.Screen;
-        Assert.Contains(PopUp + "tabs[0]/familyCountText[0] \"Krill evolutions: 1/1\"", screen);
-        Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoNameText \"Hermit Queen\"", screen);
-        Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoStatsText[1] \"+5% Krill critical chance\"", screen);
+        Assert.Contains(PopUp + "tabs[0]/familyCountText[0] \"Krill evolutions: 2/2\"", screen);
+        Assert.Contains(PopUp + "tabs[0]/familyBonusDamageText[0] \"Damage bonus +50% (all evolved)\"", screen);
+        Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoNameText \"Swift Crab\"", screen);
+        Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoStatsText[0] \"+15% Krill damage\"", screen);
         Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoGildLevelText \"1\"", screen);
-        // The crab, a Krill, has its hermit queen's 10% and the Krill evolution bonus's 50% more damage.
-        Assert.Equal(1.6, (double)PlayerCreatureSystem.Instance.CreatureSlots[0].FinalDamage, 3);
+        // The crab, a Krill at level 25, has the Krill evolution bonus's 50% more damage.
+        Assert.Equal(37.5, (double)PlayerCreatureSystem.Instance.CreatureSlots[0].FinalDamage, 3);
 
         GameSession.Tap(PopUp + "tabButtons[1]");
         Assert.DoesNotContain("evolutionDataInfoObject", GameSession.Screen);

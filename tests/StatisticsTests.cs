@@ -19,7 +19,7 @@ public class StatisticsTests
         string screen = GameSession.Screen;
         Assert.Contains("statisticsPopUp/totalGoldText \"1.23M\"", screen);
         Assert.Contains("statisticsPopUp/totalMonsterKillsText \"4.2K\"", screen);
-        Assert.Contains("statisticsPopUp/emeraldEvolutionsCollectedText \"1/1\"", screen);
+        Assert.Contains("statisticsPopUp/emeraldEvolutionsCollectedText \"1/2\"", screen);
         Assert.Contains("statisticsPopUp/totalQueenLevelsText \"12\"", screen);
         Assert.Contains("statisticsPopUp/playTimeText \"1:00:05\"", screen);
 
