@@ -198,8 +198,8 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     /// <summary>Grants the relics a prestige gives now. With reset it also starts a new run: back to the first metre with
-    /// no gold, the crab at level 1 and the queens locked, every bonus applied anew; that counts as a prestige. Then
-    /// saves.</summary>
+    /// no gold, the crab at level 1 and the queens locked, every bonus applied anew; that counts as a prestige, and the
+    /// first one starts the tutorial's steps that follow it. Then saves.</summary>
     public void Prestige(bool isReset, bool isSuperPrestige)
     {
         int relics = FormulaCalculations.CalculateTotalRelicsAmount(AutoCreatureSystem.Instance.GetTotalLevels(), PlayerSystem.Instance.Progress, MonoSingleton<ArtifactManager>.Instance.ArtifactsCount, isSuperPrestige);
@@ -220,6 +220,10 @@ public class GameManager : MonoSingleton<GameManager>
             MonoSingleton<CreatureSpawnManager>.Instance.PrestigeReset();
             uiManager.uiAutoCreatureList.GetComponent<AutoCreatureUpgradeList>().Init();
             MonsterSystem.Instance.SpawnMonster();
+            if (PlayerSystem.Instance.PrestigeCount == 1)
+            {
+                tutorialManager.TriggerAfterFirstPrestigeTutorial();
+            }
         }
         SaveGame(true);
     }
