@@ -109,6 +109,7 @@ public class UIManager : MonoSingleton<UIManager>
         bossTimerText.SetText(monster == null || monster.type != Monster.Type.Boss ? string.Empty : MonsterSystem.Instance.BossTimeLeft.ToString("0.0"));
         fightBossButton.gameObject.SetActiveWithCheck(MonsterSystem.Instance.IsBossFailed);
         butterflyEventButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("CARNIVAL2019_BFLY"));
+        ancientScarabButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY"));
     }
 
     private void ShowMenuPopUp()
