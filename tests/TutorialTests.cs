@@ -13,7 +13,7 @@ public class TutorialTests
         GameSession.Start();
         GameSession.Tap("PopUpManager/WELCOME_MESSAGE/closeButton");
         Assert.DoesNotContain("tutorialArrowTransform", GameSession.Screen);
-        for (int i = 0; i < 25; i++)
+        for (int i = 0; i < 40; i++)
         {
             GameSession.Touch(540, 300);
             GameSession.Wait(0.2f);
