@@ -9,6 +9,14 @@ public class AncientScarabButton : SpriteButton
     public AlertIcon alertIcon;
     public tk2dTextMesh alertText;
 
+    /// <summary>The alert follows the skill points from the first time the button shows.</summary>
+    protected override void Awake()
+    {
+        base.Awake();
+        MonoSingleton<MonthlySkillManager>.Instance.OnSkillPointsUpdated += UpdateAlertText;
+        UpdateAlertText();
+    }
+
     public void UpdateAlertText()
     {
         int skillPoints = MonoSingleton<MonthlySkillManager>.Instance.SkillPoints;

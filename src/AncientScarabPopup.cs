@@ -185,7 +185,7 @@ public class AncientScarabPopup : PopUp
             // summon. The trigger button is hidden and the back button re-enabled even when the
             // condition fails.
             MonoSingleton<KingMountManager>.Instance.HasKingMount = true;
-            this.PlaySummonJadeBeetleSequence(() => { this.ToggleJadeUIComponents(true); this.UpdatePhaseDependencies(); });
+            this.PlaySummonJadeBeetleSequence(() => { this.ToggleJadeUIComponents(true); this.UpdatePhaseDependencies(); this.PrepareBeforeSummonOrSeal(); });
         }
 
         this.scarabTriggerButton.gameObject.SetActiveWithCheck(false);

@@ -27,6 +27,8 @@ public class BingoItemUI : MonoBehaviour
     {
         iconSprite.SetSprite(monthlySkill.Icon);
         miniPopupButton.popupTitle = monthlySkill.Name;
+        // The memory rune's popup (its levels) stands on its own rather than beside the rune.
+        miniPopupButton.miniPopupType = monthlySkill.SkillType == MonthlySkillSettings.SkillType.Memory ? MiniPopup.PopupTypes.INDEPENTDENT : MiniPopup.PopupTypes.DEFAULT;
         UpdateUI();
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using UnityEngine;
 
 /// <summary>
 /// The custom creatures: the player's own, unlocked with the co-op mode and built from parts, with its stats; the
@@ -16,13 +17,27 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         public string[] Parts;
     }
 
+    /// <summary>Where a king crab's claws and legs sit on its body, for a body of each family.</summary>
+    [Serializable]
+    public class CustomCrabPoint
+    {
+        public Vector3 amethystClawsPosition;
+        public Vector3 amethystLegsPosition;
+        public Vector3 emeraldClawsPosition;
+        public Vector3 emeraldLegsPosition;
+        public Vector3 garnetClawsPosition;
+        public Vector3 garnetLegsPosition;
+    }
+
+    public CustomCrabPoint customCrabPoint;
+
     private SaveData data = new SaveData();
 
     private CustomCreatureSlot playerCustomCreatureSlot;
 
     public Dictionary<string, SkinCache> SkinCacheDict { get; private set; } = new Dictionary<string, SkinCache>();
 
-    /// <summary>The player's creature was unlocked or rebuilt.</summary>
+    /// <summary>The player's creature was unlocked, loaded or rebuilt.</summary>
     public event Action PlayerCustomCreatureUpdated;
 
     protected override void init()
@@ -39,6 +54,11 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
     public bool HasUnlockedCustomCreature
     {
         get { return data.IsUnlocked; }
+    }
+
+    public CustomCrabPoint GetCustomCrabPoint
+    {
+        get { return customCrabPoint; }
     }
 
     /// <summary>The player's creature; none before it is first unlocked.</summary>
@@ -98,5 +118,6 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
     {
         data = JsonConvert.DeserializeObject<SaveData>(dataString);
         PlayerCustomCreatureData = data.Parts == null ? null : CreateCustomCreatureData(data.Parts);
+        PlayerCustomCreatureUpdated?.Invoke();
     }
 }

@@ -39,7 +39,7 @@ public class EffectsManager : MonoSingleton<EffectsManager>
         return sceneEffect == null ? null : sceneEffect.GetComponent<VisualEffect>();
     }
 
-    /// <summary>Plays the effect: a scene effect where it is, or moved as given; a pooled one at the position (or the
+    /// <summary>Plays the effect: a scene effect where it is, or moved and turned as given; a pooled one at the position (or the
     /// pool's), turned and scaled as given, under parent if one is given. onComplete runs when a scene effect ends.</summary>
     public VisualEffect PlayEffect(Effects effect, Vector3? position = null, Quaternion? rotation = null, Vector3? scale = null, Transform parent = null, bool worldPositionStays = true, Action onComplete = null)
     {
@@ -47,6 +47,7 @@ public class EffectsManager : MonoSingleton<EffectsManager>
         if (sceneEffect != null)
         {
             sceneEffect.transform.position = position ?? sceneEffect.transform.position;
+            sceneEffect.transform.rotation = rotation ?? sceneEffect.transform.rotation;
             sceneEffect.PlayEffect(onComplete, null);
             return sceneEffect;
         }

@@ -90,6 +90,9 @@ public class GameManager : MonoSingleton<GameManager>
         tutorialManager.Load();
 
         MonoSingleton<CreatureSpawnManager>.Instance.StartSpawning();
+        // The event bugs come on their own once the jade tutorial is done.
+        MonoSingleton<EventBugManager>.Instance.IsAutoSpawnEnabled = tutorialManager.HasFirstMonthlyEventAvailable;
+        MonoSingleton<EventBugManager>.Instance.StartSpawning();
         MonsterSystem.Instance.SpawnMonster();
         OfferOfflineGold();
         CollectVipDailyItems();

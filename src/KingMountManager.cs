@@ -18,7 +18,8 @@ public class KingMountManager : MonoSingleton<KingMountManager>, ISaveGameDataHa
     }
 
     public KingMount kingMount;
-    public GameObject kingCrab;
+    /// <summary>The king crab on its back, built from the player's custom creature.</summary>
+    public KingMountKingCrab kingCrab;
     /// <summary>Where the mount stands on the field, and in the pop-up.</summary>
     public Vector3 gamePosition;
     public Vector3 uiPosition;
@@ -70,6 +71,7 @@ public class KingMountManager : MonoSingleton<KingMountManager>, ISaveGameDataHa
         KingMountTransform.position = gamePosition;
         IsKingMountActive = HasKingMount;
         ResetAttackSkillCooldown();
+        kingCrab.Init();
     }
 
     /// <summary>Holds the strikes; the yield waits for a strike under way to end.</summary>
@@ -100,7 +102,7 @@ public class KingMountManager : MonoSingleton<KingMountManager>, ISaveGameDataHa
 
     public void ToggleKingCrabVisible(bool isVisible)
     {
-        kingCrab.SetActive(isVisible);
+        kingCrab.gameObject.SetActive(isVisible);
     }
 
     public void ToggleMountLightningPoints(bool isVisible)

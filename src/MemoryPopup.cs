@@ -2,18 +2,14 @@ using Evmevan;
 using UnityEngine;
 
 /// <summary>
-/// The mini popup of the memory rune: its name, its jade level and what each of its stats gives at that level. It is
-/// placed by the controller in front of its button rather than moved inside the bounds.
+/// The mini popup of the memory rune: its name, its jade level and what each of its stats gives at that level. Its
+/// prefab does not adjust itself (isAutoAdjust off): the controller places it in front of its button rather than
+/// moving it inside the bounds.
 /// </summary>
 public class MemoryPopup : MiniPopup
 {
     public tk2dTextMesh levelText;
     public tk2dTextMesh[] statTexts;
-
-    private void Awake()
-    {
-        isAutoAdjust = false;
-    }
 
     public void UpdateUI(MonthlySkillManager.MonthlySkill monthlySkill)
     {

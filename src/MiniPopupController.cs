@@ -113,7 +113,10 @@ public class MiniPopupController : MonoBehaviour
             MiniPopupPool.poolContainer = popupContainer;
 
             // Runs after the editor bounds are read so the anchor x values override them.
-            ReadjustBoundsBasedOnAnchor();
+            if (overrideWithCameraAnchors)
+            {
+                ReadjustBoundsBasedOnAnchor();
+            }
             hasCustomConfig = config != null; 
 
             isInit = true;
@@ -198,9 +201,9 @@ public class MiniPopupController : MonoBehaviour
         }
         OpenPopupPos(button);
 
-        // Stored as the GameObject's ID, not the component ID used in popupDict. It is also
-        // recorded when the button's popup is disabled.
-        lastClickObjectId = button.gameObject.GetInstanceID();
+        // Stored as the GameObject's ID, not the component ID used in popupDict; only when the
+        // button's popup opened, so that the next tap on a button whose popup was disabled opens it.
+        lastClickObjectId = button.IsMyPopupEnabled ? button.gameObject.GetInstanceID() : (int?)null;
 
         if (OnMiniPopupTriggered != null)
         {

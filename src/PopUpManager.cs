@@ -96,6 +96,10 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         {
             case PopUpType.ANCIENT_SCARAB_POPUP:
                 return typeof(AncientScarabPopup);
+            case PopUpType.EVENTBUG_BURSTSPAWN:
+                return typeof(EventBugBurstSpawnPopUp);
+            case PopUpType.UNLOCKAT:
+                return typeof(UnlockAtPopup);
             case PopUpType.MENU:
                 return typeof(MenuPopUp);
             case PopUpType.NOT_ENOUGH_GEM:

@@ -117,8 +117,16 @@ public class UIManager : MonoSingleton<UIManager>
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.MENU);
     }
 
+    /// <summary>Before the monthly event unlocks, says when it does.</summary>
     private void ShowAncientScarabPopUp()
     {
+        EventsManager.Event monthlyEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY");
+        if (!monthlyEvent.CheckIsUnlocked((int)PlayerSystem.Instance.Progress, PlayerSystem.Instance.PrestigeCount))
+        {
+            UnlockAtPopup popUp = (UnlockAtPopup)MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.UNLOCKAT);
+            popUp.SetMessageTextId("ui_textformat_unlockbyprogress", "Game", monthlyEvent.eventData.unlockProgressRequirement);
+            return;
+        }
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ANCIENT_SCARAB_POPUP);
     }
 

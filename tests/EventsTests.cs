@@ -94,15 +94,15 @@ public class EventsTests : IDisposable
         MonthlySkillManager.Instance.AddSkillPoints(3);
         GameSession.Tap(Hud + "ancientScarabButton");
         GameSession.Wait(3f);
-        Assert.Contains(Scarab + "phaseText \"Collection\"", GameSession.Screen);
-        Assert.Contains(Scarab + "buyScarabButton [tap]", GameSession.Screen);
+        Assert.Contains(Scarab + "containerForAnim/phaseText \"Collection\"", GameSession.Screen);
+        Assert.Contains(Scarab + "containerForAnim/buyScarabButton", GameSession.Screen);
 
         Schedule(("month-1", "MONTHLY", -5, 20), ("gene-1", "MONTHLY_GENE", -10, -5));
         GameSession.Restart();
         GameSession.Tap(Hud + "ancientScarabButton");
         GameSession.Wait(3f);
-        Assert.Contains(Scarab + "phaseTimeBingoBoard \"War ends in", GameSession.Screen);
-        Assert.DoesNotContain(Scarab + "buyScarabButton", GameSession.Screen);
+        Assert.Contains(Scarab + "containerForAnim/instructionText \"Tap to awaken the Ancient Scarab\"", GameSession.Screen);
+        Assert.DoesNotContain(Scarab + "containerForAnim/buyScarabButton", GameSession.Screen);
         Assert.Equal(3, (int)GameSession.Saved("MonthlySkill")["SkillPoints"]);
 
         Schedule(("month-1", "MONTHLY", -35, -5), ("month-2", "MONTHLY", -5, 20), ("gene-2", "MONTHLY_GENE", -5, 5));
