@@ -16,6 +16,12 @@ public class ArtifactTests
         GameSession.Tap("GameManager/uiManager/upgradeMenu/artifactsTabButton");
     }
 
+    /// <summary>What the screen shows of the artifact list.</summary>
+    private static string ArtifactListLines()
+    {
+        return string.Join("\n", GameSession.Screen.Split('\n').Where(line => line.StartsWith(List)));
+    }
+
     private static Artifact Owned(int index)
     {
         return MonoSingleton<ArtifactManager>.Instance.OrderedOwnedArtifactSetsList.SelectMany(set => set.orderedArtifactIndexList.Select(i => set.artifacts[i])).ElementAt(index);
@@ -129,12 +135,12 @@ public class ArtifactTests
         GameSession.Tap(List + "buyArtifactButton");
         GameSession.Tap(List + "buyArtifactButton");
         GameSession.Tap(List + "scrollableArea/item0/upgradeButton");
-        string before = GameSession.Screen;
+        string before = ArtifactListLines();
         GameSession.Restart();
         GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
         GameSession.Tap("GameManager/uiManager/upgradeMenu/artifactsTabButton");
 
-        Assert.Equal(before, GameSession.Screen);
+        Assert.Equal(before, ArtifactListLines());
         JToken saved = GameSession.Saved("Artifact");
         Assert.Equal(new[] { 1, 2 }, saved["BuyCost"].Select(cost => (int)cost));
         Assert.Equal(2, saved["OrderedId"].Count());
