@@ -8,8 +8,8 @@ public class IconText : MonoBehaviour
     public tk2dBaseSprite icon;
     public tk2dTextMesh text;
 
-    public void SetText(string value, bool forceCommit = false)
+    public void SetText(string value, bool forceCommit = false, bool isParseEmoji = false)
     {
-        text.SetText(value, forceCommit);
+        text.SetText(value, isParseEmoji);
     }
 }

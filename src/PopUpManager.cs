@@ -36,8 +36,10 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         RESTART,
         SNOWFLAKE_AD,
         TOURNAMENT,
+        TOURNAMENT_CLAIM_OLD,
         TOURNAMENT_INTERNET_REQUIRED,
         TOURNAMENT_LEAVE_CONFIRM,
+        TOURNAMENT_MISSION,
         TOURNAMENT_PRESTIGE,
         TOURNAMENT_TIER_INFO,
         TOURNAMENT_TIER_PROMOTION,
@@ -108,6 +110,14 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(CoopMainPopUp);
             case PopUpType.TOURNAMENT:
                 return typeof(TournamentPopUp);
+            case PopUpType.TOURNAMENT_CLAIM_OLD:
+                return typeof(TournamentClaimOldPopUp);
+            case PopUpType.TOURNAMENT_LEAVE_CONFIRM:
+                return typeof(TournamentLeaveConfirmPopUp);
+            case PopUpType.TOURNAMENT_MISSION:
+                return typeof(TournamentMissionPopUp);
+            case PopUpType.TOURNAMENT_PRESTIGE:
+                return typeof(TournamentPrestigePopUp);
             case PopUpType.FAIRY_AD:
                 return typeof(FairyAdPopUp);
             case PopUpType.FAIRY_OFFER:
@@ -120,6 +130,10 @@ public class PopUpManager : MonoSingleton<PopUpManager>
             case PopUpType.INTERNET_REQUIRED:
             case PopUpType.LOGIN_EXIST_ERROR:
             case PopUpType.RESTART:
+            case PopUpType.TOURNAMENT_INTERNET_REQUIRED:
+            case PopUpType.TOURNAMENT_TIER_INFO:
+            case PopUpType.TOURNAMENT_TIER_PROMOTION:
+            case PopUpType.TOURNAMENT_TIER_UPDATE:
             case PopUpType.WELCOME_MESSAGE:
                 return typeof(MessagePopUp);
             default:

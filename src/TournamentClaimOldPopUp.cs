@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Evmevan;
 
 /// <summary>
 /// Tournament pop-up with the leaderboard and, once the tournament has ended, the player's prize

@@ -1,3 +1,6 @@
+/// <summary>
+/// Asks before the player leaves the tournament; yes leaves it and closes the tournament pop-up too.
+/// </summary>
 public class TournamentLeaveConfirmPopUp : OptionPopUp
 {
     protected override void YesButtonClickHandler()

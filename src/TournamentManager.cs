@@ -237,6 +237,35 @@ public class TournamentManager : MonoSingleton<TournamentManager>, ISaveGameData
         LastRankingUpdateTime = null;
     }
 
+    /// <summary>Asks the server for a room of the tournament open for joining and takes it: the player has joined, and
+    /// enters the room with their first upload. Fails when no join window is open.</summary>
+    public void JoinTournament(Action<ServerResult> callback)
+    {
+        if (!IsConnectionReachable)
+        {
+            callback?.Invoke(ServerResult.NO_INTERNET);
+            return;
+        }
+        string roomId = TournamentServer.JoinRoom(Now, defaultMaxPlayersPerRoom, out TournamentServer.Tournament tournament);
+        if (roomId == null)
+        {
+            callback?.Invoke(ServerResult.FAILED);
+            return;
+        }
+        data.RoomId = roomId;
+        data.Status = PlayerStatus.Joined;
+        data.TournamentDate = tournament.joinStartTime.Date;
+        data.TournamentEndTime = tournament.endTime;
+        callback?.Invoke(ServerResult.SUCCESS);
+    }
+
+    /// <summary>The player leaves: their progress no longer goes up to the room, where they keep their place until the
+    /// tournament ends and its prize can be claimed.</summary>
+    public void LeaveTournament()
+    {
+        data.Status = PlayerStatus.Left;
+    }
+
     /// <summary>Asks the server when joining the current or next tournament opens and closes; with none to come, the
     /// times are unknown again.</summary>
     public void CheckTimeLeftToJoinTournament(Action<ServerResult> callback)

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// The tournament mission: what it asks, its progress and its skill point reward.
+/// </summary>
 public class TournamentMissionPopUp : PopUp {
     public tk2dTextMesh missionDescriptionText;
     public tk2dUIProgressBar missionProgressBar;
@@ -9,7 +12,15 @@ public class TournamentMissionPopUp : PopUp {
     protected override void PrepareBeforeShowPopUp() {
         base.PrepareBeforeShowPopUp();
 
-        // Requires a non-null TournamentMission. Only the progress bar value is set here.
-        missionProgressBar.Value = MonoSingleton<MissionManager>.Instance.TournamentMission.ProgressRatio;
+        // Requires a non-null TournamentMission.
+        MissionManager.Mission mission = MonoSingleton<MissionManager>.Instance.TournamentMission;
+        missionProgressBar.Value = mission.ProgressRatio;
+        missionDescriptionText.SetText(string.Format(((TournamentMissionData)mission.Data).descriptionKey.GetText(), mission.Target));
+        missionProgressText.SetText(string.Format("{0} / {1}", mission.CurrentProgress, mission.Target));
+        for (int i = 0; i < mission.Rewards.Length; i++) {
+            if (mission.Rewards[i].type == RewardItemData.RewardType.SkillPoint) {
+                missionRewardAmountText.SetText(mission.Rewards[i].GetRewardAmount().ToString());
+            }
+        }
     }
 }

@@ -26,6 +26,7 @@ public class UIManager : MonoSingleton<UIManager>
     public tk2dTextMesh bossTimerText;
     public SpriteButton fightBossButton;
     public SpriteButton tournamentSideButton;
+    public SpriteButton tournamentMissionButton;
     public SpriteButton coopButton;
     public SpriteButton dailyDungeonButton;
     public SpriteButton openUpgradeMenuButton;
@@ -94,6 +95,8 @@ public class UIManager : MonoSingleton<UIManager>
         vipSubscriptionOfferButton.OnClick += ShowVipSubscriptionOfferPopUp;
         buyArtifactButton.OnClick += BuyArtifact;
         ancientScarabButton.OnClick += ShowAncientScarabPopUp;
+        tournamentSideButton.OnClick += ShowTournamentPopUp;
+        tournamentMissionButton.OnClick += ShowTournamentMissionPopUp;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
     }
@@ -110,6 +113,7 @@ public class UIManager : MonoSingleton<UIManager>
         fightBossButton.gameObject.SetActiveWithCheck(MonsterSystem.Instance.IsBossFailed);
         butterflyEventButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("CARNIVAL2019_BFLY"));
         ancientScarabButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY"));
+        tournamentMissionButton.gameObject.SetActiveWithCheck(MonoSingleton<MissionManager>.Instance.TournamentMission != null);
     }
 
     private void ShowMenuPopUp()
@@ -120,6 +124,20 @@ public class UIManager : MonoSingleton<UIManager>
     private void ShowAncientScarabPopUp()
     {
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ANCIENT_SCARAB_POPUP);
+    }
+
+    /// <summary>The tournament pop-up; while a newer tournament is open for joining, the result of the ended one the
+    /// player is still in is offered first, by the claim-old pop-up.</summary>
+    private void ShowTournamentPopUp()
+    {
+        TournamentManager tournament = MonoSingleton<TournamentManager>.Instance;
+        bool hasOldResult = tournament.HasTournamentRoomId && tournament.HasTournamentEnded && tournament.IsTournamentAvailableForJoin;
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(hasOldResult ? PopUpManager.PopUpType.TOURNAMENT_CLAIM_OLD : PopUpManager.PopUpType.TOURNAMENT);
+    }
+
+    private void ShowTournamentMissionPopUp()
+    {
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.TOURNAMENT_MISSION);
     }
 
     /// <summary>Opens the upgrade menu.</summary>

@@ -1,7 +1,7 @@
-// Stand-in for the game's tournament server: in-process, it keeps the tournaments, their rooms and the progress the
-// players upload in TournamentServer/Tournaments.json under the persistent data folder, or in the file the
-// TOURNAMENT_SERVER setting names, where games with other persistent data folders meet in one room. The tournaments'
-// times are written there by whoever runs them; no file, no tournament.
+// Stand-in for the game's tournament server: in-process, it puts joining players in rooms and keeps the tournaments,
+// their rooms and the progress the players upload in TournamentServer/Tournaments.json under the persistent data
+// folder, or in the file the TOURNAMENT_SERVER setting names, where games with other persistent data folders meet in
+// one room. The tournaments' times are written there by whoever runs them; no file, no tournament.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,6 +70,27 @@ public static class TournamentServer
         List<Tournament> open = ReadTournaments().FindAll(tournament => tournament.joinEndTime > now);
         open.Sort((a, b) => a.joinStartTime.CompareTo(b.joinStartTime));
         return open.Count > 0 ? open[0] : null;
+    }
+
+    /// <summary>Puts a joining player in a room of the tournament open for joining at that time: the first room that
+    /// holds fewer than maxPlayers players, else a new one. Answers with the room's id, or null (and no tournament) when
+    /// no join window is open.</summary>
+    public static string JoinRoom(DateTime now, int maxPlayers, out Tournament tournament)
+    {
+        List<Tournament> tournaments = ReadTournaments();
+        tournament = tournaments.Find(candidate => candidate.joinStartTime <= now && now < candidate.joinEndTime);
+        if (tournament == null)
+        {
+            return null;
+        }
+        Room room = tournament.rooms.Find(candidate => candidate.players.Count < maxPlayers);
+        if (room == null)
+        {
+            room = new Room { id = Guid.NewGuid().ToString("N") };
+            tournament.rooms.Add(room);
+            WriteTournaments(tournaments);
+        }
+        return room.id;
     }
 
     /// <summary>Records the player's name, prestiges and progress in the room; a player not in it yet joins it now
