@@ -2,17 +2,18 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A badge that tells of something new. A badge with child badges shows while any of them is shown.
+/// A badge that tells of something new. A badge with child badges shows while any of them is shown; a child may be
+/// under several badges.
 /// </summary>
 public class AlertIcon : MonoBehaviour
 {
     private readonly List<AlertIcon> children = new List<AlertIcon>();
-    private AlertIcon parent;
+    private readonly List<AlertIcon> parents = new List<AlertIcon>();
 
     public void AddChild(AlertIcon child)
     {
         children.Add(child);
-        child.parent = this;
+        child.parents.Add(this);
         UpdateFromChildren();
     }
 
@@ -24,10 +25,7 @@ public class AlertIcon : MonoBehaviour
     public void SetActive(bool active)
     {
         gameObject.SetActive(active);
-        if (parent != null)
-        {
-            parent.UpdateFromChildren();
-        }
+        parents.ForEach(parent => parent.UpdateFromChildren());
     }
 
     private void UpdateFromChildren()

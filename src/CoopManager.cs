@@ -4,8 +4,10 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// The co-op mode's holdings and the player's side of the co-op server: the chests and the event chests waiting to be
-/// opened; the player's co-op rank and exp, with the war rewards and the allies' thanks waiting to be added; and the
-/// daily war's totals as the server last told them. Kept in the saved game.
+/// opened; the player's co-op rank and exp, with the war rewards and the allies' thanks waiting to be added; the
+/// battles: the difficulty chosen, the free entry and its cooldown, the reptiles killed toward the special boss, and
+/// the tier its kills raise; the helpers of the last battle entered; and the daily war's totals as the server last told
+/// them. Kept in the saved game.
 /// </summary>
 public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
 {
@@ -13,15 +15,19 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
     {
         SUCCESS,
         NO_INTERNET,
+        CHEATER,
+        FEATURE_NOT_AVAILABLE,
+        VERSION_MISMATCH,
         FAILED
     }
 
     /// <summary>Another player whose creature fights beside this one's, or who thanked it for its help.</summary>
     public class CoopHelper
     {
+        public string PlayerId;
         public string PlayerName;
         public int Rank;
-        /// <summary>Their creature's parts by id: body, legs, left claw, right claw.</summary>
+        /// <summary>Their creature's parts by key: body, legs, left claw, right claw.</summary>
         public string[] CreatureParts;
         public CustomCreatureData CustomCreatureData;
     }
@@ -38,6 +44,12 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         public int PooledAllyExp;
         public bool HasNewChests;
         public DateTime? LastContributionDate;
+        public int Difficulty = 1;
+        /// <summary>When the next free battle entry is ready (server time); none means now.</summary>
+        public DateTime? NextFreeEntryTime;
+        public int NormalReptileKillCount;
+        public int SpecialBossKillCount;
+        public int Tier = 1;
     }
 
     private SaveData data = new SaveData();
@@ -115,6 +127,46 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
 
     public int LastRetrievedPlayerReptilesCount { get; private set; }
 
+    /// <summary>The difficulty level of the next battle, from 1.</summary>
+    public int SelectedDifficulty
+    {
+        get { return data.Difficulty; }
+    }
+
+    public bool IsFreeEntryAvailable
+    {
+        get { return data.NextFreeEntryTime == null || MonoSingleton<TimeManager>.Instance.ServerUtcTime >= data.NextFreeEntryTime.Value; }
+    }
+
+    /// <summary>Seconds until the next free entry; 0 once it is ready.</summary>
+    public double TimeUntilNextFreeEntry
+    {
+        get { return IsFreeEntryAvailable ? 0d : (data.NextFreeEntryTime.Value - MonoSingleton<TimeManager>.Instance.ServerUtcTime).TotalSeconds; }
+    }
+
+    /// <summary>The reptiles killed since the last special boss; five bring the special boss.</summary>
+    public int NormalReptileKillCount
+    {
+        get { return data.NormalReptileKillCount; }
+    }
+
+    /// <summary>The player's co-op tier, from 1; a rank-up takes it to the highest tier reached.</summary>
+    public int CoopTier
+    {
+        get { return data.Tier; }
+    }
+
+    /// <summary>The metres each tier above the first adds to the skip the reptile pop-up tells (20m at the first).</summary>
+    public int SkipDistance
+    {
+        get { return (data.Tier - 1) * FormulaSettings.Instance.coopVars.skipDistancePerTier; }
+    }
+
+    /// <summary>The helpers the last battle entered was given, and the token that thanks them.</summary>
+    public List<CoopHelper> Helpers { get; private set; } = new List<CoopHelper>();
+
+    public int ThankToken { get; private set; }
+
     /// <summary>The allies whose thanks the last fetch brought, each with their creature.</summary>
     public List<CoopHelper> RecentThanks { get; private set; } = new List<CoopHelper>();
 
@@ -146,6 +198,64 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
             levelUpCount++;
         }
         return levelUpCount;
+    }
+
+    public void SetDifficulty(int level)
+    {
+        data.Difficulty = level;
+    }
+
+    /// <summary>Takes the free entry if it is ready, starting its cooldown (shortened by the co-op timer bonus);
+    /// false if it is not ready.</summary>
+    public bool GiveFreeEntry()
+    {
+        if (!IsFreeEntryAvailable)
+        {
+            return false;
+        }
+        double cooldown = FormulaSettings.Instance.coopVars.freeEntryCooldown * (100 - MonoSingleton<GlobalStatSystem>.Instance.CoopTimerAndCostReduction) / 100d;
+        data.NextFreeEntryTime = MonoSingleton<TimeManager>.Instance.ServerUtcTime.AddSeconds(cooldown);
+        return true;
+    }
+
+    /// <summary>The rank-up to the tier that many above.</summary>
+    public void TierRankUp(int count)
+    {
+        data.Tier += count;
+    }
+
+    /// <summary>A won battle: its reptile counts toward the special boss, a special boss toward the next tier, its level
+    /// is defeated, and its war points (raised by the co-op exp bonus, doubled while 2XEXP runs) go to today's war.
+    /// Returns the points.</summary>
+    public int AddCoopMonsterKill(Monster monster)
+    {
+        FormulaSettings.CoopVars vars = FormulaSettings.Instance.coopVars;
+        StatisticsManager statistics = MonoSingleton<StatisticsManager>.Instance;
+        bool isBoss = monster.type == Monster.Type.CoopBoss;
+        GlobalStatSystem stats = MonoSingleton<GlobalStatSystem>.Instance;
+        int bonusPercentage = (int)((stats.CoopEXPMultiplier / 100f) * (1 + stats.HonorBonus / 100f));
+        int exp = FormulaCalculations.CalculateMonsterExp(data.Difficulty, isBoss ? Monster.Type.XXXLMonster : Monster.Type.MiniBoss, false) * (100 + bonusPercentage) / 100;
+        if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("2XEXP"))
+        {
+            exp *= 2;
+        }
+        if (isBoss)
+        {
+            data.NormalReptileKillCount = 0;
+            data.SpecialBossKillCount++;
+            if (data.SpecialBossKillCount >= vars.specialBossKillsPerTier)
+            {
+                data.SpecialBossKillCount = 0;
+                statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.HighestCoopTier, data.Tier + 1);
+            }
+        }
+        else
+        {
+            data.NormalReptileKillCount++;
+        }
+        statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.HighestCoopLevelDefeated, data.Difficulty);
+        CoopServer.AddContribution(data.PlayerId, MonoSingleton<TimeManager>.Instance.ServerUtcTime, exp, 1);
+        return exp;
     }
 
     public void ResetPooledExp()
@@ -213,6 +323,53 @@ public class CoopManager : MonoSingleton<CoopManager>, ISaveGameDataHandler
         }
         RecentThanks = helpers;
         callback(ServerResult.SUCCESS);
+    }
+
+    /// <summary>Enters a battle of the chosen difficulty, which must be unlocked: the server gives its helpers, each
+    /// with their creature built by initHelper.</summary>
+    public void EnterCoopBattle(Action<CoopHelper> initHelper, Action<ServerResult> callback)
+    {
+        if (!NetworkUtils.IsConnectionReachable())
+        {
+            callback(ServerResult.NO_INTERNET);
+            return;
+        }
+        if (data.Difficulty > Convert.ToInt32(MonoSingleton<StatisticsManager>.Instance.GetStatistic(StatisticsManager.AllTimeStatisticsType.HighestCoopLevelUnlocked)))
+        {
+            callback(ServerResult.FEATURE_NOT_AVAILABLE);
+            return;
+        }
+        int token;
+        List<CoopServer.Battle> battles = CoopServer.EnterCoopBattle(data.PlayerId, PlayerSystem.Instance.Name, data.Rank, GetPlayerCreatureParts(), MonoSingleton<TimeManager>.Instance.ServerUtcTime, out token);
+        if (battles == null)
+        {
+            callback(ServerResult.FAILED);
+            return;
+        }
+        Helpers = battles.ConvertAll(battle =>
+        {
+            CoopHelper helper = new CoopHelper { PlayerId = battle.playerId, PlayerName = battle.playerName, Rank = battle.playerRank, CreatureParts = battle.creatureParts };
+            initHelper(helper);
+            return helper;
+        });
+        ThankToken = token;
+        callback(ServerResult.SUCCESS);
+    }
+
+    /// <summary>Thanks a helper of the battle of that token; the server takes one thanks for each.</summary>
+    public void SendThanks(CoopHelper helper, int thankToken)
+    {
+        if (NetworkUtils.IsConnectionReachable())
+        {
+            CoopServer.SendThanks(data.PlayerId, thankToken, helper.PlayerId, PlayerSystem.Instance.Name, data.Rank, GetPlayerCreatureParts(), FormulaSettings.Instance.coopVars.thanksExp);
+        }
+    }
+
+    /// <summary>The player's creature by part key (body, legs, left claw, right claw); none before it is unlocked.</summary>
+    private static string[] GetPlayerCreatureParts()
+    {
+        CustomCreatureData creature = MonoSingleton<CustomCreatureManager>.Instance.PlayerCustomCreatureData;
+        return creature == null ? null : new[] { creature.bodyPartSettings.shortKey, creature.legsPartSettings.shortKey, creature.leftClawPartSettings.shortKey, creature.rightClawPartSettings.shortKey };
     }
 
     public string GetSaveGameData()

@@ -44,9 +44,9 @@ public class CoopReptilePopUp : PopUp
     {
         if(base.Init())
         {
-            // Paid entry costs 100 gems. The same amount is checked, deducted and passed to the
-            // not-enough-gems pop-up in ConfirmFightNowButtonClickHandler, so all of them must
-            // change together.
+            // Paid entry costs 100 gems. The same amount is checked and passed to the not-enough-gems
+            // pop-up in ConfirmFightNowButtonClickHandler and deducted in StartCoopBattle, so all of
+            // them must change together.
             fightNowButton.UpdateCostText(100);
             confirmFightNowButton.UpdateCostText(100);
 
@@ -102,14 +102,10 @@ public class CoopReptilePopUp : PopUp
     void ConfirmFightNowButtonClickHandler()
     {
         // Both the displayed and the stored gem balance must be at least 100. Each is reduced by
-        // 100 before the battle request is sent.
+        // 100 once the battle is entered.
         if(PlayerSystem.Instance.DisplayedGems >= 100 && PlayerSystem.Instance.Gems >= 100)
         {
-            PlayerSystem.Instance.AddGems(-100);
-            PlayerSystem.Instance.AddDisplayedGems(-100);
             StartCoopBattle(true);
-
-            AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", 50, "CoopMode", "CoopFightNow");
 
             if(EventsManager.Instance.CheckIsEventActive("EASTER2018_COOP"))
             {
@@ -264,11 +260,14 @@ public class CoopReptilePopUp : PopUp
             switch(result)
             {
                 case CoopManager.ServerResult.SUCCESS:
-                    // A free entry is taken only after the server reports success. If
+                    // Gems or a free entry are taken only after the server reports success. If
                     // GiveFreeEntry refuses, the overlay is hidden and no battle starts.
                     bool isEnterredBattle = false;
                     if(isPaidEntry)
                     {
+                        PlayerSystem.Instance.AddGems(-100);
+                        PlayerSystem.Instance.AddDisplayedGems(-100);
+                        AnalyticsManager.SendResourceEvent(AnalyticsManager.ResourceFlowType.Sink, "Pearl", 100, "CoopMode", "CoopFightNow");
                         isEnterredBattle = true;
                     }
                     else if(CoopManager.Instance.GiveFreeEntry())
@@ -290,7 +289,7 @@ public class CoopReptilePopUp : PopUp
                         {
                             AnalyticsManager.SendDesignEvent(string.Format("Coop:Start:{0}", "Paid"));
                         }
-                        if(CoopManager.Instance.GiveFreeEntry())
+                        else
                         {
                             AnalyticsManager.SendDesignEvent(string.Format("Coop:Start:{0}", "Free"));
                         }

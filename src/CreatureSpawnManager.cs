@@ -79,6 +79,11 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
 
     private void SpawnPlayerCreature(Vector3 position)
     {
+        // In the co-op battle, taps are the battle's.
+        if (MonoSingleton<CoopGameManager>.Instance.IsInCoopMode)
+        {
+            return;
+        }
         MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedClicks);
         SpawnPlayerCreatures(position);
     }

@@ -11,6 +11,16 @@ public static class DOTweenUtils
         return DOTween.To(() => sprite.scale, x => sprite.scale = x, endValue, duration).SetTarget(sprite);
     }
 
+    public static Tweener DOToScale(this tk2dTextMesh textMesh, Vector3 endValue, float duration)
+    {
+        return DOTween.To(() => textMesh.scale, x => textMesh.scale = x, endValue, duration).SetTarget(textMesh);
+    }
+
+    public static Tweener DOToColor(this tk2dBaseSprite sprite, Color endValue, float duration)
+    {
+        return DOTween.To(() => sprite.color, x => sprite.color = x, endValue, duration).SetTarget(sprite);
+    }
+
     public static Tweener DOToAlpha(this tk2dBaseSprite sprite, float endValue, float duration)
     {
         return DOTween.To(() => sprite.color.a, sprite.SetAlpha, endValue, duration).SetTarget(sprite);

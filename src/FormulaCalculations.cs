@@ -94,6 +94,31 @@ public static class FormulaCalculations
         return type == Monster.Type.Boss ? BigNumber.Round(health * vars.bossHealthMultiplier) : health;
     }
 
+    /// <summary>A co-op reptile's health at that difficulty level, a special boss's (an XXXLMonster) more, raised for
+    /// each tier above the first; usePrevTier takes the tier before, as it was until a rank-up.</summary>
+    public static BigNumber CalculateMonsterHealth(int level, Monster.Type type, bool usePrevTier)
+    {
+        FormulaSettings.CoopVars vars = FormulaSettings.Instance.coopVars;
+        double health = vars.monsterBaseHealth * Math.Pow(vars.monsterHealthGrowth, level - 1) * Math.Pow(vars.tierHealthGrowth, GetCoopMonsterTier(usePrevTier) - 1);
+        return BigNumber.Round(type == Monster.Type.XXXLMonster ? health * vars.bossHealthMultiplier : health);
+    }
+
+    /// <summary>The war points (exp) a co-op reptile of that difficulty level gives, a special boss's more, raised for
+    /// each tier above the first.</summary>
+    public static int CalculateMonsterExp(int level, Monster.Type type, bool usePrevTier)
+    {
+        FormulaSettings.CoopVars vars = FormulaSettings.Instance.coopVars;
+        int exp = (int)Math.Round(vars.monsterExpPerLevel * level * Math.Pow(vars.tierExpGrowth, GetCoopMonsterTier(usePrevTier) - 1));
+        return type == Monster.Type.XXXLMonster ? exp * vars.bossExpMultiplier : exp;
+    }
+
+    /// <summary>The co-op monsters' tier: the highest reached, even before its rank-up has played.</summary>
+    private static int GetCoopMonsterTier(bool usePrevTier)
+    {
+        int tier = Math.Max(MonoSingleton<CoopManager>.Instance.CoopTier, Convert.ToInt32(MonoSingleton<StatisticsManager>.Instance.GetStatistic(StatisticsManager.AllTimeStatisticsType.HighestCoopTier)));
+        return Math.Max(1, usePrevTier ? tier - 1 : tier);
+    }
+
     /// <summary>Gold for each point of a normal monster's health at that level, more for a boss, raised by the monster
     /// gold boost; never below 1.</summary>
     public static BigNumber CalculateMonsterGold(int level, Monster.Type type)

@@ -94,6 +94,26 @@ public class FormulaSettings : ScriptableObject
         /// <summary>The exp from the first co-op rank to the second; each next rank takes rankExpGrowth times more.</summary>
         public int rankBaseExp;
         public double rankExpGrowth;
+        /// <summary>A reptile's health at the first difficulty level; each next level has monsterHealthGrowth times more,
+        /// each tier above the first tierHealthGrowth times more, and a special boss bossHealthMultiplier times more.</summary>
+        public double monsterBaseHealth;
+        public double monsterHealthGrowth;
+        public double tierHealthGrowth;
+        public double bossHealthMultiplier;
+        /// <summary>The war points (exp) a reptile gives for each difficulty level; each tier above the first raises them
+        /// by tierExpGrowth, and a special boss gives bossExpMultiplier times more.</summary>
+        public int monsterExpPerLevel;
+        public double tierExpGrowth;
+        public int bossExpMultiplier;
+        /// <summary>Seconds from a free battle entry to the next, and the seconds a battle lasts.</summary>
+        public int freeEntryCooldown;
+        public float battleTime;
+        /// <summary>The special boss kills that take the player to the next tier, and the metres each tier adds to the
+        /// skip.</summary>
+        public int specialBossKillsPerTier;
+        public int skipDistancePerTier;
+        /// <summary>The exp a thanked helper gets.</summary>
+        public int thanksExp;
     }
 
     private static FormulaSettings instance;

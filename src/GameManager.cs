@@ -85,6 +85,7 @@ public class GameManager : MonoSingleton<GameManager>
         uiManager.uiArtifactList.GetComponent<ArtifactUpgradeList>().Init();
         uiManager.uiPowerUpList.GetComponent<PowerUpUpgradeList>().Init();
         uiManager.uiShop.GetComponent<ShopList>().Init();
+        uiManager.collectionTab.Init();
         // The crab's item comes with its list's Init; the tutorial's first step points at its upgrade button.
         tutorialManager.upgradeFirstCrabButtonUiItem = uiManager.uiPlayerCreatureList.GetComponent<PlayerCreatureUpgradeList>().layoutContainerSizer.layoutItems[0].gameObj.GetComponent<PlayerCreatureUpgradeListItem>().upgradeButton.GetUIItem();
         tutorialManager.Load();
@@ -214,6 +215,7 @@ public class GameManager : MonoSingleton<GameManager>
             MonoSingleton<CrystalManager>.Instance.PrestigeReset();
             MonoSingleton<ArtifactManager>.Instance.PrestigeReset();
             MonoSingleton<EvolutionManager>.Instance.ApplyStats();
+            MonoSingleton<CustomCreatureManager>.Instance.ApplyStats();
             MonoSingleton<SkillManager>.Instance.ApplyStats();
             PlayerCreatureSystem.Instance.PrestigeReset();
             AutoCreatureSystem.Instance.PrestigeReset();

@@ -4,13 +4,17 @@ using UnityEngine;
 /// <summary>
 /// The monsters of the game: one at a time, of the level the creatures have swum to, with a boss every few levels.
 /// A boss must die before its time runs out; if it does not, monsters of the level below come until the player calls
-/// the boss to fight again.
+/// the boss to fight again. Apart from them, the co-op battles' monster: a reptile or the special boss of the day.
 /// </summary>
 public class MonsterSystem : MonoSingleton<MonsterSystem>
 {
     // The one monster, shown anew for each level.
     public Monster monster;
     public float nextMonsterDelay = 0.5f;
+    // The co-op battle's monster, away from the field's; the special bosses of the days, and the Halloween one.
+    public Monster coopMonster;
+    public SpecialMonsterData[] coopSpecialMonsters;
+    public SpecialMonsterData halloweenSpecialMonster;
 
     /// <summary>A boss's time ran out before it died.</summary>
     public event Action<Monster> OnBossTimerExpired;
@@ -22,6 +26,27 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
     public float BossTimeLeft { get; private set; }
 
     public bool IsBossFailed { get; private set; }
+
+    public SpecialMonsterData CurrentSpecialMonsterData { get; private set; }
+
+    /// <summary>The special boss of that day, or the Halloween one while its event runs; true when it is another than
+    /// the one before.</summary>
+    public bool RecheckCurrentCoopBossData(DateTime serverTime, bool isHalloween)
+    {
+        SpecialMonsterData special = isHalloween ? halloweenSpecialMonster : coopSpecialMonsters[(int)(serverTime.Date - DateTime.MinValue).TotalDays % coopSpecialMonsters.Length];
+        bool isUpdated = special != CurrentSpecialMonsterData;
+        CurrentSpecialMonsterData = special;
+        return isUpdated;
+    }
+
+    /// <summary>The co-op battle's monster at that difficulty level: a reptile, or the special boss.</summary>
+    public void SpawnCoopMonster(int level, bool isBoss)
+    {
+        coopMonster.type = isBoss ? Monster.Type.CoopBoss : Monster.Type.CoopNormal;
+        coopMonster.maxHealth = FormulaCalculations.CalculateMonsterHealth(level, isBoss ? Monster.Type.XXXLMonster : Monster.Type.MiniBoss, false);
+        coopMonster.health = coopMonster.maxHealth;
+        coopMonster.gameObject.SetActive(true);
+    }
 
     /// <summary>The monster of the current level: its type, health and gold. Creatures on their way aim at it.</summary>
     public void SpawnMonster()
@@ -64,6 +89,13 @@ public class MonsterSystem : MonoSingleton<MonsterSystem>
     /// monster comes after a moment.</summary>
     public void MonsterDied(Monster deadMonster)
     {
+        // A co-op monster's death is the co-op battle's, not the field's.
+        if (deadMonster.type == Monster.Type.CoopNormal || deadMonster.type == Monster.Type.CoopBoss)
+        {
+            deadMonster.gameObject.SetActive(false);
+            OnMonsterDied?.Invoke(deadMonster);
+            return;
+        }
         StatisticsManager statistics = MonoSingleton<StatisticsManager>.Instance;
         statistics.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedMonsterKills);
         if (deadMonster.type == Monster.Type.Boss)

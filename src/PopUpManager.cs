@@ -106,6 +106,8 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(ChangeNamePopUp);
             case PopUpType.COOP_MAIN:
                 return typeof(CoopMainPopUp);
+            case PopUpType.COOP_REPTILE:
+                return typeof(CoopReptilePopUp);
             case PopUpType.TOURNAMENT:
                 return typeof(TournamentPopUp);
             case PopUpType.FAIRY_AD:

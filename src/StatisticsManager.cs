@@ -24,7 +24,9 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         AccumulatedQueenSkillsLearned,
         CurrentArtifactsOwned,
         AccumulatedSkillPointsCollected,
-        HighestCoopTier
+        HighestCoopTier,
+        HighestCoopLevelDefeated,
+        HighestCoopLevelUnlocked
     }
 
     private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();
@@ -48,6 +50,8 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         {
             case AllTimeStatisticsType.HighestDistanceReached:
             case AllTimeStatisticsType.HighestCoopTier:
+            case AllTimeStatisticsType.HighestCoopLevelDefeated:
+            case AllTimeStatisticsType.HighestCoopLevelUnlocked:
                 statistics[type] = Math.Max(GetStatistic(type), amount);
                 break;
             case AllTimeStatisticsType.CurrentArtifactsOwned:
@@ -57,6 +61,12 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
                 statistics[type] = GetStatistic(type) + amount;
                 break;
         }
+    }
+
+    /// <summary>Back to 0, as a new co-op tier does with its levels.</summary>
+    public void ResetStatistic(AllTimeStatisticsType type)
+    {
+        statistics[type] = 0;
     }
 
     public string GetSaveGameData()

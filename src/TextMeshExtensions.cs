@@ -19,6 +19,12 @@ public static class TextMeshExtensions
         textMesh.text = Language.Get(key, sheetName);
     }
 
+    /// <summary>The same with the key in the Game sheet.</summary>
+    public static void SetLanguageText(this tk2dTextMesh textMesh, string key)
+    {
+        textMesh.SetLanguageText(key, "Game");
+    }
+
     /// <summary>Sets the text of that key in that sheet, with the values in its places; a colour among them becomes the
     /// inline code that colours the text after it.</summary>
     public static void SetLanguageFormatText(this tk2dTextMesh textMesh, string key, string sheetName, params object[] values)

@@ -26,7 +26,10 @@ public class UIManager : MonoSingleton<UIManager>
     public tk2dTextMesh bossTimerText;
     public SpriteButton fightBossButton;
     public SpriteButton tournamentSideButton;
-    public SpriteButton coopButton;
+    public CoopSideButton coopButton;
+    public AlertIcon newCreaturePartAlertIcon;
+    public SpriteButton collectionTabButton;
+    public CollectionTabUI collectionTab;
     public SpriteButton dailyDungeonButton;
     public SpriteButton openUpgradeMenuButton;
     public SpriteButton openSkillTreeButton;
@@ -94,6 +97,8 @@ public class UIManager : MonoSingleton<UIManager>
         vipSubscriptionOfferButton.OnClick += ShowVipSubscriptionOfferPopUp;
         buyArtifactButton.OnClick += BuyArtifact;
         ancientScarabButton.OnClick += ShowAncientScarabPopUp;
+        coopButton.OnClick += ShowCoopMainPopUp;
+        collectionTabButton.OnClick += ToggleCollectionTab;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
     }
@@ -120,6 +125,27 @@ public class UIManager : MonoSingleton<UIManager>
     private void ShowAncientScarabPopUp()
     {
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ANCIENT_SCARAB_POPUP);
+    }
+
+    private void ShowCoopMainPopUp()
+    {
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.COOP_MAIN);
+    }
+
+    /// <summary>Opens or closes the custom creature collection; closing it counts what is new in it as seen.</summary>
+    private void ToggleCollectionTab()
+    {
+        if (collectionTab.gameObject.activeSelf)
+        {
+            collectionTab.HidePopUp();
+            collectionTab.gameObject.SetActive(false);
+        }
+        else
+        {
+            collectionTab.HasTabOpen = true;
+            collectionTab.gameObject.SetActive(true);
+            collectionTab.PrepareBeforeShowPopUp();
+        }
     }
 
     /// <summary>Opens the upgrade menu.</summary>

@@ -16,6 +16,13 @@ namespace DG.Tweening
             return t;
         }
 
+        // The overshoot is how far Back eases go past their ends.
+        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
+        {
+            t.overshoot = overshoot;
+            return t.SetEase(ease);
+        }
+
         // The curve gives the fraction of the change at each fraction of a loop.
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         {

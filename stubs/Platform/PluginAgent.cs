@@ -1,5 +1,5 @@
 // Stand-in for the game's native plugin bridge. getAPKKeyHash answers with a hash of the running build, never the
-// signing key's hash that the game checks for.
+// signing key's hash that the game checks for; a dialog box prints its text and answers OK.
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -7,6 +7,12 @@ using System.Security.Cryptography;
 public class PluginAgent
 {
     public static readonly PluginAgent Instance = new PluginAgent();
+
+    public void callDialogBox(string title, string message, string okText, Action okHandler)
+    {
+        Console.WriteLine("Dialog: " + title + ": " + message + " [" + okText + "]");
+        okHandler();
+    }
 
     public string getAPKKeyHash()
     {

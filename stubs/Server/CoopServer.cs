@@ -1,6 +1,7 @@
-// Stand-in for the game's co-op server: in-process, it keeps the players' contributions to each day's war and the
-// thanks sent to the players whose creatures helped in a fight, in CoopServer/Coop.json under the persistent data
-// folder, or in the file the COOP_SERVER setting names, where games with other persistent data folders meet.
+// Stand-in for the game's co-op server: in-process, it keeps the players' contributions to each day's war, the battles
+// they entered with the helpers each was given, and the thanks sent to the players whose creatures helped in a fight,
+// in CoopServer/Coop.json under the persistent data folder, or in the file the COOP_SERVER setting names, where games
+// with other persistent data folders meet.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,11 +32,30 @@ public static class CoopServer
         public bool delivered;
     }
 
+    /// <summary>A battle a player entered, with their creature as it was, the players whose creatures helped in it and
+    /// those of them already thanked.</summary>
+    public class Battle
+    {
+        public int token;
+        public string playerId;
+        public string playerName;
+        public int playerRank;
+        /// <summary>By part id: body, legs, left claw, right claw.</summary>
+        public string[] creatureParts;
+        public DateTime date;
+        public List<string> helperIds = new List<string>();
+        public List<string> thankedIds = new List<string>();
+    }
+
     public class State
     {
         public List<Contribution> contributions = new List<Contribution>();
+        public List<Battle> battles = new List<Battle>();
         public List<Thanks> thanks = new List<Thanks>();
     }
+
+    /// <summary>The most helpers a battle is given.</summary>
+    public const int MaxHelpers = 3;
 
     /// <summary>A war's totals over every player, and the asking player's own share.</summary>
     public class WarStats
@@ -125,5 +145,65 @@ public static class CoopServer
             WriteState(state);
         }
         return thanks;
+    }
+
+    /// <summary>Adds the points won and the reptiles killed to the player's part in the war of that day.</summary>
+    public static void AddContribution(string playerId, DateTime date, int amount, int reptiles)
+    {
+        State state = ReadState();
+        Contribution contribution = state.contributions.Find(candidate => candidate.playerId == playerId && !candidate.claimed && candidate.date.Date == date.Date);
+        if (contribution == null)
+        {
+            contribution = new Contribution { playerId = playerId, date = date.Date };
+            state.contributions.Add(contribution);
+        }
+        contribution.amount += amount;
+        contribution.reptiles += reptiles;
+        WriteState(state);
+    }
+
+    /// <summary>Records the player's battle and gives its token and its helpers: the last battle of each of the other
+    /// players who entered one most recently, up to MaxHelpers. Null for a player with no creature.</summary>
+    public static List<Battle> EnterCoopBattle(string playerId, string playerName, int playerRank, string[] creatureParts, DateTime date, out int token)
+    {
+        token = 0;
+        if (creatureParts == null)
+        {
+            return null;
+        }
+        State state = ReadState();
+        List<Battle> helpers = new List<Battle>();
+        for (int i = state.battles.Count - 1; i >= 0 && helpers.Count < MaxHelpers; i--)
+        {
+            Battle battle = state.battles[i];
+            if (battle.playerId != playerId && !helpers.Exists(helper => helper.playerId == battle.playerId))
+            {
+                helpers.Add(battle);
+            }
+        }
+        token = state.battles.Count + 1;
+        state.battles.Add(new Battle
+        {
+            token = token, playerId = playerId, playerName = playerName, playerRank = playerRank, creatureParts = creatureParts, date = date,
+            helperIds = helpers.ConvertAll(helper => helper.playerId)
+        });
+        WriteState(state);
+        return helpers;
+    }
+
+    /// <summary>Thanks from the player of the battle of that token to one of its helpers, once: false if the battle is
+    /// not theirs, the helper was not in it or was thanked already.</summary>
+    public static bool SendThanks(string fromPlayerId, int token, string toPlayerId, string fromName, int fromRank, string[] fromCreatureParts, int exp)
+    {
+        State state = ReadState();
+        Battle battle = state.battles.Find(candidate => candidate.token == token && candidate.playerId == fromPlayerId);
+        if (battle == null || !battle.helperIds.Contains(toPlayerId) || battle.thankedIds.Contains(toPlayerId))
+        {
+            return false;
+        }
+        battle.thankedIds.Add(toPlayerId);
+        state.thanks.Add(new Thanks { toPlayerId = toPlayerId, fromName = fromName, fromRank = fromRank, fromCreatureParts = fromCreatureParts, exp = exp });
+        WriteState(state);
+        return true;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's tk2dTextMesh: keeps the text it would draw, its anchor, colour and the width it wraps at,
+// Stand-in for 2D Toolkit's tk2dTextMesh: keeps the text it would draw, its anchor, colour, scale and the width it wraps at,
 // and measures a string in a stand-in font.
 using UnityEngine;
 
@@ -12,6 +12,7 @@ public class tk2dTextMesh : MonoBehaviour
 
     public TextAnchor anchor = TextAnchor.LowerLeft;
     public Color color = Color.white;
+    public Vector3 scale = Vector3.one;
     public int wordWrapWidth;
 
     public string text
