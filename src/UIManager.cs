@@ -27,7 +27,10 @@ public class UIManager : MonoSingleton<UIManager>
     public SpriteButton fightBossButton;
     public SpriteButton tournamentSideButton;
     public SpriteButton tournamentMissionButton;
-    public SpriteButton coopButton;
+    public CoopSideButton coopButton;
+    public AlertIcon newCreaturePartAlertIcon;
+    public SpriteButton collectionTabButton;
+    public CollectionTabUI collectionTab;
     public SpriteButton dailyDungeonButton;
     public SpriteButton openUpgradeMenuButton;
     public SpriteButton openSkillTreeButton;
@@ -97,6 +100,8 @@ public class UIManager : MonoSingleton<UIManager>
         ancientScarabButton.OnClick += ShowAncientScarabPopUp;
         tournamentSideButton.OnClick += ShowTournamentPopUp;
         tournamentMissionButton.OnClick += ShowTournamentMissionPopUp;
+        coopButton.OnClick += ShowCoopMainPopUp;
+        collectionTabButton.OnClick += ToggleCollectionTab;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
     }
@@ -146,6 +151,27 @@ public class UIManager : MonoSingleton<UIManager>
     private void ShowTournamentMissionPopUp()
     {
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.TOURNAMENT_MISSION);
+    }
+
+    private void ShowCoopMainPopUp()
+    {
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.COOP_MAIN);
+    }
+
+    /// <summary>Opens or closes the custom creature collection; closing it counts what is new in it as seen.</summary>
+    private void ToggleCollectionTab()
+    {
+        if (collectionTab.gameObject.activeSelf)
+        {
+            collectionTab.HidePopUp();
+            collectionTab.gameObject.SetActive(false);
+        }
+        else
+        {
+            collectionTab.HasTabOpen = true;
+            collectionTab.gameObject.SetActive(true);
+            collectionTab.PrepareBeforeShowPopUp();
+        }
     }
 
     /// <summary>Opens the upgrade menu.</summary>
