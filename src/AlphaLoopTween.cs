@@ -14,8 +14,16 @@ public class AlphaLoopTween : MonoBehaviour
 
     private void OnEnable()
     {
+        StartTween();
+    }
+
+    /// <summary>Starts the loop again from full alpha; the loop's target is this component, so killing its tweens
+    /// stops it.</summary>
+    public void StartTween()
+    {
+        loopTween.Kill();
         sprite.SetAlpha(1f);
-        loopTween = sprite.DOToAlpha(minAlpha, duration).SetLoops(-1, LoopType.Yoyo);
+        loopTween = sprite.DOToAlpha(minAlpha, duration).SetLoops(-1, LoopType.Yoyo).SetTarget(this);
     }
 
     private void OnDisable()

@@ -1,4 +1,5 @@
 using GameAnalyticsSDK;
+using UnityEngine;
 
 /// <summary>
 /// The game's analytics events, sent through GameAnalytics.
@@ -16,6 +17,17 @@ public static class AnalyticsManager
     public static void SendDesignEvent(string eventId, float value = 0f)
     {
         GameAnalytics.NewDesignEvent(eventId + (value == 0f ? string.Empty : ":" + value));
+    }
+
+    /// <summary>A design event sent once on this device: the key, kept in the device's prefs, tells whether it was.</summary>
+    public static void SendUniqueDesignEvent(string uniqueKey, string eventId)
+    {
+        if (PlayerPrefs.GetInt(uniqueKey, 0) == 0)
+        {
+            PlayerPrefs.SetInt(uniqueKey, 1);
+            PlayerPrefs.Save();
+            SendDesignEvent(eventId);
+        }
     }
 
     /// <summary>A resource gained or spent: how much of which currency, for what kind of thing and which one.</summary>

@@ -28,11 +28,6 @@ public class BingoChestParticleFlyEffect : VisualEffect
         this.nextEffect = nextEffect;
     }
 
-    public void PlayEffect(Action onCompleteHandler)
-    {
-        PlayEffect(onCompleteHandler, null);
-    }
-
     public override void PlayEffect(Action onCompleteHandler, Action onTriggerHandler)
     {
         base.PlayEffect(onCompleteHandler, onTriggerHandler);

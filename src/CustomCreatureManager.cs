@@ -5,15 +5,18 @@ using Newtonsoft.Json;
 /// <summary>
 /// The custom creatures: the player's own, unlocked with the co-op mode and built from parts, with its stats; the
 /// creatures of the co-op helpers, built from the parts the server tells; and which events' skins were seen for sale,
-/// so that they still show their price without a connection. The player's creature is kept in the saved game.
+/// so that they still show their price without a connection; the parts the player has acquired, of which the
+/// collection's sets are made. The player's creature and parts are kept in the saved game.
 /// </summary>
 public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISaveGameDataHandler
 {
     private class SaveData
     {
         public bool IsUnlocked;
-        /// <summary>The player's creature by part id: body, legs, left claw, right claw.</summary>
+        /// <summary>The player's creature by part key: body, legs, left claw, right claw.</summary>
         public string[] Parts;
+        /// <summary>How many of each part the player has, by part key.</summary>
+        public Dictionary<string, int> PartLevels = new Dictionary<string, int>();
     }
 
     private SaveData data = new SaveData();
@@ -54,6 +57,58 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         }
     }
 
+    /// <summary>The whole sets that the parts acquired since the last chest's draw have made.</summary>
+    public int ThisChestNewSetCount { get; private set; }
+
+    /// <summary>A random part, its rarity picked by the weights given (common, rare, legendary); a chest's draw starts
+    /// its count of new sets.</summary>
+    public CustomCreaturePartSettings GetRandomCustomCreaturePartSettings(int commonWeight, int rareWeight, int legendaryWeight)
+    {
+        ThisChestNewSetCount = 0;
+        CustomCreaturePartSettings.Rarity rarity = RandomEx.WeightedChoice(
+            new[] { CustomCreaturePartSettings.Rarity.Common, CustomCreaturePartSettings.Rarity.Rare, CustomCreaturePartSettings.Rarity.Legendary },
+            new[] { commonWeight, rareWeight, legendaryWeight });
+        return Array.FindAll(CustomCreatureSettings.Instance.parts, part => part.rarity == rarity).Choice();
+    }
+
+    /// <summary>The player gets one more of the part; each whole set it makes counts for this chest.</summary>
+    public void AcquireNewPart(CustomCreaturePartSettings part)
+    {
+        int wholeSets = GetNoOfAllSets();
+        AcquirePart(part.shortKey);
+        ThisChestNewSetCount += GetNoOfAllSets() - wholeSets;
+    }
+
+    private void AcquirePart(string partKey)
+    {
+        int level;
+        data.PartLevels.TryGetValue(partKey, out level);
+        data.PartLevels[partKey] = level + 1;
+    }
+
+    private int GetNoOfAllSets()
+    {
+        int count = 0;
+        foreach (CreatureSet set in CustomCreatureSettings.Instance.creatureSetList)
+        {
+            count += GetNoOfSet(set);
+        }
+        return count;
+    }
+
+    /// <summary>The whole sets the parts make: as many as the scarcest part's count.</summary>
+    private int GetNoOfSet(CreatureSet set)
+    {
+        int count = int.MaxValue;
+        foreach (string partKey in set.parts)
+        {
+            int level;
+            data.PartLevels.TryGetValue(partKey, out level);
+            count = Math.Min(count, level);
+        }
+        return count;
+    }
+
     public void AddForSaleSkinCache(string eventCode)
     {
         SkinCacheDict[eventCode] = new SkinCache(eventCode, false);
@@ -77,15 +132,15 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         coopHelper.CustomCreatureData = CreateCustomCreatureData(coopHelper.CreatureParts);
     }
 
-    private static CustomCreatureData CreateCustomCreatureData(string[] partIds)
+    private static CustomCreatureData CreateCustomCreatureData(string[] partKeys)
     {
         CustomCreaturePartSettings[] parts = CustomCreatureSettings.Instance.parts;
         return new CustomCreatureData
         {
-            bodyPartSettings = Array.Find(parts, part => part.id == partIds[0]),
-            legsPartSettings = Array.Find(parts, part => part.id == partIds[1]),
-            leftClawPartSettings = Array.Find(parts, part => part.id == partIds[2]),
-            rightClawPartSettings = Array.Find(parts, part => part.id == partIds[3])
+            bodyPartSettings = Array.Find(parts, part => part.shortKey == partKeys[0]),
+            legsPartSettings = Array.Find(parts, part => part.shortKey == partKeys[1]),
+            leftClawPartSettings = Array.Find(parts, part => part.shortKey == partKeys[2]),
+            rightClawPartSettings = Array.Find(parts, part => part.shortKey == partKeys[3])
         };
     }
 

@@ -1,8 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The custom creatures: the base stats of the player's, the parts creatures are built from, and the parts a newly
-/// unlocked creature has; kept in the CustomCreatureSettings asset under Resources.
+/// The custom creatures: the base stats of the player's, the parts creatures are built from, the parts a newly
+/// unlocked creature has, and the sets of the collection; kept in the CustomCreatureSettings asset under Resources.
 /// </summary>
 public class CustomCreatureSettings : ScriptableObject
 {
@@ -10,8 +11,9 @@ public class CustomCreatureSettings : ScriptableObject
 
     public CreatureSlotBaseSetting baseSetting;
     public CustomCreaturePartSettings[] parts;
-    /// <summary>By part id: body, legs, left claw, right claw.</summary>
+    /// <summary>By part key: body, legs, left claw, right claw.</summary>
     public string[] starterParts;
+    public List<CreatureSet> creatureSetList;
 
     public static CustomCreatureSettings Instance
     {

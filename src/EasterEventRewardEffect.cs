@@ -103,6 +103,7 @@ public class EasterEventRewardEffect : VisualEffect
 			sequence.OnComplete(delegate()
 			{
 				base.gameObject.SetActive(false);
+				this.InvokeCompleteEvent();
 			});
 			MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.ARTIFACT_BOUGHT, false, 1f);
 			break;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A bug of the monthly event, spawned on the field by EventBugManager.
+/// A bug of the monthly event, spawned on the field by EventBugManager: a tap picks it up.
 /// </summary>
 public class EventBug : MonoBehaviour
 {
@@ -11,4 +11,15 @@ public class EventBug : MonoBehaviour
     }
 
     public Types type;
+    public tk2dUIItem uiItem;
+
+    private void Awake()
+    {
+        uiItem.OnClick += Tap;
+    }
+
+    private void Tap()
+    {
+        MonoSingleton<EventBugManager>.Instance.PickUpBug(this);
+    }
 }

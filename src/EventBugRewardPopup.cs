@@ -109,7 +109,7 @@ public class EventBugRewardPopup : PopUp {
         // Disabled first so a second tap before the popup hides does not play the effect twice.
         collectButton.IsEnabled = false;
 
-        MonoSingleton<EventBugManager>.Instance.PlayExpEffect(collectAdRewardButton.transform.position + new Vector3(225, -47, 0), MonoSingleton<EventBugManager>.Instance.ExpPerBug);
+        MonoSingleton<EventBugManager>.Instance.PlayExpEffect(collectButton.transform.position + new Vector3(225, -47, 0), MonoSingleton<EventBugManager>.Instance.ExpPerBug);
 
         HidePopUp();
     }

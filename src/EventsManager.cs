@@ -64,6 +64,15 @@ public class EventsManager : MonoSingleton<EventsManager>
         return scheduled.Find(candidate => now >= candidate.startDate && now < candidate.endDate) ?? (scheduled.Count > 0 ? scheduled[scheduled.Count - 1] : null);
     }
 
+    /// <summary>The next event of that code still to start, the soonest first; null if none is.</summary>
+    public Event GetFutureEventByEventCode(string eventCode)
+    {
+        DateTime now = Now(true);
+        List<Event> future = events.FindAll(candidate => candidate.eventCode == eventCode && now < candidate.startDate);
+        future.Sort((a, b) => a.startDate.CompareTo(b.startDate));
+        return future.Count > 0 ? future[0] : null;
+    }
+
     public bool CheckIsEventActive(string eventCode, bool useServerTime = true)
     {
         DateTime now = Now(useServerTime);

@@ -141,6 +141,10 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
     public void UpgradeEventFairyLevel(int level)
     {
         MonoSingleton<MissionManager>.Instance.TriggerMissionObjective(MissionManager.Objective.EventFairyUpgraded, level);
+        if (OnEventFairyFairyUpgraded != null)
+        {
+            OnEventFairyFairyUpgraded();
+        }
     }
 
     #endregion

@@ -22,11 +22,6 @@ public class ParticleExplosionEffect : VisualEffect
 
     public ObjectPool ParticlePool { get; set; }
 
-    public void PlayEffect(Action onCompleteHandler)
-    {
-        PlayEffect(onCompleteHandler, null);
-    }
-
     /// <summary>Each burst keeps its own handlers, so a burst started while another is still flying ends on its own.</summary>
     public override void PlayEffect(Action onCompleteHandler, Action onTriggerHandler)
     {

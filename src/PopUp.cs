@@ -21,6 +21,14 @@ public class PopUp : MonoBehaviour
 
     public State currentState { get; protected set; }
 
+    /// <summary>Raised once the pop-up has shown, after its show effect when it has one.</summary>
+    public event System.Action OnPopUpShown;
+
+    protected GameObject thisGameObject
+    {
+        get { return gameObject; }
+    }
+
     /// <summary>True the first time only: overrides set up their parts when it is.</summary>
     public virtual bool Init()
     {
@@ -47,6 +55,21 @@ public class PopUp : MonoBehaviour
         {
             DisableButtons();
             Invoke("EnableButtons", delayDuration);
+        }
+    }
+
+    /// <summary>Shows the pop-up through its show effect; a pop-up without one shows at once.</summary>
+    public virtual void ShowPopUpWithEffect(bool isSilent = false)
+    {
+        ShowPopUp(isSilent);
+        ExternalOnPopUpShown();
+    }
+
+    protected void ExternalOnPopUpShown()
+    {
+        if (OnPopUpShown != null)
+        {
+            OnPopUpShown();
         }
     }
 

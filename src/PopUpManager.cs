@@ -11,6 +11,7 @@ public class PopUpManager : MonoSingleton<PopUpManager>
     public enum PopUpType
     {
         ANCIENT_SCARAB_POPUP,
+        BUTTERFLY_MILESTONE_EVENT,
         BUY_SKIN,
         CHANGE_NAME,
         CHEATER,
@@ -23,8 +24,12 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         COOP_REPTILE,
         CUSTOM_CREATURE_DETAILS,
         CUSTOM_CREATURE_UNLOCKED,
+        DYNAMIC_REWARD,
         ERROR,
         EVENTBUG_BURSTSPAWN,
+        EVENTBUG_REWARD,
+        EVENT_INSTANT_CHEST,
+        EVENT_NOTICE,
         EVMEVAN_CRAB_REQUIRED,
         FAIRY_AD,
         FAIRY_OFFER,
@@ -96,6 +101,8 @@ public class PopUpManager : MonoSingleton<PopUpManager>
         {
             case PopUpType.ANCIENT_SCARAB_POPUP:
                 return typeof(AncientScarabPopup);
+            case PopUpType.UNLOCKAT:
+                return typeof(UnlockAtPopup);
             case PopUpType.MENU:
                 return typeof(MenuPopUp);
             case PopUpType.NOT_ENOUGH_GEM:
@@ -116,6 +123,16 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(EventFairyRewardPopUp);
             case PopUpType.RATE_APP:
                 return typeof(RateAppPopUp);
+            case PopUpType.BUTTERFLY_MILESTONE_EVENT:
+                return typeof(ButterflyMilestoneEventPopUp);
+            case PopUpType.EVENT_INSTANT_CHEST:
+                return typeof(EventInstantChestPopUp);
+            case PopUpType.DYNAMIC_REWARD:
+                return typeof(DynamicRewardPopUp);
+            case PopUpType.EVENTBUG_REWARD:
+                return typeof(EventBugRewardPopup);
+            case PopUpType.EVENT_NOTICE:
+                return typeof(EventNoticePopup);
             case PopUpType.ERROR:
             case PopUpType.INTERNET_REQUIRED:
             case PopUpType.LOGIN_EXIST_ERROR:

@@ -7,6 +7,8 @@ using UnityEngine;
 public class RewardManager : MonoSingleton<RewardManager>
 {
     private const string RATING_ASKED_KEY = "RatingAsked";
+    // The skin of the season's event, which EasterEventRewardEffect shows.
+    private const string SEASON_SKIN = "CARNIVAL2019";
 
     public bool ShouldAskForRating
     {
@@ -20,8 +22,9 @@ public class RewardManager : MonoSingleton<RewardManager>
         PlayerPrefs.Save();
     }
 
-    /// <summary>Gives the reward: gems, skill points, co-op chests, crystals, relics, or gold worth its amount of the
-    /// current monster's gold. The displayed totals are the caller's to raise.</summary>
+    /// <summary>Gives the reward: gems, skill points, co-op chests, crystals (a fortune gem's too), the season's skin,
+    /// relics, or gold worth its amount of the current monster's gold. The displayed totals are the caller's to raise;
+    /// an instant chest's parts and a dynamic reward's choice are the pop-ups' to give.</summary>
     public RewardData GiveReward(RewardItemData rewardItem)
     {
         RewardData given = new RewardData { type = rewardItem.type, amount = rewardItem.GetRewardAmount() };
@@ -40,10 +43,14 @@ public class RewardManager : MonoSingleton<RewardManager>
                 MonoSingleton<CoopManager>.Instance.AddEventChest(given.amount);
                 break;
             case RewardItemData.RewardType.Crystal:
+            case RewardItemData.RewardType.FortuneGem:
                 for (int i = 0; i < given.amount; i++)
                 {
                     MonoSingleton<CrystalManager>.Instance.AcquireCrystal(MonoSingleton<CrystalManager>.Instance.GetRandomNewCrystal());
                 }
+                break;
+            case RewardItemData.RewardType.SeasonSkin:
+                SpecialCreatureSystem.Instance.GetCreatureSlotByCreatureType(SpecialCreatureSystem.CreatureType.EvmevanCrab).UnlockSkin(SEASON_SKIN);
                 break;
             case RewardItemData.RewardType.Relic:
                 PlayerSystem.Instance.AddRelics(given.amount);

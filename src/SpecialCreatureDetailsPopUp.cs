@@ -159,7 +159,7 @@ public class SpecialCreatureDetailsPopUp : PopUp
 
 	/// <summary>
 	/// Unlocked skins are selected immediately. Locked skins open BUY_SKIN preloaded with this slot
-	/// and skin.
+	/// and skin, except one reserved for an event, which opens the event notice.
 	/// </summary>
 	void SkinSelectionButtonClickHandler(tk2dUIItem uiItem)
 	{
@@ -169,6 +169,11 @@ public class SpecialCreatureDetailsPopUp : PopUp
 		{
 			currentCreatureSlot.SelectSkin(skinData.name);
 			UpdateSkinText(skinData);
+		}
+		else if (skinData.isReserved)
+		{
+			// A skin kept for an event's reward is not sold: the notice tells of the event that gives it.
+			PopUpManager.Instance.ShowPopUp(PopUpManager.PopUpType.EVENT_NOTICE, false);
 		}
 		else
 		{

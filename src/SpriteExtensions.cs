@@ -31,4 +31,10 @@ public static class SpriteExtensions
     {
         sprite.SetSprite(spriteData.Collection, spriteData.SpriteName);
     }
+
+    /// <summary>Keeps the sliced sprite's width and sets its height.</summary>
+    public static void SetDimensionY(this tk2dSlicedSprite sprite, float y)
+    {
+        sprite.dimensions = new Vector2(sprite.dimensions.x, y);
+    }
 }

@@ -24,7 +24,8 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         AccumulatedQueenSkillsLearned,
         CurrentArtifactsOwned,
         AccumulatedSkillPointsCollected,
-        HighestCoopTier
+        HighestCoopTier,
+        AccumulatedEventChestsRewarded
     }
 
     private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();

@@ -75,6 +75,8 @@ public class UIManager : MonoSingleton<UIManager>
     /// <summary>A second sliding message, in front of the pop-ups.</summary>
     public SlidingMessage slidingMessage2;
 
+    private bool isButterflyEventButtonHidden;
+
     /// <summary>Off while a tutorial step or an animation must not be left by the device's back button.</summary>
     public bool IsBackButtonEnabled { get; set; } = true;
 
@@ -94,6 +96,7 @@ public class UIManager : MonoSingleton<UIManager>
         vipSubscriptionOfferButton.OnClick += ShowVipSubscriptionOfferPopUp;
         buyArtifactButton.OnClick += BuyArtifact;
         ancientScarabButton.OnClick += ShowAncientScarabPopUp;
+        butterflyEventButton.OnClick += ShowButterflyMilestoneEventPopUp;
         PlayerSystem.Instance.OnDisplayedRelicsUpdated += UpdateBuyArtifactButton;
         ShowPlayerCreatureUpgradeList();
     }
@@ -108,7 +111,7 @@ public class UIManager : MonoSingleton<UIManager>
         monsterHealthText.SetText(monster == null ? string.Empty : string.Format("{0}/{1}", monster.health.ToGameDisplayString(), monster.maxHealth.ToGameDisplayString()));
         bossTimerText.SetText(monster == null || monster.type != Monster.Type.Boss ? string.Empty : MonsterSystem.Instance.BossTimeLeft.ToString("0.0"));
         fightBossButton.gameObject.SetActiveWithCheck(MonsterSystem.Instance.IsBossFailed);
-        butterflyEventButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("CARNIVAL2019_BFLY"));
+        butterflyEventButton.gameObject.SetActiveWithCheck(!isButterflyEventButtonHidden && MonoSingleton<EventsManager>.Instance.CheckIsEventActive("CARNIVAL2019_BFLY"));
         ancientScarabButton.gameObject.SetActiveWithCheck(MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY"));
     }
 
@@ -120,6 +123,34 @@ public class UIManager : MonoSingleton<UIManager>
     private void ShowAncientScarabPopUp()
     {
         MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.ANCIENT_SCARAB_POPUP);
+    }
+
+    private void ShowButterflyMilestoneEventPopUp()
+    {
+        MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.BUTTERFLY_MILESTONE_EVENT).ShowPopUpWithEffect();
+    }
+
+    /// <summary>The butterfly event's button stays hidden for the rest of the session, even while the event runs.</summary>
+    public void HideButterflyEventButton(bool immediately)
+    {
+        isButterflyEventButtonHidden = true;
+        butterflyEventButton.gameObject.SetActive(false);
+    }
+
+    /// <summary>Opens that many event chests in turn; the handler gets the reward index once the last is open.</summary>
+    public void ShowEventInstantChestPopup(int chestCount, System.Action<int> completedCallback, int rewardIndex)
+    {
+        EventInstantChestPopUp popUp = (EventInstantChestPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.EVENT_INSTANT_CHEST);
+        popUp.Setup(chestCount, completedCallback, rewardIndex);
+        popUp.ShowPopUp();
+    }
+
+    /// <summary>Offers the reward's choices; the handler gets the reward index once one is given.</summary>
+    public void ShowDynamicRewardPopup(SelectableRewardItemData rewardItemData, System.Action<int> completedCallback, int rewardIndex)
+    {
+        DynamicRewardPopUp popUp = (DynamicRewardPopUp)MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.DYNAMIC_REWARD);
+        popUp.Setup(rewardItemData, completedCallback, rewardIndex);
+        popUp.ShowPopUp();
     }
 
     /// <summary>Opens the upgrade menu.</summary>

@@ -17,6 +17,16 @@ public abstract class VisualEffect : MonoBehaviour
         this.onTriggerHandler = onTriggerHandler;
     }
 
+    public void PlayEffect(Action onCompleteHandler)
+    {
+        PlayEffect(onCompleteHandler, null);
+    }
+
+    public void PlayEffect()
+    {
+        PlayEffect(null, null);
+    }
+
     /// <summary>
     /// Jumps the effect's own tweens (those whose target it is) to their end, so that it does not stay mid-play.
     /// An effect with a way out of its own adds it after this.

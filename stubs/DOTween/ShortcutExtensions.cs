@@ -184,6 +184,28 @@ namespace DG.Tweening
             }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
         }
 
+        // Shakes localEulerAngles as DOShakePosition shakes localPosition: each point turned by up to strength degrees
+        // about each axis, fading out; it ends at the rotation it started from.
+        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        {
+            Vector3 start = target.localEulerAngles;
+            int steps = Math.Max(2, (int)(vibrato * duration));
+            Vector3[] offsets = new Vector3[steps + 1];
+            for (int i = 1; i < steps; i++)
+            {
+                float fade = fadeOut ? (float)(steps - i) / steps : 1f;
+                float sign = i % 2 == 0 ? 1f : -1f;
+                float swing = sign * UnityEngine.Random.Range(1f - randomness / 180f, 1f) * fade;
+                offsets[i] = strength * swing;
+            }
+            return DOTween.To(ValuePlugins.Floats, () => 0f, progress =>
+            {
+                float point = progress * steps;
+                int i = Math.Min((int)point, steps - 1);
+                target.localEulerAngles = start + offsets[i] + (offsets[i + 1] - offsets[i]) * (point - i);
+            }, 1f, duration).SetEase(Ease.Linear).SetTarget(target);
+        }
+
         // Swings localScale out by punch and back, as DOPunchPosition does localPosition.
         public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: the mouse state that the player's touch command sets for one frame.
+// Stand-in for Unity's Input: the mouse state that the player's touch command sets for one frame; no keyboard.
 namespace UnityEngine
 {
     public static class Input
@@ -17,6 +17,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && Time.frameCount == touchFrame;
+        }
+
+        /// <summary>The player has no keyboard: no key ever goes down.</summary>
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return false;
         }
     }
 }

@@ -88,11 +88,10 @@ namespace UnityEngine
             return child.AddComponent(type, data);
         }
 
-        /// <summary>Sets the fields named in the data; an object field takes a child object whose data may name more
-        /// components, or a path: "." for the component's own object, else a path of names down from it, each "../" first
-        /// going up one. "active" and
-        /// "gameObject" (whose data names more components) are about the component's object; "name" names a data asset and
-        /// "script" its class.</summary>
+        /// <summary>Sets the fields named in the data; an object field (or an item of an array or list of them) takes a
+        /// child object whose data may name more components, or a path: "." for the component's own object, else a path
+        /// of names down from it, each "../" first going up one. "active" and "gameObject" (whose data names more
+        /// components) are about the component's object; "name" names a data asset and "script" its class.</summary>
         internal static void Apply(object target, JObject data)
         {
             foreach (JProperty property in data.Properties())
@@ -148,7 +147,10 @@ namespace UnityEngine
                     IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
                     for (int i = 0; i < items.Count; i++)
                     {
-                        Object value = NewChild((Component)target, field.Name + "[" + i + "]", element, (JObject)items[i]);
+                        // An item is a child object made from its data, or a path as an object field takes.
+                        Object value = items[i].Type == JTokenType.String
+                            ? Find((Component)target, (string)items[i], element)
+                            : NewChild((Component)target, field.Name + "[" + i + "]", element, (JObject)items[i]);
                         if (type.IsArray)
                         {
                             list[i] = value;

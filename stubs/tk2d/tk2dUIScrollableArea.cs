@@ -1,6 +1,6 @@
-// Stand-in for 2D Toolkit's tk2dUIScrollableArea: keeps the length of the content it scrolls over, the container of its
-// content's layouts and how far it is scrolled (0 at the start, 1 at the end), and tells its listeners of a scroll;
-// nothing is drawn.
+// Stand-in for 2D Toolkit's tk2dUIScrollableArea: keeps the length of the content it scrolls over and of its visible
+// window, the container of its content's layouts and how far it is scrolled (0 at the start, 1 at the end), and tells
+// its listeners of a scroll; nothing is drawn.
 using System;
 using UnityEngine;
 
@@ -8,6 +8,9 @@ public class tk2dUIScrollableArea : MonoBehaviour
 {
     [SerializeField]
     private float contentLength;
+
+    [SerializeField]
+    private float visibleAreaLength;
 
     [SerializeField]
     private tk2dUILayoutContainer contentLayoutContainer;
@@ -37,5 +40,12 @@ public class tk2dUIScrollableArea : MonoBehaviour
     {
         get { return contentLength; }
         set { contentLength = value; }
+    }
+
+    /// <summary>The length of the window the content scrolls through.</summary>
+    public float VisibleAreaLength
+    {
+        get { return visibleAreaLength; }
+        set { visibleAreaLength = value; }
     }
 }
