@@ -181,6 +181,38 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         ApplyStats();
     }
 
+    /// <summary>The whole sets that the parts acquired since the last chest's draw have made.</summary>
+    public int ThisChestNewSetCount { get; private set; }
+
+    /// <summary>A random part, its rarity picked by the weights given (common, rare, legendary); a chest's draw starts
+    /// its count of new sets.</summary>
+    public CustomCreaturePartSettings GetRandomCustomCreaturePartSettings(int commonWeight, int rareWeight, int legendaryWeight)
+    {
+        ThisChestNewSetCount = 0;
+        CustomCreaturePartSettings.Rarity rarity = RandomEx.WeightedChoice(
+            new[] { CustomCreaturePartSettings.Rarity.Common, CustomCreaturePartSettings.Rarity.Rare, CustomCreaturePartSettings.Rarity.Legendary },
+            new[] { commonWeight, rareWeight, legendaryWeight });
+        return Array.FindAll(setData.parts, part => part.rarity == rarity).Choice();
+    }
+
+    /// <summary>The player gets one more of the part; each whole set it makes counts for this chest.</summary>
+    public void AcquireNewPart(CustomCreaturePartSettings part)
+    {
+        int wholeSets = GetNoOfAllSets();
+        AcquirePart(part.shortKey);
+        ThisChestNewSetCount += GetNoOfAllSets() - wholeSets;
+    }
+
+    private int GetNoOfAllSets()
+    {
+        int count = 0;
+        foreach (CreatureSet set in setData.creatureSetList)
+        {
+            count += GetNoOfSet(set);
+        }
+        return count;
+    }
+
     /// <summary>The whole sets the parts make: as many as the scarcest part's count.</summary>
     private int GetNoOfSet(CreatureSet set)
     {

@@ -5,9 +5,9 @@ using UnityEngine;
 /// <summary>
 /// The monthly event's bugs: spawns them on the field, from the EventBug pool, inside its spawn area: one every
 /// spawnInterval seconds while the collection phase (MONTHLY_GENE) runs and auto spawn is on, and a premium burst of
-/// burstSpawnCount bugs when one is bought. A bug picked up gives its jade experience, shown flying to the Ancient
-/// Scarab button. While a premium burst of bugs spawns, IsPremiumSpawning holds, with OnPremiumSpawnBegin and
-/// OnPremiumSpawnEnded around it, so that the fairies wait.
+/// burstSpawnCount bugs when one is bought. A bug picked up gives its jade experience, and its reward pop-up opens.
+/// While a premium burst of bugs spawns, IsPremiumSpawning holds, with OnPremiumSpawnBegin and OnPremiumSpawnEnded
+/// around it, so that the fairies wait.
 /// </summary>
 public class EventBugManager : MonoSingleton<EventBugManager>
 {
@@ -91,12 +91,13 @@ public class EventBugManager : MonoSingleton<EventBugManager>
         OnPremiumSpawnEnded?.Invoke();
     }
 
-    /// <summary>The bug leaves the field and its experience goes to the jade level.</summary>
+    /// <summary>The bug leaves the field and its experience goes to the jade level; its reward pop-up then offers five
+    /// times as much for a video.</summary>
     public void PickUpBug(EventBug bug)
     {
         bug.Kill();
         MonoSingleton<MonthlyLevelManager>.Instance.AddExp(ExpPerBug);
-        PlayExpEffect(bug.transform.position, ExpPerBug);
+        MonoSingleton<PopUpManager>.Instance.ShowPopUp(PopUpManager.PopUpType.EVENTBUG_REWARD);
     }
 
     /// <summary>Jade particles, one per bug's worth of the experience, fly from the position to the Ancient Scarab

@@ -26,7 +26,8 @@ public class StatisticsManager : MonoSingleton<StatisticsManager>, ISaveGameData
         AccumulatedSkillPointsCollected,
         HighestCoopTier,
         HighestCoopLevelDefeated,
-        HighestCoopLevelUnlocked
+        HighestCoopLevelUnlocked,
+        AccumulatedEventChestsRewarded
     }
 
     private Dictionary<AllTimeStatisticsType, double> statistics = new Dictionary<AllTimeStatisticsType, double>();
