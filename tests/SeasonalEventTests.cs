@@ -196,7 +196,7 @@ public class SeasonalEventTests : IDisposable
         GameSession.Tap(BugPopUp + "watchAdButton");
         Assert.Contains(BugPopUp + "descLocalized \"You caught an event bug! Exp x5\"", GameSession.Screen);
         GameSession.Tap(BugPopUp + "collectAdRewardButton");
-        Assert.Equal(5, Regex.Matches(GameSession.Screen, "sprite=exp_particle").Count);
+        Assert.Equal(5, Regex.Matches(GameSession.Screen, "sprite=jade_particle").Count);
         Assert.Equal(60, (int)GameSession.Saved("MonthlyLevel")["CurrentExp"]);
     }
 
