@@ -109,7 +109,8 @@ public class ShopTests
 
         GameSession.Tap("GameManager/uiManager/superBundleOfferButton");
         string remaining = DateTimeEx.SecondsToHourMinutesString((new DateTime(2027, 12, 31, 0, 0, 0, DateTimeKind.Utc) - DateTime.UtcNow).TotalSeconds);
-        Assert.Contains("superBundleOfferPopUp/timeText \"" + remaining.Substring(0, remaining.Length - 3), GameSession.Screen);
+        // The hours left, which the seconds the test takes do not change but at an hour's turn.
+        Assert.Contains("superBundleOfferPopUp/timeText \"" + remaining.Substring(0, remaining.IndexOf(':') + 1), GameSession.Screen);
         Assert.Contains("superBundleOfferPopUp/buyButton/priceText \"$19.99\"", GameSession.Screen);
 
         IAPAgent.Instance.AnswerNextPaid();
