@@ -20,6 +20,9 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
 
     public event Action OnQueenSpawnUnlock;
 
+    // Whether spawning has started: a special creature unlocked by the saved game waits for StartSpawning.
+    private bool isSpawning;
+
     // Every creature made so far; an inactive one is spawned again for its own slot.
     private readonly List<Creature> spawnedCreatures = new List<Creature>();
 
@@ -29,13 +32,20 @@ public class CreatureSpawnManager : MonoSingleton<CreatureSpawnManager>
         MonoSingleton<InputManager>.Instance.OnTap += SpawnPlayerCreature;
         foreach (SpecialCreatureSlot slot in SpecialCreatureSystem.Instance.CreatureSlots.Values)
         {
-            slot.OnUnlocked += unlocked => StartCoroutine(SpawnOnInterval(slot, slot.FinalSpawnInterval, false));
+            slot.OnUnlocked += unlocked =>
+            {
+                if (isSpawning)
+                {
+                    StartCoroutine(SpawnOnInterval(slot, slot.FinalSpawnInterval, false));
+                }
+            };
         }
     }
 
     /// <summary>Each queen bought before, and each special creature the player has, spawns on its interval.</summary>
     public void StartSpawning()
     {
+        isSpawning = true;
         foreach (AutoCreatureSlot slot in AutoCreatureSystem.Instance.CreatureSlots)
         {
             if (!slot.IsLocked)

@@ -13,10 +13,10 @@ public static class NumberUtils
     {
         if (Math.Abs(value) < 1000d)
         {
-            return Math.Floor(value).ToString("0");
+            return FloorShown(value).ToString("0");
         }
         int thousands = (int)Math.Floor(Math.Log10(Math.Abs(value)) / 3d);
-        double shown = Math.Floor(value / Math.Pow(1000d, thousands) * 100d) / 100d;
+        double shown = FloorShown(value / Math.Pow(1000d, thousands) * 100d) / 100d;
         return shown.ToString("0.##") + GetSuffix(thousands);
     }
 
@@ -29,8 +29,14 @@ public static class NumberUtils
             double small = value.mantissa * Math.Pow(10d, value.exponent);
             return (roundToNearest ? Math.Round(small) : small).ToGameDisplayString();
         }
-        double shown = Math.Floor(value.mantissa * Math.Pow(10d, value.exponent % 3) * 100d) / 100d;
+        double shown = FloorShown(value.mantissa * Math.Pow(10d, value.exponent % 3) * 100d) / 100d;
         return shown.ToString("0.##") + GetSuffix(value.exponent / 3);
+    }
+
+    /// <summary>Down to the whole number, once the last digits' rounding error is gone: 200.99999999999997 is 201.</summary>
+    private static double FloorShown(double value)
+    {
+        return Math.Floor(Math.Round(value, 9));
     }
 
     private static string GetSuffix(int thousands)

@@ -39,12 +39,23 @@ public class PlayerCreatureSlot : CreatureSlot
         get { return NextEvolutionTier != null && Level >= NextEvolutionTier.levelRequirement; }
     }
 
-    /// <summary>Chooses that evolution of the next tier; its family's evolution collection counts it.</summary>
+    /// <summary>Chooses that evolution of the next tier: its bonus applies and its family's evolution collection counts
+    /// it.</summary>
     public void SelectEvolution(int choiceIndex)
     {
         EvolutionData evolution = NextEvolutionTier.choices[choiceIndex];
         EvolutionSelections.Add(choiceIndex);
+        AddEvolutionBonus(evolution);
         MonoSingleton<EvolutionManager>.Instance.AddEvolution((int)CreatureFamily - 1, evolution.creatureData.shortKey);
+    }
+
+    /// <summary>The evolution's bonus holds while the creature has it; a new run drops it with the global stats.</summary>
+    private void AddEvolutionBonus(EvolutionData evolution)
+    {
+        foreach (Stat stat in evolution.statBonus)
+        {
+            AddStat(stat);
+        }
     }
 
     public override void Reset()
@@ -62,6 +73,11 @@ public class PlayerCreatureSlot : CreatureSlot
     {
         PlayerCreatureSlotSaveData data = JsonConvert.DeserializeObject<PlayerCreatureSlotSaveData>(dataString);
         Level = data.Lvl;
+        isLocked = Level == 0;
         EvolutionSelections = data.Evolutions;
+        for (int tier = 0; tier < EvolutionSelections.Count; tier++)
+        {
+            AddEvolutionBonus(BaseSetting.evolutions.tiers[tier].choices[EvolutionSelections[tier]]);
+        }
     }
 }

@@ -29,6 +29,7 @@ public class PlayerCreatureUpgradeListItem : MonoBehaviour
             evolutionChoices[i].uiItem.OnClick += () => EvolutionChoiceClickHandler(choiceIndex);
         }
         ownerSlot.OnStatsRecalculated += OwnerSlotStatsRecalculatedHandler;
+        ownerSlot.OnUnlocked += OwnerSlotStatsRecalculatedHandler;
         PlayerSystem.Instance.OnDisplayedGoldUpdated += UpdateUpgradeButton;
         OwnerSlotStatsRecalculatedHandler(slot);
     }

@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 
 /// <summary>
-/// The flash over a skill button whose cooldown was refreshed: it shows for its duration, then ends.
+/// The flash over a skill button whose cooldown was refreshed: it shows for its duration, then triggers and ends.
 /// </summary>
 public class RefreshSkillEffect : VisualEffect
 {
@@ -15,6 +15,7 @@ public class RefreshSkillEffect : VisualEffect
         DOTween.Sequence().AppendInterval(duration).AppendCallback(() =>
         {
             gameObject.SetActive(false);
+            InvokeTriggerEvent();
             InvokeCompleteEvent();
         }).SetTarget(this);
     }

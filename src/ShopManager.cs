@@ -419,7 +419,7 @@ public class ShopManager : MonoSingleton<ShopManager>, ISaveGameDataHandler
 			// e.g. massivegold at 50 instead of 100 gems. Because the identifiers differ, offers
 			// and perks coexist in the dictionary.
 			OfferItems = new List<ShopItem>();
-			OfferItems.Add(new ShopItem()
+			OfferItems.Add(new DynamicDescriptionShopItem()
 			{
 				identifier = "com.evmevan.crabwar.offer.massivegold",
 				shortKey = "massivegold",
@@ -438,6 +438,10 @@ public class ShopManager : MonoSingleton<ShopManager>, ISaveGameDataHandler
 				{
 					itemType = ShopItem.ItemType.MassiveGold,
 					quantity = 1,
+				},
+				dynamicDescriptionDelegate = () =>
+				{
+					return new object[] { MonoSingleton<PowerUpManager>.Instance.massiveGoldSpecialPowerUp.GetDescriptionDynamicValueString() };
 				},
 				analyticsItemType	 = "Offers",
 				analyticsItemId		= "GoldenRay"

@@ -230,7 +230,7 @@ public class SkillButton : SpriteButton
 	public void PlayRefreshAnimation()
 	{
 		// Turning the component off stops Update from overwriting the visuals while the effect
-		// plays. The completion callback turns it back on.
+		// plays. The trigger callback turns it back on.
 		enabled = false;
 		refreshSkillEffect.PlayEffect(null, ()=> { enabled = true; });
 	}

@@ -1243,9 +1243,13 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
 
         yield return StartCoroutine(new WaitForClick(prestigeButton, 10));
 
-        MonoSingleton<UIManager>.Instance.HideSlidingMessage();
+        // The ecdysis may have started the next steps within the click, moving the arrow; their message and arrow stay.
+        if (tutorialArrowTransform.parent == prestigeButton.transform)
+        {
+            MonoSingleton<UIManager>.Instance.HideSlidingMessage();
 
-        HideTutorialArrow();
+            HideTutorialArrow();
+        }
     }
 
     private IEnumerator StartTutorial_FirstEvolution()

@@ -6,6 +6,7 @@ using Xunit;
 public class CreatureUpgradeTests
 {
     private const string Crab = "GameManager/uiManager/upgradeMenu/uiPlayerCreatureList/scrollableArea/item0/";
+    private const string ReefCrab = "GameManager/uiManager/upgradeMenu/uiPlayerCreatureList/scrollableArea/item1/";
     private const string Queen = "GameManager/uiManager/upgradeMenu/uiAutoCreatureList/scrollableArea/item0/";
 
     private static string QueenSave(object queen, double gold)
@@ -36,6 +37,31 @@ public class CreatureUpgradeTests
         GameSession.Tap(Crab + "upgradeButton");
         Assert.Contains(Crab + "levelText \"Lv. 2\"", GameSession.Screen);
         Assert.Equal(2, (int)JObject.Parse((string)GameSession.Saved("PlayerCreature")[0])["Lvl"]);
+    }
+
+    [Fact]
+    public void AHiredReefCrabShowsItsLevelAndStillFightsAfterARestart()
+    {
+        GameSession.Start(GameSession.SavedGame(("Player", new { Gold = (BigNumber)1000 })));
+        GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
+        GameSession.Tap(ReefCrab + "upgradeButton");
+        Assert.Contains(ReefCrab + "upgradeButton/upgradeText \"Level up\"", GameSession.Screen);
+
+        GameSession.Restart();
+        GameSession.Touch(540, 300);
+        GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
+        string screen = GameSession.Screen;
+        Assert.Contains("CreatureSpawnManager/ReefCrab(Clone)/sprite sprite=reef_crab", screen);
+        Assert.Contains(ReefCrab + "levelText \"Lv. 1\"", screen);
+        Assert.Contains(ReefCrab + "upgradeButton/upgradeText \"Level up\"", screen);
+    }
+
+    [Fact]
+    public void ACostShowsItsWholeNumberThoughTheFormulaFallsJustShort()
+    {
+        GameSession.Start(GameSession.SavedGame(("PlayerCreature", new[] { "{\"Lvl\":33}" })));
+        GameSession.Tap("GameManager/uiManager/openUpgradeMenuButton");
+        Assert.Contains(Crab + "upgradeButton/goldIconText/text \"116\"", GameSession.Screen);
     }
 
     [Fact]

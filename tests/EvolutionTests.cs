@@ -58,10 +58,12 @@ public class EvolutionTests
         Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoNameText \"Swift Crab\"", screen);
         Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoStatsText[0] \"+15% Krill damage\"", screen);
         Assert.Contains(PopUp + "evolutionDataInfoObject/evolutionDataInfoGildLevelText \"1\"", screen);
-        // The crab, a Krill at level 25, has the Krill evolution bonus's 50% more damage.
-        Assert.Equal(37.5, (double)PlayerCreatureSystem.Instance.CreatureSlots[0].FinalDamage, 3);
+        // The crab, a Krill at level 25, has the Krill evolution bonus's 50% more damage and its Swift Crab's 15%.
+        Assert.Equal(41.25, (double)PlayerCreatureSystem.Instance.CreatureSlots[0].FinalDamage, 3);
 
         GameSession.Tap(PopUp + "tabButtons[1]");
         Assert.DoesNotContain("evolutionDataInfoObject", GameSession.Screen);
+        GameSession.Restart();
+        Assert.Equal(41.25, (double)PlayerCreatureSystem.Instance.CreatureSlots[0].FinalDamage, 3);
     }
 }

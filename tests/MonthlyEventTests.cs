@@ -265,7 +265,7 @@ public class MonthlyEventTests : IDisposable
     {
         Schedule("month-1", false);
         GameSession.Start(GameSession.SavedGame(JadeTutorialDone, Month(0, 1),
-            ("CustomCreature", new { IsUnlocked = true, Parts = new[] { "body_starter", "legs_starter", "claw_starter", "claw_starter" } })));
+            ("CustomCreature", new { IsUnlocked = true, Parts = new[] { "body_starter", "legs_starter", "lclaw_reef", "rclaw_reef" } })));
         GameSession.Tap(Hud + "ancientScarabButton");
         GameSession.Wait(3f);
         Assert.Contains(Jade + "instructionText \"Tap to awaken the Ancient Scarab\"", GameSession.Screen);
@@ -280,7 +280,7 @@ public class MonthlyEventTests : IDisposable
             claw.Add(Regex.Match(GameSession.Screen, "leftClawAnimator sprite=(\\S+)").Groups[1].Value);
             GameSession.Wait(0.1f);
         }
-        Assert.Superset(new HashSet<string> { "custom_claw_starter_open", "custom_claw_starter_pinch" }, claw);
+        Assert.Superset(new HashSet<string> { "custom_lclaw_reef_open", "custom_lclaw_reef_pinch" }, claw);
         Assert.True((bool)GameSession.Saved("KingMount")["HasKingMount"]);
 
         Schedule("month-2", true);

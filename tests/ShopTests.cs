@@ -38,6 +38,25 @@ public class ShopTests
     }
 
     [Fact]
+    public void TemporalFluxEndsTheCooldownsAndAbilityBurstActivatesEverySkill()
+    {
+        PowerUpSaveData coolingDown = new PowerUpSaveData { Level = 1, Cooldown = 50 };
+        GameSession.Start(GameSession.SavedGame(("Player", new { Gems = 100, PrestigeCount = 1 }),
+            ("PowerUp", new { SaveTime = DateTime.UtcNow, PowerUps = Enumerable.Repeat(coolingDown, 5) })));
+        OpenShop();
+        Assert.Matches("scrollableArea/item\\d+/descriptionText \"Gold worth 100 monsters at once\"", GameSession.Screen);
+        Buy("Temporal Flux");
+        GameSession.Wait(1f);
+        Assert.DoesNotContain("skillButtons[0]/timeText", GameSession.Screen);
+        GameSession.Tap("PowerUpManager/skillButtons[0]");
+        Assert.True(PowerUpManager.Instance.powerUps[0].IsActive);
+
+        Buy("Ability Burst");
+        GameSession.Wait(1f);
+        Assert.All(PowerUpManager.Instance.powerUps, powerUp => Assert.True(powerUp.IsActive));
+    }
+
+    [Fact]
     public void ThePackThatCoversTheShortfallExactlyIsJustEnough()
     {
         GameSession.Start();

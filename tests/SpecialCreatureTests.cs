@@ -15,6 +15,14 @@ public class SpecialCreatureTests
     }
 
     [Fact]
+    public void TheSavedEvmevanCrabComesOncePerInterval()
+    {
+        StartWithDetails(0);
+        GameSession.Wait(5.1f);
+        Assert.Single(MonoSingleton<CreatureSpawnManager>.Instance.allActiveCreatures, creature => creature.OriginCreatureSlot is SpecialCreatureSlot);
+    }
+
+    [Fact]
     public void ASkinBoughtWithGemsIsWornOnTheFieldOnceSelectedAndTheChoiceIsSaved()
     {
         StartWithDetails(500);

@@ -78,13 +78,15 @@ public class TutorialTests
     {
         GameSession.Start(GameSession.SavedGame(("Tutorial", new
         {
-            StartedGame = true, FirstCrab = true, FirstQueen = true, FirstPowerUp = true, FirstEvolution = true, FirstPrestige = true,
-            CoopUnlock = true, DgnUnlock = true
+            StartedGame = true, FirstCrab = true, FirstQueen = true, FirstPowerUp = true, FirstEvolution = true, CoopUnlock = true, DgnUnlock = true
         }),
-            ("Player", new { Progress = 12 }), ("PlayerCreature", new[] { "{\"Lvl\":50}" })));
+            ("Player", new { Progress = 12, Gold = (BigNumber)1000 }), ("PlayerCreature", new[] { "{\"Lvl\":49}" })));
         Assert.DoesNotContain("tutorial", GameSession.Screen);
         GameSession.Tap(Hud + "openUpgradeMenuButton");
+        GameSession.Tap(Hud + "upgradeMenu/uiPlayerCreatureList/scrollableArea/item0/upgradeButton");
+        Assert.Contains(Hud + "upgradeMenu/uiPlayerCreatureList/prestigeButton" + Arrow, GameSession.Screen);
         GameSession.Tap(Hud + "upgradeMenu/uiPlayerCreatureList/prestigeButton");
+        GameSession.Wait(1f);
 
         string screen = GameSession.Screen;
         Assert.Contains(Hud + "upgradeMenu/uiArtifactList/buyArtifactButton" + Arrow, screen);

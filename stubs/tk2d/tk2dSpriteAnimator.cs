@@ -24,7 +24,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public void Play(tk2dSpriteAnimationClip clip)
     {
-        Play(clip, 0f, clip.fps);
+        Play(clip, 0f, clip != null ? clip.fps : 0f);
     }
 
     /// <summary>Plays the clip from that time (seconds) at the frame rate given.</summary>
