@@ -113,8 +113,8 @@ public class GameManager : MonoSingleton<GameManager>
         tutorialManager.Trigger();
     }
 
-    /// <summary>An active VIP subscription gives each day's items since the last collected day.</summary>
-    private void CollectVipDailyItems()
+    /// <summary>An active VIP subscription gives each day's items since the last collected day; returns the gems given.</summary>
+    public int CollectVipDailyItems()
     {
         int gems = 0;
         foreach (ShopItem.ItemData item in MonoSingleton<ShopManager>.Instance.VipPackShopItem.CollectDailyItems(MonoSingleton<TimeManager>.Instance.ServerUtcTime))
@@ -126,6 +126,7 @@ public class GameManager : MonoSingleton<GameManager>
         {
             uiManager.ShowReceiveGemEffect(gems, 10);
         }
+        return gems;
     }
 
     /// <summary>The creatures charge ahead: the distance the game settings give, and the monster of the new level comes.</summary>

@@ -113,6 +113,8 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(NotEnoughGemPopUp);
             case PopUpType.BUY_SKIN:
                 return typeof(BuySkinPopUp);
+            case PopUpType.VIP_PACK_CLAIM:
+                return typeof(VipPackClaimPopUp);
             case PopUpType.CHANGE_NAME:
                 return typeof(ChangeNamePopUp);
             case PopUpType.COOP_MAIN:
@@ -147,7 +149,10 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(EventBugRewardPopup);
             case PopUpType.EVENT_NOTICE:
                 return typeof(EventNoticePopup);
+            case PopUpType.CHEATER:
+            case PopUpType.CUSTOM_CREATURE_UNLOCKED:
             case PopUpType.ERROR:
+            case PopUpType.EVMEVAN_CRAB_REQUIRED:
             case PopUpType.INTERNET_REQUIRED:
             case PopUpType.LOGIN_EXIST_ERROR:
             case PopUpType.RESTART:

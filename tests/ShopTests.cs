@@ -120,4 +120,23 @@ public class ShopTests
         Assert.DoesNotContain("superBundleOfferButton", GameSession.Screen);
         Assert.True(GameManager.Instance.AutoPlayEffects);
     }
+
+    [Fact]
+    public void TheVipRowCollectsADayReachedDuringPlayOnceAndThenSaysItIsCollected()
+    {
+        GameSession.Start();
+        IAPAgent.Instance.AnswerNextPaid();
+        GameSession.Tap("GameManager/uiManager/vipSubscriptionOfferButton");
+        GameSession.Tap("GameManager/uiManager/vipSubscriptionOfferPopUp/buyButton");
+        OpenShop();
+        GameSession.Tap(Shop + "vipPackListItem/action2Button");
+        GameSession.Wait(2f);
+        Assert.Contains("VIP_PACK_CLAIM/messageText \"You collected 250 VIP pearls!\"", GameSession.Screen);
+        Assert.Contains("gemText \"250\"", GameSession.Screen);
+
+        GameSession.Tap("PopUpManager/VIP_PACK_CLAIM/closeButton");
+        GameSession.Tap(Shop + "vipPackListItem/action2Button");
+        Assert.Contains("VIP_PACK_CLAIM/messageText \"Today's VIP pearls are already collected. Come back tomorrow!\"", GameSession.Screen);
+        Assert.Equal(250, (int)GameSession.Saved("Player")["Gems"]);
+    }
 }

@@ -79,4 +79,13 @@ public class SkillTreeTests
         GameManager.Instance.Prestige(true, false);
         Assert.Equal(1.1, (double)PlayerCreatureSystem.Instance.CreatureSlots[0].FinalDamage, 3);
     }
+
+    [Fact]
+    public void TheDriftGenesSwimTheQueensOnForEachHourAwayAsTheOfflineProgressPopUpTells()
+    {
+        GameSession.Start(GameSession.SavedGame(("Player", new { SaveTime = System.DateTime.UtcNow.AddHours(-3), Progress = 5 }),
+            ("AutoCreature", new[] { "{\"Lvl\":10}" }), ("Skill", new { Levels = new { driftgenes = 1 } })));
+        Assert.Contains("offlineProgressPopUp/messageText \"While you were away your queens swam 30m and earned 102.", GameSession.Screen);
+        Assert.Contains("progressText \"35m\"", GameSession.Screen);
+    }
 }
