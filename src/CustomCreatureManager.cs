@@ -131,6 +131,14 @@ public class CustomCreatureManager : MonoSingleton<CustomCreatureManager>, ISave
         PlayerCustomCreatureUpdated?.Invoke();
     }
 
+    /// <summary>Puts the part on the player's creature at that place (body, legs, left claw, right claw).</summary>
+    public void ChangePlayerCustomCreaturePart(int place, CustomCreaturePartSettings part)
+    {
+        data.Parts[place] = part.shortKey;
+        PlayerCustomCreatureData = CreateCustomCreatureData(data.Parts);
+        PlayerCustomCreatureUpdated?.Invoke();
+    }
+
     /// <summary>Builds a helper's creature from the parts the server told.</summary>
     public void InitNewCoopHelper(CoopManager.CoopHelper coopHelper)
     {

@@ -119,6 +119,17 @@ public class PopUpManager : MonoSingleton<PopUpManager>
                 return typeof(CoopMainPopUp);
             case PopUpType.COOP_REPTILE:
                 return typeof(CoopReptilePopUp);
+            case PopUpType.COOP_CHEST:
+                return typeof(CoopChestPopUp);
+            case PopUpType.COOP_EVENTCHEST:
+                return typeof(CoopEventChestPopUp);
+            case PopUpType.COOP_ALLIES:
+                return typeof(CoopAlliesPopUp);
+            case PopUpType.CUSTOM_CREATURE_DETAILS:
+                return typeof(CustomCreatureDetailsPopUp);
+            case PopUpType.COOP_EVENTCHEST_ENDED:
+            case PopUpType.COOP2_EVENT:
+                return typeof(MessagePopUp);
             case PopUpType.TOURNAMENT:
                 return typeof(TournamentPopUp);
             case PopUpType.TOURNAMENT_CLAIM_OLD:

@@ -20,7 +20,7 @@ public class CoopTests : IDisposable
     }
 
     /// <summary>Points the co-op server at a new state file, holding this state if one is given.</summary>
-    private static void UseServer(object state = null)
+    internal static void UseServer(object state = null)
     {
         string file = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
         Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -32,7 +32,7 @@ public class CoopTests : IDisposable
     }
 
     /// <summary>A game past co-op's progress, its creature unlocked, with this co-op data.</summary>
-    private static string Unlocked(object coop, object player = null)
+    internal static string Unlocked(object coop, object player = null)
     {
         return GameSession.SavedGame(("Tutorial", new { StartedGame = true, CoopUnlock = true }), ("Player", player ?? new { Progress = 61 }),
             ("CustomCreature", new { IsUnlocked = true, Parts = StarterParts }), ("Coop", coop));
