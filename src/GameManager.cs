@@ -146,7 +146,7 @@ public class GameManager : MonoSingleton<GameManager>
 
     /// <summary>The gold the queens earned while the game was closed, if any, waits in the offline gold pop-up; with the
     /// IdleAutoAdvanceProgress stat they also swam that many metres for each whole hour away, which the offline
-    /// progress pop-up tells.</summary>
+    /// progress pop-up tells, and the monster of the new distance comes.</summary>
     private void OfferOfflineGold()
     {
         BigNumber gold = FormulaCalculations.CalculateOfflineGold(PlayerSystem.Instance.SecondsAway);
@@ -160,6 +160,7 @@ public class GameManager : MonoSingleton<GameManager>
         if (progress > 0)
         {
             PlayerSystem.Instance.AddProgress(progress);
+            MonsterSystem.Instance.SpawnMonster();
             uiManager.offlineProgressPopUp.SetParams(progress, gold);
             uiManager.offlineProgressPopUp.ShowPopUp();
         }

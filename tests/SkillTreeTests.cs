@@ -81,11 +81,12 @@ public class SkillTreeTests
     }
 
     [Fact]
-    public void TheDriftGenesSwimTheQueensOnForEachHourAwayAsTheOfflineProgressPopUpTells()
+    public void TheDriftGenesSwimTheQueensOnForEachHourAwayToTheMonsterOfTheNewDistanceAsTheOfflineProgressPopUpTells()
     {
         GameSession.Start(GameSession.SavedGame(("Player", new { SaveTime = System.DateTime.UtcNow.AddHours(-3), Progress = 5 }),
             ("AutoCreature", new[] { "{\"Lvl\":10}" }), ("Skill", new { Levels = new { driftgenes = 1 } })));
         Assert.Contains("offlineProgressPopUp/messageText \"While you were away your queens swam 30m and earned 102.", GameSession.Screen);
         Assert.Contains("progressText \"35m\"", GameSession.Screen);
+        Assert.Contains("monsterHealthText \"24.61K/24.61K\"", GameSession.Screen);
     }
 }
