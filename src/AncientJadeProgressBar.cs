@@ -21,6 +21,19 @@ public class AncientJadeProgressBar : ClippedProgressBar
         MonoSingleton<MonthlyLevelManager>.Instance.OnLevelUp += OnExpChangedHandler;
     }
 
+    /// <summary>
+    /// The manager outlives the bar, so the bar leaves its handlers when destroyed.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (MonoSingleton<MonthlyLevelManager>.isInstanceReady)
+        {
+            MonoSingleton<MonthlyLevelManager>.Instance.OnInit -= OnExpChangedHandler;
+            MonoSingleton<MonthlyLevelManager>.Instance.OnExpChanged -= OnExpChangedHandler;
+            MonoSingleton<MonthlyLevelManager>.Instance.OnLevelUp -= OnExpChangedHandler;
+        }
+    }
+
     public void UpdateProgressBar(float ratio)
     {
         // Rounded to two places, so 0.456 draws as 0.46.

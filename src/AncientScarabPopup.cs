@@ -506,6 +506,8 @@ public class AncientScarabPopup : PopUp
             this.PlayUnsummonJadeBeetleSequence(
                 delegate
                 {
+                    // The back button comes back once the sequence has played.
+                    MonoSingleton<UIManager>.Instance.IsBackButtonEnabled = true;
                     this.ToggleJadeUIComponents(true);
                     this.UpdatePhaseDependencies();
                     MonoSingleton<KingMountManager>.Instance.UnsummonKingMount();
@@ -516,8 +518,6 @@ public class AncientScarabPopup : PopUp
                     this.PrepareBeforeSummonOrSeal();
                 });
 
-            // The sequence plays asynchronously, so this line runs right after it starts.
-            MonoSingleton<UIManager>.Instance.IsBackButtonEnabled = true;
             return;
         }
         else //Normal Case

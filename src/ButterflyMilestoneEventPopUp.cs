@@ -79,8 +79,8 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 			if (lockedObject != null) {
 				EventsManager.Event eventData = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("CARNIVAL2019_BFLY");
 				// The lock applies only to players with no prestige whose progress is below the
-				// event's requirement.
-				if (PlayerSystem.Instance.PrestigeCount < 1 && (int)PlayerSystem.Instance.Progress < eventData.eventData.unlockProgressRequirement) {
+				// event's requirement. An event missing from the server's list has no requirement.
+				if (eventData != null && PlayerSystem.Instance.PrestigeCount < 1 && (int)PlayerSystem.Instance.Progress < eventData.eventData.unlockProgressRequirement) {
 					lockedObject.SetActiveWithCheck(true);
 					lockedText.SetLanguageFormatText("ui_textformat_unlockbyprogress", "Game", eventData.eventData.unlockProgressRequirement);
 				} else {

@@ -90,7 +90,7 @@ public class CoopChestPopUp : PopUp
         TakeChest();
 
         setCompleteText.SetText(string.Format(Language.Get("ui_text_collection_complete", "Game"), MonoSingleton<CustomCreatureManager>.Instance.ThisChestNewSetCount));
-        setCompleteText.gameObject.SetActiveWithCheck(true);
+        setCompleteText.gameObject.SetActiveWithCheck(MonoSingleton<CustomCreatureManager>.Instance.ThisChestNewSetCount > 0);
 
         openChestEffect.PlayEffect(delegate ()
         {

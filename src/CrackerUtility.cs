@@ -44,9 +44,13 @@ public class CrackerUtility
         {
             Setup(orthoCamera);
         }
-        // Entries start at (0, 0), so that cell counts as used and is never picked. crackerNo must
-        // therefore be 35 or less, or the loop never ends.
+        // Entries start off the grid at (-1, -1), so only cells already picked count as used.
+        // crackerNo must therefore be 36 or less, or the loop never ends.
         var usedPoints = new Vector2[crackerNo];
+        for (int i = 0; i < crackerNo; i++)
+        {
+            usedPoints[i] = new Vector2(-1, -1);
+        }
         var crackerPoints = new Vector3[crackerNo];
 
 

@@ -593,8 +593,10 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
         } while (randomCrystalAcquired.crystalIndex == maxCrystalUsed.crystalIndex);
 
         // The decrement runs before AcquireCrystal, so that call's set snapshot already reflects
-        // the lowered count. Nothing stops the count going below zero.
+        // the lowered count, and the total drops with it as AcquireCrystal raises it again.
+        // Nothing stops the count going below zero.
         crystalsByIndex[maxCrystalUsed.crystalIndex].crystalCount--;
+        TotalCrystalCount--;
         AcquireCrystal(randomCrystalAcquired);
     }
 
@@ -604,6 +606,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
         minCrystalAcquired = RandomEx.Choice(minCrystals).Clone();
 
         crystalsByIndex[maxCrystalUsed.crystalIndex].crystalCount--;
+        TotalCrystalCount--;
         AcquireCrystal(minCrystalAcquired);
     }
 

@@ -91,7 +91,7 @@ public class CrystalsPopUp : PopUp
     /// </summary>
     public override void HidePopUp(bool isSilent = false)
     {
-        base.HidePopUp(false);
+        base.HidePopUp(isSilent);
 
         CrystalManager.Instance.UnsetAllNewCrystals();
 

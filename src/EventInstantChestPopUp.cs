@@ -130,7 +130,7 @@ public class EventInstantChestPopUp : PopUp {
 
             int newSetCount = MonoSingleton<CustomCreatureManager>.Instance.ThisChestNewSetCount;
             setCompleteText.SetText(string.Format(Evmevan.Language.Get("ui_text_collection_complete", "Game"), newSetCount));
-            this.setCompleteText.gameObject.SetActive(true);
+            this.setCompleteText.gameObject.SetActive(newSetCount > 0);
 
             this.openChestEffect.PlayEffect(
                 delegate () {

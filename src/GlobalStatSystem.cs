@@ -904,12 +904,11 @@ public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
     }
 
     /// <summary>
-    /// Clears grants and totals for a prestige. Every stored grant is dropped except those of type
-    /// MonsterGoldBoost, and the fields assigned below are set to zero. MonsterGoldBoost keeps both
-    /// its grants and its total, so the two still match and a later RemoveStat still subtracts
-    /// correctly. Fields not assigned here, such as the custom-creature, body-part, King Mount and
-    /// monthly totals, keep their values even though their grants leave the list. No event is
-    /// raised for any of these changes.
+    /// Clears grants and totals for a prestige. The fields assigned below are set to zero and their
+    /// grants are dropped. Fields not assigned here, MonsterGoldBoost and those from the
+    /// custom-creature stats on (body-part, King Mount and monthly totals among them), keep both
+    /// their grants and their totals, so the two still match and a later RemoveStat still
+    /// subtracts correctly. No event is raised for any of these changes.
     /// </summary>
     public void PrestigeReset()
     {
@@ -917,9 +916,11 @@ public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
         // with i++ would skip the entry after each one it removes.
         for (int i = statList.Count - 1; i >= 0; i--)
         {
-            // MonsterGoldBoost grants are the only ones kept in the list, and the MonsterGoldBoost
-            // field is likewise left out of the zeroing below.
-            if (statList[i].type != Stat.Type.MonsterGoldBoost)
+            // The grants kept in the list are those whose fields are left out of the zeroing below:
+            // MonsterGoldBoost, and the types from CustomCreatureDamageIncrease on but for
+            // ActivatedSkillCount.
+            if (statList[i].type != Stat.Type.MonsterGoldBoost &&
+                (statList[i].type < Stat.Type.CustomCreatureDamageIncrease || statList[i].type == Stat.Type.ActivatedSkillCount))
                 statList.RemoveAt(i);
         }
 
@@ -1077,7 +1078,7 @@ public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
         SpecialCreatureSkillTreeDamageIncrease = 0;
 
         // ActivatedSkillCount is zeroed on prestige, while the totals declared near it in the
-        // field list, from the body-part stats onward, are left as they are.
+        // field list, from the body-part stats onward, are left as they are with their grants.
         ActivatedSkillCount = 0;
     }
 }

@@ -115,11 +115,11 @@ public class NewBingoItemEffect : VisualEffect
 
         // Clearing OnComplete first means that jumping to the end does not set the state
         // immediately. The state changes only through the delayed calls below, 0.5 s after the
-        // skip.
+        // skip. The sequence's own callbacks still run on the jump, so the seal breaks and hides.
         if (sequence.IsPlaying())
         {
             sequence.OnComplete(null);
-            sequence.Complete();
+            sequence.Complete(true);
         }
 
         // A skipped reveal still waits 0.5 s before overlay clicks are accepted.

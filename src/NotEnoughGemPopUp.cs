@@ -43,7 +43,7 @@ public class NotEnoughGemPopUp : PopUp
 
             mostPopularItem = ShopManager.Instance.GemItems[2];
             items[1].AssignShopItem(mostPopularItem);
-            items[1].UpdateNameText(Language.Get("ui_popup_notenoughgems_bestvalue"));
+            items[1].UpdateNameText(Language.Get("ui_popup_notenoughgems_mostpopular"));
 
             return true;
         }
@@ -90,12 +90,12 @@ public class NotEnoughGemPopUp : PopUp
         if (justEnoughGemItem == mostPopularItem)
         {
             items[1].AssignShopItem(bestValueItem);
-            items[1].UpdateNameText(Language.Get("ui_popup_notenoughgems_mostpopular"));
+            items[1].UpdateNameText(Language.Get("ui_popup_notenoughgems_bestvalue"));
         }
         else
         {
             items[1].AssignShopItem(mostPopularItem);
-            items[1].UpdateNameText(Language.Get("ui_popup_notenoughgems_bestvalue"));
+            items[1].UpdateNameText(Language.Get("ui_popup_notenoughgems_mostpopular"));
         }
         //------//
     }

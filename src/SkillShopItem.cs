@@ -21,6 +21,15 @@ public class SkillShopItem : MonoBehaviour
 		buyButton.OnClick += BuyButtonClickHandler;
 	}
 
+	void OnDestroy()
+	{
+		// The manager outlives the item, so the item leaves its listeners when destroyed.
+		if (MonoSingleton<SkillManager>.isInstanceReady)
+		{
+			MonoSingleton<SkillManager>.Instance.OnSkillPointsUpdated -= UpdateButton;
+		}
+	}
+
 	void BuyButtonClickHandler()
 	{
 		if (OnBuyButtonClick != null)

@@ -591,6 +591,10 @@ public class TournamentPopUp : PopUp {
       }
     }
 
+    // Prize tiers follow the player's rank, so they wait for a ranking that holds the player.
+    if (!TournamentManager.Instance.RankingsList.HasIndex(TournamentManager.Instance.PlayerCurrentRankingIndex)) {
+      return;
+    }
     var playerRankingData = TournamentManager.Instance.RankingsList[TournamentManager.Instance.PlayerCurrentRankingIndex];
 
     var formulaSetting = FormulaSettings.Instance.tournamentVars;

@@ -45,4 +45,19 @@ public class CrystalsTests
 
         Assert.Contains("PopUpManager/MENU/crystalButtonAlertIcon sprite=alert_icon", GameSession.Screen);
     }
+
+    [Fact]
+    public void ARerollTradesAMostHeldCrystalForAnotherAndKeepsTheTotal()
+    {
+        GameSession.Start(SavedGame);
+        CrystalManager crystals = CrystalManager.Instance;
+        crystals.RerollMaxCrystalToRandom(crystals.GetMaxCrystals(), out CrystalData used, out CrystalData acquired);
+        Assert.Equal(201, used.crystalIndex);
+        Assert.Equal(2, crystals.GetCrystalDataByIndex(201).crystalCount);
+        crystals.RerollMaxCrystalToMinCrystal(crystals.GetMaxCrystals(), crystals.GetMinCrystals(), out used, out acquired);
+
+        Assert.Equal(14, crystals.TotalCrystalCount);
+        GameSession.Restart();
+        Assert.Equal(14, CrystalManager.Instance.TotalCrystalCount);
+    }
 }

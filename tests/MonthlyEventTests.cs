@@ -130,6 +130,23 @@ public class MonthlyEventTests : IDisposable
     }
 
     [Fact]
+    public void ASkippedRevealStillBreaksTheSealOverTheNewRune()
+    {
+        Schedule("month-1", true);
+        GameSession.Start(GameSession.SavedGame(JadeTutorialDone, Month(1, 9)));
+        OpenBingo();
+        GameSession.Tap(Bingo + "bingoButton");
+        GameSession.Wait(1f);
+        GameSession.Tap("EffectsManager/NewBingoItem/skipButton");
+        Assert.Equal(0f, PlayerScreen.Find("EffectsManager/NewBingoItem/sealedItem").GetComponent<tk2dBaseSprite>().color.a);
+        Assert.True(PlayerScreen.Find("EffectsManager/NewBingoItem/burstEffect").GetComponent<ParticleSystem>().IsAlive(true));
+        GameSession.Wait(1f);
+        GameSession.Tap("EffectsManager/NewBingoItem/overlay");
+        GameSession.Wait(5f);
+        Assert.Contains(Bingo + "bingoCountText \"10/100\"", GameSession.Screen);
+    }
+
+    [Fact]
     public void ARuneThatCompletesTwoLinesGivesTwoChests()
     {
         Schedule("month-1", true);

@@ -88,6 +88,17 @@ public class SeasonalEventTests : IDisposable
     }
 
     [Fact]
+    public void WithTheEventMissingFromTheServersScheduleTheLadderStillOpensUnlocked()
+    {
+        GameSession.Start(GameSession.SavedGame(TutorialDone, ("Player", new { Progress = 2 })));
+        MonoSingleton<PopUpManager>.Instance.GetPopUp(PopUpManager.PopUpType.BUTTERFLY_MILESTONE_EVENT).ShowPopUpWithEffect();
+        GameSession.Wait(1f);
+        Assert.Contains(Ladder + "scrollableContentParent", GameSession.Screen);
+        Assert.DoesNotContain(Ladder + "lockedObject", GameSession.Screen);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
     public void EachReachedMilestoneIsClaimedOnceWithItsEffectAndTheLastLeadsToTheEndlessLadder()
     {
         StartWithLadder(100, new { Id = "bfly1", Progress = 60, Completed = 1, ClaimedRewards = new[] { 2 } }, new { Id = "bfly1", Progress = 60 });
@@ -145,6 +156,8 @@ public class SeasonalEventTests : IDisposable
         Assert.False(PlayerScreen.Tap(Chest + "uiItem"));
         GameSession.Wait(7f);
         string screen = GameSession.Screen;
+        // Parts join the collection only after the last chest, so the first completes no set.
+        Assert.DoesNotContain(Chest + "setCompleteText", screen);
         for (int i = 0; i < 3; i++)
         {
             Assert.Matches(Regex.Escape(Chest + "chestCustomCreatureParts[" + i + "]/partSprite sprite=custom_") + "(body|legs|claw)_starter", screen);
@@ -165,7 +178,8 @@ public class SeasonalEventTests : IDisposable
         Assert.Equal(6, parts.Values.Sum());
         Assert.All(parts.Keys, key => Assert.EndsWith("_starter", key));
         int Level(string key) => parts.TryGetValue(key, out int level) ? level : 0;
-        Assert.Equal(new[] { Level("body_starter"), Level("legs_starter"), Level("claw_starter") }.Min().ToString(), sets);
+        int newSets = new[] { Level("body_starter"), Level("legs_starter"), Level("claw_starter") }.Min();
+        Assert.Equal(newSets > 0 ? newSets.ToString() : "", sets);
         Assert.Equal(new[] { 0, 1, 2 }, GameSession.Saved("Mission")["FairyEvent"]["ClaimedRewards"].ToObject<int[]>());
     }
 

@@ -57,11 +57,18 @@ public class ShopTests
     }
 
     [Fact]
-    public void ThePackThatCoversTheShortfallExactlyIsJustEnough()
+    public void ThePackThatCoversTheShortfallExactlyIsJustEnoughBesideTheMostPopularOrTheBestValue()
     {
         GameSession.Start();
         UIManager.Instance.ShowNotEnoughGemPopUp(180);
         Assert.Contains("NOT_ENOUGH_GEM/items[0]/quantityText \"180 pearls\"", GameSession.Screen);
+        Assert.Contains("NOT_ENOUGH_GEM/items[1]/nameText \"Most popular\"", GameSession.Screen);
+        Assert.Contains("NOT_ENOUGH_GEM/items[1]/descriptionText \"Bag of Pearls\"", GameSession.Screen);
+
+        UIManager.Instance.ShowNotEnoughGemPopUp(1200);
+        Assert.Contains("NOT_ENOUGH_GEM/items[0]/descriptionText \"Bag of Pearls\"", GameSession.Screen);
+        Assert.Contains("NOT_ENOUGH_GEM/items[1]/nameText \"Best value\"", GameSession.Screen);
+        Assert.DoesNotContain("NOT_ENOUGH_GEM/items[1]/descriptionText \"Bag of Pearls\"", GameSession.Screen);
     }
 
     [Fact]

@@ -81,6 +81,17 @@ public class SkillTreeTests
     }
 
     [Fact]
+    public void TheDriftGenesBonusIsAppliedOnceMoreAfterAPrestigeAndNotAddedTwice()
+    {
+        GameSession.Start(GameSession.SavedGame(("Skill", new { Levels = new { driftgenes = 1 } })));
+        int driftGenes = MonoSingleton<GlobalStatSystem>.Instance.IdleAutoAdvanceProgress;
+        Assert.True(driftGenes > 0);
+        GameManager.Instance.Prestige(true, false);
+        GameManager.Instance.Prestige(true, false);
+        Assert.Equal(driftGenes, MonoSingleton<GlobalStatSystem>.Instance.IdleAutoAdvanceProgress);
+    }
+
+    [Fact]
     public void TheDriftGenesSwimTheQueensOnForEachHourAwayToTheMonsterOfTheNewDistanceAsTheOfflineProgressPopUpTells()
     {
         GameSession.Start(GameSession.SavedGame(("Player", new { SaveTime = System.DateTime.UtcNow.AddHours(-3), Progress = 5 }),
