@@ -28,9 +28,13 @@ public class AncientJadeProgressBarUi : AncientJadeProgressBar
     protected override void OnExpChangedHandler()
     {
         // While levels are pending, the bar stays full and shows the last cached requirement on
-        // both sides. Before the first normal update that cache is 0, so the label reads "0/0".
+        // both sides. Before the first normal update that cache is filled with the current one.
         if (MonoSingleton<MonthlyLevelManager>.Instance.NewLevelCount > 0)
         {
+            if (lastRequiredExp == 0)
+            {
+                lastRequiredExp = MonoSingleton<MonthlyLevelManager>.Instance.RequiredExpForNextLevel;
+            }
             UpdateProgressBar(1);
             UpdateProgressText(lastRequiredExp, lastRequiredExp);
         }

@@ -136,6 +136,10 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 			MonoSingleton<PollingHelper>.Instance.OnUpdate -= UpdateHandler;
 			MonoSingleton<PollingHelper>.Instance.OnLateUpdate -= LateUpdateHandler;
 		}
+		if (MonoSingleton<GlobalStatSystem>.isInstanceReady)
+		{
+			MonoSingleton<GlobalStatSystem>.Instance.OnUpgradeCostReduceChanged -= RecalculateNextUpgradeCost;
+		}
 	}
 
 	private void UpdateHandler()
@@ -194,6 +198,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 			ownerSlot.OnStatsRecalculated -= OwnerSlotStatsRecalculatedHandler;
 			ownerSlot.OnUnlocked -= OwnerSlotUnlocked;
 			ownerSlot.OnCreatureChanged -= OwnerSlotCreatureChangedHandler;
+			MonoSingleton<GlobalStatSystem>.Instance.OnUpgradeCostReduceChanged -= RecalculateNextUpgradeCost;
 		}
 		this.ownerSlot = slot;
 		ownerSlot.OnStatsRecalculated += OwnerSlotStatsRecalculatedHandler;

@@ -15,6 +15,14 @@ public class CoopSideButton : SpriteButton
         MonoSingleton<PollingHelper>.Instance.OnOneSecondInterval += PollingHelperOneSecondIntervalHandler;
     }
 
+    private void OnDestroy()
+    {
+        if (MonoSingleton<PollingHelper>.isInstanceReady)
+        {
+            MonoSingleton<PollingHelper>.Instance.OnOneSecondInterval -= PollingHelperOneSecondIntervalHandler;
+        }
+    }
+
     private void PollingHelperOneSecondIntervalHandler()
     {
         this.UpdateButtonState();

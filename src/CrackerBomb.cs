@@ -100,8 +100,10 @@ public class CrackerBomb : MonoBehaviour
 
     public void DeactivateBomb()
     {
-        // Stops a pending timed explosion when the bomb is removed early.
+        // Stops a pending timed explosion, and the flight when the bomb goes before it lands, so a
+        // reused bomb is not moved by its old flight.
         this.CancelInvoke("ActivateBomb");
+        DOTween.Kill(this, false);
 
         Die();
     }
@@ -193,7 +195,7 @@ public class CrackerBomb : MonoBehaviour
         // Normalising then scaling back gives the full offset from start to target.
         Vector3 currentPos = normalizedDir * distance;
 
-        Sequence seq = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence().SetTarget(this);
         // Checked every frame so the layer switches as soon as the bomb drops below the threshold.
         seq.OnUpdate(() =>
         {

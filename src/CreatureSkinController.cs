@@ -33,6 +33,16 @@ public class CreatureSkinController : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// The slot outlives this object. The creature's component may go first when the object is
+	/// destroyed, so its reference is tested as a plain one.
+	/// </summary>
+	void OnDestroy () {
+		if (!ReferenceEquals(creature, null) && creature.OriginCreatureSlot != null) {
+			creature.OriginCreatureSlot.OnCreatureChanged -= CreatureSlotCreatureChangedHandler;
+		}
+	}
+	
 	#region Listeners
 	private void CreatureSlotCreatureChangedHandler(CreatureSlot creatureSlot)
 	{	    

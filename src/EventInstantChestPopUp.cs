@@ -66,7 +66,8 @@ public class EventInstantChestPopUp : PopUp {
 
         chestSpriteTransform.localScale = Vector3.one;
 
-        this.chestButtonGlowLoopTween.StartTween();
+        // The glow loop waits for the intro fade below, which starts it again when it ends.
+        DOTween.Kill(this.chestButtonGlowLoopTween, false);
         this.isChestOpen = false;
 
         // Taps are blocked until the intro sequence completes and re-enables the item.

@@ -95,7 +95,7 @@ public class EvolutionPopUp : PopUp {
     }
 
     public override void HidePopUp(bool isSilent = false) {
-        base.HidePopUp(false);       
+        base.HidePopUp(isSilent);
 
         for (int i = 0; i < amethystItems.Length; i++) {
             amethystItems[i].ClearNewEvolution();

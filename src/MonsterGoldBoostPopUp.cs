@@ -154,10 +154,6 @@ public class MonsterGoldBoostPopUp : PopUp
 
     protected void WatchAdButtonClickHandler()
     {
-        // This is recorded before the reachability check, so taps made while offline are counted
-        // too.
-        PlayerSystem.Instance.RecordGoldBoostAdWatched();
-
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             watchAdButton.IsEnabled = true;
@@ -185,6 +181,10 @@ public class MonsterGoldBoostPopUp : PopUp
             {
                 UIManager.Instance.DisplayGeneralMessagePopUp(Language.Get("ui_text_noads_title"), Language.Get("ui_text_noads_desc"), SpriteSettingManager.Instance.internetRequiredSprite);
             }
+
+            // Recorded only with the grant, so neither a tap made offline nor a failed or skipped ad
+            // counts as watched.
+            PlayerSystem.Instance.RecordGoldBoostAdWatched();
 
             PowerUpManager.Instance.monsterGoldBoostSpecialPowerUp.Activate();
 

@@ -77,6 +77,10 @@ public class NotEnoughGemPopUpListItem : MonoBehaviour
 
     public void AssignShopItem(ShopItem shopItem)
     {
+        if (currentShopItem != null)
+        {
+            currentShopItem.OnUpdated -= ShopItemUpdatedHandler;
+        }
         currentShopItem = shopItem;
         // The row redraws whenever the assigned item raises OnUpdated.
         currentShopItem.OnUpdated += ShopItemUpdatedHandler;
@@ -87,6 +91,17 @@ public class NotEnoughGemPopUpListItem : MonoBehaviour
     private void ShopItemUpdatedHandler()
     {
         UpdateDisplayInfo();
+    }
+
+    /// <summary>
+    /// The shop item outlives the row, so the row stops listening to it.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (currentShopItem != null)
+        {
+            currentShopItem.OnUpdated -= ShopItemUpdatedHandler;
+        }
     }
 
     public void UpdateDisplayInfo()

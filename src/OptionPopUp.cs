@@ -34,10 +34,11 @@ public class OptionPopUp : PopUp
         //--- Callback ---//
         if (onOptionYesCallback != null)
         {
-            onOptionYesCallback();
-            // Cleared after the call. Callbacks that the handler sets on this pop-up through
-            // SetCallbacks are therefore wiped.
+            // Cleared before the call, so callbacks that the handler sets on this pop-up through
+            // SetCallbacks or ShowPopUp are kept.
+            System.Action callback = onOptionYesCallback;
             onOptionYesCallback = null;
+            callback();
         }
         //---------//
     }
@@ -49,8 +50,9 @@ public class OptionPopUp : PopUp
         //--- Callback ---//
         if (onOptionNoCallback != null)
         {
-            onOptionNoCallback();
+            System.Action callback = onOptionNoCallback;
             onOptionNoCallback = null;
+            callback();
         }
         //---------//
 

@@ -83,6 +83,14 @@ public class SkillButton : SpriteButton
 
 	public void AssignPowerUp(PowerUp powerUp)
 	{
+		// The previous power-up outlives the assignment, so its handlers go with it.
+		if (this.powerUp != null)
+		{
+			this.powerUp.OnUnlocked -= PowerUpUnlockedHandler;
+			this.powerUp.OnTalentChanged -= PowerUpTalentChangedHandler;
+			this.powerUp.OnCooldownReset -= PowerUpCooldownResetHandler;
+			this.powerUp.OnDeactivated -= PowerUpDeactivatedHandler;
+		}
 		this.powerUp = powerUp;
 
 		UpdateSpriteByTalent();
@@ -102,6 +110,20 @@ public class SkillButton : SpriteButton
 		this.powerUp.OnTalentChanged += PowerUpTalentChangedHandler;
 		this.powerUp.OnCooldownReset += PowerUpCooldownResetHandler;
 		this.powerUp.OnDeactivated += PowerUpDeactivatedHandler;
+	}
+
+	/// <summary>
+	/// The power-up outlives the button, so the button stops listening to it.
+	/// </summary>
+	void OnDestroy()
+	{
+		if (powerUp != null)
+		{
+			powerUp.OnUnlocked -= PowerUpUnlockedHandler;
+			powerUp.OnTalentChanged -= PowerUpTalentChangedHandler;
+			powerUp.OnCooldownReset -= PowerUpCooldownResetHandler;
+			powerUp.OnDeactivated -= PowerUpDeactivatedHandler;
+		}
 	}
 
 	void Update()

@@ -73,7 +73,11 @@ public class TournamentClaimOldPopUp : PopUp
 
     private void ShareButtonClickHandler()
     {
-        // Assumes PlayerCurrentRankingIndex is a valid index into RankingsList.
+        // Does nothing until the player's ranking entry has come.
+        if (!MonoSingleton<TournamentManager>.Instance.RankingsList.HasIndex(MonoSingleton<TournamentManager>.Instance.PlayerCurrentRankingIndex))
+        {
+            return;
+        }
         TournamentManager.TournamentRankingData data = MonoSingleton<TournamentManager>.Instance.RankingsList[MonoSingleton<TournamentManager>.Instance.PlayerCurrentRankingIndex];
         MonoSingleton<GameManager>.Instance.ShareFacebookTournamentResult(data.rank, data.progress);
     }
@@ -338,7 +342,12 @@ public class TournamentClaimOldPopUp : PopUp
 
     private void ClaimReward()
     {
-        // Assumes a valid ranking index.
+        // Returns without granting anything, the tournament kept for a later claim, while the
+        // player's ranking entry is missing.
+        if (!MonoSingleton<TournamentManager>.Instance.RankingsList.HasIndex(MonoSingleton<TournamentManager>.Instance.PlayerCurrentRankingIndex))
+        {
+            return;
+        }
         TournamentManager.TournamentRankingData playerData = MonoSingleton<TournamentManager>.Instance.RankingsList[MonoSingleton<TournamentManager>.Instance.PlayerCurrentRankingIndex];
         TournamentPrizeSettings prizeSetting = MonoSingleton<TournamentManager>.Instance.GetPrizeSetting(MonoSingleton<TournamentManager>.Instance.PlayerTier, playerData.rank);
 

@@ -325,7 +325,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         HasCoopUnlocked = true;
         HasDailyDungeonUnlocked = true;
         HasFirstDailyDungeon = true;
-        HasFirstMonthlyEventAvailable = false;
+        HasFirstMonthlyEventAvailable = true;
     }
 
     /// <summary>
