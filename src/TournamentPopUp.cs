@@ -148,6 +148,10 @@ public class TournamentPopUp : PopUp {
   }
 
   void ShareButtonClickHandler() {
+    // Does nothing until the player's ranking entry has come.
+    if (!TournamentManager.Instance.RankingsList.HasIndex(TournamentManager.Instance.PlayerCurrentRankingIndex)) {
+      return;
+    }
     var playerRankingData = TournamentManager.Instance.RankingsList[TournamentManager.Instance.PlayerCurrentRankingIndex];
     GameManager.Instance.ShareFacebookTournamentResult(playerRankingData.rank, playerRankingData.progress);
   }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 public class TournamentTests : IDisposable
@@ -287,6 +288,19 @@ public class TournamentTests : IDisposable
         Assert.Equal(30, (int)GameSession.Saved("Player")["Gems"]);
         Assert.Equal(3, (int)GameSession.Saved("Skill")["SkillPoints"]);
         Assert.Equal(1, GameSession.Saved("Crystal")["Crystals"].Children<JProperty>().Sum(crystal => (int)crystal.Value["Count"]));
+    }
+
+    [Fact]
+    public void AResultWhoseRoomDoesNotListThePlayerSharesNothingAndKeepsTheRoom()
+    {
+        Server(Tournament(-30, -20, -1, Room(Player("rival", 50, -2))));
+        GameSession.Start(GameSession.SavedGame(InRoom(-2, -1)));
+        OpenTournament();
+        Assert.Contains(PopUp + "resultContainer/rewardPrizeItem/rankText \"-\"", GameSession.Screen);
+        GameSession.Tap(PopUp + "resultContainer/shareButton");
+        GameSession.Tap(PopUp + "resultContainer/claimRewardButton");
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+        Assert.Equal("r1", (string)GameSession.Saved("Tournament")["RoomId"]);
     }
 
     [Fact]
