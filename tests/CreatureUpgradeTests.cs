@@ -106,6 +106,16 @@ public class CreatureUpgradeTests
     }
 
     [Fact]
+    public void AnEcdysisTakesBackTheQueensLearnedSkills()
+    {
+        GameSession.Start(GameSession.SavedGame(("AutoCreature", new[] { "{\"Lvl\":0}", "{\"Lvl\":0}", "{\"Lvl\":10,\"Skills\":1}" })));
+        AutoCreatureSlot abyssQueen = AutoCreatureSystem.Instance.CreatureSlots[2];
+        Assert.Equal(50, abyssQueen.DamageVsBoss);
+        GameManager.Instance.Prestige(true, false);
+        Assert.Equal(0, abyssQueen.DamageVsBoss);
+    }
+
+    [Fact]
     public void ASkillWithoutTheGoldCannotBeLearned()
     {
         GameSession.Start(QueenSave(new { Lvl = 10 }, 100));

@@ -87,6 +87,10 @@ public class MonthlyEventTests : IDisposable
         GameSession.Wait(3f);
         Assert.Contains(Jade + "phaseText \"Collection\"", GameSession.Screen);
         Assert.Contains(Jade + "jadeProgressBarUi/progressText \"30/150\"", GameSession.Screen);
+        // At 45 of 150 the bar fills that share of its width between its left and right margins.
+        MonoSingleton<MonthlyLevelManager>.Instance.AddExp(15);
+        AncientJadeProgressBarUi bar = PlayerScreen.Find(Jade + "jadeProgressBarUi").GetComponent<AncientJadeProgressBarUi>();
+        Assert.Equal(bar.leftMarginClip + (1 - bar.leftMarginClip - bar.rightMarginClip) * 0.3f, bar.clippedSpriteBar.clipTopRight.x, 4);
         Assert.Contains(Jade + "timeleftText \"Collection ends in 4 days 23 hours\"", GameSession.Screen);
     }
 
