@@ -2054,16 +2054,16 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
     /// <summary>
     /// Returns the old Z. The caller must put it back with SetPositionZ after the click.
     /// </summary>
-    private float BringToFront(Transform t)
+    private float BringToFront(Transform target)
     {
-        float previousZ = t.position.z;
-        t.SetPositionZ(INFRONTOVERLAYZ);
+        float previousZ = target.position.z;
+        target.SetPositionZ(INFRONTOVERLAYZ);
         return previousZ;
     }
-    private float BringToFrontOfPopUps(Transform t, float offset = 0)
+    private float BringToFrontOfPopUps(Transform target, float offset = 0)
     {
-        float previousZ = t.position.z;
-        t.SetPositionZ(INFRONTPOPUPZ + offset);
+        float previousZ = target.position.z;
+        target.SetPositionZ(INFRONTPOPUPZ + offset);
         return previousZ;
     }
 
