@@ -2037,18 +2037,18 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
     /// the caller has already moved the button forward. Calling BringToFront again would record the
     /// moved Z as the "previous" one, and the button would never return to its real depth.
     /// </summary>
-    private IEnumerator ClickActionRoutine(SpriteButton sideButton, Action OnBeforeClick = null, float? previousZ = null)
+    private IEnumerator ClickActionRoutine(SpriteButton button, Action onBeforeClick = null, float? previousZ = null)
     {
         if (!previousZ.HasValue)
         {
-            previousZ = BringToFront(sideButton.transform);
+            previousZ = BringToFront(button.transform);
         }
 
-        if (OnBeforeClick != null)
-            OnBeforeClick();
+        if (onBeforeClick != null)
+            onBeforeClick();
 
-        yield return new WaitForClick(sideButton);
-        sideButton.transform.SetPositionZ(previousZ.Value);
+        yield return new WaitForClick(button);
+        button.transform.SetPositionZ(previousZ.Value);
     }
 
     /// <summary>
