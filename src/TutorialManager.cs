@@ -1854,7 +1854,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         tutorialOverlay.SetActive(true);
 
         // Jade Click
-        SpriteButton sideButton = MonoSingleton<UIManager>.Instance.ancientScarabButton;
+        SpriteButton targetButton = MonoSingleton<UIManager>.Instance.ancientScarabButton;
 
         if (MonoSingleton<UIManager>.Instance.CheckIsMenuOpen())
         {
@@ -1885,9 +1885,9 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
             float tempPreviousSlidingY = tempMessage.transform.position.y;
             tempMessage.transform.SetPositionY(tempPreviousSlidingY - 300);
 
-            yield return ClickActionRoutine(sideButton, () =>
+            yield return ClickActionRoutine(targetButton, () =>
             {
-                ShowTutorialArrow(sideButton.transform, new Vector3(0, 0, -5), 0, 0);
+                ShowTutorialArrow(targetButton.transform, new Vector3(0, 0, -5), 0, 0);
             });
 
             MonoSingleton<UIManager>.Instance.HideSlidingMessage();
@@ -1911,7 +1911,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         float previousSlidingZ = BringToFrontOfPopUps(message.transform);
         message.transform.SetPositionY(previousSlidingY + 200);
 
-        sideButton = popup.enterBingoButton;
+        targetButton = popup.enterBingoButton;
         float previousZUI = popup.centerPieceParent.transform.position.z;
         // This is placed 0.1 in front of the overlay (for example -445.1), so the bingo center
         // piece stays visible while the rest of the pop up is darkened.
@@ -1919,10 +1919,10 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
 
         // The third argument is evaluated before the routine starts, so the bingo button is
         // already at popup depth and its original Z is captured before the arrow is shown.
-        yield return ClickActionRoutine(sideButton, () =>
+        yield return ClickActionRoutine(targetButton, () =>
         {
-            ShowTutorialArrow(sideButton.transform, new Vector3(0, 0, -5), 0, 0);
-        }, BringToFrontOfPopUps(sideButton.transform));
+            ShowTutorialArrow(targetButton.transform, new Vector3(0, 0, -5), 0, 0);
+        }, BringToFrontOfPopUps(targetButton.transform));
 
         HideTutorialArrow();
 
@@ -1945,12 +1945,12 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         previousSlidingZ = BringToFrontOfPopUps(message.transform);
         message.transform.SetPositionY(previousSlidingY + 200);
 
-        sideButton = popup.bingoContent.bingoButton;
+        targetButton = popup.bingoContent.bingoButton;
 
-        yield return ClickActionRoutine(sideButton, () =>
+        yield return ClickActionRoutine(targetButton, () =>
         {
-            ShowTutorialArrow(sideButton.transform, new Vector3(0, 0, -5), 0, 0, true);
-        }, BringToFrontOfPopUps(sideButton.transform));
+            ShowTutorialArrow(targetButton.transform, new Vector3(0, 0, -5), 0, 0, true);
+        }, BringToFrontOfPopUps(targetButton.transform));
 
         HideTutorialArrow();
 
@@ -1981,12 +1981,12 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         yield return new WaitForSeconds(1);
 
         // Back
-        sideButton = popup.bingoContent.backButton;
+        targetButton = popup.bingoContent.backButton;
 
-        yield return ClickActionRoutine(sideButton, () =>
+        yield return ClickActionRoutine(targetButton, () =>
         {
-            ShowTutorialArrow(sideButton.transform, new Vector3(0, 0, -5), 0, 0);
-        }, BringToFrontOfPopUps(sideButton.transform));
+            ShowTutorialArrow(targetButton.transform, new Vector3(0, 0, -5), 0, 0);
+        }, BringToFrontOfPopUps(targetButton.transform));
 
         HideTutorialArrow();
 
