@@ -1898,7 +1898,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         }
 
         // Bring overlay to front of all popups
-        float OverlayPrevZ = BringToFrontOfPopUps(tutorialOverlay.transform, 20);
+        float overlayPrevZ = BringToFrontOfPopUps(tutorialOverlay.transform, 20);
 
         // Wait for popup animation
         yield return new WaitUntil(() => popup.IsPopupReady);
@@ -1912,7 +1912,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         message.transform.SetPositionY(previousSlidingY + 200);
 
         targetButton = popup.enterBingoButton;
-        float previousZUI = popup.centerPieceParent.transform.position.z;
+        float previousCenterPieceZ = popup.centerPieceParent.transform.position.z;
         // This is placed 0.1 in front of the overlay (for example -445.1), so the bingo center
         // piece stays visible while the rest of the pop up is darkened.
         popup.centerPieceParent.transform.SetPositionZ(tutorialOverlay.transform.position.z - 0.1f);
@@ -1926,7 +1926,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
 
         HideTutorialArrow();
 
-        popup.centerPieceParent.transform.SetPositionZ(previousZUI);
+        popup.centerPieceParent.transform.SetPositionZ(previousCenterPieceZ);
         MonoSingleton<UIManager>.Instance.HideSlidingMessage();
 
         message.transform.SetPositionZ(previousSlidingZ);
@@ -1998,7 +1998,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>, ISaveGameDataHand
         tutorialOverlay.SetActive(false);
         // The overlay is turned off and returned to its old depth before waiting on the close
         // button, so the player can use the pop up freely from here.
-        tutorialOverlay.transform.SetPositionZ(OverlayPrevZ);
+        tutorialOverlay.transform.SetPositionZ(overlayPrevZ);
 
         yield return new WaitForClick(popup.closeButton);
         yield return new WaitUntil(() => popup.IsPopupReady);
