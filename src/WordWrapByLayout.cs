@@ -14,7 +14,7 @@ public class WordWrapByLayout : MonoBehaviour {
 		uiLayout.OnReshape += LayoutReshapeHandler;
 	}
 
-	void LayoutReshapeHandler (Vector3 arg1, Vector3 arg2)
+	void LayoutReshapeHandler (Vector3 minDelta, Vector3 maxDelta)
 	{
 		ResetWordWrap();
 	}
