@@ -198,11 +198,11 @@ public class SlideButton : SpriteButton
 	{
 		Camera cam = tk2dUIManager.Instance.GetUICameraForControl(objectUiItem.gameObject);
 
-		Vector2 t = objectUiItem.Touch.position;
+		Vector2 touchPosition = objectUiItem.Touch.position;
 
 		// Depth is the camera-to-button distance, so the touch maps onto the button's plane. z is
 		// then forced to the button's z.
-		Vector3 clickCoordinates = cam.ScreenToWorldPoint(new Vector3(t.x, t.y, buttonTransform.position.z - cam.transform.position.z));
+		Vector3 clickCoordinates = cam.ScreenToWorldPoint(new Vector3(touchPosition.x, touchPosition.y, buttonTransform.position.z - cam.transform.position.z));
 
 		clickCoordinates.z = buttonTransform.position.z;
 
