@@ -51,9 +51,7 @@ public class CreatureSkinController : MonoBehaviour {
 
 	private void ApplySkinFromCreatureSlot(CreatureSlot creatureSlot) 
 	{
-		string skinName = creatureSlot.SelectedSkin;
-		
-		ApplySkin(skinName);
+		ApplySkin(creatureSlot.SelectedSkin);
 	}
 
 	#endregion Listeners
