@@ -175,17 +175,17 @@ public class CollectionTabUI : MonoBehaviour
                 item.rarityIconSprite.SetSprite(MonoSingleton<SpriteSettingManager>.Instance.GetCustomCreaturePartRaritySprite(rarity));
                 // Order is core, left claw, right claw, legs, as returned by
                 // GetPartsAmountFromSet.
-                var ass = GetPartsAmountFromSet(set);
-                item.coreAmountText.SetText(ass[0].ToString());
-                item.leftAmountText.SetText(ass[1].ToString());
-                item.rightAmountText.SetText(ass[2].ToString());
-                item.legsAmountText.SetText(ass[3].ToString());
+                var partAmounts = GetPartsAmountFromSet(set);
+                item.coreAmountText.SetText(partAmounts[0].ToString());
+                item.leftAmountText.SetText(partAmounts[1].ToString());
+                item.rightAmountText.SetText(partAmounts[2].ToString());
+                item.legsAmountText.SetText(partAmounts[3].ToString());
                 // Complete sets are limited by the scarcest part, e.g. 3, 1, 2, 5 gives x1.
-                int count = ass[0];
-                for(int j = 0; j < ass.Length; j++)
+                int count = partAmounts[0];
+                for(int j = 0; j < partAmounts.Length; j++)
                 {
-                    if (ass[j] < count)
-                        count = ass[j];
+                    if (partAmounts[j] < count)
+                        count = partAmounts[j];
                 }
                 item.setAmountText.SetText(string.Format("x{0}",count.ToString()));
                 // Zero complete sets dims the creature; one or more shows it in full colour.
@@ -220,16 +220,16 @@ public class CollectionTabUI : MonoBehaviour
             {
                 var item = collectionItemUIList[i];
                 var set = sets[i];
-                var ass = GetPartsAmountFromSet(set);
-                item.coreAmountText.SetText(ass[0].ToString());
-                item.leftAmountText.SetText(ass[1].ToString());
-                item.rightAmountText.SetText(ass[2].ToString());
-                item.legsAmountText.SetText(ass[3].ToString());
-                int count = ass[0];
-                for (int j = 0; j < ass.Length; j++)
+                var partAmounts = GetPartsAmountFromSet(set);
+                item.coreAmountText.SetText(partAmounts[0].ToString());
+                item.leftAmountText.SetText(partAmounts[1].ToString());
+                item.rightAmountText.SetText(partAmounts[2].ToString());
+                item.legsAmountText.SetText(partAmounts[3].ToString());
+                int count = partAmounts[0];
+                for (int j = 0; j < partAmounts.Length; j++)
                 {
-                    if (ass[j] < count)
-                        count = ass[j];
+                    if (partAmounts[j] < count)
+                        count = partAmounts[j];
                 }
                 item.setAmountText.SetText(string.Format("x{0}", count.ToString()));
                 if (count < 1)
