@@ -181,15 +181,15 @@ public class CollectionTabUI : MonoBehaviour
                 item.rightAmountText.SetText(partAmounts[2].ToString());
                 item.legsAmountText.SetText(partAmounts[3].ToString());
                 // Complete sets are limited by the scarcest part, e.g. 3, 1, 2, 5 gives x1.
-                int count = partAmounts[0];
+                int completeSetCount = partAmounts[0];
                 for(int j = 0; j < partAmounts.Length; j++)
                 {
-                    if (partAmounts[j] < count)
-                        count = partAmounts[j];
+                    if (partAmounts[j] < completeSetCount)
+                        completeSetCount = partAmounts[j];
                 }
-                item.setAmountText.SetText(string.Format("x{0}",count.ToString()));
+                item.setAmountText.SetText(string.Format("x{0}",completeSetCount.ToString()));
                 // Zero complete sets dims the creature; one or more shows it in full colour.
-                if (count < 1)
+                if (completeSetCount < 1)
                     item.creatureUI.SetColorAll(item.disabledColor);
                 else
                     item.creatureUI.SetColorAll(item.enabledColor);
@@ -225,14 +225,14 @@ public class CollectionTabUI : MonoBehaviour
                 item.leftAmountText.SetText(partAmounts[1].ToString());
                 item.rightAmountText.SetText(partAmounts[2].ToString());
                 item.legsAmountText.SetText(partAmounts[3].ToString());
-                int count = partAmounts[0];
+                int completeSetCount = partAmounts[0];
                 for (int j = 0; j < partAmounts.Length; j++)
                 {
-                    if (partAmounts[j] < count)
-                        count = partAmounts[j];
+                    if (partAmounts[j] < completeSetCount)
+                        completeSetCount = partAmounts[j];
                 }
-                item.setAmountText.SetText(string.Format("x{0}", count.ToString()));
-                if (count < 1)
+                item.setAmountText.SetText(string.Format("x{0}", completeSetCount.ToString()));
+                if (completeSetCount < 1)
                     item.creatureUI.SetColorAll(item.disabledColor);
                 else
                     item.creatureUI.SetColorAll(item.enabledColor);
