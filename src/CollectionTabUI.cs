@@ -93,16 +93,16 @@ public class CollectionTabUI : MonoBehaviour
         {
             for (int j = 0; j < PARTS_UI_COLUMN; j++)
             {
-                GameObject obj = (GameObject)Instantiate(customCreaturePartsUiPrefab);
-                obj.transform.SetParent(customCreaturePartsUiContainer);
+                GameObject cellObject = (GameObject)Instantiate(customCreaturePartsUiPrefab);
+                cellObject.transform.SetParent(customCreaturePartsUiContainer);
                 // Cell centres relative to the container centre. Column 0: 0 + 170 - 497 = -327;
                 // column 1: -17; column 2: 293. Row 0 y: -170 + 584 = 414; each later row is 310
                 // lower.
                 float x = j * (PARTS_UI_SIZE + PARTS_UI_MARGIN_X) + (PARTS_UI_SIZE / 2 + PARTS_UI_PADDING) - PARTS_UI_CONTAINER_WIDTH / 2;
                 float y = -i * (PARTS_UI_SIZE + PARTS_UI_MARGIN_Y) - (PARTS_UI_SIZE / 2 + PARTS_UI_PADDING) + PARTS_UI_CONTAINER_HEIGHT / 2;
-                obj.transform.localPosition = new Vector3(x, y, 0);
+                cellObject.transform.localPosition = new Vector3(x, y, 0);
 
-                var item = obj.GetComponent<CollectionItemUI>();
+                var item = cellObject.GetComponent<CollectionItemUI>();
                 item.button.OnClickUIItem += SelectButtonClickHandler;
 
                 item.Init();
