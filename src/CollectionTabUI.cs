@@ -93,7 +93,7 @@ public class CollectionTabUI : MonoBehaviour
         {
             for (int j = 0; j < PARTS_UI_COLUMN; j++)
             {
-                GameObject cellObject = (GameObject)Instantiate(customCreaturePartsUiPrefab);
+                GameObject cellObject = Instantiate(customCreaturePartsUiPrefab);
                 cellObject.transform.SetParent(customCreaturePartsUiContainer);
                 // Cell centres relative to the container centre. Column 0: 0 + 170 - 497 = -327;
                 // column 1: -17; column 2: 293. Row 0 y: -170 + 584 = 414; each later row is 310

@@ -376,7 +376,7 @@ public class CoopReptilePopUp : PopUp
             // The old thumbnail is cleared before the new monster sprite prefab is loaded from
             // Resources and centred in the container.
             specialReptileThumbnailContainer.ClearChildren();
-            GameObject spriteGameObject = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(MonsterSystem.Instance.CurrentSpecialMonsterData.monsterSpritePath));
+            GameObject spriteGameObject = GameObject.Instantiate(Resources.Load<GameObject>(MonsterSystem.Instance.CurrentSpecialMonsterData.monsterSpritePath));
             spriteGameObject.transform.SetParent(specialReptileThumbnailContainer);
             spriteGameObject.transform.localPosition = Vector3.zero;
         }
