@@ -299,18 +299,18 @@ public class CollectionTabUI : MonoBehaviour
 	/// </summary>
 	private void UpdateAlertIcons()
 	{
-        var sets = MonoSingleton<CustomCreatureManager>.Instance.GetCreatureSetNoDict();
-        var setData = MonoSingleton<CustomCreatureManager>.Instance.setData.creatureSetList;
+        var setDataByKey = MonoSingleton<CustomCreatureManager>.Instance.GetCreatureSetNoDict();
+        var sets = MonoSingleton<CustomCreatureManager>.Instance.setData.creatureSetList;
         bool hasNew = false;
-            for (int i=0; i < setData.Count; i++)
+            for (int i=0; i < sets.Count; i++)
             {
                 if(collectionItemUIList[i]!=null)
                 {
-                if (sets.ContainsKey(setData[i].shortKey))
+                if (setDataByKey.ContainsKey(sets[i].shortKey))
                 {
-                        if (sets[setData[i].shortKey].isNew)
+                        if (setDataByKey[sets[i].shortKey].isNew)
                             hasNew = true;
-                        collectionItemUIList[i].itemAlertIcon.SetActive(sets[setData[i].shortKey].isNew);               
+                        collectionItemUIList[i].itemAlertIcon.SetActive(setDataByKey[sets[i].shortKey].isNew);               
                 }
                 }
             }
