@@ -83,14 +83,12 @@ public class CapBurstingChestEffect : VisualEffect {
     }
 
     Sequence PlayFlyCrystal(List<CrystalData> crystalList) {
-        var crystalDataList = crystalList;
-
         Sequence sequence = DOTween.Sequence();
 
         Vector3 origin = glowSprite.transform.position;
         float intervalDelay = 0.5f;
         // With a null or empty list no crystal spawns, so nothing here turns the overlay back on.
-        if (crystalDataList != null && crystalDataList.Count > 0) {
+        if (crystalList != null && crystalList.Count > 0) {
             // Hides crystals left from an earlier play before a new list starts.
             if (this.particleList != null) {
                 this.DeactivateAllParticle(this.particleList);
@@ -102,11 +100,11 @@ public class CapBurstingChestEffect : VisualEffect {
                 // loop is in place before any decrement.
                 this.currentParticleCount = 0;
                 ObjectPool crystalParticlePool = MonoSingleton<ObjectPoolManager>.Instance.GetPool(nameof(CrystalParticle));
-                Vector2[] crystalDestinations = this.GetCrystalDestinations(crystalDataList.Count);
-                for (int i = 0; i < crystalDataList.Count; i++) {
+                Vector2[] crystalDestinations = this.GetCrystalDestinations(crystalList.Count);
+                for (int i = 0; i < crystalList.Count; i++) {
                     GameObject item = crystalParticlePool.RequestObject();
                     CrystalParticle crystalParticle = item.GetComponent<CrystalParticle>();
-                    crystalParticle.SetCrystal(crystalDataList[i]);
+                    crystalParticle.SetCrystal(crystalList[i]);
 
                     // Each crystal first rises at 1000 units per second to y 600 above its own
                     // slot, then drops into the slot at 700 units per second.
