@@ -173,20 +173,20 @@ public class CapBurstingChestEffect : VisualEffect {
     /// out and 50 lower. With center (0, 150): (0,150), (-160,100), (160,100), (-320,50), (320,50).
     /// </summary>
     Vector2[] GetCrystalDestinations(int count) {
-        Vector2[] crystalDestination = new Vector2[count];
+        Vector2[] crystalDestinations = new Vector2[count];
 
         int multiplier = 0;
 
         for (int i = 0; i < count; i++) {
 
             if (i % 2 == 0) {
-                crystalDestination[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
+                crystalDestinations[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
                 multiplier++;
             } else{
-                crystalDestination[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * -multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
+                crystalDestinations[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * -multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
             }
         }
-        return crystalDestination;
+        return crystalDestinations;
     }
 
     public void Update() {
