@@ -1001,11 +1001,11 @@ public class AncientScarabPopup : PopUp
 
         // Hours are total hours, not hours within the day. For 200000 seconds this gives days 2,
         // hours 55, minutes 33 and seconds 20 for the numbers format. From three days up the words
-        // format is used instead: 300000 seconds gives days 3 and num5 = 83 - 72 = 11 hours.
+        // format is used instead: 300000 seconds gives days 3 and remainingHours 83 - 72 = 11.
         double days = Math.Floor(seconds / 86400.0);
-        double num = Math.Floor(seconds / 3600.0);
-        double num2 = Math.Floor((seconds - num * 3600.0) / 60.0);
-        double num3 = Math.Floor(seconds - num * 3600.0 - num2 * 60.0);
+        double hours = Math.Floor(seconds / 3600.0);
+        double minutes = Math.Floor((seconds - hours * 3600.0) / 60.0);
+        double remainingSeconds = Math.Floor(seconds - hours * 3600.0 - minutes * 60.0);
 
         if (days >= 3.0)
         {
@@ -1018,16 +1018,16 @@ public class AncientScarabPopup : PopUp
                 textId = hasJoinedEvent ? TEXTID_TIMELEFT_PHASE2_WORDS : TEXTID_TIMELEFT_LOCKED_WORDS;
             }
 
-            double num5 = num - days * 24.0;
-            if (num5 < 0.0)
+            double remainingHours = hours - days * 24.0;
+            if (remainingHours < 0.0)
             {
-                num5 = 0.0;
+                remainingHours = 0.0;
             }
 
             // The words format takes days, remaining hours, highlight colour start and colour end.
             // The numbers formats below take hours, two-digit minutes, two-digit seconds and the
             // same two colour codes.
-            return string.Format(Language.Get(textId), days, num5, timeColorCode, colorEnd);
+            return string.Format(Language.Get(textId), days, remainingHours, timeColorCode, colorEnd);
         }
 
         if (localPhase == Phase.PREPARE)
@@ -1040,9 +1040,9 @@ public class AncientScarabPopup : PopUp
         }
 
         return string.Format(Language.Get(textId),
-            string.Format("{0:0}", num),
-            string.Format("{0:00}", num2),
-            string.Format("{0:00}", num3),
+            string.Format("{0:0}", hours),
+            string.Format("{0:00}", minutes),
+            string.Format("{0:00}", remainingSeconds),
             timeColorCode,
             colorEnd);
     }
