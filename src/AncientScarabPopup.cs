@@ -360,20 +360,20 @@ public class AncientScarabPopup : PopUp
     //Main UI update
     private void UpdatePhaseState()
     {
-        var tmpCheckEvent = currentPhase;
+        var phase = currentPhase;
 
         // An active MONTHLY_GENE event means PREPARE. Every other case is treated as WAR.
         if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY_GENE", false))
         {
             //Preparing Phase
-            tmpCheckEvent = Phase.PREPARE;
+            phase = Phase.PREPARE;
         }
         else
         {
-            tmpCheckEvent = Phase.WAR;
+            phase = Phase.WAR;
         }
 
-        this.currentPhase = tmpCheckEvent;
+        this.currentPhase = phase;
 
         //Check if player is eligible
         this.hasJoinedEvent = CheckIfEligible();
@@ -450,25 +450,25 @@ public class AncientScarabPopup : PopUp
 
     private void UpdateRemainingTime()
     {
-        EventsManager.Event objevent = null;
+        EventsManager.Event phaseEvent = null;
         // PREPARE counts down to the end of MONTHLY_GENE and WAR to the end of MONTHLY. Any other
         // phase value falls back to MONTHLY_GENE.
         if (this.currentPhase == Phase.PREPARE)
         {
-            objevent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
+            phaseEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
         }
         else if (this.currentPhase == Phase.WAR)
         {
-            objevent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY");
+            phaseEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY");
         }
         else
         {
-            objevent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
+            phaseEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
         }
 
         // Seconds until the end of the current phase's event. The value is negative if that event
         // has already ended, and UpdateTimeLeft shows it as the expired text.
-        this.timeRemaining = ((objevent.endDate - MonoSingleton<TimeManager>.Instance.ServerUtcTime)).TotalSeconds;
+        this.timeRemaining = ((phaseEvent.endDate - MonoSingleton<TimeManager>.Instance.ServerUtcTime)).TotalSeconds;
         this.UpdateTimeLeft();
     }
 
@@ -1292,7 +1292,7 @@ public class AncientScarabPopup : PopUp
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.RUNE_DISAPPEAR);
         });
 
-        const float duration1 = 0.8f;
+        const float burstDuration = 0.8f;
         //First movement
         this.burstRuneSprites = RandomEx.Shuffle(burstRuneSprites);
         // Rune i points at i * 36 degrees, give or take 10, so ten runes fan out over a full
@@ -1308,9 +1308,9 @@ public class AncientScarabPopup : PopUp
             runeSequence
                 .Insert(0,
                     sprite.transform.DOLocalMove(dest,
-                        duration1).SetEase(Ease.OutQuart)).
+                        burstDuration).SetEase(Ease.OutQuart)).
                 Insert(0,
-                    sprite.DOToScale(new Vector3(1.3f, 1.3f, 1f), duration1).SetEase(Ease.OutQuart));
+                    sprite.DOToScale(new Vector3(1.3f, 1.3f, 1f), burstDuration).SetEase(Ease.OutQuart));
         }
 
         //Second movement - Particle into the center
@@ -1326,9 +1326,9 @@ public class AncientScarabPopup : PopUp
             // therefore sits at the sequence end as it stands then, which is when this rune
             // reaches the centre.
             runeSequence
-                .Insert(duration1 + i * 0.05f,
+                .Insert(burstDuration + i * 0.05f,
                     sprite.transform.DOMove(itemPosition, 1.5f).SetEase(Ease.InCubic)).
-                Insert(duration1 + i * 0.05f,
+                Insert(burstDuration + i * 0.05f,
                     sprite.DOToScale(Vector3.zero, 1.5f).SetEase(Ease.InQuint)).AppendCallback(() =>
                     {
                         //Fail safe - Set an alpha to 0
