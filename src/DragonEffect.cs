@@ -71,10 +71,10 @@ public class DragonEffect : VisualEffect
 		{
 			this.sparkParticleSystems[i].gameObject.SetActive(true);
 		}
-		Sequence sequence2 = DOTween.Sequence();
+		Sequence moveSequence = DOTween.Sequence();
 		// Each leg drops a burst 670 below the dragon's world y, converted to UI space. The order
 		// is gems, crystals, skill points, then two conch bursts.
-		sequence2.Insert(0f, this.dragonTransform.DOLocalMoveY(800f, 1f, false).SetRelative().OnComplete(delegate()
+		moveSequence.Insert(0f, this.dragonTransform.DOLocalMoveY(800f, 1f, false).SetRelative().OnComplete(delegate()
 		{
 			// Only y is refreshed from the world position. x and z stay as the local values
 			// captured when the dragon was reset.
@@ -84,15 +84,14 @@ public class DragonEffect : VisualEffect
 			this.pearlExplodeParticleSystem.Play();
 		})).Append(this.dragonTransform.DOLocalMoveY(300f, 0.3f, false).SetRelative().OnComplete(delegate()
 		{
-			List<CrystalData> list = new List<CrystalData>();
+			List<CrystalData> crystals = new List<CrystalData>();
 			// A new set of 15 random crystals is drawn on every play.
 			for (int j = 0; j < 15; j++)
 			{
-				CrystalData randomNewCrystal = MonoSingleton<CrystalManager>.Instance.GetRandomNewCrystal();
-				list.Add(randomNewCrystal);
+				crystals.Add(MonoSingleton<CrystalManager>.Instance.GetRandomNewCrystal());
 			}
 			hairPosition.y = this.dragonTransform.position.y - 670f;
-			MonoSingleton<UIManager>.Instance.ShowCrystalExplosionEffect(list, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
+			MonoSingleton<UIManager>.Instance.ShowCrystalExplosionEffect(crystals, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
 		})).Append(this.dragonTransform.DOLocalMoveY(300f, 0.3f, false).SetRelative().OnComplete(delegate()
@@ -116,7 +115,7 @@ public class DragonEffect : VisualEffect
 		})).Append(this.dragonTransform.DOLocalMoveY(1500f, 1f, false).SetRelative());
 		// The movement is wrapped in an outer sequence, so PlayEffect can insert firework
 		// callbacks at absolute times alongside it.
-		sequence.Join(sequence2);
+		sequence.Join(moveSequence);
 		return sequence;
 	}
 
