@@ -78,7 +78,7 @@ public class DragonEffect : VisualEffect
 		{
 			// Only y is refreshed from the world position. x and z stay as the local values
 			// captured when the dragon was reset.
-			hairPosition.y = this.dragonTransform.position.y - 670f;
+			hairPosition.y = this.dragonTransform.position.y - hairOffsetY;
 			MonoSingleton<UIManager>.Instance.ShowGemExplosionEffect(this.gemAmount, 20, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
@@ -90,25 +90,25 @@ public class DragonEffect : VisualEffect
 			{
 				crystals.Add(MonoSingleton<CrystalManager>.Instance.GetRandomNewCrystal());
 			}
-			hairPosition.y = this.dragonTransform.position.y - 670f;
+			hairPosition.y = this.dragonTransform.position.y - hairOffsetY;
 			MonoSingleton<UIManager>.Instance.ShowCrystalExplosionEffect(crystals, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
 		})).Append(this.dragonTransform.DOLocalMoveY(300f, 0.3f, false).SetRelative().OnComplete(delegate()
 		{
-			hairPosition.y = this.dragonTransform.position.y - 670f;
+			hairPosition.y = this.dragonTransform.position.y - hairOffsetY;
 			MonoSingleton<UIManager>.Instance.ShowSkillPointExplosionEffect(20, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
 		})).Append(this.dragonTransform.DOLocalMoveY(300f, 0.2f, false).SetRelative().OnComplete(delegate()
 		{
-			hairPosition.y = this.dragonTransform.position.y - 670f;
+			hairPosition.y = this.dragonTransform.position.y - hairOffsetY;
 			MonoSingleton<UIManager>.Instance.ShowConchExplosionEffect(6, false, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
 		})).Append(this.dragonTransform.DOLocalMoveY(300f, 0.2f, false).SetRelative().OnComplete(delegate()
 		{
-			hairPosition.y = this.dragonTransform.position.y - 670f;
+			hairPosition.y = this.dragonTransform.position.y - hairOffsetY;
 			MonoSingleton<UIManager>.Instance.ShowConchExplosionEffect(2, true, new Vector3?(MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition)), new float?(-40f));
 			this.pearlExplodeParticleSystem.transform.position = MonoSingleton<UIManager>.Instance.GameWorldToUiPosition(hairPosition);
 			this.pearlExplodeParticleSystem.Play();
