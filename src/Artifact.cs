@@ -64,21 +64,21 @@ public class Artifact
 
 	public Stat[] GetStats(bool _includeBonus = false)
 	{
-		Stat[] array = new Stat[0];
+		Stat[] stats = new Stat[0];
 		int level = Level;
 		if (level > 0)
 		{
-			array = new Stat[data.bonusStatType.Length];
+			stats = new Stat[data.bonusStatType.Length];
 			for (int i = 0; i < data.bonusStatType.Length; i++)
 			{
 				// Level 1 gives the base amount, and each extra level adds the per-level amount.
 				// For example, base 5, per level 2 and level 3 give 9.
-				array[i] = new Stat(data.bonusStatType[i], data.bonusStatAmountBase[i] + data.bonusStatAmountPerLevel[i] * Mathf.Max(0, level - 1));
+				stats[i] = new Stat(data.bonusStatType[i], data.bonusStatAmountBase[i] + data.bonusStatAmountPerLevel[i] * Mathf.Max(0, level - 1));
 				if (!_includeBonus)
 				{
 					continue;
 				}
-				switch (array[i].type)
+				switch (stats[i].type)
 				{
 				case Stat.Type.AllCreatureArtifactDamageIncrease:
 				case Stat.Type.AllKrillArtifactDamageIncrease:
@@ -88,27 +88,27 @@ public class Artifact
 				case Stat.Type.AllAutoCreatureArtifactDamageIncrease:
 					// Damage types are scaled by ArtifactDamageIncrease percent and floored. For
 					// example, 9 with 50 gives 13.
-					array[i].amount = Mathf.FloorToInt((float)array[i].amount * (1f + (float)MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
+					stats[i].amount = Mathf.FloorToInt((float)stats[i].amount * (1f + (float)MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
 					break;
 				}
 			}
 		}
-		return array;
+		return stats;
 	}
 
 	public Stat[] GetPerLevelStats()
 	{
-		Stat[] array = new Stat[data.bonusStatType.Length];
+		Stat[] stats = new Stat[data.bonusStatType.Length];
 		for (int i = 0; i < data.bonusStatType.Length; i++)
 		{
-			array[i] = new Stat(data.bonusStatType[i], data.bonusStatAmountPerLevel[i]);
+			stats[i] = new Stat(data.bonusStatType[i], data.bonusStatAmountPerLevel[i]);
 		}
-		return array;
+		return stats;
 	}
 
 	public Stat[] GetNextLevelStats(bool _includeBonus = false)
 	{
-		Stat[] array = new Stat[data.bonusStatType.Length];
+		Stat[] stats = new Stat[data.bonusStatType.Length];
 		int level = Level;
 		// At level 0 the array keeps its length, but every entry stays null.
 		if (level > 0)
@@ -116,12 +116,12 @@ public class Artifact
 			for (int i = 0; i < data.bonusStatType.Length; i++)
 			{
 				// Uses level instead of level-1, so these are the stats of the next level.
-				array[i] = new Stat(data.bonusStatType[i], data.bonusStatAmountBase[i] + data.bonusStatAmountPerLevel[i] * Mathf.Max(0, level));
+				stats[i] = new Stat(data.bonusStatType[i], data.bonusStatAmountBase[i] + data.bonusStatAmountPerLevel[i] * Mathf.Max(0, level));
 				if (!_includeBonus)
 				{
 					continue;
 				}
-				switch (array[i].type)
+				switch (stats[i].type)
 				{
 				case Stat.Type.AllCreatureArtifactDamageIncrease:
 				case Stat.Type.AllKrillArtifactDamageIncrease:
@@ -129,12 +129,12 @@ public class Artifact
 				case Stat.Type.AllLobsterArtifactDamageIncrease:
 				case Stat.Type.AllPlayerCreatureArtifactDamageIncrease:
 				case Stat.Type.AllAutoCreatureArtifactDamageIncrease:
-					array[i].amount = Mathf.FloorToInt((float)array[i].amount * (1f + (float)MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
+					stats[i].amount = Mathf.FloorToInt((float)stats[i].amount * (1f + (float)MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
 					break;
 				}
 			}
 		}
-		return array;
+		return stats;
 	}
 
 	public void ReapplyStats()
