@@ -88,7 +88,7 @@ public class Artifact
 				case Stat.Type.AllAutoCreatureArtifactDamageIncrease:
 					// Damage types are scaled by ArtifactDamageIncrease percent and floored. For
 					// example, 9 with 50 gives 13.
-					stats[i].amount = Mathf.FloorToInt((float)stats[i].amount * (1f + (float)MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
+					stats[i].amount = Mathf.FloorToInt(stats[i].amount * (1f + MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
 					break;
 				}
 			}
@@ -129,7 +129,7 @@ public class Artifact
 				case Stat.Type.AllLobsterArtifactDamageIncrease:
 				case Stat.Type.AllPlayerCreatureArtifactDamageIncrease:
 				case Stat.Type.AllAutoCreatureArtifactDamageIncrease:
-					stats[i].amount = Mathf.FloorToInt((float)stats[i].amount * (1f + (float)MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
+					stats[i].amount = Mathf.FloorToInt(stats[i].amount * (1f + MonoSingleton<GlobalStatSystem>.Instance.ArtifactDamageIncrease / 100f));
 					break;
 				}
 			}
@@ -169,7 +169,7 @@ public class Artifact
 
 	public void UpgradeLevel(BigNumber _cost, int _levels)
 	{
-		Level = (ObscuredInt)((int)Level + _levels);
+		Level = Level + _levels;
 		RelicsUsed += _cost;
 		ReapplyStats();
 		if (this.OnUpdated != null)
@@ -177,7 +177,7 @@ public class Artifact
 			this.OnUpdated();
 		}
 		// Level 1 means the artifact was just bought, so the set view refreshes.
-		if ((int)Level == 1 && parentSet != null)
+		if (Level == 1 && parentSet != null)
 		{
 			parentSet.TriggerUpdated();
 		}
