@@ -79,7 +79,7 @@ public class OfflineGoldPopUp : PopUp
 
             goldText.SetText(NumberUtils.ToGameDisplayString(offlineGold, true), true);
 
-            adRewardExtraGold = (ObscuredBigNumber)extraGold;
+            adRewardExtraGold = extraGold;
 
             Sequence tweenSequence = DOTween.Sequence();
 
@@ -120,7 +120,7 @@ public class OfflineGoldPopUp : PopUp
         collectButton.IsEnabled = false;
 
         // The extras are summed into UncollectedOfflineGold before CollectOfflineGold is called.
-        PlayerSystem.Instance.UncollectedOfflineGold = (ObscuredBigNumber)(PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() + clawOfMidasExtraGold.ToBigNumber());
+        PlayerSystem.Instance.UncollectedOfflineGold = PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() + clawOfMidasExtraGold.ToBigNumber();
         GameManager.Instance.CollectOfflineGold();
         HidePopUp();
     }
@@ -129,7 +129,7 @@ public class OfflineGoldPopUp : PopUp
     {
         collectAdRewardButton.IsEnabled = false;
 
-        PlayerSystem.Instance.UncollectedOfflineGold = (ObscuredBigNumber)(PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() + adRewardExtraGold.ToBigNumber() + clawOfMidasExtraGold.ToBigNumber());
+        PlayerSystem.Instance.UncollectedOfflineGold = PlayerSystem.Instance.UncollectedOfflineGold.ToBigNumber() + adRewardExtraGold.ToBigNumber() + clawOfMidasExtraGold.ToBigNumber();
         GameManager.Instance.CollectOfflineGold();
         HidePopUp();
     }
@@ -140,7 +140,7 @@ public class OfflineGoldPopUp : PopUp
 
         adRewardExtraGold = ObscuredBigNumber.ZERO;
 
-        BigNumber offlineGold = (BigNumber)PlayerSystem.Instance.UncollectedOfflineGold;
+        BigNumber offlineGold = PlayerSystem.Instance.UncollectedOfflineGold;
         goldText.SetText(NumberUtils.ToGameDisplayString(offlineGold, true), true);
 
         clawOfMidasExtraGold = ObscuredBigNumber.ZERO;
