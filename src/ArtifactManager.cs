@@ -358,9 +358,9 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 			// Save versions below 52 use the older format and are converted first.
 			if (_versionNumber < 52)
 			{
-				ArtifactManagerSaveData_v3_2_2 artifactManagerSaveData_v3_2_ = JsonConvert.DeserializeObject<ArtifactManagerSaveData_v3_2_2>(_dataString);
+				ArtifactManagerSaveData_v3_2_2 oldSaveData = JsonConvert.DeserializeObject<ArtifactManagerSaveData_v3_2_2>(_dataString);
 				_data = new ArtifactManagerSaveData();
-				_data.ParseFrom(artifactManagerSaveData_v3_2_);
+				_data.ParseFrom(oldSaveData);
 			}
 			else
 			{
@@ -373,9 +373,9 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 				_data.BuyCost = new List<int>();
 				for (int i = 0; i < _data.OrderedId.Count; i++)
 				{
-					int num = FormulaCalculations.CalculateBuyArtifactCost(i);
-					_data.Artifacts[_data.OrderedId[i]].Relics -= num;
-					_data.BuyCost.Add(num);
+					int buyCost = FormulaCalculations.CalculateBuyArtifactCost(i);
+					_data.Artifacts[_data.OrderedId[i]].Relics -= buyCost;
+					_data.BuyCost.Add(buyCost);
 				}
 				Debug.Log("Migration : Artifacts : V1 to V2");
 			}
@@ -384,19 +384,19 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 			// 10 plus the cost at 11.
 			if (_versionNumber < 8 && SaveGameSystem.Instance.CurrentGameDataVersion >= 8)
 			{
-				int num2 = 34;
-				if (_data.Artifacts.ContainsKey(num2) && _data.Artifacts[num2].Lvl > allArtifacts[num2].MaxLevel)
+				int cappedArtifactId = 34;
+				if (_data.Artifacts.ContainsKey(cappedArtifactId) && _data.Artifacts[cappedArtifactId].Lvl > allArtifacts[cappedArtifactId].MaxLevel)
 				{
-					int num3 = _data.Artifacts[num2].Lvl - allArtifacts[num2].MaxLevel;
-					BigNumber bigNumber = 0;
-					for (int j = 0; j < num3; j++)
+					int excessLevels = _data.Artifacts[cappedArtifactId].Lvl - allArtifacts[cappedArtifactId].MaxLevel;
+					BigNumber refundedRelics = 0;
+					for (int j = 0; j < excessLevels; j++)
 					{
-						bigNumber += FormulaCalculations.CalculateUpgradeArtifactCost(allArtifacts[num2].MaxLevel + j, allArtifacts[num2].CostFactorX, allArtifacts[num2].CostFactorY);
+						refundedRelics += FormulaCalculations.CalculateUpgradeArtifactCost(allArtifacts[cappedArtifactId].MaxLevel + j, allArtifacts[cappedArtifactId].CostFactorX, allArtifacts[cappedArtifactId].CostFactorY);
 					}
-					_data.Artifacts[num2].Lvl = allArtifacts[num2].MaxLevel;
-					PlayerSystem.Instance.AddRelics(bigNumber);
+					_data.Artifacts[cappedArtifactId].Lvl = allArtifacts[cappedArtifactId].MaxLevel;
+					PlayerSystem.Instance.AddRelics(refundedRelics);
 					PlayerSystem.Instance.SyncDisplayedRelics();
-					_data.Artifacts[num2].Relics -= bigNumber;
+					_data.Artifacts[cappedArtifactId].Relics -= refundedRelics;
 				}
 			}
 			orderedArtifactIdList = _data.OrderedId;
@@ -404,21 +404,21 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 			foreach (KeyValuePair<int, ArtifactSaveData> artifact in _data.Artifacts)
 			{
 				allArtifacts[artifact.Key].Level = artifact.Value.Lvl;
-				BigNumber bigNumber2 = artifact.Value.Relics;
+				BigNumber relicsUsed = artifact.Value.Relics;
 				// A negative pre-52 Relics value is replaced by the summed upgrade costs for
 				// levels 0 to Level-1.
-				if (bigNumber2 < 0 && _versionNumber < 52)
+				if (relicsUsed < 0 && _versionNumber < 52)
 				{
-					BigNumber bigNumber3 = BigNumber.ZERO;
+					BigNumber upgradeCostSum = BigNumber.ZERO;
 					int lvl = allArtifacts[artifact.Key].Level;
-					Artifact artifact2 = allArtifacts[artifact.Key];
+					Artifact loadedArtifact = allArtifacts[artifact.Key];
 					for (int k = 0; k < lvl; k++)
 					{
-						bigNumber3 += FormulaCalculations.CalculateUpgradeArtifactCost(k, artifact2.CostFactorX, artifact2.CostFactorY);
+						upgradeCostSum += FormulaCalculations.CalculateUpgradeArtifactCost(k, loadedArtifact.CostFactorX, loadedArtifact.CostFactorY);
 					}
-					bigNumber2 = bigNumber3;
+					relicsUsed = upgradeCostSum;
 				}
-				allArtifacts[artifact.Key].RelicsUsed = new BigNumber(bigNumber2);
+				allArtifacts[artifact.Key].RelicsUsed = new BigNumber(relicsUsed);
 				allArtifacts[artifact.Key].ReapplyStats();
 			}
 			// Runs only after every level is set, since completeness reads all members.
@@ -429,9 +429,9 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 			// Replays purchase order to rebuild each set's order and the set display order.
 			for (int m = 0; m < orderedArtifactIdList.Count; m++)
 			{
-				Artifact artifact3 = allArtifacts[orderedArtifactIdList[m]];
-				artifact3.parentSet.AddArtifactToOrder(artifact3);
-				AddArtifactSetToOrder(artifact3.parentSet);
+				Artifact boughtArtifact = allArtifacts[orderedArtifactIdList[m]];
+				boughtArtifact.parentSet.AddArtifactToOrder(boughtArtifact);
+				AddArtifactSetToOrder(boughtArtifact.parentSet);
 			}
 			ResetOtherArtifactsList();
 		}
