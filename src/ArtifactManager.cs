@@ -42,15 +42,15 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 	{
 		get
 		{
-			int num = 0;
+			int completedCount = 0;
 			for (int i = 0; i < orderedOwnedArtifactSetsList.Count; i++)
 			{
 				if (orderedOwnedArtifactSetsList[i].IsSetComplete)
 				{
-					num++;
+					completedCount++;
 				}
 			}
-			return num;
+			return completedCount;
 		}
 	}
 
@@ -243,15 +243,15 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 	/// </summary>
 	public void PrestigeReset()
 	{
-		foreach (ArtifactSet allArtifactSet in allArtifactSets)
+		foreach (ArtifactSet artifactSet in allArtifactSets)
 		{
-			allArtifactSet.PrestigeReset();
-			allArtifactSet.CheckIsSetComplete();
+			artifactSet.PrestigeReset();
+			artifactSet.CheckIsSetComplete();
 		}
-		foreach (Artifact ownedArtifacts in ownedArtifactsList)
+		foreach (Artifact ownedArtifact in ownedArtifactsList)
 		{
-			ownedArtifacts.PrestigeReset();
-			ownedArtifacts.ReapplyStats();
+			ownedArtifact.PrestigeReset();
+			ownedArtifact.ReapplyStats();
 		}
 	}
 
