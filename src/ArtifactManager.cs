@@ -103,7 +103,7 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		lastSoldArtifactId = 0;
 		// Level must be 1 before CheckIsSetComplete, because a set is complete only when every
 		// member has Level above 0.
-		artifact.UpgradeLevel((BigNumber)0, 1);
+		artifact.UpgradeLevel(0, 1);
 		artifact.ReapplyStats();
 		artifact.parentSet.CheckIsSetComplete();
 		unownedArtifactsList.Remove(artifact);

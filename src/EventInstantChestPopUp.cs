@@ -123,7 +123,7 @@ public class EventInstantChestPopUp : PopUp {
 
                 // Records the whole run once, using the count captured at show time rather than
                 // the decremented one.
-                MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedEventChestsRewarded, (double)this.totalChestCount);
+                MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedEventChestsRewarded, this.totalChestCount);
                 if (this.completedCallback != null) {
                     this.completedCallback(rewardIndex);
                 }
