@@ -256,18 +256,17 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
                                   lastOfferFairyDate.AddMinutes(settings.offerFairyCooldown).CompareTo(TimeManager.Instance.ServerUtcTime) < 0;
         }
 
-        bool hasRemainingFragment = false;
+        bool isTimeForEventFairy = false;
 
-        // Despite its name, this is only true once eventFairyCooldown minutes have passed since
-        // the last event pop-up was shown.
-        hasRemainingFragment = TimeManager.Instance.IsServerTimeSync && lastEventFairyDate.AddMinutes(settings.eventFairyCooldown).CompareTo(TimeManager.Instance.ServerUtcTime) < 0;
+        // True once eventFairyCooldown minutes have passed since the last event pop-up was shown.
+        isTimeForEventFairy = TimeManager.Instance.IsServerTimeSync && lastEventFairyDate.AddMinutes(settings.eventFairyCooldown).CompareTo(TimeManager.Instance.ServerUtcTime) < 0;
 
         bool eventFairySpawned = false;
        
         // The event fairy takes priority over offer and normal spawns. It needs the event to be
         // active and unlocked and either event mission to be unfinished. Double and extra fairies
         // below can still follow it.
-        if (fairyType == Fairy.Type.Event || hasRemainingFragment)
+        if (fairyType == Fairy.Type.Event || isTimeForEventFairy)
         {
             if (EventsManager.Instance.CheckIsEventActive("CARNIVAL2019_BFLY", true) &&
                 EventsManager.Instance.GetEventByEventCode("CARNIVAL2019_BFLY").CheckIsUnlocked((int)PlayerSystem.Instance.Progress, PlayerSystem.Instance.PrestigeCount))
