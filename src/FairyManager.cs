@@ -119,9 +119,7 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
         {
             // Mission progress 0 is level 1. The level stays in 1..MaxLevel only while progress
             // stays in 0..MaxLevel-1.
-            int levelToUpgrade = MonoSingleton<MissionManager>.Instance.FairyUpgradeEventMission.CurrentProgress + 1;
-            
-            return levelToUpgrade;
+            return MonoSingleton<MissionManager>.Instance.FairyUpgradeEventMission.CurrentProgress + 1;
         }
     }
     /// <summary>
@@ -889,8 +887,7 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
                 break;
         }
 
-        var infoText = string.Format(settings.GetBonusData(bonus).InfoTextFormat, bonusInfoValueString);
-        return infoText;
+        return string.Format(settings.GetBonusData(bonus).InfoTextFormat, bonusInfoValueString);
     }
 
     public string GetFairyBonusAdTitle(Fairy.Bonus bonus)
@@ -969,8 +966,7 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
                 break;
         }
 
-        var infoText = string.Format(settings.GetBonusData(bonus).AdDescriptionFormat, bonusInfoValueString);
-        return infoText;
+        return string.Format(settings.GetBonusData(bonus).AdDescriptionFormat, bonusInfoValueString);
     }
 
     #endregion
