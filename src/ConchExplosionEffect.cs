@@ -53,15 +53,15 @@ public class ConchExplosionEffect : VisualEffect
 	{
 		for (int i = 0; i < this.conchAmount; i++)
 		{
-			GameObject gameObject = this.particlePool.RequestObject();
-			ExplosionParticle component = gameObject.GetComponent<ExplosionParticle>();
-			component.transform.position = this.thisTransform.position;
-			component.SetTarget(this.particleDestination);
+			GameObject particleObject = this.particlePool.RequestObject();
+			ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+			particle.transform.position = this.thisTransform.position;
+			particle.SetTarget(this.particleDestination);
 			Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 			Vector3 direction = rotation * Vector3.up;
 			// Half force and half variance: with the defaults, 500 plus or minus 100.
-			component.SetExplosion(direction, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
-			gameObject.SetActive(true);
+			particle.SetExplosion(direction, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
+			particleObject.SetActive(true);
 		}
 	}
 
