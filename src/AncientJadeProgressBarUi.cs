@@ -49,11 +49,11 @@ public class AncientJadeProgressBarUi : AncientJadeProgressBar
         }
     }
 
-    private void UpdateProgressText(float min, float max)
+    private void UpdateProgressText(float currentExp, float requiredExp)
     {
         if (progressText != null)
         {
-            progressText.SetText(string.Format(FORMAT, min, max), true);
+            progressText.SetText(string.Format(FORMAT, currentExp, requiredExp), true);
         }
     }
 
@@ -74,10 +74,10 @@ public class AncientJadeProgressBarUi : AncientJadeProgressBar
     {
         targetRatio = (float)System.Math.Round(targetRatio, 2);
 
-        float actualTargetRation = actualClipWidth * targetRatio;
+        float actualTargetWidth = actualClipWidth * targetRatio;
         // Same width rule as UpdateProgressBar, eased in with a cubic curve over the given
         // duration.
-        TweenBarValueWidth(leftMarginClip + actualTargetRation, duration, Ease.InCubic);
+        TweenBarValueWidth(leftMarginClip + actualTargetWidth, duration, Ease.InCubic);
     }
 
 
