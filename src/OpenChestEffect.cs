@@ -69,18 +69,18 @@ public class OpenChestEffect : VisualEffect
         });
 
         // This is the burst time. Every part appears and starts moving at that moment.
-        var extraDuration = sequence.Duration();
+        var burstTime = sequence.Duration();
         for (int i = 0; i < parts.Length; ++i)
         {
             var part = parts[i];
             // partPositions needs at least as many entries as parts.
             Vector3 endPos = partPositions[i].localPosition;
-            sequence.InsertCallback(extraDuration, () =>
+            sequence.InsertCallback(burstTime, () =>
             {
                 part.gameObject.SetActiveWithCheck(true);
                 part.HideItem();
             });
-            sequence.Insert(extraDuration, part.transform.DOLocalMove(endPos, 0.3f).SetEase(Ease.OutQuad));
+            sequence.Insert(burstTime, part.transform.DOLocalMove(endPos, 0.3f).SetEase(Ease.OutQuad));
         }
 
         sequence.AppendInterval(0.5f);
