@@ -124,13 +124,11 @@ public class EvolutionPopUp : PopUp {
         int index = System.Array.IndexOf(tabButtons, tabButton);
         for (int i = 0; i < tabButtons.Length; i++)
         {
-            MenuTabButton tempTabButton = tabButtons[i];
-            tempTabButton.IsEnabled = true;
+            tabButtons[i].IsEnabled = true;
         }
         for (int i = 0; i < tabs.Length; i++)
         {
-            Transform tempTab = tabs[i];
-            tempTab.gameObject.SetActive(false);
+            tabs[i].gameObject.SetActive(false);
         }
 
         // The current tab's button is disabled so it reads as selected and cannot re-trigger
