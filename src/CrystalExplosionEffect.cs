@@ -25,20 +25,20 @@ public class CrystalExplosionEffect : VisualEffect
 		// One pooled particle is used per crystal entry, so an empty list emits nothing.
 		for (int i = 0; i < this.crystalDataList.Count; i++)
 		{
-			GameObject gameObject = this.particlePool.RequestObject();
-			ExplosionParticle component = gameObject.GetComponent<ExplosionParticle>();
-			CrystalParticle component2 = gameObject.GetComponent<CrystalParticle>();
-			component2.SetCrystal(this.crystalDataList[i]);
-			component.transform.position = this.thisTransform.position;
-			component.SetTarget(this.particleDestination);
+			GameObject particleObject = this.particlePool.RequestObject();
+			ExplosionParticle explosionParticle = particleObject.GetComponent<ExplosionParticle>();
+			CrystalParticle crystalParticle = particleObject.GetComponent<CrystalParticle>();
+			crystalParticle.SetCrystal(this.crystalDataList[i]);
+			explosionParticle.transform.position = this.thisTransform.position;
+			explosionParticle.SetTarget(this.particleDestination);
 			// The direction is a random angle between startAngle and endAngle, about the z axis,
 			// applied to up.
 			Quaternion q = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 			Vector3 explosionVec = q * Vector3.up;
 			// The force is half of explosionForce plus or minus half the variance. With the
 			// defaults that is 500 ± 100, so 400 to 600.
-			component.SetExplosion(explosionVec, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
-			gameObject.SetActive(true);
+			explosionParticle.SetExplosion(explosionVec, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
+			particleObject.SetActive(true);
 		}
 	}
 
