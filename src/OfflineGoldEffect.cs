@@ -38,7 +38,7 @@ public class OfflineGoldEffect : VisualEffect
         {
             // Coin i spawns at spawnDuration·i/coinCount. With 2 s and 10 coins that is every 0.2
             // s, so the last coin spawns at 1.8 s, not 2 s.
-            spawnTween.InsertCallback((this.spawnDuration * (float)i) / (float)this.coinCount, () => SpawnCoinEffect2(coinAmount));
+            spawnTween.InsertCallback((this.spawnDuration * i) / this.coinCount, () => SpawnCoinEffect2(coinAmount));
         }
     }
 
@@ -63,7 +63,7 @@ public class OfflineGoldEffect : VisualEffect
         coinEffectTransform.position = path[0];
 
         // Random.Range with equal bounds always yields tweenDuration.
-        return coinEffectTransform.DOPath(path, UnityEngine.Random.Range((float)tweenDuration * 1f, (float)tweenDuration * 1f), PathType.CatmullRom, PathMode.Full3D, 10, null).SetEase(Ease.InOutSine).OnComplete(delegate
+        return coinEffectTransform.DOPath(path, UnityEngine.Random.Range(tweenDuration * 1f, tweenDuration * 1f), PathType.CatmullRom, PathMode.Full3D, 10, null).SetEase(Ease.InOutSine).OnComplete(delegate
         {
             MonoSingleton<CoinManager>.Instance.PoolGold((BigNumber)coinAmount);
             coinEffectObject.SetActive(false);
