@@ -38,7 +38,7 @@ public class OfflineGoldEffect : VisualEffect
         {
             // Coin i spawns at spawnDuration·i/coinCount. With 2 s and 10 coins that is every 0.2
             // s, so the last coin spawns at 1.8 s, not 2 s.
-            spawnTween.InsertCallback((this.spawnDuration * i) / this.coinCount, () => SpawnCoinEffect2(coinAmount));
+            spawnTween.InsertCallback((this.spawnDuration * i) / this.coinCount, () => SpawnCoinParticle(coinAmount));
         }
     }
 
@@ -70,7 +70,7 @@ public class OfflineGoldEffect : VisualEffect
         });
     }
 
-    private void SpawnCoinEffect2(BigNumber coinAmount)
+    private void SpawnCoinParticle(BigNumber coinAmount)
     {
         GameObject coinEffectObject = MonoSingleton<ObjectPoolManager>.Instance.GetPool("CoinEffect").RequestObject();
         coinEffectObject.GetComponent<tk2dBaseSprite>().SetSprite(this.randomCoinSprite.Choice());
