@@ -67,8 +67,8 @@ public class MonsterGoldBoostPopUp : PopUp
         base.PrepareBeforeShowPopUp();
 
         //--- AlertIcon ---//
-        var gemBoostButton = UIManager.Instance.monsterGoldBoostButton.GetComponent<MonsterGoldBoostButton>();
-        if (gemBoostButton.alertIcon.IsActive)
+        var goldBoostButton = UIManager.Instance.monsterGoldBoostButton.GetComponent<MonsterGoldBoostButton>();
+        if (goldBoostButton.alertIcon.IsActive)
         {
             alertIcon.SetActive(true);
         }
@@ -90,8 +90,8 @@ public class MonsterGoldBoostPopUp : PopUp
         base.CloseButtonClickHandler();
 
         //--- AlertIcon ---//
-        var gemBoostButton = UIManager.Instance.monsterGoldBoostButton.GetComponent<MonsterGoldBoostButton>();
-        gemBoostButton.alertIcon.SetActive(false);
+        var goldBoostButton = UIManager.Instance.monsterGoldBoostButton.GetComponent<MonsterGoldBoostButton>();
+        goldBoostButton.alertIcon.SetActive(false);
         //-----//
     }
 
