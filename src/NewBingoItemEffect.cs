@@ -134,8 +134,8 @@ public class NewBingoItemEffect : VisualEffect
         else if (animState == AnimState.RUNEFLYING)
         {
             float tweenDuration = 0.5f;
-            var endSequence = DOTween.Sequence();
-            endSequence.InsertCallback(tweenDuration, () => OnEffectComplete());
+            var delaySequence = DOTween.Sequence();
+            delaySequence.InsertCallback(tweenDuration, () => OnEffectComplete());
         }
 
         // isSkippingAnim is only true while Complete() runs synchronously above.
@@ -279,9 +279,9 @@ public class NewBingoItemEffect : VisualEffect
                     {
                         // The level amount is truncated to an int before formatting. Both colour
                         // arguments are white.
-                        var stateAmount = (int) skill.GetLevelStatAmounts()[i];
+                        var statAmount = (int) skill.GetLevelStatAmounts()[i];
                         var descFormat = Stat.GetDescriptionFormat(skill.SkillStats[i].type);
-                        multiLevelStatDescTexts[i].SetText(string.Format(descFormat, stateAmount,
+                        multiLevelStatDescTexts[i].SetText(string.Format(descFormat, statAmount,
                             Color.white.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
                     }
                     else
