@@ -352,14 +352,12 @@ public class NewBingoItemEffect : VisualEffect
         {
             for (int i = 0; i < multiLevelStatNameTexts.Length; i++)
             {
-                var statTextMesh = multiLevelStatNameTexts[i];
-                sequence.Join(statTextMesh.DOToAlpha(1f, 0.1f));
+                sequence.Join(multiLevelStatNameTexts[i].DOToAlpha(1f, 0.1f));
             }
 
             for (int i = 0; i < multiLevelStatDescTexts.Length; i++)
             {
-                var statDescTextMesh = multiLevelStatDescTexts[i];
-                sequence.Join(statDescTextMesh.DOToAlpha(1f, 0.1f));
+                sequence.Join(multiLevelStatDescTexts[i].DOToAlpha(1f, 0.1f));
             }
         }
         else
@@ -405,14 +403,12 @@ public class NewBingoItemEffect : VisualEffect
         {
             for (int i = 0; i < multiLevelStatNameTexts.Length; i++)
             {
-                var statTextMesh = multiLevelStatNameTexts[i];
-                sequence.Join(statTextMesh.DOToAlpha(0f, 0.3f));
+                sequence.Join(multiLevelStatNameTexts[i].DOToAlpha(0f, 0.3f));
             }
 
             for (int i = 0; i < multiLevelStatDescTexts.Length; i++)
             {
-                var statDescTextMesh = multiLevelStatDescTexts[i];
-                sequence.Join(statDescTextMesh.DOToAlpha(0f, 0.3f));
+                sequence.Join(multiLevelStatDescTexts[i].DOToAlpha(0f, 0.3f));
             }
         }
 
