@@ -413,7 +413,7 @@ public class NewBingoItemEffect : VisualEffect
         }
 
         // The exit is skippable after 0.5 s, but only for sealed items.
-        sequence.InsertCallback(0.5f, () => { isAnimSkippable = isSealed ? true : false; });
+        sequence.InsertCallback(0.5f, () => { isAnimSkippable = isSealed; });
 
         //End rune movement
         if (endSequence != null)
