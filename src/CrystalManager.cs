@@ -628,10 +628,10 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
         saveData.Crystals = new Dictionary<int, CrystalSaveData>();
         foreach (KeyValuePair<int, CrystalData> kvp in crystalsByIndex)
         {
-            var tmp = new CrystalSaveData();
-            tmp.Count = kvp.Value.crystalCount;
-            tmp.New = kvp.Value.isNewCrystal;
-            saveData.Crystals.Add(kvp.Key, tmp);
+            var crystalSaveData = new CrystalSaveData();
+            crystalSaveData.Count = kvp.Value.crystalCount;
+            crystalSaveData.New = kvp.Value.isNewCrystal;
+            saveData.Crystals.Add(kvp.Key, crystalSaveData);
         }
         return JsonConvert.SerializeObject(saveData);
     }
