@@ -468,11 +468,9 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
 
     public int GetCrystalFullSetActiveCount()
     {
-        int totalActiveSlots = GetCrystalSetActiveCount(CrystalType.Amethyst) +
+        return GetCrystalSetActiveCount(CrystalType.Amethyst) +
                         GetCrystalSetActiveCount(CrystalType.Emerald) +
                         GetCrystalSetActiveCount(CrystalType.Garnet);
-
-        return totalActiveSlots;
     }
 
     public int GetCrystalFullSetTotal()
@@ -483,9 +481,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
     public int GetCrystalFullSetCount()
     {
         // The full-set count is the lowest count across all thirty gems.
-        int smallestCount = Mathf.Min(GetCrystalSetCount(CrystalType.Amethyst), GetCrystalSetCount(CrystalType.Emerald), GetCrystalSetCount(CrystalType.Garnet));
-
-        return smallestCount;
+        return Mathf.Min(GetCrystalSetCount(CrystalType.Amethyst), GetCrystalSetCount(CrystalType.Emerald), GetCrystalSetCount(CrystalType.Garnet));
     }
 
     public int GetCrystalFullSetDamageMultiplier()
