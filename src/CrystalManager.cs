@@ -29,7 +29,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
 
     private Dictionary<int, CrystalData> crystalsByIndex = new Dictionary<int, CrystalData>();
     private Dictionary<CrystalType, CrystalData[]> crystalsByType = new Dictionary<CrystalType, CrystalData[]>();
-    private Dictionary<int, tk2dSpriteData> crystalsSpriteDataList = new Dictionary<int, tk2dSpriteData>();
+    private Dictionary<int, tk2dSpriteData> crystalSpritesByIndex = new Dictionary<int, tk2dSpriteData>();
     private List<CrystalData> newAcquiredCrystals = new List<CrystalData>();
     private List<CrystalData> allCrystalsList = new List<CrystalData>();
 
@@ -90,7 +90,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
                 crystalType = CrystalType.Amethyst
             };
 
-            crystalsSpriteDataList.Add(newData.crystalIndex, amethystCrystalSprites[i]);
+            crystalSpritesByIndex.Add(newData.crystalIndex, amethystCrystalSprites[i]);
             crystalsByIndex.Add(krillCrystalDataIndex + i, newData);
             crystalsByType[CrystalType.Amethyst][i] = newData;
 
@@ -106,7 +106,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
                 crystalType = CrystalType.Emerald
             };
 
-            crystalsSpriteDataList.Add(newData.crystalIndex, emeraldCrystalSprites[i]);
+            crystalSpritesByIndex.Add(newData.crystalIndex, emeraldCrystalSprites[i]);
             crystalsByIndex.Add(crabCrystalDataIndex + i, newData);
             crystalsByType[CrystalType.Emerald][i] = newData;
 
@@ -122,7 +122,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
                 crystalType = CrystalType.Garnet
             };
 
-            crystalsSpriteDataList.Add(newData.crystalIndex, garnetCrystalSprites[i]);
+            crystalSpritesByIndex.Add(newData.crystalIndex, garnetCrystalSprites[i]);
             crystalsByIndex.Add(lobsterCrystalDataIndex + i, newData);
             crystalsByType[CrystalType.Garnet][i] = newData;
 
@@ -169,9 +169,9 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
 
     public tk2dSpriteData GetCrystalSprite(int crystalIndex)
     {
-        if (crystalsSpriteDataList.ContainsKey(crystalIndex))
+        if (crystalSpritesByIndex.ContainsKey(crystalIndex))
         {
-            return crystalsSpriteDataList[crystalIndex];
+            return crystalSpritesByIndex[crystalIndex];
         }
 
         return default(tk2dSpriteData);
