@@ -67,8 +67,7 @@ public class CoopLevelSelector : SpriteButton
         this.monsterHealthText.SetLanguageFormatText("ui_textformat_hp", "Game",
             NumberUtils.ToGameDisplayString(FormulaCalculations.CalculateMonsterHealth(this.selectorLevel, isBoss ? Monster.Type.XXXLMonster : Monster.Type.MiniBoss, usePrevTier), true));
         int exp = FormulaCalculations.CalculateMonsterExp(this.selectorLevel, isBoss ? Monster.Type.XXXLMonster : Monster.Type.MiniBoss, usePrevTier);
-        string formattedNumber = exp.ToString();
-        this.expText.SetLanguageFormatText("ui_textformat_exp", "Game", formattedNumber);
+        this.expText.SetLanguageFormatText("ui_textformat_exp", "Game", exp.ToString());
     }
 
     public void SetRecommended(bool isRecommended)
