@@ -267,11 +267,10 @@ public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
             return;
         }
 
-        bool doEditStat = true;
         // The total is changed before the grant is stored. A false result means the type has no
         // case, and then nothing is stored and no event fires, so such a grant can be passed in
         // any number of times with no effect.
-        doEditStat = UpdateStat(stat.type, stat.amount);
+        bool doEditStat = UpdateStat(stat.type, stat.amount);
 
         if (doEditStat)
         {
@@ -298,10 +297,9 @@ public class GlobalStatSystem : MonoSingleton<GlobalStatSystem>
             return;
         }
 
-        bool doEditStat = true;
         // Negating the amount lets one switch serve both directions. For UpgradeCostReduce this
         // also raises OnUpgradeCostReduceChanged with the lowered value.
-        doEditStat = UpdateStat(stat.type, -stat.amount);
+        bool doEditStat = UpdateStat(stat.type, -stat.amount);
         if (doEditStat)
         {
             // Removes the first entry equal to stat, matching the single entry that AddStat's
