@@ -33,8 +33,8 @@ public class CrystalExplosionEffect : VisualEffect
 			explosionParticle.SetTarget(this.particleDestination);
 			// The direction is a random angle between startAngle and endAngle, about the z axis,
 			// applied to up.
-			Quaternion q = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
-			Vector3 explosionVec = q * Vector3.up;
+			Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
+			Vector3 explosionVec = rotation * Vector3.up;
 			// The force is half of explosionForce plus or minus half the variance. With the
 			// defaults that is 500 ± 100, so 400 to 600.
 			explosionParticle.SetExplosion(explosionVec, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
