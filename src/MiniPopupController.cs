@@ -304,31 +304,31 @@ public class MiniPopupController : MonoBehaviour
     /// </summary>
     private bool CheckInBoundary(Vector4 borders)
     {
-        var a = borders.x; //left
-        var b = borders.y; //right
-        var c = borders.z; //top
-        var d = borders.w; //bottom
+        var left = borders.x;
+        var right = borders.y;
+        var top = borders.z;
+        var bottom = borders.w;
 
         //left outer most point has overflown the border
-        if (a < minX)
+        if (left < minX)
         {
             return false;
         }
 
         //right outer most point has overflown the border
-        if (b > maxX)
+        if (right > maxX)
         {
             return false;
         }
 
         //top outer most point has overflown the border
-        if (c > maxY)
+        if (top > maxY)
         {
             return false;
         }
 
         //bottom outer most point has overflown the border
-        if (d < minY)
+        if (bottom < minY)
         {
             return false;
         }
@@ -343,30 +343,30 @@ public class MiniPopupController : MonoBehaviour
     /// </summary>
     private Vector3 ReadjustPopupPos(Vector4 borders, Vector3 pos)
     {
-        var a = borders.x; //left
-        var b = borders.y; //right
-        var c = borders.z; //top
-        var d = borders.w; //bottom
+        var left = borders.x;
+        var right = borders.y;
+        var top = borders.z;
+        var bottom = borders.w;
 
-        float xLength = b - a;
-        float yLength = c - d;
+        float xLength = right - left;
+        float yLength = top - bottom;
         Vector3 adjustedPos = pos;
 
-        if (a < minX)
+        if (left < minX)
         {
             // E.g. width 4 with left edge at -12 and minX -10 puts the centre at -10 + 2 = -8.
             adjustedPos.x = minX + (xLength / 2);
         }
-        else if (b > maxX)
+        else if (right > maxX)
         {
             adjustedPos.x = maxX - (xLength / 2);
         }
 
-        if (c > maxY)
+        if (top > maxY)
         {
             adjustedPos.y = maxY - (yLength / 2);
         }
-        else if (d < minY)
+        else if (bottom < minY)
         {
             adjustedPos.y = minY + (yLength / 2);
         }
