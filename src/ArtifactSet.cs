@@ -80,18 +80,18 @@ public class ArtifactSet
 
 	public bool CheckIsSetComplete()
 	{
-		bool flag = true;
+		bool isComplete = true;
 		// An artifact at level 0 or below marks the set incomplete. A set with no artifacts counts
 		// as complete.
 		for (int i = 0; i < artifacts.Length; i++)
 		{
 			if (artifacts[i].Level <= 0)
 			{
-				flag = false;
+				isComplete = false;
 			}
 		}
-		IsSetComplete = flag;
-		if (flag)
+		IsSetComplete = isComplete;
+		if (isComplete)
 		{
 			ApplyStats();
 		}
@@ -103,7 +103,7 @@ public class ArtifactSet
 		{
 			this.OnUpdated();
 		}
-		return flag;
+		return isComplete;
 	}
 
 	public void TriggerUpdated()
@@ -122,10 +122,10 @@ public class ArtifactSet
 	public void AddArtifactToOrder(Artifact _artifact)
 	{
 		// Artifacts from another set give -1 and are ignored.
-		int num = Array.IndexOf(artifacts, _artifact);
-		if (num >= 0)
+		int artifactIndex = Array.IndexOf(artifacts, _artifact);
+		if (artifactIndex >= 0)
 		{
-			orderedArtifactIndexList.Add(num);
+			orderedArtifactIndexList.Add(artifactIndex);
 			if (this.OnOrderUpdated != null)
 			{
 				this.OnOrderUpdated();
@@ -135,10 +135,10 @@ public class ArtifactSet
 
 	public void RemoveArtifactFromOrder(Artifact _artifact)
 	{
-		int num = Array.IndexOf(artifacts, _artifact);
-		if (num >= 0)
+		int artifactIndex = Array.IndexOf(artifacts, _artifact);
+		if (artifactIndex >= 0)
 		{
-			orderedArtifactIndexList.Remove(num);
+			orderedArtifactIndexList.Remove(artifactIndex);
 			if (this.OnOrderUpdated != null)
 			{
 				this.OnOrderUpdated();
