@@ -15,8 +15,8 @@ public class CrackerUtility
 
     private float offsetY = -250f;
 
-    private float yShortCalc;
-    private float xShortCalc;
+    private float bottomEdgeDistance;
+    private float leftEdgeDistance;
 
     public void Setup(Camera orthoCamera)
     {
@@ -32,9 +32,9 @@ public class CrackerUtility
         xDivision = width / 5;
         yDivision = height / 5;
 
-        xShortCalc = width / 2;
+        leftEdgeDistance = width / 2;
         // With size 960, y runs from 402.8 below the camera to 250 above it.
-        yShortCalc = height + offsetY;
+        bottomEdgeDistance = height + offsetY;
         isInit = true;
     }
 
@@ -54,7 +54,7 @@ public class CrackerUtility
         var crackerPoints = new Vector3[crackerNo];
 
 
-        bool hasContains;
+        bool isUsed;
         int count = 0;
 
         int index = 0;
@@ -62,11 +62,11 @@ public class CrackerUtility
         {
             Vector2 randPos = new Vector2(Random.Range(0, 6), Random.Range(0, 6));
 
-            hasContains = ArrayExtensions.Contains(usedPoints, randPos);
-            if (!hasContains)
+            isUsed = ArrayExtensions.Contains(usedPoints, randPos);
+            if (!isUsed)
             {
                 usedPoints[index] = randPos;
-                crackerPoints[index] = new Vector3((randPos.x * xDivision) - xShortCalc + cameraTransform.position.x, (randPos.y * yDivision) - yShortCalc + cameraTransform.position.y, 0);
+                crackerPoints[index] = new Vector3((randPos.x * xDivision) - leftEdgeDistance + cameraTransform.position.x, (randPos.y * yDivision) - bottomEdgeDistance + cameraTransform.position.y, 0);
                 index++;
             }
             count++;
