@@ -47,29 +47,29 @@ public class KingMountKingCrab : MonoBehaviour
         DisableAnimation();
         // Amethyst positions are the fallback for any family not listed in the switch.
         Vector3 clawPoint = customCrabPoint.amethystClawsPosition;
-        Vector3 tentaclePoint = customCrabPoint.amethystLegsPosition;
+        Vector3 legPoint = customCrabPoint.amethystLegsPosition;
         switch (customCreatureData.bodyPartSettings.family)
         {
             case Creature.Family.Krill:
                 clawPoint = customCrabPoint.amethystClawsPosition;
-                tentaclePoint = customCrabPoint.amethystLegsPosition;
+                legPoint = customCrabPoint.amethystLegsPosition;
                 break;
             case Creature.Family.Crab:
                 clawPoint = customCrabPoint.emeraldClawsPosition;
-                tentaclePoint = customCrabPoint.emeraldLegsPosition;
+                legPoint = customCrabPoint.emeraldLegsPosition;
 
                 break;
             case Creature.Family.Lobster:
                 clawPoint = customCrabPoint.garnetClawsPosition;
-                tentaclePoint = customCrabPoint.garnetLegsPosition;
+                legPoint = customCrabPoint.garnetLegsPosition;
                 break;
         }
         clawTransforms[0].localPosition = clawPoint;
         // The second claw mirrors the first across x, e.g. (2, 1, 0) becomes (-2, 1, 0).
         clawTransforms[1].localPosition = new Vector3(-(clawPoint.x), clawPoint.y, clawPoint.z);
 
-        legTransforms[0].transform.localPosition = tentaclePoint;
-        legTransforms[1].transform.localPosition = new Vector3(-(tentaclePoint.x), tentaclePoint.y, tentaclePoint.z);
+        legTransforms[0].transform.localPosition = legPoint;
+        legTransforms[1].transform.localPosition = new Vector3(-(legPoint.x), legPoint.y, legPoint.z);
 
 
         bodySprite.SetSprite(customCreatureData.bodyPartSettings.sprite);
