@@ -112,7 +112,7 @@ public class KingMountKingCrab : MonoBehaviour
 
         // Clip lengths are read once here; a later clip change only takes effect after the
         // sequence is rebuilt.
-        var clawSeq = DOTween.Sequence()
+        return DOTween.Sequence()
             .AppendCallback(() => PlayLeftClawAnim())
             .AppendInterval(GetClipTime(leftClawAnimator.CurrentClip))
             .AppendCallback(() => { leftClawAnimator.StopAndResetFrame(); })
@@ -122,7 +122,6 @@ public class KingMountKingCrab : MonoBehaviour
             .AppendCallback(() => { rightClawAnimator.StopAndResetFrame(); })
             .AppendInterval(intervalTime)
             .SetLoops(-1);
-        return clawSeq;
     }
 
 
