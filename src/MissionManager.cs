@@ -628,7 +628,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
 
         public int FinalTarget
         {
-            get { return (int) Data.targets[Data.targets.Length - 1]; }
+            get { return Data.targets[Data.targets.Length - 1]; }
         }
 
         protected virtual void InitMission(MissionData data)
