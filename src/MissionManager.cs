@@ -927,7 +927,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
 
     public class TimedMission : Mission
     {
-        private bool isEventChecked;
+        private bool isDateChecked;
         private DateTime missionStartDate;
         private int daysToReset = -1;
 
@@ -955,10 +955,10 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
                 // an earlier period resets it.
                 var timedData = saveData as TimedMissionSaveData;
                 missionStartDate = timedData.StartDate;
-                isEventChecked = true;
+                isDateChecked = true;
                 base.SetProgress(saveData);
                 // Forces the restored date to be checked against server time.
-                isEventChecked = false;
+                isDateChecked = false;
                 CheckDate();
             }
         }
@@ -969,7 +969,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
             {
                 // Unlike the other accessors, this clears the flag on every read, so a day change
                 // is caught whenever completion is queried.
-                isEventChecked = false;
+                isDateChecked = false;
                 CheckDate();
                 return CurrentProgress >= Target;
             }
@@ -1002,7 +1002,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
 
         private void CheckDate()
         {
-            if (!isEventChecked)
+            if (!isDateChecked)
             {
                 // With daysToReset 0 or less the mission never resets. This is also the state
                 // during the base constructor.
@@ -1028,7 +1028,7 @@ public class MissionManager : MonoSingleton<MissionManager>, ISaveGameDataHandle
 
                         // Set only after a server sync, so unsynced checks retry on the next
                         // access.
-                        isEventChecked = true;
+                        isDateChecked = true;
                     }
                 }
             }
