@@ -235,7 +235,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				if (rewardIndex > mission.Data.rewards.Length - 1) {
 					rewardIndex = mission.Data.rewards.Length - 1;
 				}
-				item.Init(mission.Data.rewards[rewardIndex], (int)mission.Data.targets[i], i);
+				item.Init(mission.Data.rewards[rewardIndex], mission.Data.targets[i], i);
 				item.OnClaimButtonClicked += MissionItemClaimButtonClickedHandler;
 				item.SetMinipopup(miniPopupController);
 				itemList.Add(item);
@@ -270,7 +270,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 			missionItem.transform.localPosition = new Vector3(480, -645, 0);
 
 			EventMissionEndlessItem item = missionItem.GetComponent<EventMissionEndlessItem>();
-			item.Init(mission.Data.rewards[lastIndex], (int)mission.Data.targets[lastIndex], lastIndex);
+			item.Init(mission.Data.rewards[lastIndex], mission.Data.targets[lastIndex], lastIndex);
 
 			// The endless part shows the next round's target, clamped to the last target. Example:
 			// 4 targets with CompletedRounds 1 gives 2, and with CompletedRounds 3 or more gives
@@ -282,7 +282,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				endlessRewardIndex = mission.Data.targets.Length - 1;
 			}
 
-			item.InitEndlessPart((int)mission.Data.targets[endlessRewardIndex]);
+			item.InitEndlessPart(mission.Data.targets[endlessRewardIndex]);
 			item.UpdateAlertText(mission.RewardsLeftCount);
 			item.OnClaimButtonClicked += MissionItemClaimButtonClickedHandler;
 			item.SetMinipopup(miniPopupController);
@@ -329,7 +329,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 					missionItem.transform.localPosition = new Vector3(480, (i + 1) * -ITEM_GAP + OFFSET_Y, 0);
 
 					EventMissionItem item = missionItem.GetComponent<EventMissionItem>();
-					item.Init(mission.Data.rewards[i], (int)mission.Data.targets[i], i);
+					item.Init(mission.Data.rewards[i], mission.Data.targets[i], i);
 					item.OnClaimButtonClicked += MissionItemClaimButtonClickedHandler;
 					item.SetMinipopup(miniPopupController);
 					itemList.Add(item);
@@ -399,7 +399,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 					missionItem.transform.localPosition = new Vector3(480, -645, 0);
 
 					EventMissionEndlessItem item = missionItem.GetComponent<EventMissionEndlessItem>();
-					item.Init(mission.Data.rewards[i], (int)mission.Data.targets[i], i);
+					item.Init(mission.Data.rewards[i], mission.Data.targets[i], i);
 					item.OnClaimButtonClicked += MissionItemClaimButtonClickedHandler;
 					item.SetMinipopup(miniPopupController);
 
@@ -410,7 +410,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 						endlessRewardIndex = mission.Data.targets.Length - 1;
 					}
 
-					item.InitEndlessPart((int)mission.Data.targets[endlessRewardIndex]);
+					item.InitEndlessPart(mission.Data.targets[endlessRewardIndex]);
 					itemList.Add(item);
 				}
 			}
@@ -443,7 +443,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 		MissionManager.Mission mission = GetMission();
 		int missionItemIndex = missionItem.RewardIndex;
 		// Clicks on items whose target is not yet reached are ignored.
-		if (mission.CurrentProgress >= (int)mission.Data.targets[missionItemIndex]) {
+		if (mission.CurrentProgress >= mission.Data.targets[missionItemIndex]) {
 			// Auto-played effects stay off until OnCompleteRewardEffect turns them back on.
 			MonoSingleton<GameManager>.Instance.AutoPlayEffects = false;
 			RewardData rewardData = MonoSingleton<RewardManager>.Instance.GiveReward(mission.Rewards[missionItemIndex]);
@@ -649,7 +649,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 			mission = Get1stMission();
 
 			for (int i = 0; i < itemList.Count; i++) {
-				if (mission.CurrentProgress < (int)mission.Data.targets[i]) {
+				if (mission.CurrentProgress < mission.Data.targets[i]) {
 					itemList[i].SetStateNotAvailable();
 				} else {
 					if (!mission.RewardsClaimed[i]) {
@@ -667,13 +667,13 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 			if (currentTargetIndex < itemList.Count - 1) {
 				float prevTargetVal = 0;
 				if (currentTargetIndex >= 0) {
-					prevTargetVal = (int)mission.Data.targets[currentTargetIndex];
+					prevTargetVal = mission.Data.targets[currentTargetIndex];
 				}
 				// Moves the indicator down past the last reached milestone by the fraction of the
 				// way to the next target. Example: targets 10, 20, 40 and progress 25 give
 				// currentTargetIndex 1, diffY = 2 * -270 - 105 = -645, then (25 - 20) / (40 - 20)
 				// * 270 = 67.5 more, so -712.5.
-				diffY -= (float)(mission.CurrentProgress - prevTargetVal) / (float)((int)mission.Data.targets[currentTargetIndex + 1] - prevTargetVal) * ITEM_GAP;
+				diffY -= (float)(mission.CurrentProgress - prevTargetVal) / (float)(mission.Data.targets[currentTargetIndex + 1] - prevTargetVal) * ITEM_GAP;
 			}
 			// The line length is the indicator depth minus OFFSET_Y. In the example above that is
 			// 712.5 - 105 = 607.5. With progress 0 it is -105 + -105, so zero length.
@@ -691,7 +691,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				// Shows the first reward that is reached but not yet claimed. If there is none, it
 				// falls back to CompletedRounds clamped to the last target.
 				for (int i = 0; i < mission.Data.targets.Length; i++) {
-					if (mission.CurrentProgress < (int)mission.Data.targets[i]) {
+					if (mission.CurrentProgress < mission.Data.targets[i]) {
 						continue;
 					} else {
 						if (!mission.RewardsClaimed[i]) {
@@ -701,15 +701,15 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 					}
 				}
 
-				if (mission.CurrentProgress < (int)mission.Data.targets[lastIndex]) {
-					item.UpdateData(mission.Data.rewards[lastIndex], (int)mission.Data.targets[lastIndex], lastIndex);
+				if (mission.CurrentProgress < mission.Data.targets[lastIndex]) {
+					item.UpdateData(mission.Data.rewards[lastIndex], mission.Data.targets[lastIndex], lastIndex);
 					item.SetStateNotAvailable();
 				} else {
 					if (!mission.RewardsClaimed[lastIndex]) {
-						item.UpdateData(mission.Data.rewards[lastIndex], (int)mission.Data.targets[lastIndex], lastIndex);
+						item.UpdateData(mission.Data.rewards[lastIndex], mission.Data.targets[lastIndex], lastIndex);
 						item.SetStateAvailable();
 					} else {
-						item.UpdateData(mission.Data.rewards[lastIndex], (int)mission.Data.targets[lastIndex], lastIndex);
+						item.UpdateData(mission.Data.rewards[lastIndex], mission.Data.targets[lastIndex], lastIndex);
 						item.SetStateClaimed();
 					}
 				}
@@ -723,7 +723,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 					endlessRewardIndex = mission.Data.targets.Length - 1;
 				}
 
-				item.InitEndlessPart((int)mission.Data.targets[endlessRewardIndex]);
+				item.InitEndlessPart(mission.Data.targets[endlessRewardIndex]);
 
 				// Pins the indicator to the second item slot: 2 * -270 - 105 = -645. This is the
 				// same y as the endless item and the transition's move target.
