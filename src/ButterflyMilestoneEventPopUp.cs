@@ -673,7 +673,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				// way to the next target. Example: targets 10, 20, 40 and progress 25 give
 				// currentTargetIndex 1, diffY = 2 * -270 - 105 = -645, then (25 - 20) / (40 - 20)
 				// * 270 = 67.5 more, so -712.5.
-				diffY -= (float)(mission.CurrentProgress - prevTargetVal) / (float)(mission.Data.targets[currentTargetIndex + 1] - prevTargetVal) * ITEM_GAP;
+				diffY -= (mission.CurrentProgress - prevTargetVal) / (mission.Data.targets[currentTargetIndex + 1] - prevTargetVal) * ITEM_GAP;
 			}
 			// The line length is the indicator depth minus OFFSET_Y. In the example above that is
 			// 712.5 - 105 = 607.5. With progress 0 it is -105 + -105, so zero length.
@@ -795,7 +795,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 		}
 
 		float height = rewardsScrollableArea.ContentLength - rewardsScrollableArea.VisibleAreaLength;
-		float children = (float)scrollIndex * ITEM_GAP;
+		float children = scrollIndex * ITEM_GAP;
 
 		rewardsScrollableArea.Value = children / height;
 	}
