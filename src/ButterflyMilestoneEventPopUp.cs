@@ -552,7 +552,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 
 					// An empty RewardsClaimed array also counts as all claimed. The coroutine runs
 					// on UIManager, so deactivating this popup's GameObject does not stop it.
-					if (CheckBoolArr(mission.RewardsClaimed)) {
+					if (AreAllClaimed(mission.RewardsClaimed)) {
 						closeButton.enabled = false;
 						MonoSingleton<UIManager>.Instance.StartCoroutine(WaitUntilMissionComplete());
 					}
@@ -570,9 +570,9 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 		MonoSingleton<GameManager>.Instance.AutoPlayEffects = true;
 	}
 
-	private bool CheckBoolArr(bool[] isAllClaimed) {
-		for (int i = 0; i < isAllClaimed.Length; i++) {
-			if (!isAllClaimed[i]) {
+	private bool AreAllClaimed(bool[] rewardsClaimed) {
+		for (int i = 0; i < rewardsClaimed.Length; i++) {
+			if (!rewardsClaimed[i]) {
 				return false;
 			}
 		}
