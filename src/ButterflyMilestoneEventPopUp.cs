@@ -531,11 +531,11 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 						case RewardItemData.RewardType.FortuneGem:
 						isPlayingEffect = true;
 
-						List<CrystalData> newAcquiredCrystals2 = MonoSingleton<CrystalManager>.Instance.GetNewAcquiredCrystals();
+						List<CrystalData> fortuneGemCrystals = MonoSingleton<CrystalManager>.Instance.GetNewAcquiredCrystals();
 						MonoSingleton<CrystalManager>.Instance.ResetNewAcquiredCrystals();
 
 						CapBurstingChestEffect capBurstingEffect = (MonoSingleton<EffectsManager>.Instance.GetSceneEffect(EffectsManager.Effects.GemBox)) as CapBurstingChestEffect;
-						capBurstingEffect.SetCrystalDataList(newAcquiredCrystals2);
+						capBurstingEffect.SetCrystalDataList(fortuneGemCrystals);
 						MonoSingleton<EffectsManager>.Instance.PlayEffect(EffectsManager.Effects.GemBox, onComplete: delegate {
 							OnCompleteRewardEffect();
 						});
@@ -794,9 +794,9 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 			scrollIndex = 2;
 		}
 
-		float height = rewardsScrollableArea.ContentLength - rewardsScrollableArea.VisibleAreaLength;
-		float children = scrollIndex * ITEM_GAP;
+		float scrollableRange = rewardsScrollableArea.ContentLength - rewardsScrollableArea.VisibleAreaLength;
+		float scrollOffset = scrollIndex * ITEM_GAP;
 
-		rewardsScrollableArea.Value = children / height;
+		rewardsScrollableArea.Value = scrollOffset / scrollableRange;
 	}
 }
