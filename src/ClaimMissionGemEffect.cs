@@ -119,18 +119,18 @@ public class ClaimMissionGemEffect : VisualEffect
 			sequence.InsertCallback(num, delegate
 			{
 				// The remainder goes one each to the first particles: 7 gems over 3 gives 3, 2, 2.
-				int num4 = this.gemAmount / this.gemCount;
-				int num5 = this.gemAmount % this.gemCount;
+				int gemsPerParticle = this.gemAmount / this.gemCount;
+				int remainder = this.gemAmount % this.gemCount;
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("GemParticle");
 				for (int j = 0; j < this.gemCount; j++)
 				{
 					GameObject gameObject2 = pool.RequestObject();
 					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					GemParticle component3 = gameObject2.GetComponent<GemParticle>();
-					component3.amount = num4;
-					if (j < num5)
+					GemParticle gemParticle = gameObject2.GetComponent<GemParticle>();
+					gemParticle.amount = gemsPerParticle;
+					if (j < remainder)
 					{
-						component3.amount++;
+						gemParticle.amount++;
 					}
 					component2.OnTargetReached += this.GemParticleTargetReached;
 					component2.transform.position = this.thisTransform.position;
@@ -162,8 +162,8 @@ public class ClaimMissionGemEffect : VisualEffect
 				{
 					GameObject gameObject2 = pool.RequestObject();
 					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					CrystalParticle component3 = gameObject2.GetComponent<CrystalParticle>();
-					component3.SetCrystal(this.crystalDataList[j]);
+					CrystalParticle crystalParticle = gameObject2.GetComponent<CrystalParticle>();
+					crystalParticle.SetCrystal(this.crystalDataList[j]);
 					component2.transform.position = this.thisTransform.position;
 					if (this.crystalDestination != null)
 					{
@@ -247,20 +247,20 @@ public class ClaimMissionGemEffect : VisualEffect
 				// Trophy particles grow more slowly than the amount: up to 20 gives half, up to
 				// 400 gives 10 + n/20, and above that 30 + n/50. So 1 gives 0, 20 gives 10, 400
 				// gives 30, 401 gives 38 and 1000 gives 50.
-				int num6 = 0;
+				int trophyParticleCount = 0;
 				if (this.trophyAmount <= 20)
 				{
-					num6 = this.trophyAmount / 2;
+					trophyParticleCount = this.trophyAmount / 2;
 				}
 				else if (this.trophyAmount <= 400)
 				{
-					num6 = 10 + this.trophyAmount / 20;
+					trophyParticleCount = 10 + this.trophyAmount / 20;
 				}
 				else
 				{
-					num6 = 30 + this.trophyAmount / 50;
+					trophyParticleCount = 30 + this.trophyAmount / 50;
 				}
-				for (int j = 0; j < num6; j++)
+				for (int j = 0; j < trophyParticleCount; j++)
 				{
 					GameObject gameObject2 = pool.RequestObject();
 					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
