@@ -113,10 +113,10 @@ public class ClaimMissionGemEffect : VisualEffect
 		// Start time of the next wave. Each reward type that is present adds 0.5 s, and absent
 		// types leave no gap. With only gems and trophies: gems at 0.5, trophies at 1.0, tutorial
 		// at 2.5.
-		float num = 0.5f;
+		float waveTime = 0.5f;
 		if (this.gemAmount > 0)
 		{
-			sequence.InsertCallback(num, delegate
+			sequence.InsertCallback(waveTime, delegate
 			{
 				// The remainder goes one each to the first particles: 7 gems over 3 gives 3, 2, 2.
 				int gemsPerParticle = this.gemAmount / this.gemCount;
@@ -151,11 +151,11 @@ public class ClaimMissionGemEffect : VisualEffect
 					gameObject2.SetActive(true);
 				}
 			});
-			num += 0.5f;
+			waveTime += 0.5f;
 		}
 		if (this.crystalDataList != null && this.crystalDataList.Count > 0)
 		{
-			sequence.InsertCallback(num, delegate
+			sequence.InsertCallback(waveTime, delegate
 			{
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("CrystalParticle");
 				for (int j = 0; j < this.crystalDataList.Count; j++)
@@ -182,11 +182,11 @@ public class ClaimMissionGemEffect : VisualEffect
 					gameObject2.SetActive(true);
 				}
 			});
-			num += 0.5f;
+			waveTime += 0.5f;
 		}
 		if (this.skillPointAmount > 0)
 		{
-			sequence.InsertCallback(num, delegate
+			sequence.InsertCallback(waveTime, delegate
 			{
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("SkillPointParticle");
 				// One particle per skill point, and likewise one per chest below.
@@ -210,11 +210,11 @@ public class ClaimMissionGemEffect : VisualEffect
 					gameObject2.SetActive(true);
 				}
 			});
-			num += 0.5f;
+			waveTime += 0.5f;
 		}
 		if (this.chestAmount > 0)
 		{
-			sequence.InsertCallback(num, delegate
+			sequence.InsertCallback(waveTime, delegate
 			{
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("ChestParticle");
 				for (int j = 0; j < this.chestAmount; j++)
@@ -237,11 +237,11 @@ public class ClaimMissionGemEffect : VisualEffect
 					gameObject2.SetActive(true);
 				}
 			});
-			num += 0.5f;
+			waveTime += 0.5f;
 		}
 		if (this.trophyAmount > 0)
 		{
-			sequence.InsertCallback(num, delegate
+			sequence.InsertCallback(waveTime, delegate
 			{
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("TrophyParticle");
 				// Trophy particles grow more slowly than the amount: up to 20 gives half, up to
@@ -280,10 +280,10 @@ public class ClaimMissionGemEffect : VisualEffect
 					gameObject2.SetActive(true);
 				}
 			});
-			num += 0.5f;
+			waveTime += 0.5f;
 		}
 		// Fires one second after the last wave starts, whether or not the particles have landed.
-		sequence.InsertCallback(num + 1f, delegate
+		sequence.InsertCallback(waveTime + 1f, delegate
 		{
 			MonoSingleton<GameManager>.Instance.TriggerTutorial();
 		});
