@@ -54,17 +54,17 @@ public class ClaimAchievementGemEffect : VisualEffect
 		{
 			this.gemCount = this.gemAmount;
 		}
-		int num = this.gemAmount / this.gemCount;
-		int num2 = this.gemAmount % this.gemCount;
+		int gemsPerParticle = this.gemAmount / this.gemCount;
+		int remainder = this.gemAmount % this.gemCount;
 		for (int i = 0; i < this.gemCount; i++)
 		{
 			GameObject gameObject = this.particlePool.RequestObject();
 			ExplosionParticle component = gameObject.GetComponent<ExplosionParticle>();
-			GemParticle component2 = gameObject.GetComponent<GemParticle>();
-			component2.amount = num;
-			if (i < num2)
+			GemParticle gemParticle = gameObject.GetComponent<GemParticle>();
+			gemParticle.amount = gemsPerParticle;
+			if (i < remainder)
 			{
-				component2.amount++;
+				gemParticle.amount++;
 			}
 			component.OnTargetReached += this.ParticleTargetReached;
 			component.transform.position = this.thisTransform.position;
