@@ -58,21 +58,21 @@ public class ClaimAchievementGemEffect : VisualEffect
 		int remainder = this.gemAmount % this.gemCount;
 		for (int i = 0; i < this.gemCount; i++)
 		{
-			GameObject gameObject = this.particlePool.RequestObject();
-			ExplosionParticle component = gameObject.GetComponent<ExplosionParticle>();
-			GemParticle gemParticle = gameObject.GetComponent<GemParticle>();
+			GameObject particleObject = this.particlePool.RequestObject();
+			ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+			GemParticle gemParticle = particleObject.GetComponent<GemParticle>();
 			gemParticle.amount = gemsPerParticle;
 			if (i < remainder)
 			{
 				gemParticle.amount++;
 			}
-			component.OnTargetReached += this.ParticleTargetReached;
-			component.transform.position = this.thisTransform.position;
-			component.SetTarget(this.gemIcon);
+			particle.OnTargetReached += this.ParticleTargetReached;
+			particle.transform.position = this.thisTransform.position;
+			particle.SetTarget(this.gemIcon);
 			Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 			Vector3 direction = rotation * Vector3.up;
-			component.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
-			gameObject.SetActive(true);
+			particle.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
+			particleObject.SetActive(true);
 		}
 	}
 
