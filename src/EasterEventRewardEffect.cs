@@ -61,7 +61,7 @@ public class EasterEventRewardEffect : VisualEffect
 			this.pearlIconObject.SetActiveWithCheck(true);
 			this.gemIconObject.SetActiveWithCheck(false);
 			this.genePointIconObject.SetActiveWithCheck(false);
-			this.currencyAmountText.SetText(string.Format("x{0}", this.gemAmount.ToString()), true);
+			this.currencyAmountText.SetText(string.Format(AMOUNT_FORMAT, this.gemAmount.ToString()), true);
 			sequence.Append(this.currencyGlowEffectContainer.DOScale(1f, 0.3f)).Join(this.currencyIconContainer.DOScale(1f, 0.3f)).AppendInterval(1f);
 			MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.ARTIFACT_BOUGHT, false, 1f);
 			break;
@@ -76,7 +76,7 @@ public class EasterEventRewardEffect : VisualEffect
 				this.pearlIconObject.SetActiveWithCheck(false);
 				this.gemIconObject.SetActiveWithCheck(true);
 				this.genePointIconObject.SetActiveWithCheck(false);
-				this.currencyAmountText.SetText(string.Format("x{0}", this.crystalAmount.ToString()), true);
+				this.currencyAmountText.SetText(string.Format(AMOUNT_FORMAT, this.crystalAmount.ToString()), true);
 			}).Append(this.currencyGlowEffectContainer.DOScale(1f, 0.3f)).Join(this.currencyIconContainer.DOScale(1f, 0.3f));
 			MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.ARTIFACT_BOUGHT, false, 1f);
 			break;
@@ -89,7 +89,7 @@ public class EasterEventRewardEffect : VisualEffect
 				this.pearlIconObject.SetActiveWithCheck(false);
 				this.gemIconObject.SetActiveWithCheck(false);
 				this.genePointIconObject.SetActiveWithCheck(true);
-				this.currencyAmountText.SetText(string.Format("x{0}", this.skillPointAmount.ToString()), true);
+				this.currencyAmountText.SetText(string.Format(AMOUNT_FORMAT, this.skillPointAmount.ToString()), true);
 			}).Append(this.currencyGlowEffectContainer.DOScale(1f, 0.3f)).Join(this.currencyIconContainer.DOScale(1f, 0.3f));
 			MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.ARTIFACT_BOUGHT, false, 1f);
 			break;
