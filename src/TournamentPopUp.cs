@@ -482,11 +482,11 @@ public class TournamentPopUp : PopUp {
 
     leaderboardItems = new TournamentLeaderboardItem[LEADERBOARD_MAX_ITEMS];
     for (int i = 0; i < leaderboardItems.Length; i++) {
-      var obj = GameObject.Instantiate(leaderboardItemPrefab);
-      obj.SetActiveWithCheck(true);
-      obj.transform.SetParent(leaderboardItemContainer);
+      var itemGameObject = GameObject.Instantiate(leaderboardItemPrefab);
+      itemGameObject.SetActiveWithCheck(true);
+      itemGameObject.transform.SetParent(leaderboardItemContainer);
 
-      var item = obj.GetComponent<TournamentLeaderboardItem>();
+      var item = itemGameObject.GetComponent<TournamentLeaderboardItem>();
       leaderboardItems[i] = item;
     }
   }
