@@ -78,8 +78,8 @@ public class TournamentClaimOldPopUp : PopUp
         {
             return;
         }
-        TournamentManager.TournamentRankingData data = MonoSingleton<TournamentManager>.Instance.RankingsList[MonoSingleton<TournamentManager>.Instance.PlayerCurrentRankingIndex];
-        MonoSingleton<GameManager>.Instance.ShareFacebookTournamentResult(data.rank, data.progress);
+        TournamentManager.TournamentRankingData playerData = MonoSingleton<TournamentManager>.Instance.RankingsList[MonoSingleton<TournamentManager>.Instance.PlayerCurrentRankingIndex];
+        MonoSingleton<GameManager>.Instance.ShareFacebookTournamentResult(playerData.rank, playerData.progress);
     }
 
     private void ClaimRewardButtonClickHandler()
