@@ -639,7 +639,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 		List<EventMissionItem> itemList = eventMissionItemList;
 
 		int currentTargetIndex = -1;
-		float diffY = 0;
+		float indicatorY = 0;
 
 		// The primary layout is also used while the endless item does not exist yet. This happens
 		// between the primary mission completing and step 7 of TransitionSequence. mission is
@@ -661,7 +661,7 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				}
 			}
 
-			diffY = (currentTargetIndex + 1) * -ITEM_GAP + OFFSET_Y;
+			indicatorY = (currentTargetIndex + 1) * -ITEM_GAP + OFFSET_Y;
 			// Once every target is reached there is no next target, so the indicator stays on the
 			// last item with no fractional part.
 			if (currentTargetIndex < itemList.Count - 1) {
@@ -671,13 +671,13 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				}
 				// Moves the indicator down past the last reached milestone by the fraction of the
 				// way to the next target. Example: targets 10, 20, 40 and progress 25 give
-				// currentTargetIndex 1, diffY = 2 * -270 - 105 = -645, then (25 - 20) / (40 - 20)
+				// currentTargetIndex 1, indicatorY = 2 * -270 - 105 = -645, then (25 - 20) / (40 - 20)
 				// * 270 = 67.5 more, so -712.5.
-				diffY -= (mission.CurrentProgress - prevTargetVal) / (mission.Data.targets[currentTargetIndex + 1] - prevTargetVal) * ITEM_GAP;
+				indicatorY -= (mission.CurrentProgress - prevTargetVal) / (mission.Data.targets[currentTargetIndex + 1] - prevTargetVal) * ITEM_GAP;
 			}
 			// The line length is the indicator depth minus OFFSET_Y. In the example above that is
 			// 712.5 - 105 = 607.5. With progress 0 it is -105 + -105, so zero length.
-			highlightLine.SetDimensionY(-diffY + OFFSET_Y);
+			highlightLine.SetDimensionY(-indicatorY + OFFSET_Y);
 		} else {
 			// Endless
 			if (eventMissionItemEndlessList.Count >= 1) {
@@ -728,13 +728,13 @@ public class ButterflyMilestoneEventPopUp : PopUp {
 				// Pins the indicator to the second item slot: 2 * -270 - 105 = -645. This is the
 				// same y as the endless item and the transition's move target.
 				currentTargetIndex = 1;
-				diffY = (currentTargetIndex + 1) * -ITEM_GAP + OFFSET_Y;
+				indicatorY = (currentTargetIndex + 1) * -ITEM_GAP + OFFSET_Y;
 
 				highlightLine.SetDimensionY(0);
 			}
 		}
 
-		currentProgressIndicatorTransform.SetLocalPositionY(diffY);
+		currentProgressIndicatorTransform.SetLocalPositionY(indicatorY);
 		currentProgressAmountText.SetText(mission.CurrentProgress.ToString());
 	}
 
