@@ -614,35 +614,35 @@ public class AncientBingoUI : MonoBehaviour
 	void GetNewBingoItem()
 	{
 
-		var itemIndex = MonoSingleton<MonthlySkillManager>.Instance.ActivateNextSkill();
+		var newSkill = MonoSingleton<MonthlySkillManager>.Instance.ActivateNextSkill();
 		// Saves straight after activation, so the revealed cell persists even if the animation
 		// never finishes.
 		MonoSingleton<GameManager>.Instance.SaveGame(true);
 
 		// Lines completed by this cell are read now, before any callback runs.
-		var lines = MonoSingleton<MonthlySkillManager>.Instance.MonthlyBingoCard.GetCompletedLines(itemIndex.ItemIndex);
+		var lines = MonoSingleton<MonthlySkillManager>.Instance.MonthlyBingoCard.GetCompletedLines(newSkill.ItemIndex);
 		var newBingoItem = (MonoSingleton<EffectsManager>.Instance.GetSceneEffect(EffectsManager.Effects.NewBingoItem) as NewBingoItemEffect);
 
-		var itemPosition = bingoItemUiDict[itemIndex.ItemIndex].myTransform.position;
+		var itemPosition = bingoItemUiDict[newSkill.ItemIndex].myTransform.position;
 		// Moves the effect 0.1 along negative z, the same direction the cells use to sit over the
 		// container.
 		itemPosition.z -= 0.1f;
 
-		var finalBingoItemPosition = bingoButton.transform.position;
+		var bingoButtonPosition = bingoButton.transform.position;
 		// One unit along negative z from the effect overlay.
-		finalBingoItemPosition.z = newBingoItem.Overlay.transform.position.z - 1;
-		newBingoItem.SetBingoItem(itemIndex, itemPosition,
-			finalBingoItemPosition,
+		bingoButtonPosition.z = newBingoItem.Overlay.transform.position.z - 1;
+		newBingoItem.SetBingoItem(newSkill, itemPosition,
+			bingoButtonPosition,
 			MonoSingleton<MonthlySkillManager>.Instance.FinalSkill.UpgradeLevel > 1,
 			true,
 			false,
-			itemIndex.SkillType == MonthlySkillSettings.SkillType.Memory
+			newSkill.SkillType == MonthlySkillSettings.SkillType.Memory
 			);
 		// Every step below waits for the fly-in effect to finish.
 		MonoSingleton<EffectsManager>.Instance.PlayEffect(EffectsManager.Effects.NewBingoItem, null, null, null, null, false, () =>
 		{
 			// Update ui
-			bingoItemUiDict[itemIndex.ItemIndex].UpdateUI();
+			bingoItemUiDict[newSkill.ItemIndex].UpdateUI();
 			UpdateBingoCount();
 
 			if (lines.Length > 0)
@@ -691,7 +691,7 @@ public class AncientBingoUI : MonoBehaviour
 								lootbox.transform.DOPunchScale(Vector3.one * 0.1f, 0.3f, 1);
 
 								// Play Boosted effects
-								if (itemIndex.IsActivated && itemIndex.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
+								if (newSkill.IsActivated && newSkill.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
 								{
 									UpdateBoostedRuneEffect();
 									UpdateBingoUiStateClean();
@@ -714,7 +714,7 @@ public class AncientBingoUI : MonoBehaviour
 				PlayFinalBingoAppearEffect(1f);
 
 				// Play Boosted effects
-				if (itemIndex.IsActivated && itemIndex.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
+				if (newSkill.IsActivated && newSkill.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
 				{
 					UpdateBoostedRuneEffect();
 					UpdateBingoUiStateClean();
