@@ -128,11 +128,11 @@ public class AncientBingoUI : MonoBehaviour
 	/// <summary>
 	/// Toggles the mini popup button. If active == false then the button will no longer show popup.
 	/// </summary>
-	/// <param name="isAtive"></param>
+	/// <param name="isActive"></param>
 	/// <param name="button"></param>
-	private void ToggleMiniPopup(bool isAtive, MiniPopupButton button)
+	private void ToggleMiniPopup(bool isActive, MiniPopupButton button)
 	{
-		button.IsMyPopupEnabled = isAtive;
+		button.IsMyPopupEnabled = isActive;
 	}
     #endregion
 
