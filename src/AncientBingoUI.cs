@@ -220,7 +220,7 @@ public class AncientBingoUI : MonoBehaviour
 	private void UpdateLootboxUI()
     {
 		UpdateLootboxAlertText();
-		UpdateLootboxMpoup();
+		UpdateLootboxMPopup();
     }
 
 	private void UpdateBingoBtnUI()
@@ -232,7 +232,7 @@ public class AncientBingoUI : MonoBehaviour
 	private void UpdateMpopups()
     {
 		UpdateBingoMPopup();
-		UpdateLootboxMpoup();
+		UpdateLootboxMPopup();
     }
 
 	private void UpdateContentUI()
@@ -243,7 +243,7 @@ public class AncientBingoUI : MonoBehaviour
 	/// <summary>
 	/// Disable Mpopup if we have reward avaiable on lootbox, due to reedred hand.
 	/// </summary>
-	private void UpdateLootboxMpoup()
+	private void UpdateLootboxMPopup()
     {
 		if (MonoSingleton<MonthlySkillManager>.Instance.ChestsAvailable > 0)
         {
