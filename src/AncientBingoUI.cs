@@ -774,12 +774,12 @@ public class AncientBingoUI : MonoBehaviour
 				break;
 			case RewardItemData.RewardType.GoldByMonster:
 				{
-					PlayerSystem.Instance.AddDisplayedGold((BigNumber)rewardResult.amount);
+					PlayerSystem.Instance.AddDisplayedGold(rewardResult.amount);
 				}
 				break;
 			case RewardItemData.RewardType.Relic:
 				{
-					PlayerSystem.Instance.AddDisplayedRelics((BigNumber)rewardResult.amount);
+					PlayerSystem.Instance.AddDisplayedRelics(rewardResult.amount);
 				}
 				break;
 			case RewardItemData.RewardType.Crystal:
@@ -800,7 +800,7 @@ public class AncientBingoUI : MonoBehaviour
 		lootboxPosition.y += 100;
 		chestReward.SetParams(chestPosition, lootboxPosition, 0);
 		chestReward.SetNextEffect(chestItemEffect);
-		chestItemEffect.SetParams(chestPosition, rewardItemSpriteData, chestItemEffect.GetMultiplyFormat((int)rewardData.amount));
+		chestItemEffect.SetParams(chestPosition, rewardItemSpriteData, chestItemEffect.GetMultiplyFormat(rewardData.amount));
 		chestReward.PlayEffect(() =>
 		{
 			UpdateLootboxUI();
