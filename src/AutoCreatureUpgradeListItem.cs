@@ -549,10 +549,10 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		}
 		if (slot.IsNextSkillRequirementMet && slot.NextCreatureSkill != null && !slot.IsVeteran)
 		{
-			BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureSkillCost(slot, slot.NextCreatureSkillLevelRequirement);
-			learnSkillButton.UpdateCostText(bigNumber);
+			BigNumber skillCost = FormulaCalculations.CalculateAutoCreatureSkillCost(slot, slot.NextCreatureSkillLevelRequirement);
+			learnSkillButton.UpdateCostText(skillCost);
 			learnSkillButton.UpdateButtonText2(slot.NextCreatureSkill.Name);
-			if (bigNumber <= PlayerSystem.Instance.DisplayedGold)
+			if (skillCost <= PlayerSystem.Instance.DisplayedGold)
 			{
 				learnSkillButton.IsEnabled = true;
 				learnSkillButton.setAllTextColor(Color.white);
@@ -569,11 +569,11 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 	{
 		if (slot.IsEvolveRequirementMet)
 		{
-			BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureEvolutionCost(slot, slot.EvolveLevel);
+			BigNumber evolutionCost = FormulaCalculations.CalculateAutoCreatureEvolutionCost(slot, slot.EvolveLevel);
 			// Bulk level-ups are hidden while evolving is offered.
 			extraUpgradeButtonsContainer.SetActive(false);
-			evolveButton.UpdateCostText(bigNumber);
-			if (bigNumber <= PlayerSystem.Instance.DisplayedGold)
+			evolveButton.UpdateCostText(evolutionCost);
+			if (evolutionCost <= PlayerSystem.Instance.DisplayedGold)
 			{
 				evolveButton.IsEnabled = true;
 				evolveButton.setAllTextColor(Color.white);
@@ -646,14 +646,14 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		{
 			return;
 		}
-		BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureSkillCost(ownerSlot, ownerSlot.NextCreatureSkillLevelRequirement);
+		BigNumber skillCost = FormulaCalculations.CalculateAutoCreatureSkillCost(ownerSlot, ownerSlot.NextCreatureSkillLevelRequirement);
 		// The cost must be covered by both the displayed and the actual gold. Both are reduced by
 		// the same amount.
-		if (!(bigNumber > PlayerSystem.Instance.DisplayedGold) && !(bigNumber > PlayerSystem.Instance.Gold))
+		if (!(skillCost > PlayerSystem.Instance.DisplayedGold) && !(skillCost > PlayerSystem.Instance.Gold))
 		{
 			AutoCreatureSystem.Instance.LearnNextSkill(ownerSlot);
-			PlayerSystem.Instance.AddGold(-bigNumber);
-			PlayerSystem.Instance.AddDisplayedGold(-bigNumber);
+			PlayerSystem.Instance.AddGold(-skillCost);
+			PlayerSystem.Instance.AddDisplayedGold(-skillCost);
 			MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedQueenSkillsLearned);
 			// After learning, CurrentSkillUnlock - 1 is the icon of the skill just learned. The
 			// offset moves the effect half an icon (27.6) right and one icon (55.2) down.
@@ -669,12 +669,12 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 	{
 		if (!ownerSlot.IsEvolved)
 		{
-			BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureEvolutionCost(ownerSlot, ownerSlot.EvolveLevel);
-			if (!(bigNumber > PlayerSystem.Instance.DisplayedGold) && !(bigNumber > PlayerSystem.Instance.Gold))
+			BigNumber evolutionCost = FormulaCalculations.CalculateAutoCreatureEvolutionCost(ownerSlot, ownerSlot.EvolveLevel);
+			if (!(evolutionCost > PlayerSystem.Instance.DisplayedGold) && !(evolutionCost > PlayerSystem.Instance.Gold))
 			{
 				ownerSlot.Evolve();
-				PlayerSystem.Instance.AddGold(-bigNumber);
-				PlayerSystem.Instance.AddDisplayedGold(-bigNumber);
+				PlayerSystem.Instance.AddGold(-evolutionCost);
+				PlayerSystem.Instance.AddDisplayedGold(-evolutionCost);
 				UpdateCreatureSkills(ownerSlot);
 				// Refreshes are deferred through the flags to the next late update. The skill
 				// icons are updated at once.
