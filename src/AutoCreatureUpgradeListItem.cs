@@ -247,8 +247,8 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		Init();
 		// Family name, then the name color code, " : " and the creature name, then white again for
 		// following text.
-		string text = string.Format("{0}{2} : {1}{3}", ownerSlot.CreatureFamilyNameColored, ownerSlot.CreatureName, MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode());
-		UpdateNameText(text);
+		string displayName = string.Format("{0}{2} : {1}{3}", ownerSlot.CreatureFamilyNameColored, ownerSlot.CreatureName, MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode());
+		UpdateNameText(displayName);
 		UpdateCreatureThumbnail(ownerSlot.CreatureThumbnailSprite);
 		if (!ownerSlot.IsEvolved)
 		{
@@ -415,12 +415,12 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		{
 			return;
 		}
-		string text = Language.Get("ui_textformat_increasedps", "Game");
+		string increaseDpsFormat = Language.Get("ui_textformat_increasedps", "Game");
 		BigNumber dpsIncrease = FormulaCalculations.CalculateCreatureDamage(slot, (int)slot.Level + 1, true);
 		// Shows the gain, not the total: damage at the next level minus the current final DPS.
 		dpsIncrease -= slot.FinalDPS;
 		upgradeButton.UpdateGoldText(nextUpgradeCost);
-		upgradeButton.UpdateButtonText2(string.Format(text, NumberUtils.ToGameDisplayString(dpsIncrease)));
+		upgradeButton.UpdateButtonText2(string.Format(increaseDpsFormat, NumberUtils.ToGameDisplayString(dpsIncrease)));
 		if (PlayerSystem.Instance.DisplayedGold >= nextUpgradeCost)
 		{
 			upgradeButton.IsEnabled = true;
