@@ -343,14 +343,14 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 			iconObject.transform.SetParent(skillIconContainer);
 			// 58.2 is SKILL_ICON_SIZE plus SKILL_ICON_SPACING (55.2 + 3), the step between icon
 			// positions.
-			iconObject.transform.localPosition = new Vector3((float)i * 58.2f, 0f, 0f);
+			iconObject.transform.localPosition = new Vector3(i * 58.2f, 0f, 0f);
 			iconSprite.SetSprite(slot.CreatureSkills[i].activeSprite);
 			skillIcons[i] = iconSprite;
 		}
 		GameObject evolutionIconObject = UnityEngine.Object.Instantiate(skillIconPrefab);
 		tk2dBaseSprite evolutionIconSprite = evolutionIconObject.GetComponent<tk2dBaseSprite>();
 		evolutionIconObject.transform.SetParent(skillIconContainer);
-		evolutionIconObject.transform.localPosition = new Vector3((float)slot.CreatureSkills.Length * 58.2f, 0f, 0f);
+		evolutionIconObject.transform.localPosition = new Vector3(slot.CreatureSkills.Length * 58.2f, 0f, 0f);
 		evolutionIconSprite.SetSprite(MonoSingleton<SpriteSettingManager>.Instance.uiQueenEvolutionSprite);
 		skillIcons[slot.CreatureSkills.Length] = evolutionIconSprite;
 		UpdateCreatureSkills(slot);
@@ -394,7 +394,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		}
 		// Centres the level hint on the next icon slot: for CurrentSkillUnlock 2, 2 * 58.2 + 27.6
 		// = 144 in container space.
-		nextSkillText.transform.SetPositionX(skillIconContainer.TransformPoint((float)slot.CurrentSkillUnlock * 58.2f + 27.6f, 0f, 0f).x);
+		nextSkillText.transform.SetPositionX(skillIconContainer.TransformPoint(slot.CurrentSkillUnlock * 58.2f + 27.6f, 0f, 0f).x);
 		if (slot.NextCreatureSkill != null)
 		{
 			nextSkillText.SetText(string.Format(Language.Get("ui_textformat_level_2lines", "Game"), slot.NextCreatureSkillLevelRequirement));
@@ -479,7 +479,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 				// A shortfall on level j turns the current tier into a max tier of j levels. This
 				// happens only when j reaches half the tier's target, or j is 2 to 4 for the first
 				// tier. For example, 3 affordable levels still yield a "max +3" button.
-				if (j >= Mathf.RoundToInt((float)tierLevels[tierIndex] * 0.5f) || (j > 1 && j < 5))
+				if (j >= Mathf.RoundToInt(tierLevels[tierIndex] * 0.5f) || (j > 1 && j < 5))
 				{
 					tierLevels[tierIndex] = j;
 					// Subtracts the cost of level j itself, so the stored cost covers only levels
