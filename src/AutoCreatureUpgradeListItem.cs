@@ -658,7 +658,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 			// After learning, CurrentSkillUnlock - 1 is the icon of the skill just learned. The
 			// offset moves the effect half an icon (27.6) right and one icon (55.2) down.
 			Vector3 position = skillIcons[ownerSlot.CurrentSkillUnlock - 1].transform.position;
-			position += new Vector3(27.6f, -55.2f, 0f);
+			position += new Vector3(27.6f, -SKILL_ICON_SIZE, 0f);
 			MonoSingleton<EffectsManager>.Instance.PlayEffect(EffectsManager.Effects.Creature_LearnSkill, position, null, null, transform);
 			UpdateButtons();
 			UpdateCreatureSkills(ownerSlot);
