@@ -530,8 +530,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 				{
 					extraUpgradeButtons[l].UpdateButtonText2("+" + extraUpgradeButtons[l].upgradeLevels);
 				}
-				BigNumber value = tierCosts[l + tierOffset];
-				extraUpgradeButtons[l].UpdateGoldText(value);
+				extraUpgradeButtons[l].UpdateGoldText(tierCosts[l + tierOffset]);
 				extraUpgradeButtons[l].gameObject.SetActive(true);
 			}
 			else
