@@ -384,9 +384,9 @@ public class CoopMainPopUp : PopUp {
 		// With no rank up, the bar moves straight to the end value over twice the distance in
 		// seconds, but at least 1 s, e.g. 0.2 to 0.5 gives 0.6 s, raised to 1 s.
 		if (levelUpCount == 0) {
-			float tempDuration = (progressBarEndValue - startValue) * animationSpeedMultiplier * 2f;
-			tempDuration = Mathf.Max (tempDuration, 1f);
-			seq.Append (DOTween.To (() => playerExpProgressBar.Value, x => playerExpProgressBar.Value = x, progressBarEndValue, tempDuration));
+			float fillDuration = (progressBarEndValue - startValue) * animationSpeedMultiplier * 2f;
+			fillDuration = Mathf.Max (fillDuration, 1f);
+			seq.Append (DOTween.To (() => playerExpProgressBar.Value, x => playerExpProgressBar.Value = x, progressBarEndValue, fillDuration));
 		} else {
 			// Fill to 1 over the remaining fraction in seconds, pulse the chest, play the rank-up
 			// effect, then drop to 0. E.g. start 0.4 with two level-ups and end 0.3: 0.6 s fill,
