@@ -422,7 +422,7 @@ public class CoopMainPopUp : PopUp {
 	{
 		Sequence seq = DOTween.Sequence ();
 
-		int particles = 10;
+		int particleCount = 10;
 
 		// Kept in a field so the handler can reach it; a second explosion before the first
 		// particle lands replaces the pending callback.
@@ -431,11 +431,11 @@ public class CoopMainPopUp : PopUp {
 		// Ten particles are spawned 0.05 s apart, the last at 0.45 s. Each flies within 15 degrees
 		// either side of straight up, with force varied by up to the variance, e.g. 700 ± 200
 		// gives 500 to 900.
-		for (int i = 0; i < particles; i++) {
+		for (int i = 0; i < particleCount; i++) {
 			// A copy of i is taken because a for-loop variable is shared by every iteration;
 			// callbacks capturing i would all see 10 when they run, and no particle would ever
 			// subscribe below.
-			int j = i;
+			int particleIndex = i;
 
 			seq.InsertCallback (i * 0.05f, () => {
 				GameObject expParticle = MonoSingleton<ObjectPoolManager>.Instance.RequestObject ("ExpParticle");
@@ -443,14 +443,14 @@ public class CoopMainPopUp : PopUp {
 
 				particle.transform.position = startPosition;
 				particle.SetTarget (playerExpProgressBar.transform);
-				Quaternion q = Quaternion.AngleAxis (UnityEngine.Random.Range (startAngle, endAngle), Vector3.forward);
-				Vector3 dir = q * Vector3.up;
+				Quaternion rotation = Quaternion.AngleAxis (UnityEngine.Random.Range (startAngle, endAngle), Vector3.forward);
+				Vector3 dir = rotation * Vector3.up;
 				particle.SetExplosion (dir, explosionForce + UnityEngine.Random.Range (-explosionForceVariance, explosionForceVariance));
 				expParticle.SetActive (true);
 
 				// Only the first particle subscribes, so the callback runs once, when that
 				// particle reaches the bar, not once per particle.
-				if (j == 0) {
+				if (particleIndex == 0) {
 					particle.OnTargetReached += Particle_OnTargetReached;
 				}
 			});
