@@ -136,7 +136,7 @@ public class CrackerBomb : MonoBehaviour
 
         float duration = distance / speed;
 
-        Vector3 currentPos = normalizedDir * distance;
+        Vector3 offset = normalizedDir * distance;
 
         Sequence seq = DOTween.Sequence();
         seq.OnUpdate(() =>
@@ -144,7 +144,7 @@ public class CrackerBomb : MonoBehaviour
             OnAfterMouth(thresholdY);
         });
 
-        Vector3 middle = p0 + currentPos * 0.3f;
+        Vector3 middle = p0 + offset * 0.3f;
         seq.Insert(0, transform.DOMove(middle, 0.4f * duration, true));
 
         seq.Insert(0, transform.DOScale(new Vector3(1.7f, 1.7f, 1f), duration).SetEase(scalingCurve));
@@ -158,7 +158,7 @@ public class CrackerBomb : MonoBehaviour
         seq.Insert(0, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir), 0.4f * duration, RotateMode.WorldAxisAdd));
 
 
-        middle = p0 + currentPos * 0.8f;
+        middle = p0 + offset * 0.8f;
         seq.Insert(0.4f * duration, transform.DOMove(middle, 0.4f * duration, true));
 
         seq.Insert(0.4f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir * 0.7f), 0.4f * duration, RotateMode.WorldAxisAdd));
@@ -193,7 +193,7 @@ public class CrackerBomb : MonoBehaviour
         float duration = distance / speed;
 
         // Normalising then scaling back gives the full offset from start to target.
-        Vector3 currentPos = normalizedDir * distance;
+        Vector3 offset = normalizedDir * distance;
 
         Sequence seq = DOTween.Sequence().SetTarget(this);
         // Checked every frame so the layer switches as soon as the bomb drops below the threshold.
@@ -216,11 +216,11 @@ public class CrackerBomb : MonoBehaviour
 
         seq.Insert(0.8f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir * 0.1f), 0.2f * duration, RotateMode.WorldAxisAdd));
 
-        Vector3 jumpPos = p0 + currentPos * 0.3f;
+        Vector3 jumpPos = p0 + offset * 0.3f;
         // Snapping keeps positions on whole units.
         seq.Insert(0, transform.DOMove(jumpPos, 0.4f * duration, true));
 
-        jumpPos = p0 + currentPos * 0.8f;
+        jumpPos = p0 + offset * 0.8f;
         seq.Insert(0.4f * duration, transform.DOMove(jumpPos, 0.4f * duration, true));
 
         jumpPos = p2;
