@@ -150,24 +150,24 @@ public class CrackerBomb : MonoBehaviour
         seq.Insert(0, transform.DOScale(new Vector3(1.7f, 1.7f, 1f), duration).SetEase(scalingCurve));
 
 
-        int rotationDir = 0;
+        int spinAngle = 0;
 
-        rotationDir = UnityEngine.Random.Range(0, 2) == 0 ? UnityEngine.Random.Range(-230, -260) : UnityEngine.Random.Range(230, 260);
+        spinAngle = UnityEngine.Random.Range(0, 2) == 0 ? UnityEngine.Random.Range(-230, -260) : UnityEngine.Random.Range(230, 260);
 
-        rotationDir *= 3;
-        seq.Insert(0, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir), 0.4f * duration, RotateMode.WorldAxisAdd));
+        spinAngle *= 3;
+        seq.Insert(0, transform.DOBlendableRotateBy(new Vector3(0, 0, spinAngle), 0.4f * duration, RotateMode.WorldAxisAdd));
 
 
         middle = p0 + offset * 0.8f;
         seq.Insert(0.4f * duration, transform.DOMove(middle, 0.4f * duration, true));
 
-        seq.Insert(0.4f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir * 0.7f), 0.4f * duration, RotateMode.WorldAxisAdd));
+        seq.Insert(0.4f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, spinAngle * 0.7f), 0.4f * duration, RotateMode.WorldAxisAdd));
 
 
         middle = p2;
         seq.Insert(0.8f * duration, transform.DOMove(middle, 0.2f * duration, true));
 
-        seq.Insert(0.8f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir * 0.1f), 0.2f * duration, RotateMode.WorldAxisAdd));
+        seq.Insert(0.8f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, spinAngle * 0.1f), 0.2f * duration, RotateMode.WorldAxisAdd));
 
         seq.OnComplete(() =>
         {
@@ -204,17 +204,17 @@ public class CrackerBomb : MonoBehaviour
 
         seq.Insert(0, transform.DOScale(new Vector3(1.7f, 1.7f, 1f), duration).SetEase(scalingCurve));
 
-        int rotationDir = 0;
+        int spinAngle = 0;
 
-        rotationDir = UnityEngine.Random.Range(0, 2) == 0 ? UnityEngine.Random.Range(-230, -260) : UnityEngine.Random.Range(230, 260);
+        spinAngle = UnityEngine.Random.Range(0, 2) == 0 ? UnityEngine.Random.Range(-230, -260) : UnityEngine.Random.Range(230, 260);
 
         // Tripled spin; e.g. 240 gives 720 degrees in the first leg, then 504 and 72.
-        rotationDir *= 3;
-        seq.Insert(0, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir), 0.4f * duration, RotateMode.WorldAxisAdd));
+        spinAngle *= 3;
+        seq.Insert(0, transform.DOBlendableRotateBy(new Vector3(0, 0, spinAngle), 0.4f * duration, RotateMode.WorldAxisAdd));
 
-        seq.Insert(0.4f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir * 0.7f), 0.4f * duration, RotateMode.WorldAxisAdd));
+        seq.Insert(0.4f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, spinAngle * 0.7f), 0.4f * duration, RotateMode.WorldAxisAdd));
 
-        seq.Insert(0.8f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, rotationDir * 0.1f), 0.2f * duration, RotateMode.WorldAxisAdd));
+        seq.Insert(0.8f * duration, transform.DOBlendableRotateBy(new Vector3(0, 0, spinAngle * 0.1f), 0.2f * duration, RotateMode.WorldAxisAdd));
 
         Vector3 jumpPos = p0 + offset * 0.3f;
         // Snapping keeps positions on whole units.
