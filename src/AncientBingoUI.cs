@@ -128,11 +128,11 @@ public class AncientBingoUI : MonoBehaviour
 	/// <summary>
 	/// Toggles the mini popup button. If active == false then the button will no longer show popup.
 	/// </summary>
-	/// <param name="isAtive"></param>
+	/// <param name="isActive"></param>
 	/// <param name="button"></param>
-	private void ToggleMiniPopup(bool isAtive, MiniPopupButton button)
+	private void ToggleMiniPopup(bool isActive, MiniPopupButton button)
 	{
-		button.IsMyPopupEnabled = isAtive;
+		button.IsMyPopupEnabled = isActive;
 	}
     #endregion
 
@@ -220,7 +220,7 @@ public class AncientBingoUI : MonoBehaviour
 	private void UpdateLootboxUI()
     {
 		UpdateLootboxAlertText();
-		UpdateLootboxMpoup();
+		UpdateLootboxMPopup();
     }
 
 	private void UpdateBingoBtnUI()
@@ -232,7 +232,7 @@ public class AncientBingoUI : MonoBehaviour
 	private void UpdateMpopups()
     {
 		UpdateBingoMPopup();
-		UpdateLootboxMpoup();
+		UpdateLootboxMPopup();
     }
 
 	private void UpdateContentUI()
@@ -243,7 +243,7 @@ public class AncientBingoUI : MonoBehaviour
 	/// <summary>
 	/// Disable Mpopup if we have reward avaiable on lootbox, due to reedred hand.
 	/// </summary>
-	private void UpdateLootboxMpoup()
+	private void UpdateLootboxMPopup()
     {
 		if (MonoSingleton<MonthlySkillManager>.Instance.ChestsAvailable > 0)
         {
@@ -614,35 +614,35 @@ public class AncientBingoUI : MonoBehaviour
 	void GetNewBingoItem()
 	{
 
-		var itemIndex = MonoSingleton<MonthlySkillManager>.Instance.ActivateNextSkill();
+		var newSkill = MonoSingleton<MonthlySkillManager>.Instance.ActivateNextSkill();
 		// Saves straight after activation, so the revealed cell persists even if the animation
 		// never finishes.
 		MonoSingleton<GameManager>.Instance.SaveGame(true);
 
 		// Lines completed by this cell are read now, before any callback runs.
-		var lines = MonoSingleton<MonthlySkillManager>.Instance.MonthlyBingoCard.GetCompletedLines(itemIndex.ItemIndex);
+		var lines = MonoSingleton<MonthlySkillManager>.Instance.MonthlyBingoCard.GetCompletedLines(newSkill.ItemIndex);
 		var newBingoItem = (MonoSingleton<EffectsManager>.Instance.GetSceneEffect(EffectsManager.Effects.NewBingoItem) as NewBingoItemEffect);
 
-		var itemPosition = bingoItemUiDict[itemIndex.ItemIndex].myTransform.position;
+		var itemPosition = bingoItemUiDict[newSkill.ItemIndex].myTransform.position;
 		// Moves the effect 0.1 along negative z, the same direction the cells use to sit over the
 		// container.
 		itemPosition.z -= 0.1f;
 
-		var finalBingoItemPosition = bingoButton.transform.position;
+		var bingoButtonPosition = bingoButton.transform.position;
 		// One unit along negative z from the effect overlay.
-		finalBingoItemPosition.z = newBingoItem.Overlay.transform.position.z - 1;
-		newBingoItem.SetBingoItem(itemIndex, itemPosition,
-			finalBingoItemPosition,
+		bingoButtonPosition.z = newBingoItem.Overlay.transform.position.z - 1;
+		newBingoItem.SetBingoItem(newSkill, itemPosition,
+			bingoButtonPosition,
 			MonoSingleton<MonthlySkillManager>.Instance.FinalSkill.UpgradeLevel > 1,
 			true,
 			false,
-			itemIndex.SkillType == MonthlySkillSettings.SkillType.Memory
+			newSkill.SkillType == MonthlySkillSettings.SkillType.Memory
 			);
 		// Every step below waits for the fly-in effect to finish.
 		MonoSingleton<EffectsManager>.Instance.PlayEffect(EffectsManager.Effects.NewBingoItem, null, null, null, null, false, () =>
 		{
 			// Update ui
-			bingoItemUiDict[itemIndex.ItemIndex].UpdateUI();
+			bingoItemUiDict[newSkill.ItemIndex].UpdateUI();
 			UpdateBingoCount();
 
 			if (lines.Length > 0)
@@ -691,7 +691,7 @@ public class AncientBingoUI : MonoBehaviour
 								lootbox.transform.DOPunchScale(Vector3.one * 0.1f, 0.3f, 1);
 
 								// Play Boosted effects
-								if (itemIndex.IsActivated && itemIndex.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
+								if (newSkill.IsActivated && newSkill.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
 								{
 									UpdateBoostedRuneEffect();
 									UpdateBingoUiStateClean();
@@ -714,7 +714,7 @@ public class AncientBingoUI : MonoBehaviour
 				PlayFinalBingoAppearEffect(1f);
 
 				// Play Boosted effects
-				if (itemIndex.IsActivated && itemIndex.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
+				if (newSkill.IsActivated && newSkill.ActivateAction != MonthlySkillSettings.SpecialAction.Nothing)
 				{
 					UpdateBoostedRuneEffect();
 					UpdateBingoUiStateClean();
@@ -774,12 +774,12 @@ public class AncientBingoUI : MonoBehaviour
 				break;
 			case RewardItemData.RewardType.GoldByMonster:
 				{
-					PlayerSystem.Instance.AddDisplayedGold((BigNumber)rewardResult.amount);
+					PlayerSystem.Instance.AddDisplayedGold(rewardResult.amount);
 				}
 				break;
 			case RewardItemData.RewardType.Relic:
 				{
-					PlayerSystem.Instance.AddDisplayedRelics((BigNumber)rewardResult.amount);
+					PlayerSystem.Instance.AddDisplayedRelics(rewardResult.amount);
 				}
 				break;
 			case RewardItemData.RewardType.Crystal:
@@ -800,7 +800,7 @@ public class AncientBingoUI : MonoBehaviour
 		lootboxPosition.y += 100;
 		chestReward.SetParams(chestPosition, lootboxPosition, 0);
 		chestReward.SetNextEffect(chestItemEffect);
-		chestItemEffect.SetParams(chestPosition, rewardItemSpriteData, chestItemEffect.GetMultiplyFormat((int)rewardData.amount));
+		chestItemEffect.SetParams(chestPosition, rewardItemSpriteData, chestItemEffect.GetMultiplyFormat(rewardData.amount));
 		chestReward.PlayEffect(() =>
 		{
 			UpdateLootboxUI();

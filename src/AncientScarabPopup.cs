@@ -360,20 +360,20 @@ public class AncientScarabPopup : PopUp
     //Main UI update
     private void UpdatePhaseState()
     {
-        var tmpCheckEvent = currentPhase;
+        var phase = currentPhase;
 
         // An active MONTHLY_GENE event means PREPARE. Every other case is treated as WAR.
         if (MonoSingleton<EventsManager>.Instance.CheckIsEventActive("MONTHLY_GENE", false))
         {
             //Preparing Phase
-            tmpCheckEvent = Phase.PREPARE;
+            phase = Phase.PREPARE;
         }
         else
         {
-            tmpCheckEvent = Phase.WAR;
+            phase = Phase.WAR;
         }
 
-        this.currentPhase = tmpCheckEvent;
+        this.currentPhase = phase;
 
         //Check if player is eligible
         this.hasJoinedEvent = CheckIfEligible();
@@ -450,25 +450,25 @@ public class AncientScarabPopup : PopUp
 
     private void UpdateRemainingTime()
     {
-        EventsManager.Event objevent = null;
+        EventsManager.Event phaseEvent = null;
         // PREPARE counts down to the end of MONTHLY_GENE and WAR to the end of MONTHLY. Any other
         // phase value falls back to MONTHLY_GENE.
         if (this.currentPhase == Phase.PREPARE)
         {
-            objevent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
+            phaseEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
         }
         else if (this.currentPhase == Phase.WAR)
         {
-            objevent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY");
+            phaseEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY");
         }
         else
         {
-            objevent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
+            phaseEvent = MonoSingleton<EventsManager>.Instance.GetEventByEventCode("MONTHLY_GENE");
         }
 
         // Seconds until the end of the current phase's event. The value is negative if that event
         // has already ended, and UpdateTimeLeft shows it as the expired text.
-        this.timeRemaining = ((objevent.endDate - MonoSingleton<TimeManager>.Instance.ServerUtcTime)).TotalSeconds;
+        this.timeRemaining = ((phaseEvent.endDate - MonoSingleton<TimeManager>.Instance.ServerUtcTime)).TotalSeconds;
         this.UpdateTimeLeft();
     }
 
@@ -1001,11 +1001,11 @@ public class AncientScarabPopup : PopUp
 
         // Hours are total hours, not hours within the day. For 200000 seconds this gives days 2,
         // hours 55, minutes 33 and seconds 20 for the numbers format. From three days up the words
-        // format is used instead: 300000 seconds gives days 3 and num5 = 83 - 72 = 11 hours.
+        // format is used instead: 300000 seconds gives days 3 and remainingHours 83 - 72 = 11.
         double days = Math.Floor(seconds / 86400.0);
-        double num = Math.Floor(seconds / 3600.0);
-        double num2 = Math.Floor((seconds - num * 3600.0) / 60.0);
-        double num3 = Math.Floor(seconds - num * 3600.0 - num2 * 60.0);
+        double hours = Math.Floor(seconds / 3600.0);
+        double minutes = Math.Floor((seconds - hours * 3600.0) / 60.0);
+        double remainingSeconds = Math.Floor(seconds - hours * 3600.0 - minutes * 60.0);
 
         if (days >= 3.0)
         {
@@ -1018,16 +1018,16 @@ public class AncientScarabPopup : PopUp
                 textId = hasJoinedEvent ? TEXTID_TIMELEFT_PHASE2_WORDS : TEXTID_TIMELEFT_LOCKED_WORDS;
             }
 
-            double num5 = num - days * 24.0;
-            if (num5 < 0.0)
+            double remainingHours = hours - days * 24.0;
+            if (remainingHours < 0.0)
             {
-                num5 = 0.0;
+                remainingHours = 0.0;
             }
 
             // The words format takes days, remaining hours, highlight colour start and colour end.
             // The numbers formats below take hours, two-digit minutes, two-digit seconds and the
             // same two colour codes.
-            return string.Format(Language.Get(textId), days, num5, timeColorCode, colorEnd);
+            return string.Format(Language.Get(textId), days, remainingHours, timeColorCode, colorEnd);
         }
 
         if (localPhase == Phase.PREPARE)
@@ -1040,9 +1040,9 @@ public class AncientScarabPopup : PopUp
         }
 
         return string.Format(Language.Get(textId),
-            string.Format("{0:0}", num),
-            string.Format("{0:00}", num2),
-            string.Format("{0:00}", num3),
+            string.Format("{0:0}", hours),
+            string.Format("{0:00}", minutes),
+            string.Format("{0:00}", remainingSeconds),
             timeColorCode,
             colorEnd);
     }
@@ -1292,7 +1292,7 @@ public class AncientScarabPopup : PopUp
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.RUNE_DISAPPEAR);
         });
 
-        const float duration1 = 0.8f;
+        const float burstDuration = 0.8f;
         //First movement
         this.burstRuneSprites = RandomEx.Shuffle(burstRuneSprites);
         // Rune i points at i * 36 degrees, give or take 10, so ten runes fan out over a full
@@ -1308,9 +1308,9 @@ public class AncientScarabPopup : PopUp
             runeSequence
                 .Insert(0,
                     sprite.transform.DOLocalMove(dest,
-                        duration1).SetEase(Ease.OutQuart)).
+                        burstDuration).SetEase(Ease.OutQuart)).
                 Insert(0,
-                    sprite.DOToScale(new Vector3(1.3f, 1.3f, 1f), duration1).SetEase(Ease.OutQuart));
+                    sprite.DOToScale(new Vector3(1.3f, 1.3f, 1f), burstDuration).SetEase(Ease.OutQuart));
         }
 
         //Second movement - Particle into the center
@@ -1326,9 +1326,9 @@ public class AncientScarabPopup : PopUp
             // therefore sits at the sequence end as it stands then, which is when this rune
             // reaches the centre.
             runeSequence
-                .Insert(duration1 + i * 0.05f,
+                .Insert(burstDuration + i * 0.05f,
                     sprite.transform.DOMove(itemPosition, 1.5f).SetEase(Ease.InCubic)).
-                Insert(duration1 + i * 0.05f,
+                Insert(burstDuration + i * 0.05f,
                     sprite.DOToScale(Vector3.zero, 1.5f).SetEase(Ease.InQuint)).AppendCallback(() =>
                     {
                         //Fail safe - Set an alpha to 0

@@ -247,8 +247,8 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		Init();
 		// Family name, then the name color code, " : " and the creature name, then white again for
 		// following text.
-		string text = string.Format("{0}{2} : {1}{3}", ownerSlot.CreatureFamilyNameColored, ownerSlot.CreatureName, MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode());
-		UpdateNameText(text);
+		string displayName = string.Format("{0}{2} : {1}{3}", ownerSlot.CreatureFamilyNameColored, ownerSlot.CreatureName, MonoSingleton<ColorSettingManager>.Instance.uiNameColor.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode());
+		UpdateNameText(displayName);
 		UpdateCreatureThumbnail(ownerSlot.CreatureThumbnailSprite);
 		if (!ownerSlot.IsEvolved)
 		{
@@ -343,14 +343,14 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 			iconObject.transform.SetParent(skillIconContainer);
 			// 58.2 is SKILL_ICON_SIZE plus SKILL_ICON_SPACING (55.2 + 3), the step between icon
 			// positions.
-			iconObject.transform.localPosition = new Vector3((float)i * 58.2f, 0f, 0f);
+			iconObject.transform.localPosition = new Vector3(i * 58.2f, 0f, 0f);
 			iconSprite.SetSprite(slot.CreatureSkills[i].activeSprite);
 			skillIcons[i] = iconSprite;
 		}
 		GameObject evolutionIconObject = UnityEngine.Object.Instantiate(skillIconPrefab);
 		tk2dBaseSprite evolutionIconSprite = evolutionIconObject.GetComponent<tk2dBaseSprite>();
 		evolutionIconObject.transform.SetParent(skillIconContainer);
-		evolutionIconObject.transform.localPosition = new Vector3((float)slot.CreatureSkills.Length * 58.2f, 0f, 0f);
+		evolutionIconObject.transform.localPosition = new Vector3(slot.CreatureSkills.Length * 58.2f, 0f, 0f);
 		evolutionIconSprite.SetSprite(MonoSingleton<SpriteSettingManager>.Instance.uiQueenEvolutionSprite);
 		skillIcons[slot.CreatureSkills.Length] = evolutionIconSprite;
 		UpdateCreatureSkills(slot);
@@ -394,7 +394,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		}
 		// Centres the level hint on the next icon slot: for CurrentSkillUnlock 2, 2 * 58.2 + 27.6
 		// = 144 in container space.
-		nextSkillText.transform.SetPositionX(skillIconContainer.TransformPoint((float)slot.CurrentSkillUnlock * 58.2f + 27.6f, 0f, 0f).x);
+		nextSkillText.transform.SetPositionX(skillIconContainer.TransformPoint(slot.CurrentSkillUnlock * 58.2f + 27.6f, 0f, 0f).x);
 		if (slot.NextCreatureSkill != null)
 		{
 			nextSkillText.SetText(string.Format(Language.Get("ui_textformat_level_2lines", "Game"), slot.NextCreatureSkillLevelRequirement));
@@ -415,12 +415,12 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		{
 			return;
 		}
-		string text = Language.Get("ui_textformat_increasedps", "Game");
+		string increaseDpsFormat = Language.Get("ui_textformat_increasedps", "Game");
 		BigNumber dpsIncrease = FormulaCalculations.CalculateCreatureDamage(slot, (int)slot.Level + 1, true);
 		// Shows the gain, not the total: damage at the next level minus the current final DPS.
 		dpsIncrease -= slot.FinalDPS;
 		upgradeButton.UpdateGoldText(nextUpgradeCost);
-		upgradeButton.UpdateButtonText2(string.Format(text, NumberUtils.ToGameDisplayString(dpsIncrease)));
+		upgradeButton.UpdateButtonText2(string.Format(increaseDpsFormat, NumberUtils.ToGameDisplayString(dpsIncrease)));
 		if (PlayerSystem.Instance.DisplayedGold >= nextUpgradeCost)
 		{
 			upgradeButton.IsEnabled = true;
@@ -479,7 +479,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 				// A shortfall on level j turns the current tier into a max tier of j levels. This
 				// happens only when j reaches half the tier's target, or j is 2 to 4 for the first
 				// tier. For example, 3 affordable levels still yield a "max +3" button.
-				if (j >= Mathf.RoundToInt((float)tierLevels[tierIndex] * 0.5f) || (j > 1 && j < 5))
+				if (j >= Mathf.RoundToInt(tierLevels[tierIndex] * 0.5f) || (j > 1 && j < 5))
 				{
 					tierLevels[tierIndex] = j;
 					// Subtracts the cost of level j itself, so the stored cost covers only levels
@@ -530,8 +530,7 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 				{
 					extraUpgradeButtons[l].UpdateButtonText2("+" + extraUpgradeButtons[l].upgradeLevels);
 				}
-				BigNumber value = tierCosts[l + tierOffset];
-				extraUpgradeButtons[l].UpdateGoldText(value);
+				extraUpgradeButtons[l].UpdateGoldText(tierCosts[l + tierOffset]);
 				extraUpgradeButtons[l].gameObject.SetActive(true);
 			}
 			else
@@ -549,10 +548,10 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		}
 		if (slot.IsNextSkillRequirementMet && slot.NextCreatureSkill != null && !slot.IsVeteran)
 		{
-			BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureSkillCost(slot, slot.NextCreatureSkillLevelRequirement);
-			learnSkillButton.UpdateCostText(bigNumber);
+			BigNumber skillCost = FormulaCalculations.CalculateAutoCreatureSkillCost(slot, slot.NextCreatureSkillLevelRequirement);
+			learnSkillButton.UpdateCostText(skillCost);
 			learnSkillButton.UpdateButtonText2(slot.NextCreatureSkill.Name);
-			if (bigNumber <= PlayerSystem.Instance.DisplayedGold)
+			if (skillCost <= PlayerSystem.Instance.DisplayedGold)
 			{
 				learnSkillButton.IsEnabled = true;
 				learnSkillButton.setAllTextColor(Color.white);
@@ -569,11 +568,11 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 	{
 		if (slot.IsEvolveRequirementMet)
 		{
-			BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureEvolutionCost(slot, slot.EvolveLevel);
+			BigNumber evolutionCost = FormulaCalculations.CalculateAutoCreatureEvolutionCost(slot, slot.EvolveLevel);
 			// Bulk level-ups are hidden while evolving is offered.
 			extraUpgradeButtonsContainer.SetActive(false);
-			evolveButton.UpdateCostText(bigNumber);
-			if (bigNumber <= PlayerSystem.Instance.DisplayedGold)
+			evolveButton.UpdateCostText(evolutionCost);
+			if (evolutionCost <= PlayerSystem.Instance.DisplayedGold)
 			{
 				evolveButton.IsEnabled = true;
 				evolveButton.setAllTextColor(Color.white);
@@ -646,19 +645,19 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 		{
 			return;
 		}
-		BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureSkillCost(ownerSlot, ownerSlot.NextCreatureSkillLevelRequirement);
+		BigNumber skillCost = FormulaCalculations.CalculateAutoCreatureSkillCost(ownerSlot, ownerSlot.NextCreatureSkillLevelRequirement);
 		// The cost must be covered by both the displayed and the actual gold. Both are reduced by
 		// the same amount.
-		if (!(bigNumber > PlayerSystem.Instance.DisplayedGold) && !(bigNumber > PlayerSystem.Instance.Gold))
+		if (!(skillCost > PlayerSystem.Instance.DisplayedGold) && !(skillCost > PlayerSystem.Instance.Gold))
 		{
 			AutoCreatureSystem.Instance.LearnNextSkill(ownerSlot);
-			PlayerSystem.Instance.AddGold(-bigNumber);
-			PlayerSystem.Instance.AddDisplayedGold(-bigNumber);
+			PlayerSystem.Instance.AddGold(-skillCost);
+			PlayerSystem.Instance.AddDisplayedGold(-skillCost);
 			MonoSingleton<StatisticsManager>.Instance.UpdateStatistic(StatisticsManager.AllTimeStatisticsType.AccumulatedQueenSkillsLearned);
 			// After learning, CurrentSkillUnlock - 1 is the icon of the skill just learned. The
 			// offset moves the effect half an icon (27.6) right and one icon (55.2) down.
 			Vector3 position = skillIcons[ownerSlot.CurrentSkillUnlock - 1].transform.position;
-			position += new Vector3(27.6f, -55.2f, 0f);
+			position += new Vector3(27.6f, -SKILL_ICON_SIZE, 0f);
 			MonoSingleton<EffectsManager>.Instance.PlayEffect(EffectsManager.Effects.Creature_LearnSkill, position, null, null, transform);
 			UpdateButtons();
 			UpdateCreatureSkills(ownerSlot);
@@ -669,12 +668,12 @@ public class AutoCreatureUpgradeListItem : MonoBehaviour
 	{
 		if (!ownerSlot.IsEvolved)
 		{
-			BigNumber bigNumber = FormulaCalculations.CalculateAutoCreatureEvolutionCost(ownerSlot, ownerSlot.EvolveLevel);
-			if (!(bigNumber > PlayerSystem.Instance.DisplayedGold) && !(bigNumber > PlayerSystem.Instance.Gold))
+			BigNumber evolutionCost = FormulaCalculations.CalculateAutoCreatureEvolutionCost(ownerSlot, ownerSlot.EvolveLevel);
+			if (!(evolutionCost > PlayerSystem.Instance.DisplayedGold) && !(evolutionCost > PlayerSystem.Instance.Gold))
 			{
 				ownerSlot.Evolve();
-				PlayerSystem.Instance.AddGold(-bigNumber);
-				PlayerSystem.Instance.AddDisplayedGold(-bigNumber);
+				PlayerSystem.Instance.AddGold(-evolutionCost);
+				PlayerSystem.Instance.AddDisplayedGold(-evolutionCost);
 				UpdateCreatureSkills(ownerSlot);
 				// Refreshes are deferred through the flags to the next late update. The skill
 				// icons are updated at once.

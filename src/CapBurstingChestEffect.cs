@@ -83,14 +83,12 @@ public class CapBurstingChestEffect : VisualEffect {
     }
 
     Sequence PlayFlyCrystal(List<CrystalData> crystalList) {
-        var crystalDataList = crystalList;
-
         Sequence sequence = DOTween.Sequence();
 
         Vector3 origin = glowSprite.transform.position;
         float intervalDelay = 0.5f;
         // With a null or empty list no crystal spawns, so nothing here turns the overlay back on.
-        if (crystalDataList != null && crystalDataList.Count > 0) {
+        if (crystalList != null && crystalList.Count > 0) {
             // Hides crystals left from an earlier play before a new list starts.
             if (this.particleList != null) {
                 this.DeactivateAllParticle(this.particleList);
@@ -102,11 +100,11 @@ public class CapBurstingChestEffect : VisualEffect {
                 // loop is in place before any decrement.
                 this.currentParticleCount = 0;
                 ObjectPool crystalParticlePool = MonoSingleton<ObjectPoolManager>.Instance.GetPool(nameof(CrystalParticle));
-                Vector2[] crystalDestinations = this.GetCrystalDestinations(crystalDataList.Count);
-                for (int i = 0; i < crystalDataList.Count; i++) {
+                Vector2[] crystalDestinations = this.GetCrystalDestinations(crystalList.Count);
+                for (int i = 0; i < crystalList.Count; i++) {
                     GameObject item = crystalParticlePool.RequestObject();
                     CrystalParticle crystalParticle = item.GetComponent<CrystalParticle>();
-                    crystalParticle.SetCrystal(crystalDataList[i]);
+                    crystalParticle.SetCrystal(crystalList[i]);
 
                     // Each crystal first rises at 1000 units per second to y 600 above its own
                     // slot, then drops into the slot at 700 units per second.
@@ -175,20 +173,20 @@ public class CapBurstingChestEffect : VisualEffect {
     /// out and 50 lower. With center (0, 150): (0,150), (-160,100), (160,100), (-320,50), (320,50).
     /// </summary>
     Vector2[] GetCrystalDestinations(int count) {
-        Vector2[] crystalDestination = new Vector2[count];
+        Vector2[] crystalDestinations = new Vector2[count];
 
         int multiplier = 0;
 
         for (int i = 0; i < count; i++) {
 
             if (i % 2 == 0) {
-                crystalDestination[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
+                crystalDestinations[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
                 multiplier++;
             } else{
-                crystalDestination[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * -multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
+                crystalDestinations[i] = new Vector2(gemCenterDest.x + CapBurstingChestEffect.gemSpacingX * -multiplier, gemCenterDest.y -  multiplier * CapBurstingChestEffect.gemSpacingY);
             }
         }
-        return crystalDestination;
+        return crystalDestinations;
     }
 
     public void Update() {

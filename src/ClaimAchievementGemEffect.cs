@@ -54,25 +54,25 @@ public class ClaimAchievementGemEffect : VisualEffect
 		{
 			this.gemCount = this.gemAmount;
 		}
-		int num = this.gemAmount / this.gemCount;
-		int num2 = this.gemAmount % this.gemCount;
+		int gemsPerParticle = this.gemAmount / this.gemCount;
+		int remainder = this.gemAmount % this.gemCount;
 		for (int i = 0; i < this.gemCount; i++)
 		{
-			GameObject gameObject = this.particlePool.RequestObject();
-			ExplosionParticle component = gameObject.GetComponent<ExplosionParticle>();
-			GemParticle component2 = gameObject.GetComponent<GemParticle>();
-			component2.amount = num;
-			if (i < num2)
+			GameObject particleObject = this.particlePool.RequestObject();
+			ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+			GemParticle gemParticle = particleObject.GetComponent<GemParticle>();
+			gemParticle.amount = gemsPerParticle;
+			if (i < remainder)
 			{
-				component2.amount++;
+				gemParticle.amount++;
 			}
-			component.OnTargetReached += this.ParticleTargetReached;
-			component.transform.position = this.thisTransform.position;
-			component.SetTarget(this.gemIcon);
+			particle.OnTargetReached += this.ParticleTargetReached;
+			particle.transform.position = this.thisTransform.position;
+			particle.SetTarget(this.gemIcon);
 			Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 			Vector3 direction = rotation * Vector3.up;
-			component.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
-			gameObject.SetActive(true);
+			particle.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
+			particleObject.SetActive(true);
 		}
 	}
 

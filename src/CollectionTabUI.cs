@@ -93,16 +93,16 @@ public class CollectionTabUI : MonoBehaviour
         {
             for (int j = 0; j < PARTS_UI_COLUMN; j++)
             {
-                GameObject obj = (GameObject)Instantiate(customCreaturePartsUiPrefab);
-                obj.transform.SetParent(customCreaturePartsUiContainer);
+                GameObject cellObject = Instantiate(customCreaturePartsUiPrefab);
+                cellObject.transform.SetParent(customCreaturePartsUiContainer);
                 // Cell centres relative to the container centre. Column 0: 0 + 170 - 497 = -327;
                 // column 1: -17; column 2: 293. Row 0 y: -170 + 584 = 414; each later row is 310
                 // lower.
                 float x = j * (PARTS_UI_SIZE + PARTS_UI_MARGIN_X) + (PARTS_UI_SIZE / 2 + PARTS_UI_PADDING) - PARTS_UI_CONTAINER_WIDTH / 2;
                 float y = -i * (PARTS_UI_SIZE + PARTS_UI_MARGIN_Y) - (PARTS_UI_SIZE / 2 + PARTS_UI_PADDING) + PARTS_UI_CONTAINER_HEIGHT / 2;
-                obj.transform.localPosition = new Vector3(x, y, 0);
+                cellObject.transform.localPosition = new Vector3(x, y, 0);
 
-                var item = obj.GetComponent<CollectionItemUI>();
+                var item = cellObject.GetComponent<CollectionItemUI>();
                 item.button.OnClickUIItem += SelectButtonClickHandler;
 
                 item.Init();
@@ -175,21 +175,21 @@ public class CollectionTabUI : MonoBehaviour
                 item.rarityIconSprite.SetSprite(MonoSingleton<SpriteSettingManager>.Instance.GetCustomCreaturePartRaritySprite(rarity));
                 // Order is core, left claw, right claw, legs, as returned by
                 // GetPartsAmountFromSet.
-                var ass = GetPartsAmountFromSet(set);
-                item.coreAmountText.SetText(ass[0].ToString());
-                item.leftAmountText.SetText(ass[1].ToString());
-                item.rightAmountText.SetText(ass[2].ToString());
-                item.legsAmountText.SetText(ass[3].ToString());
+                var partAmounts = GetPartsAmountFromSet(set);
+                item.coreAmountText.SetText(partAmounts[0].ToString());
+                item.leftAmountText.SetText(partAmounts[1].ToString());
+                item.rightAmountText.SetText(partAmounts[2].ToString());
+                item.legsAmountText.SetText(partAmounts[3].ToString());
                 // Complete sets are limited by the scarcest part, e.g. 3, 1, 2, 5 gives x1.
-                int count = ass[0];
-                for(int j = 0; j < ass.Length; j++)
+                int completeSetCount = partAmounts[0];
+                for(int j = 0; j < partAmounts.Length; j++)
                 {
-                    if (ass[j] < count)
-                        count = ass[j];
+                    if (partAmounts[j] < completeSetCount)
+                        completeSetCount = partAmounts[j];
                 }
-                item.setAmountText.SetText(string.Format("x{0}",count.ToString()));
+                item.setAmountText.SetText(string.Format("x{0}",completeSetCount.ToString()));
                 // Zero complete sets dims the creature; one or more shows it in full colour.
-                if (count < 1)
+                if (completeSetCount < 1)
                     item.creatureUI.SetColorAll(item.disabledColor);
                 else
                     item.creatureUI.SetColorAll(item.enabledColor);
@@ -220,19 +220,19 @@ public class CollectionTabUI : MonoBehaviour
             {
                 var item = collectionItemUIList[i];
                 var set = sets[i];
-                var ass = GetPartsAmountFromSet(set);
-                item.coreAmountText.SetText(ass[0].ToString());
-                item.leftAmountText.SetText(ass[1].ToString());
-                item.rightAmountText.SetText(ass[2].ToString());
-                item.legsAmountText.SetText(ass[3].ToString());
-                int count = ass[0];
-                for (int j = 0; j < ass.Length; j++)
+                var partAmounts = GetPartsAmountFromSet(set);
+                item.coreAmountText.SetText(partAmounts[0].ToString());
+                item.leftAmountText.SetText(partAmounts[1].ToString());
+                item.rightAmountText.SetText(partAmounts[2].ToString());
+                item.legsAmountText.SetText(partAmounts[3].ToString());
+                int completeSetCount = partAmounts[0];
+                for (int j = 0; j < partAmounts.Length; j++)
                 {
-                    if (ass[j] < count)
-                        count = ass[j];
+                    if (partAmounts[j] < completeSetCount)
+                        completeSetCount = partAmounts[j];
                 }
-                item.setAmountText.SetText(string.Format("x{0}", count.ToString()));
-                if (count < 1)
+                item.setAmountText.SetText(string.Format("x{0}", completeSetCount.ToString()));
+                if (completeSetCount < 1)
                     item.creatureUI.SetColorAll(item.disabledColor);
                 else
                     item.creatureUI.SetColorAll(item.enabledColor);
@@ -299,18 +299,18 @@ public class CollectionTabUI : MonoBehaviour
 	/// </summary>
 	private void UpdateAlertIcons()
 	{
-        var sets = MonoSingleton<CustomCreatureManager>.Instance.GetCreatureSetNoDict();
-        var setData = MonoSingleton<CustomCreatureManager>.Instance.setData.creatureSetList;
+        var setDataByKey = MonoSingleton<CustomCreatureManager>.Instance.GetCreatureSetNoDict();
+        var sets = MonoSingleton<CustomCreatureManager>.Instance.setData.creatureSetList;
         bool hasNew = false;
-            for (int i=0; i < setData.Count; i++)
+            for (int i=0; i < sets.Count; i++)
             {
                 if(collectionItemUIList[i]!=null)
                 {
-                if (sets.ContainsKey(setData[i].shortKey))
+                if (setDataByKey.ContainsKey(sets[i].shortKey))
                 {
-                        if (sets[setData[i].shortKey].isNew)
+                        if (setDataByKey[sets[i].shortKey].isNew)
                             hasNew = true;
-                        collectionItemUIList[i].itemAlertIcon.SetActive(sets[setData[i].shortKey].isNew);               
+                        collectionItemUIList[i].itemAlertIcon.SetActive(setDataByKey[sets[i].shortKey].isNew);               
                 }
                 }
             }

@@ -29,7 +29,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
 
     private Dictionary<int, CrystalData> crystalsByIndex = new Dictionary<int, CrystalData>();
     private Dictionary<CrystalType, CrystalData[]> crystalsByType = new Dictionary<CrystalType, CrystalData[]>();
-    private Dictionary<int, tk2dSpriteData> crystalsSpriteDataList = new Dictionary<int, tk2dSpriteData>();
+    private Dictionary<int, tk2dSpriteData> crystalSpritesByIndex = new Dictionary<int, tk2dSpriteData>();
     private List<CrystalData> newAcquiredCrystals = new List<CrystalData>();
     private List<CrystalData> allCrystalsList = new List<CrystalData>();
 
@@ -90,7 +90,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
                 crystalType = CrystalType.Amethyst
             };
 
-            crystalsSpriteDataList.Add(newData.crystalIndex, amethystCrystalSprites[i]);
+            crystalSpritesByIndex.Add(newData.crystalIndex, amethystCrystalSprites[i]);
             crystalsByIndex.Add(krillCrystalDataIndex + i, newData);
             crystalsByType[CrystalType.Amethyst][i] = newData;
 
@@ -106,7 +106,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
                 crystalType = CrystalType.Emerald
             };
 
-            crystalsSpriteDataList.Add(newData.crystalIndex, emeraldCrystalSprites[i]);
+            crystalSpritesByIndex.Add(newData.crystalIndex, emeraldCrystalSprites[i]);
             crystalsByIndex.Add(crabCrystalDataIndex + i, newData);
             crystalsByType[CrystalType.Emerald][i] = newData;
 
@@ -122,7 +122,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
                 crystalType = CrystalType.Garnet
             };
 
-            crystalsSpriteDataList.Add(newData.crystalIndex, garnetCrystalSprites[i]);
+            crystalSpritesByIndex.Add(newData.crystalIndex, garnetCrystalSprites[i]);
             crystalsByIndex.Add(lobsterCrystalDataIndex + i, newData);
             crystalsByType[CrystalType.Garnet][i] = newData;
 
@@ -169,9 +169,9 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
 
     public tk2dSpriteData GetCrystalSprite(int crystalIndex)
     {
-        if (crystalsSpriteDataList.ContainsKey(crystalIndex))
+        if (crystalSpritesByIndex.ContainsKey(crystalIndex))
         {
-            return crystalsSpriteDataList[crystalIndex];
+            return crystalSpritesByIndex[crystalIndex];
         }
 
         return default(tk2dSpriteData);
@@ -468,11 +468,9 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
 
     public int GetCrystalFullSetActiveCount()
     {
-        int totalActiveSlots = GetCrystalSetActiveCount(CrystalType.Amethyst) +
+        return GetCrystalSetActiveCount(CrystalType.Amethyst) +
                         GetCrystalSetActiveCount(CrystalType.Emerald) +
                         GetCrystalSetActiveCount(CrystalType.Garnet);
-
-        return totalActiveSlots;
     }
 
     public int GetCrystalFullSetTotal()
@@ -483,9 +481,7 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
     public int GetCrystalFullSetCount()
     {
         // The full-set count is the lowest count across all thirty gems.
-        int smallestCount = Mathf.Min(GetCrystalSetCount(CrystalType.Amethyst), GetCrystalSetCount(CrystalType.Emerald), GetCrystalSetCount(CrystalType.Garnet));
-
-        return smallestCount;
+        return Mathf.Min(GetCrystalSetCount(CrystalType.Amethyst), GetCrystalSetCount(CrystalType.Emerald), GetCrystalSetCount(CrystalType.Garnet));
     }
 
     public int GetCrystalFullSetDamageMultiplier()
@@ -628,10 +624,10 @@ public class CrystalManager : MonoSingleton<CrystalManager>, ISaveGameDataHandle
         saveData.Crystals = new Dictionary<int, CrystalSaveData>();
         foreach (KeyValuePair<int, CrystalData> kvp in crystalsByIndex)
         {
-            var tmp = new CrystalSaveData();
-            tmp.Count = kvp.Value.crystalCount;
-            tmp.New = kvp.Value.isNewCrystal;
-            saveData.Crystals.Add(kvp.Key, tmp);
+            var crystalSaveData = new CrystalSaveData();
+            crystalSaveData.Count = kvp.Value.crystalCount;
+            crystalSaveData.New = kvp.Value.isNewCrystal;
+            saveData.Crystals.Add(kvp.Key, crystalSaveData);
         }
         return JsonConvert.SerializeObject(saveData);
     }

@@ -134,8 +134,8 @@ public class NewBingoItemEffect : VisualEffect
         else if (animState == AnimState.RUNEFLYING)
         {
             float tweenDuration = 0.5f;
-            var endSequence = DOTween.Sequence();
-            endSequence.InsertCallback(tweenDuration, () => OnEffectComplete());
+            var delaySequence = DOTween.Sequence();
+            delaySequence.InsertCallback(tweenDuration, () => OnEffectComplete());
         }
 
         // isSkippingAnim is only true while Complete() runs synchronously above.
@@ -279,9 +279,9 @@ public class NewBingoItemEffect : VisualEffect
                     {
                         // The level amount is truncated to an int before formatting. Both colour
                         // arguments are white.
-                        var stateAmount = (int) skill.GetLevelStatAmounts()[i];
+                        var statAmount = (int) skill.GetLevelStatAmounts()[i];
                         var descFormat = Stat.GetDescriptionFormat(skill.SkillStats[i].type);
-                        multiLevelStatDescTexts[i].SetText(string.Format(descFormat, stateAmount,
+                        multiLevelStatDescTexts[i].SetText(string.Format(descFormat, statAmount,
                             Color.white.ToTk2dTextColorCode(), Color.white.ToTk2dTextColorCode()));
                     }
                     else
@@ -352,14 +352,12 @@ public class NewBingoItemEffect : VisualEffect
         {
             for (int i = 0; i < multiLevelStatNameTexts.Length; i++)
             {
-                var statTextMesh = multiLevelStatNameTexts[i];
-                sequence.Join(statTextMesh.DOToAlpha(1f, 0.1f));
+                sequence.Join(multiLevelStatNameTexts[i].DOToAlpha(1f, 0.1f));
             }
 
             for (int i = 0; i < multiLevelStatDescTexts.Length; i++)
             {
-                var statDescTextMesh = multiLevelStatDescTexts[i];
-                sequence.Join(statDescTextMesh.DOToAlpha(1f, 0.1f));
+                sequence.Join(multiLevelStatDescTexts[i].DOToAlpha(1f, 0.1f));
             }
         }
         else
@@ -405,19 +403,17 @@ public class NewBingoItemEffect : VisualEffect
         {
             for (int i = 0; i < multiLevelStatNameTexts.Length; i++)
             {
-                var statTextMesh = multiLevelStatNameTexts[i];
-                sequence.Join(statTextMesh.DOToAlpha(0f, 0.3f));
+                sequence.Join(multiLevelStatNameTexts[i].DOToAlpha(0f, 0.3f));
             }
 
             for (int i = 0; i < multiLevelStatDescTexts.Length; i++)
             {
-                var statDescTextMesh = multiLevelStatDescTexts[i];
-                sequence.Join(statDescTextMesh.DOToAlpha(0f, 0.3f));
+                sequence.Join(multiLevelStatDescTexts[i].DOToAlpha(0f, 0.3f));
             }
         }
 
         // The exit is skippable after 0.5 s, but only for sealed items.
-        sequence.InsertCallback(0.5f, () => { isAnimSkippable = isSealed ? true : false; });
+        sequence.InsertCallback(0.5f, () => { isAnimSkippable = isSealed; });
 
         //End rune movement
         if (endSequence != null)
