@@ -124,31 +124,31 @@ public class ClaimMissionGemEffect : VisualEffect
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("GemParticle");
 				for (int j = 0; j < this.gemCount; j++)
 				{
-					GameObject gameObject2 = pool.RequestObject();
-					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					GemParticle gemParticle = gameObject2.GetComponent<GemParticle>();
+					GameObject particleObject = pool.RequestObject();
+					ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+					GemParticle gemParticle = particleObject.GetComponent<GemParticle>();
 					gemParticle.amount = gemsPerParticle;
 					if (j < remainder)
 					{
 						gemParticle.amount++;
 					}
-					component2.OnTargetReached += this.GemParticleTargetReached;
-					component2.transform.position = this.thisTransform.position;
+					particle.OnTargetReached += this.GemParticleTargetReached;
+					particle.transform.position = this.thisTransform.position;
 					// A set destination wins. Without one, a nonzero gravity makes the particle
 					// fall until positionLimitY. With neither, only the explosion moves it.
 					if (this.gemDestination != null)
 					{
-						component2.SetTarget(this.gemDestination);
+						particle.SetTarget(this.gemDestination);
 					}
 					else if (this.gravity != 0f)
 					{
-						component2.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
-						component2.SetPositionLimitY(this.positionLimitY);
+						particle.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
+						particle.SetPositionLimitY(this.positionLimitY);
 					}
 					Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 					Vector3 direction = rotation * Vector3.up;
-					component2.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
-					gameObject2.SetActive(true);
+					particle.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
+					particleObject.SetActive(true);
 				}
 			});
 			waveTime += 0.5f;
@@ -160,26 +160,26 @@ public class ClaimMissionGemEffect : VisualEffect
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("CrystalParticle");
 				for (int j = 0; j < this.crystalDataList.Count; j++)
 				{
-					GameObject gameObject2 = pool.RequestObject();
-					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					CrystalParticle crystalParticle = gameObject2.GetComponent<CrystalParticle>();
+					GameObject particleObject = pool.RequestObject();
+					ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+					CrystalParticle crystalParticle = particleObject.GetComponent<CrystalParticle>();
 					crystalParticle.SetCrystal(this.crystalDataList[j]);
-					component2.transform.position = this.thisTransform.position;
+					particle.transform.position = this.thisTransform.position;
 					if (this.crystalDestination != null)
 					{
-						component2.SetTarget(this.crystalDestination);
+						particle.SetTarget(this.crystalDestination);
 					}
 					else if (this.gravity != 0f)
 					{
-						component2.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
-						component2.SetPositionLimitY(this.positionLimitY);
+						particle.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
+						particle.SetPositionLimitY(this.positionLimitY);
 					}
 					Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 					Vector3 direction = rotation * Vector3.up;
 					// Crystals burst with half the force and half the variance of the other
 					// rewards.
-					component2.SetExplosion(direction, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
-					gameObject2.SetActive(true);
+					particle.SetExplosion(direction, this.explosionForce / 2f + UnityEngine.Random.Range(-this.explosionForceVariance / 2f, this.explosionForceVariance / 2f));
+					particleObject.SetActive(true);
 				}
 			});
 			waveTime += 0.5f;
@@ -192,22 +192,22 @@ public class ClaimMissionGemEffect : VisualEffect
 				// One particle per skill point, and likewise one per chest below.
 				for (int j = 0; j < this.skillPointAmount; j++)
 				{
-					GameObject gameObject2 = pool.RequestObject();
-					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					component2.transform.position = this.thisTransform.position;
+					GameObject particleObject = pool.RequestObject();
+					ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+					particle.transform.position = this.thisTransform.position;
 					if (this.skillPointDestination != null)
 					{
-						component2.SetTarget(this.skillPointDestination);
+						particle.SetTarget(this.skillPointDestination);
 					}
 					else if (this.gravity != 0f)
 					{
-						component2.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
-						component2.SetPositionLimitY(this.positionLimitY);
+						particle.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
+						particle.SetPositionLimitY(this.positionLimitY);
 					}
 					Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 					Vector3 direction = rotation * Vector3.up;
-					component2.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
-					gameObject2.SetActive(true);
+					particle.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
+					particleObject.SetActive(true);
 				}
 			});
 			waveTime += 0.5f;
@@ -219,22 +219,22 @@ public class ClaimMissionGemEffect : VisualEffect
 				ObjectPool pool = MonoSingleton<ObjectPoolManager>.Instance.GetPool("ChestParticle");
 				for (int j = 0; j < this.chestAmount; j++)
 				{
-					GameObject gameObject2 = pool.RequestObject();
-					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					component2.transform.position = this.thisTransform.position;
+					GameObject particleObject = pool.RequestObject();
+					ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+					particle.transform.position = this.thisTransform.position;
 					if (this.chestDestination != null)
 					{
-						component2.SetTarget(this.chestDestination);
+						particle.SetTarget(this.chestDestination);
 					}
 					else if (this.gravity != 0f)
 					{
-						component2.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
-						component2.SetPositionLimitY(this.positionLimitY);
+						particle.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
+						particle.SetPositionLimitY(this.positionLimitY);
 					}
 					Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 					Vector3 direction = rotation * Vector3.up;
-					component2.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
-					gameObject2.SetActive(true);
+					particle.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
+					particleObject.SetActive(true);
 				}
 			});
 			waveTime += 0.5f;
@@ -262,22 +262,22 @@ public class ClaimMissionGemEffect : VisualEffect
 				}
 				for (int j = 0; j < trophyParticleCount; j++)
 				{
-					GameObject gameObject2 = pool.RequestObject();
-					ExplosionParticle component2 = gameObject2.GetComponent<ExplosionParticle>();
-					component2.transform.position = this.thisTransform.position;
+					GameObject particleObject = pool.RequestObject();
+					ExplosionParticle particle = particleObject.GetComponent<ExplosionParticle>();
+					particle.transform.position = this.thisTransform.position;
 					if (this.trophyDestination != null)
 					{
-						component2.SetTarget(this.trophyDestination);
+						particle.SetTarget(this.trophyDestination);
 					}
 					else if (this.gravity != 0f)
 					{
-						component2.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
-						component2.SetPositionLimitY(this.positionLimitY);
+						particle.SetGravity(this.gravity + UnityEngine.Random.Range(-this.gravityVariance, this.gravityVariance));
+						particle.SetPositionLimitY(this.positionLimitY);
 					}
 					Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(this.startAngle, this.endAngle), Vector3.forward);
 					Vector3 direction = rotation * Vector3.up;
-					component2.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
-					gameObject2.SetActive(true);
+					particle.SetExplosion(direction, this.explosionForce + UnityEngine.Random.Range(-this.explosionForceVariance, this.explosionForceVariance));
+					particleObject.SetActive(true);
 				}
 			});
 			waveTime += 0.5f;
