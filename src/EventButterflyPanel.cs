@@ -36,13 +36,13 @@ public class EventButterflyPanel : MonoBehaviour
 
     public void OnShowPopUp()
     {
-        MonoSingleton<FairyManager>.Instance.OnEventFairyFairyUpgraded -= UpdateFairyLevel;
-        MonoSingleton<FairyManager>.Instance.OnEventFairyFairyUpgraded += UpdateFairyLevel;
+        MonoSingleton<FairyManager>.Instance.OnEventFairyUpgraded -= UpdateFairyLevel;
+        MonoSingleton<FairyManager>.Instance.OnEventFairyUpgraded += UpdateFairyLevel;
     }
 
     public void OnHidePopUp()
     {
-        MonoSingleton<FairyManager>.Instance.OnEventFairyFairyUpgraded -= UpdateFairyLevel;
+        MonoSingleton<FairyManager>.Instance.OnEventFairyUpgraded -= UpdateFairyLevel;
     }
 
     private void UpdateFairyLevel()

@@ -31,7 +31,7 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
     /// Until LoadSaveGameData runs, the offer cooldowns count from when this object was created.
     /// </summary>
     private DateTime           lastOfferFairyDate = DateTime.UtcNow;
-    public  Action             OnEventFairyFairyUpgraded;
+    public  Action             OnEventFairyUpgraded;
     public  Action             OnLevelCountChanged;
     /// <summary>
     /// Until LoadSaveGameData runs, the event cooldown counts from when this object was created.
@@ -139,9 +139,9 @@ public class FairyManager : MonoSingleton<FairyManager>, ISaveGameDataHandler
     public void UpgradeEventFairyLevel(int level)
     {
         MonoSingleton<MissionManager>.Instance.TriggerMissionObjective(MissionManager.Objective.EventFairyUpgraded, level);
-        if (OnEventFairyFairyUpgraded != null)
+        if (OnEventFairyUpgraded != null)
         {
-            OnEventFairyFairyUpgraded();
+            OnEventFairyUpgraded();
         }
     }
 
