@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// The daily dungeon, a special run of the game (GameManager.GameMode.Special_DailyDungeon). OnComplete tells that a
-/// dungeon run was completed; the runs themselves and their screens come with the dungeon's own job.
+/// dungeon run was completed.
 /// </summary>
 public class DailyDungeonManager : MonoSingleton<DailyDungeonManager>
 {
