@@ -186,15 +186,15 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		{
 			allArtifactSets = new List<ArtifactSet>();
 			allArtifacts = new Dictionary<int, Artifact>();
-			foreach (ArtifactSetData allArtifactSet in settings.allArtifactSets)
+			foreach (ArtifactSetData setData in settings.allArtifactSets)
 			{
 				ArtifactSet artifactSet = new ArtifactSet();
-				artifactSet.data = allArtifactSet;
-				artifactSet.artifacts = new Artifact[allArtifactSet.artifacts.Length];
-				for (int i = 0; i < allArtifactSet.artifacts.Length; i++)
+				artifactSet.data = setData;
+				artifactSet.artifacts = new Artifact[setData.artifacts.Length];
+				for (int i = 0; i < setData.artifacts.Length; i++)
 				{
 					Artifact artifact = new Artifact();
-					artifact.data = allArtifactSet.artifacts[i];
+					artifact.data = setData.artifacts[i];
 					artifact.parentSet = artifactSet;
 					allArtifacts.Add(artifact.Id, artifact);
 					artifactSet.artifacts[i] = artifact;
@@ -214,15 +214,15 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		unownedArtifactsList.Clear();
 		if (allArtifacts != null)
 		{
-			foreach (KeyValuePair<int, Artifact> allArtifact in allArtifacts)
+			foreach (KeyValuePair<int, Artifact> entry in allArtifacts)
 			{
-				if (allArtifact.Value.Level > 0)
+				if (entry.Value.Level > 0)
 				{
-					ownedArtifactsList.Add(allArtifact.Value);
+					ownedArtifactsList.Add(entry.Value);
 				}
 				else
 				{
-					unownedArtifactsList.Add(allArtifact.Value);
+					unownedArtifactsList.Add(entry.Value);
 				}
 			}
 			MonoSingleton<UIManager>.Instance.UpdateBuyArtifactButton();
@@ -266,11 +266,11 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		{
 			return;
 		}
-		for (int num = orderedOwnedArtifactSetsList.Count - 1; num >= 0; num--)
+		for (int i = orderedOwnedArtifactSetsList.Count - 1; i >= 0; i--)
 		{
-			if (orderedOwnedArtifactSetsList[num].data.family == _artifactSet.data.family)
+			if (orderedOwnedArtifactSetsList[i].data.family == _artifactSet.data.family)
 			{
-				orderedOwnedArtifactSetsList.Insert(num + 1, _artifactSet);
+				orderedOwnedArtifactSetsList.Insert(i + 1, _artifactSet);
 				return;
 			}
 		}
@@ -286,11 +286,11 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		}
 		if (_artifactSet.data.family == ArtifactSetData.ArtifactFamily.FamilyB)
 		{
-			for (int num2 = orderedOwnedArtifactSetsList.Count - 1; num2 >= 0; num2--)
+			for (int i = orderedOwnedArtifactSetsList.Count - 1; i >= 0; i--)
 			{
-				if (orderedOwnedArtifactSetsList[num2].data.family == ArtifactSetData.ArtifactFamily.FamilyA)
+				if (orderedOwnedArtifactSetsList[i].data.family == ArtifactSetData.ArtifactFamily.FamilyA)
 				{
-					orderedOwnedArtifactSetsList.Insert(num2 + 1, _artifactSet);
+					orderedOwnedArtifactSetsList.Insert(i + 1, _artifactSet);
 					return;
 				}
 			}
@@ -301,19 +301,19 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		{
 			return;
 		}
-		for (int num3 = orderedOwnedArtifactSetsList.Count - 1; num3 >= 0; num3--)
+		for (int i = orderedOwnedArtifactSetsList.Count - 1; i >= 0; i--)
 		{
-			if (orderedOwnedArtifactSetsList[num3].data.family == ArtifactSetData.ArtifactFamily.FamilyB)
+			if (orderedOwnedArtifactSetsList[i].data.family == ArtifactSetData.ArtifactFamily.FamilyB)
 			{
-				orderedOwnedArtifactSetsList.Insert(num3 + 1, _artifactSet);
+				orderedOwnedArtifactSetsList.Insert(i + 1, _artifactSet);
 				return;
 			}
 		}
-		for (int num4 = orderedOwnedArtifactSetsList.Count - 1; num4 >= 0; num4--)
+		for (int i = orderedOwnedArtifactSetsList.Count - 1; i >= 0; i--)
 		{
-			if (orderedOwnedArtifactSetsList[num4].data.family == ArtifactSetData.ArtifactFamily.FamilyA)
+			if (orderedOwnedArtifactSetsList[i].data.family == ArtifactSetData.ArtifactFamily.FamilyA)
 			{
-				orderedOwnedArtifactSetsList.Insert(num4 + 1, _artifactSet);
+				orderedOwnedArtifactSetsList.Insert(i + 1, _artifactSet);
 				return;
 			}
 		}
@@ -338,14 +338,14 @@ public class ArtifactManager : MonoSingleton<ArtifactManager>, ISaveGameDataHand
 		artifactManagerSaveData.Artifacts = new Dictionary<int, ArtifactSaveData>();
 		artifactManagerSaveData.OrderedId = orderedArtifactIdList;
 		artifactManagerSaveData.BuyCost = artifactBuyCost;
-		foreach (KeyValuePair<int, Artifact> allArtifact in allArtifacts)
+		foreach (KeyValuePair<int, Artifact> entry in allArtifacts)
 		{
 			ArtifactSaveData value = new ArtifactSaveData
 			{
-				Lvl = allArtifact.Value.Level,
-				Relics = allArtifact.Value.RelicsUsed
+				Lvl = entry.Value.Level,
+				Relics = entry.Value.RelicsUsed
 			};
-			artifactManagerSaveData.Artifacts.Add(allArtifact.Key, value);
+			artifactManagerSaveData.Artifacts.Add(entry.Key, value);
 		}
 		return JsonConvert.SerializeObject(artifactManagerSaveData);
 	}
